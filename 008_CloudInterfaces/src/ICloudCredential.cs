@@ -1,0 +1,9 @@
+using System.Xml.Linq;
+
+namespace CloudInterfaces
+{
+    public interface ICloudCredential
+    {
+        XElement GetNode();
+    }
+}

@@ -1,0 +1,7 @@
+namespace CloudInterfaces
+{
+    public interface IScheduleTrigger
+    {
+        void SetScheduler(ISchedulerDetails schedulerDetails);
+    }
+}

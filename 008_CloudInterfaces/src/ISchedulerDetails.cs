@@ -1,0 +1,13 @@
+using System;
+
+namespace CloudInterfaces
+{
+    public interface ISchedulerDetails
+    {
+
+        void SetDate(DateTime dtDate);
+        DateTime GetDate();
+        void SetTime(DateTime dtTime);
+        DateTime GetTime();
+    }
+}
