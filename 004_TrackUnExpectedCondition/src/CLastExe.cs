@@ -20,9 +20,9 @@ namespace TrackUnExpectedCondition
 
 
                 new CReadWriteJobHistory().UpdateLastBackupSessionStatus(strProjectId, strJobId, "Abnormally Terminated");
-                // The job is set to COMPLETE even though the run failed, so its state no longer
+                // The job is set to Ready even though the run failed, so its state no longer
                 // shows it as running.
-                new CReadWriteJobStatus().WriteOrUpdateJobStatus( EnumJobState.COMPLETE, strProjectId,  strJobId);
+                new CReadWriteJobStatus().WriteOrUpdateJobStatus( EnumJobState.Ready, strProjectId,  strJobId);
                 new CReadWriteBackupSummary().UpdateFolderStatusOfLastRun(strProjectId, strJobId, "Abnormally stop while  processing ");
 
 

@@ -78,4 +78,22 @@ namespace CloudInterfaces
         AllVersions,                 // All Versions
         IncludeMostRecent  // Include most recent versions
     }
+    // Software version of a licence (ModuleWiseLicenseDetails.m_iSoftwareVersion); 0 is no licence
+    public enum EnumSoftwareversionId
+    {
+        DemoLicense = 1,
+        FullLicense = 2
+    }
+    // The same software version as the main window names it
+    public enum ESoftwareVersion
+    {
+        Trial = 1,
+        Professional = 2
+    }
+    // Status of a licence (ModuleWiseLicenseDetails.m_iLicenseStatus); 0 is no status
+    public enum EnumLicenseStatus
+    {
+        NormalWorking = 1,
+        Expired = 2
+    }
 }

@@ -322,7 +322,7 @@ namespace CloudInterfaces
                     return "";
                 }
 
-                bool statusSuccess = glob.UnlockStatus;
+                int statusSuccess = glob.UnlockStatus;
                 if (string.IsNullOrEmpty(CipherText))
                 {
                     return "";

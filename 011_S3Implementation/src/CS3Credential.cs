@@ -1,4 +1,5 @@
 using CloudInterfaces;
+using System.Xml.Linq;
 
 namespace S3Implementation
 {
@@ -40,6 +41,14 @@ namespace S3Implementation
         public void SetRegionEndPoint(string strRegionEndPoint)
         {
             m_strRegionEndPoint = strRegionEndPoint;
+        }
+    
+        public XElement GetNode()
+        {
+            return new XElement("CloudCredential",
+                                  new XElement("AccessKey", m_strAccessKey),
+                                  new XElement("SecretKey", m_strSecretKey),
+                                  new XElement("EndpointRegion", m_strRegionEndPoint));
         }
     }
 }

@@ -62,23 +62,23 @@ namespace ReadWriteXml
 
                         // Comparison is exact and case-sensitive against the enum names, matching
                         // what the write method stores through ToString.
-                        if (strStatus == EnumJobState.Completed.ToString())
-                            status = EnumJobState.Completed;
+                        if (strStatus == EnumJobState.Ready.ToString())
+                            status = EnumJobState.Ready;
 
-                        else if (strStatus == EnumJobState.Scheduled.ToString())
-                            status = EnumJobState.Scheduled;
+                        else if (strStatus == EnumJobState.Paused.ToString())
+                            status = EnumJobState.Paused;
 
                         else if (strStatus == EnumJobState.Running.ToString())
                             status = EnumJobState.Running;
 
-                        else if (strStatus == EnumJobState.Failed.ToString())
-                            status = EnumJobState.Failed;
+                        else if (strStatus == EnumJobState.Resuming.ToString())
+                            status = EnumJobState.Resuming;
 
-                        else if (strStatus == EnumJobState.Cancelling.ToString())
-                            status = EnumJobState.Cancelling;
+                        else if (strStatus == EnumJobState.Stoping.ToString())
+                            status = EnumJobState.Stoping;
 
-                        else if (strStatus == EnumJobState.Cancelled.ToString())
-                            status = EnumJobState.Cancelled;
+                        else if (strStatus == EnumJobState.NoInternet.ToString())
+                            status = EnumJobState.NoInternet;
                     }
                 }
             }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using RestSharp;
-using Kernel.CloudInterfaces;
 using CSV = System.IO;
 using CsvHelper;
 using Newtonsoft.Json;

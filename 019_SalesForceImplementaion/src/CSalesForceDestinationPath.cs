@@ -26,7 +26,7 @@ namespace SalesForceImplementaion
 
         public EnumDestinationType GetDestinationType()
         {
-            return EnumDestinationType.LOCALPATH;
+            return EnumDestinationType.BackupToDisk;
         }
 
         public void SetCloudCredential(ICloudCredential cloudCredential)

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
+using SalesforceHelper;
 
 
 namespace SalesForceRestoreImplementation

@@ -186,7 +186,7 @@ namespace TrackerEXE
                     CReadWriteJobStatus jobStatus = new CReadWriteJobStatus();
                     // Runs only after the session detail has been written, so a failed session
                     // write leaves the job status unchanged.
-                    jobStatus.WriteOrUpdateJobStatus(EnumJobState.Terminated, strProjectGuid, strJobGuid);
+                    jobStatus.WriteOrUpdateJobStatus(EnumJobState.Ready, strProjectGuid, strJobGuid);
 
                     // Update all folder status from previous session with Error.
                     // @ all folders pending state indicates this session is abnormally terminated.
