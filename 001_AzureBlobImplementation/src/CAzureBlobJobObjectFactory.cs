@@ -148,7 +148,7 @@ namespace AzureBlobImplementation
                         // when writing.
                         cAzureBlobObject.SetLastModification(DateTime.Parse(sourceSelectedObject.Element("LastModificationDate").Value));
                         cAzureBlobObject.SetSize(Convert.ToInt64(sourceSelectedObject.Element("Size").Value));
-                        cAzureBlobObject.SetCheckState(sourceSelectedObject.Element("DownloadType").Value == "DownloadWithFullHierarchy" ? DownloadType.DownloadWithFullHierarchy : DownloadType.DownloadOnlySelectedFile);
+                        cAzureBlobObject.SetCheckState(sourceSelectedObject.Element("DownloadType").Value == "DownloadWithFullHierarchy" ? DownloadType.DownloadWithFullHierarchy : DownloadType.DownloadCurrentFolderOnly);
                         cAzureBlobObject.SetContainerName(sourceSelectedObject.Element("ContainerName").Value);
                         cAzureBlobObject.SetStorageAccountName(sourceSelectedObject.Element("StorageAccountName").Value);
                         cFolderObjectList.Add(cAzureBlobObject);

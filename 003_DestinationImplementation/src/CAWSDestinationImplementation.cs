@@ -94,12 +94,12 @@ namespace DestinationImplementation
                         // If the network is down, the job is marked PausedNoInternet and this
                         // thread polls once per second until the network returns or the job is
                         // cancelled. It then waits a further 5 seconds before going back to
-                        // ongoing.
+                        // Running.
                         if (!NetworkInterface.GetIsNetworkAvailable())
                         {
                             WriteErrorLog(new Exception("No Internet"), strProjectGuid, strJobGuid, strSessionId);
                             CReadWriteJobStatus m_readWriteJobStatus = new CReadWriteJobStatus();
-                            m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.PausedNoInternet, strProjectGuid, strJobGuid);
+                            m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.NoInternet, strProjectGuid, strJobGuid);
                             while (!cancellationTokenSource.IsCancellationRequested)
                             {
                                 Thread.Sleep(1000);
@@ -110,7 +110,7 @@ namespace DestinationImplementation
                                     break;
                                 }
                             }
-                            m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.ongoing, strProjectGuid, strJobGuid);
+                            m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Running, strProjectGuid, strJobGuid);
                         }
                         else
                             WriteErrorLog(ex, strProjectGuid, strJobGuid, strSessionId);
@@ -190,7 +190,7 @@ namespace DestinationImplementation
                             {
                                 WriteErrorLog(new Exception("No Internet"), strProjectGuid, strJobGuid, strSessionId);
                                 CReadWriteJobStatus m_readWriteJobStatus = new CReadWriteJobStatus();
-                                m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.PausedNoInternet, strProjectGuid, strJobGuid);
+                                m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.NoInternet, strProjectGuid, strJobGuid);
                                 while (!cancellationTokenSource.IsCancellationRequested)
                                 {
                                     Thread.Sleep(1000);
@@ -201,7 +201,7 @@ namespace DestinationImplementation
                                         break;
                                     }
                                 }
-                                m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.ongoing, strProjectGuid, strJobGuid);
+                                m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Running, strProjectGuid, strJobGuid);
                             }
                             String strBucketName = "";
                             if (cloudObject.GetTypeString() == "Bucket")
@@ -422,7 +422,7 @@ namespace DestinationImplementation
                             {
                                 WriteErrorLog(new Exception("No Internet"), strProjectGuid, strJobGuid, strSessionId);
                                 CReadWriteJobStatus m_readWriteJobStatus = new CReadWriteJobStatus();
-                                m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.PausedNoInternet, strProjectGuid, strJobGuid);
+                                m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.NoInternet, strProjectGuid, strJobGuid);
                                 while (!cancellationTokenSource.IsCancellationRequested)
                                 {
                                     Thread.Sleep(1000);
@@ -433,7 +433,7 @@ namespace DestinationImplementation
                                         break;
                                     }
                                 }
-                                m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.ongoing, strProjectGuid, strJobGuid);
+                                m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Running, strProjectGuid, strJobGuid);
                             }
 
                             WriteErrorLog(new Exception(string.Format("Error while Commiting Multipart Request to Upload file in Retry Count {0}", RetryCount)), strProjectGuid, strJobGuid, strSessionId);
@@ -451,7 +451,7 @@ namespace DestinationImplementation
                         {
                             WriteErrorLog(new Exception("No Internet"), strProjectGuid, strJobGuid, strSessionId);
                             CReadWriteJobStatus m_readWriteJobStatus = new CReadWriteJobStatus();
-                            m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.PausedNoInternet, strProjectGuid, strJobGuid);
+                            m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.NoInternet, strProjectGuid, strJobGuid);
                             while (!cancellationTokenSource.IsCancellationRequested)
                             {
                                 Thread.Sleep(1000);
@@ -462,7 +462,7 @@ namespace DestinationImplementation
                                     break;
                                 }
                             }
-                            m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.ongoing, strProjectGuid, strJobGuid);
+                            m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Running, strProjectGuid, strJobGuid);
                         }
 
                         WriteErrorLog(ex, strProjectGuid, strJobGuid, strSessionId);
@@ -549,7 +549,7 @@ namespace DestinationImplementation
                             {
                                 WriteErrorLog(new Exception("No Internet"), strProjectGuid, strJobGuid, strSessionId);
                                 CReadWriteJobStatus m_readWriteJobStatus = new CReadWriteJobStatus();
-                                m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.PausedNoInternet, strProjectGuid, strJobGuid);
+                                m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.NoInternet, strProjectGuid, strJobGuid);
                                 while (!cancellationTokenSource.IsCancellationRequested)
                                 {
                                     Thread.Sleep(1000);
@@ -560,7 +560,7 @@ namespace DestinationImplementation
                                         break;
                                     }
                                 }
-                                m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.ongoing, strProjectGuid, strJobGuid);
+                                m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Running, strProjectGuid, strJobGuid);
                             }
                             String strErrorMsg = string.Format("Error while Uploading Part from {0} to {1} of ", startoffset, endoffset) + string.Format("File {0}/{1} In Retry Count {2}" , cS3Object.GetBucketName(), strKey, RetryCount);
                             WriteErrorLog(new Exception(strErrorMsg), strProjectGuid, strJobGuid, strSessionId);
@@ -576,7 +576,7 @@ namespace DestinationImplementation
                         {
                             WriteErrorLog(new Exception("No Internet"), strProjectGuid, strJobGuid, strSessionId);
                             CReadWriteJobStatus m_readWriteJobStatus = new CReadWriteJobStatus();
-                            m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.PausedNoInternet, strProjectGuid, strJobGuid);
+                            m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.NoInternet, strProjectGuid, strJobGuid);
                             while (!cancellationTokenSource.IsCancellationRequested)
                             {
                                 Thread.Sleep(1000);
@@ -587,7 +587,7 @@ namespace DestinationImplementation
                                     break;
                                 }
                             }
-                            m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.ongoing, strProjectGuid, strJobGuid);
+                            m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Running, strProjectGuid, strJobGuid);
                             bRetry = true;
                             RetryCount++;
                             System.Threading.Thread.Sleep(5000);
@@ -776,7 +776,7 @@ namespace DestinationImplementation
                         {
                             WriteErrorLog(new Exception("No Internet"), strProjectGuid, strJobGuid, sessionId.ToString());
                             CReadWriteJobStatus m_readWriteJobStatus = new CReadWriteJobStatus();
-                            m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.PausedNoInternet, strProjectGuid, strJobGuid);
+                            m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.NoInternet, strProjectGuid, strJobGuid);
                             while (!cancellationTokenSource.IsCancellationRequested)
                             {
                                 Thread.Sleep(1000);
@@ -787,7 +787,7 @@ namespace DestinationImplementation
                                     break;
                                 }
                             }
-                            m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.ongoing, strProjectGuid, strJobGuid);
+                            m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Running, strProjectGuid, strJobGuid);
                         }
                         else
                             WriteErrorLog(ex, strProjectGuid, strJobGuid, sessionId.ToString());

@@ -45,14 +45,14 @@ namespace S3Implementation
                     if (!CheckCancellationAndPauseStatus("", strProjectGuid, strJobGuid, sessionId))
                         break;
                     string strDestinationPath = destinationPath;
-                    if (folderObject.GetCheckState() == DownloadType.DownloadTreeOfFolder)
+                    if (folderObject.GetCheckState() == DownloadType.DownloadWithFullHierarchy)
                     {
 
                         if (!EnumurateFullHierarchy(folderObject, awsConnection.GetAWSConnection(), cFilterInfo,
                                 strDestinationPath, strProjectGuid, strJobGuid, sessionId, strBackupLogWriteOrNot, licenseValidator, cSessionInfo))
                             break;
                     }
-                    else if (folderObject.GetCheckState() == DownloadType.DownloadFolder)
+                    else if (folderObject.GetCheckState() == DownloadType.DownloadCurrentFolderOnly)
                     {
                         if (!EnumurateOnlyCurrentFolder(folderObject, awsConnection.GetAWSConnection(), cFilterInfo,
                              strDestinationPath, strProjectGuid, strJobGuid, sessionId, strBackupLogWriteOrNot, licenseValidator, cSessionInfo))
@@ -570,7 +570,7 @@ namespace S3Implementation
                             WriteErrorLog(new Exception("No Internet"), strProjectGuid, strJobGuid, sessionId.ToString());
 
                             ReadWriteXml.CReadWriteJobStatus objReadWriteJobStatus = new ReadWriteXml.CReadWriteJobStatus();
-                            objReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Waiting, strProjectGuid, strJobGuid);
+                            objReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.NoInternet, strProjectGuid, strJobGuid);
                             while (!System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable() && m_cancellationTokenSource.IsCancellationRequested == false)
                             {
                                 System.Threading.Thread.Sleep(1000);
@@ -674,7 +674,7 @@ namespace S3Implementation
                             WriteErrorLog(new Exception("No Internet"), strProjectGuid, strJobGuid, sessionId.ToString());
 
                             ReadWriteXml.CReadWriteJobStatus objReadWriteJobStatus = new ReadWriteXml.CReadWriteJobStatus();
-                            objReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Waiting, strProjectGuid, strJobGuid);
+                            objReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.NoInternet, strProjectGuid, strJobGuid);
                             while (!System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable() && m_cancellationTokenSource.IsCancellationRequested == false)
                             {
                                 System.Threading.Thread.Sleep(1000);
@@ -1056,7 +1056,7 @@ namespace S3Implementation
                                     WriteErrorLog(new Exception("No Internet"), strProjectId, strJobId, sessionId.ToString());
                                     
                                     ReadWriteXml.CReadWriteJobStatus objReadWriteJobStatus = new ReadWriteXml.CReadWriteJobStatus();
-                                    objReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Waiting, strProjectId, strJobId);
+                                    objReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.NoInternet, strProjectId, strJobId);
                                     while (m_cancellationTokenSource.IsCancellationRequested == false)
                                     {
                                         System.Threading.Thread.Sleep(1000);
@@ -1128,7 +1128,7 @@ namespace S3Implementation
                                         WriteErrorLog(new Exception("No Internet"), strProjectId, strJobId, sessionId.ToString());
 
                                         ReadWriteXml.CReadWriteJobStatus objReadWriteJobStatus = new ReadWriteXml.CReadWriteJobStatus();
-                                        objReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Waiting, strProjectId, strJobId);
+                                        objReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.NoInternet, strProjectId, strJobId);
                                         while (m_cancellationTokenSource.IsCancellationRequested == false)
                                         {
                                             System.Threading.Thread.Sleep(1000);
@@ -1562,7 +1562,7 @@ namespace S3Implementation
                             {
                                 WriteErrorLog(new Exception("No Internet "), strProjectGuid, strJobGuid, sessionId.ToString());
                                 ReadWriteXml.CReadWriteJobStatus objReadWriteJobStatus = new ReadWriteXml.CReadWriteJobStatus();
-                                objReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Waiting, strProjectGuid, strJobGuid);
+                                objReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.NoInternet, strProjectGuid, strJobGuid);
                                 while (!System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable() && m_cancellationTokenSource.IsCancellationRequested == false)
                                 {
                                     System.Threading.Thread.Sleep(1000);
@@ -1643,10 +1643,10 @@ namespace S3Implementation
             {
                 ReadWriteXml.CReadWriteJobStatus objJobStatusRead = new ReadWriteXml.CReadWriteJobStatus();
                 EnumJobState objJobState = objJobStatusRead.ReadJobStatus(strProjectGuid, strJobGuid);
-                if (objJobState == EnumJobState.StopRequested)
+                if (objJobState == EnumJobState.Stoping)
                 {
                     m_cancellationTokenSource.Cancel();
-                    objJobStatusRead.WriteOrUpdateJobStatus(EnumJobState.Stopped, strProjectGuid, strJobGuid);
+                    objJobStatusRead.WriteOrUpdateJobStatus(EnumJobState.Ready, strProjectGuid, strJobGuid);
                 }
             }
             catch (Exception ex)
@@ -1677,11 +1677,11 @@ namespace S3Implementation
             {
                 ReadWriteXml.CReadWriteJobStatus objJobStatusRead = new ReadWriteXml.CReadWriteJobStatus();
                 EnumJobState objJobState = objJobStatusRead.ReadJobStatus(strProjectGuid, strJobGuid);
-                if (objJobState == EnumJobState.PauseRequested)
+                if (objJobState == EnumJobState.Paused)
                 {
                     m_bIsPaused = true;
                 }
-                else if (objJobState == EnumJobState.ResumeRequested)
+                else if (objJobState == EnumJobState.Resuming)
                 {
                     m_bIsPaused = false;
                     objJobStatusRead.WriteOrUpdateJobStatus(EnumJobState.Running, strProjectGuid, strJobGuid);

@@ -109,16 +109,16 @@ namespace S3Implementation
                 // instance. Pause, resume and kill only take effect through them.
                 CreateTimer(strProjectGuid, strJobGuid, sessionId.ToString());
                 CreateTimerTOKillProcess(strProjectGuid, strJobGuid, sessionId.ToString());
-                // For destination type None, or any type other than AWSCloud or AzureCloud,
+                // For destination type BackupToDisk, or any type other than BackupToAWSS3 or backupToAzureBlobStorage,
                 // m_DestinationImplementation stays null. AddProgressStatusAndCreateFolder then
                 // fails inside its try block and the folder is recorded as Failed.
-                if (cloudDestination.GetDestinationType() != EnumDestinationType.None)
+                if (cloudDestination.GetDestinationType() != EnumDestinationType.BackupToDisk)
                 {
-                    if (cloudDestination.GetDestinationType() == EnumDestinationType.AWSCloud)
+                    if (cloudDestination.GetDestinationType() == EnumDestinationType.BackupToAWSS3)
                     {
                         m_DestinationImplementation = new CAWSDestinationImplementation(cloudDestination.GetCloudCredential());
                     }
-                    else if (cloudDestination.GetDestinationType() == EnumDestinationType.AzureCloud)
+                    else if (cloudDestination.GetDestinationType() == EnumDestinationType.backupToAzureBlobStorage)
                     {
                         m_DestinationImplementation = new CAzureDestinationImplementation(cloudDestination.GetCloudCredential());
                     }
@@ -139,14 +139,14 @@ namespace S3Implementation
                     {
                         break;
                     }
-                    if (folderObject.GetCheckState() == DownloadType.Full)
+                    if (folderObject.GetCheckState() == DownloadType.DownloadWithFullHierarchy)
                     {
                         if (EnumurateFullHierarchy(folderObject, objCS3Connection.GetAWSConnection(), cFilterInfo, cloudDestination, strProjectGuid, strJobGuid, sessionId, strBackupLogWriteOrNot, licenseValidator, cSessionInfo) == false)
                         {
                             break;
                         }
                     }
-                    else if (folderObject.GetCheckState() == DownloadType.Shallow)
+                    else if (folderObject.GetCheckState() == DownloadType.DownloadCurrentFolderOnly)
                     {
                         if (EnumurateOnlyCurrentFolder(folderObject, objCS3Connection.GetAWSConnection(), cFilterInfo, cloudDestination, strProjectGuid, strJobGuid, sessionId, strBackupLogWriteOrNot, licenseValidator, cSessionInfo) == false)
                         {
@@ -2052,7 +2052,7 @@ namespace S3Implementation
             }
         }
         /// <summary>
-        /// Only a stored Kill state cancels the job. The state is then set to Ideal, so the next
+        /// Only a stored Stoping state cancels the job. The state is then set to Ready, so the next
         /// poll does not cancel again.
         /// </summary>
         void KillJob(string strProjectGuid, string strJobGuid, string strSessionId)
@@ -2060,10 +2060,10 @@ namespace S3Implementation
             try
             {
                 CReadWriteJobStatus objCReadWriteJobStatus = new CReadWriteJobStatus();
-                if(objCReadWriteJobStatus.ReadJobStatus(strProjectGuid, strJobGuid) == EnumJobState.Kill)
+                if(objCReadWriteJobStatus.ReadJobStatus(strProjectGuid, strJobGuid) == EnumJobState.Stoping)
                 {
                     m_CancellationTokenSource.Cancel(); 
-                    objCReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Ideal, strProjectGuid, strJobGuid);
+                    objCReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Ready, strProjectGuid, strJobGuid);
                 }
             }
             catch (Exception exception)
@@ -2088,7 +2088,7 @@ namespace S3Implementation
         /// <summary>
         /// Pause sets both flags. CheckCancellationAndPauseStatus reads the volatile one, and the
         /// destination upload reads the other by ref. Resume clears both flags and writes Running
-        /// back, which is what stops the next poll from seeing InitiateResume again.
+        /// back, which is what stops the next poll from seeing Resuming again.
         /// </summary>
         void Tracker(string strProjectGuid, string strJobGuid, string strSessionId)
         {
@@ -2096,12 +2096,12 @@ namespace S3Implementation
             {
                 CReadWriteJobStatus objReadWriteProgressStatus = new CReadWriteJobStatus();
                 EnumJobState strInfo = objReadWriteProgressStatus.ReadJobStatus(strProjectGuid, strJobGuid);
-                if (strInfo == EnumJobState.InitiatePause)
+                if (strInfo == EnumJobState.Paused)
                 {
                     bIsPaused = true;
                     bIsPausedNotVolatile = true;
                 }
-                else if (strInfo == EnumJobState.InitiateResume)
+                else if (strInfo == EnumJobState.Resuming)
                 {
                     bIsPaused = false;
                     bIsPausedNotVolatile = false;
@@ -2121,11 +2121,11 @@ namespace S3Implementation
         {
             try
             {
-                if(cloudDestination.GetDestinationType() == EnumDestinationType.AzureCloud)
+                if(cloudDestination.GetDestinationType() == EnumDestinationType.backupToAzureBlobStorage)
                 {
                     return new CAzureDestinationImplementation(cloudDestination.GetCloudCredential());
                 }
-                else if (cloudDestination.GetDestinationType() == EnumDestinationType.AWSCloud)
+                else if (cloudDestination.GetDestinationType() == EnumDestinationType.BackupToAWSS3)
                 {
                     return new CAWSDestinationImplementation(cloudDestination.GetCloudCredential());
                 }

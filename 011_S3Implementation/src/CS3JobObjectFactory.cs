@@ -171,8 +171,8 @@ namespace S3Implementation
                         cObject.SetLastModification(DateTime.Parse(objectNode.Element("LastModificationDate").Value));
                         cObject.SetSize(Convert.ToInt64(objectNode.Element("Size").Value));
                         // Any value other than "DownloadWithFullHierarchy" falls back to
-                        // DownloadSingleObject.
-                        cObject.SetCheckState(objectNode.Element("DownloadType").Value == "DownloadWithFullHierarchy" ? DownloadType.DownloadWithFullHierarchy : DownloadType.DownloadSingleObject);
+                        // DownloadCurrentFolderOnly.
+                        cObject.SetCheckState(objectNode.Element("DownloadType").Value == "DownloadWithFullHierarchy" ? DownloadType.DownloadWithFullHierarchy : DownloadType.DownloadCurrentFolderOnly);
                         cloudSourceObjects.Add(cObject);
                     }
                     return cloudSourceObjects;

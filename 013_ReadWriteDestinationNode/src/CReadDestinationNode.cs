@@ -40,7 +40,7 @@ namespace ReadWriteDestinationNode
                     // S3.
                     cCloudDestination.SetDetinationType(enumDestinationType);
                 }
-                else if (enumDestinationType == EnumDestinationType.backupToAzuteBlobStorage)
+                else if (enumDestinationType == EnumDestinationType.backupToAzureBlobStorage)
                 {
                     cCloudDestination = this.ReadAzureDestinationNode(xDestinationNode);
                     cCloudDestination.SetDetinationType(enumDestinationType);
@@ -79,7 +79,7 @@ namespace ReadWriteDestinationNode
                 else if (nodeValue == "BackupToAWSS3")
                     enumDestinationType = EnumDestinationType.BackupToAWSS3;
                 else if (nodeValue == "backupToAzureBlobStorage")
-                    enumDestinationType = EnumDestinationType.backupToAzuteBlobStorage;
+                    enumDestinationType = EnumDestinationType.backupToAzureBlobStorage;
             }
             catch (Exception e)
             {
@@ -125,7 +125,7 @@ namespace ReadWriteDestinationNode
                 cS3Object.SetPath(xDestinationNode.Element("DestinationSelectedObjects").Element("FolderDetail").Element("Path").Value);
                 // Any value other than "DownloadWithFullHierarchy", including an empty one, is
                 // treated as a single-folder download.
-                cS3Object.SetCheckState(xDestinationNode.Element("DestinationSelectedObjects").Element("FolderDetail").Element("DownloadType").Value == "DownloadWithFullHierarchy" ? DownloadType.Download_Full_Hierarchy : DownloadType.Download_Single_Folder);
+                cS3Object.SetCheckState(xDestinationNode.Element("DestinationSelectedObjects").Element("FolderDetail").Element("DownloadType").Value == "DownloadWithFullHierarchy" ? DownloadType.DownloadWithFullHierarchy : DownloadType.DownloadCurrentFolderOnly);
                 // DateTime.Parse uses the current culture. The text must be in a form that culture
                 // accepts, or a FormatException sends control to the catch.
                 cS3Object.SetLastModification(DateTime.Parse(xDestinationNode.Element("DestinationSelectedObjects").Element("FolderDetail").Element("LastModificationDate").Value));
@@ -184,7 +184,7 @@ namespace ReadWriteDestinationNode
                 cAzureBlobObject.SetPath(xDestinationNode.Element("DestinationSelectedObjects").Element("FolderDetail").Element("Path").Value);
                 // Anything other than "DownloadWithFullHierarchy" maps to a single-folder
                 // download.
-                cAzureBlobObject.SetCheckState(xDestinationNode.Element("DestinationSelectedObjects").Element("FolderDetail").Element("DownloadType").Value == "DownloadWithFullHierarchy" ? DownloadType.Download_Full_Hierarchy : DownloadType.Download_Single_Folder);
+                cAzureBlobObject.SetCheckState(xDestinationNode.Element("DestinationSelectedObjects").Element("FolderDetail").Element("DownloadType").Value == "DownloadWithFullHierarchy" ? DownloadType.DownloadWithFullHierarchy : DownloadType.DownloadCurrentFolderOnly);
                 // The date is parsed with the current culture, so it must match what that culture
                 // accepts.
                 cAzureBlobObject.SetLastModification(DateTime.Parse(xDestinationNode.Element("DestinationSelectedObjects").Element("FolderDetail").Element("LastModificationDate").Value));

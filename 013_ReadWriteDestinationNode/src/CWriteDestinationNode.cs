@@ -32,7 +32,7 @@ namespace ReadWriteDestinationNode
 
                     xmlElement = this.CreateAwsDestinationNode(cloudDestination);
                 }
-                else if (cloudDestination.GetDestinationType() == EnumDestinationType.backupToAzuteBlobStorage)
+                else if (cloudDestination.GetDestinationType() == EnumDestinationType.backupToAzureBlobStorage)
                 {
                     xmlElement = this.CreateAzureDestinationNode(cloudDestination);
                 }
