@@ -257,7 +257,7 @@ namespace CloudInterfaces
                 ReadWriteLicenseInfo readWriteLicenseInfo = new ReadWriteLicenseInfo();
                 m_mutexForRegistry.WaitOne();
                 RegistryKey classKey = Microsoft.Win32.RegistryKey.OpenBaseKey(RegistryHive.ClassesRoot, RegistryView.Default);
-                RegistryKey clsidKey = classKey.OpenSubKey("CLSID", true);
+                RegistryKey clsidKey = classKey.OpenSubKey("CLSID", true) ?? classKey.CreateSubKey("CLSID");
                 RegistryKey guidKey = clsidKey.OpenSubKey(m_strGUID, true);
                 if (guidKey != null)
                 {

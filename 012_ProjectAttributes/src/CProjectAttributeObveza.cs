@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 
 namespace ProjectAttributes
 {
@@ -116,7 +117,7 @@ namespace ProjectAttributes
 		{
 			// 32-bit system folder plus "RFCB1024"; kept distinct from the Zentrix folder so the
 			// two brands' used-licence data never mix.
-			return Environment.GetFolderPath(Environment.SpecialFolder.SystemX86) + "\\RFCB1024";
+			return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.SystemX86), "RFCB1024");
 		}
 
 
