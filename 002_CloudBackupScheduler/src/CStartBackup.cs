@@ -178,11 +178,11 @@ namespace CloudBackupScheduler
             {
                 ReadWriteXml.CReadWriteJobStatus objReadJobStatus = new ReadWriteXml.CReadWriteJobStatus();
                 CloudInterfaces.EnumJobState enumJobStatus = objReadJobStatus.ReadJobStatus(strProjectGuid, strJobGuid);
-                if (enumJobStatus == CloudInterfaces.EnumJobState.Pause)
+                if (enumJobStatus == CloudInterfaces.EnumJobState.Paused)
                 {
                     bIsPaused = true;
                 }
-                else if (enumJobStatus == CloudInterfaces.EnumJobState.Resume)
+                else if (enumJobStatus == CloudInterfaces.EnumJobState.Resuming)
                 {
                     bIsPaused = false;
                     objReadJobStatus.WriteOrUpdateJobStatus(CloudInterfaces.EnumJobState.Running, strProjectGuid, strJobGuid);
@@ -323,7 +323,7 @@ namespace CloudBackupScheduler
             listModuleName.Add(objAttributes.GetDropboxModuleName());
             listModuleName.Add(objAttributes.GetAzureBlobModuleName());
             IObveZaLicensing objObveZaLicensing = new CObveZaLicensing();
-            objObveZaLicensing.WriteLicenseXML(listModuleName, objAttributes.GetMessageTitle(), objAttributes.GetIconIndex());
+            objObveZaLicensing.WriteLicenseXML(listModuleName, objAttributes.GetMessageTitle(), (int)objAttributes.GetIconIndex());
         }
 
         /// <summary>
@@ -376,13 +376,13 @@ namespace CloudBackupScheduler
                 }
                 // For a local drive, a timestamped subfolder is added. For example, "D:\Backups"
                 // becomes "D:\Backups\BoxBackup-5-3-<year>-9-7-3".
-                if (objDestination.GetDestinationType() == EnumDestinationType.LocalDrive)
+                if (objDestination.GetDestinationType() == EnumDestinationType.BackupToDisk)
                 {
                     string strDestiPath1 = objDestination.GetDestinationPath();
                     strDestiPath1 = Path.Combine(strDestiPath1, "BoxBackup-" + strCurrentDateTime);
                     objDestination.SetDestinationPath(strDestiPath1);
                 }
-                else if (objDestination.GetDestinationType() == EnumDestinationType.WasabiCloudStorage)
+                else if (objDestination.GetDestinationType() == EnumDestinationType.backupToAzureBlobStorage)
                 {
                     string strDestiPath1 = objDestination.GetDestinationPath();
                     // Everything after the first ':' is the bucket path. For example,
@@ -390,7 +390,7 @@ namespace CloudBackupScheduler
                     // "store:bucket/dir/boxbackup-<time>". If there is no ':', IndexOf returns -1,
                     // so the whole string counts as the bucket path and the prefix is empty.
                     string bucketPath = strDestiPath1.Substring(strDestiPath1.IndexOf(':') + 1);
-                    // Wasabi folder names are in lower case here. The other cloud branch below
+                    // Azure folder names are in lower case here. The other cloud branch below
                     // uses the mixed-case "BoxBackup-" form.
                     var strDestiPath = strDestiPath1.Substring(0, strDestiPath1.Length - bucketPath.Length) + bucketPath +"/boxbackup-"+ strCurrentDateTime;
                     objDestination.SetDestinationPath(strDestiPath);
@@ -422,13 +422,13 @@ namespace CloudBackupScheduler
                 }
                 // Only local-drive engines receive bIsPaused and the cancellation token.
                 // Cloud-destination engines get the temp path instead.
-                if (objDestination.GetDestinationType() == EnumDestinationType.LocalDrive)
+                if (objDestination.GetDestinationType() == EnumDestinationType.BackupToDisk)
                 {
                     CBoxBackupEngine objBoxBackupEngine = new CBoxBackupEngine();
                     objBoxBackupEngine.StartBackup(cConn, lstSources, objMigrationFilter, objDestination.GetDestinationPath(), strProjectGuid, strJobGuid, Convert.ToInt32(strSessionId), ref bIsPaused, strBackupLogWriteOrNot, m_cLicenseValidator, m_cancellationTokenSource, ref m_strErrorMsg, cSessionInfo);
                 }
 
-                else if (objDestination.GetDestinationType() == EnumDestinationType.WasabiCloudStorage || objDestination.GetDestinationType() == EnumDestinationType.AWSS3)
+                else if (objDestination.GetDestinationType() == EnumDestinationType.backupToAzureBlobStorage || objDestination.GetDestinationType() == EnumDestinationType.BackupToAWSS3)
                 {
                     CBoxBackupEngineForCloudDestination objBoxBackupEngine = new CBoxBackupEngineForCloudDestination();
                     objBoxBackupEngine.StartBackup(cConn, lstSources, objMigrationFilter, objDestination, strProjectGuid, strJobGuid, Convert.ToInt32(strSessionId), strBackupLogWriteOrNot, m_cLicenseValidator, ref m_strErrorMsg, cSessionInfo, strTemppPath);
@@ -488,13 +488,13 @@ namespace CloudBackupScheduler
                     m_strErrorMsg = "Failed";
                     return false;
                 }
-                if (objDestination.GetDestinationType() == EnumDestinationType.LocalDrive)
+                if (objDestination.GetDestinationType() == EnumDestinationType.BackupToDisk)
                 {
                     string strDestiPath1 = objDestination.GetDestinationPath();
                     strDestiPath1 = Path.Combine(strDestiPath1, "DropBoxBackup-" + strCurrentDateTime);
                     objDestination.SetDestinationPath(strDestiPath1);
                 }
-                else if (objDestination.GetDestinationType() == EnumDestinationType.WasabiCloudStorage)
+                else if (objDestination.GetDestinationType() == EnumDestinationType.backupToAzureBlobStorage)
                 {
                     string strDestiPath1 = objDestination.GetDestinationPath();
                     string bucketPath = strDestiPath1.Substring(strDestiPath1.IndexOf(':') + 1);
@@ -529,13 +529,13 @@ namespace CloudBackupScheduler
                     strErrMsg = "License Limit Exceeded";
                     return false;
                 }
-                if (objDestination.GetDestinationType() == EnumDestinationType.LocalDrive)
+                if (objDestination.GetDestinationType() == EnumDestinationType.BackupToDisk)
                 {
                     CDropBoxBackupEngine objCDropBoxBackupEngine = new CDropBoxBackupEngine();
                     objCDropBoxBackupEngine.StartBackup(cConn, lstSources, objMigrationFilter, objDestination.GetDestinationPath(), strProjectGuid, strJobGuid, Convert.ToInt32(strSessionId), ref bIsPaused, strBackupLogWriteOrNot, m_cLicenseValidator, m_cancellationTokenSource, ref strErrMsg, cSessionInfo);
                 }
 
-                else if (objDestination.GetDestinationType() == EnumDestinationType.WasabiCloudStorage || objDestination.GetDestinationType() == EnumDestinationType.AWSS3)
+                else if (objDestination.GetDestinationType() == EnumDestinationType.backupToAzureBlobStorage || objDestination.GetDestinationType() == EnumDestinationType.BackupToAWSS3)
                 {
                     CDropBoxBackupEngineForCloudDestination objCDropBoxBackupEngine = new CDropBoxBackupEngineForCloudDestination();
                     objCDropBoxBackupEngine.StartBackup(cConn, lstSources, objMigrationFilter, objDestination, strProjectGuid, strJobGuid, Convert.ToInt32(strSessionId), strBackupLogWriteOrNot, m_cLicenseValidator, ref m_strErrorMsg, cSessionInfo, strTemppPath);
@@ -596,13 +596,13 @@ namespace CloudBackupScheduler
                         m_strErrorMsg = "Failed";
                         return false;
                     }
-                    if (objDestination.GetDestinationType() == EnumDestinationType.LocalDrive)
+                    if (objDestination.GetDestinationType() == EnumDestinationType.BackupToDisk)
                     {
                         string strDestiPath1 = objDestination.GetDestinationPath();
                         strDestiPath1 = Path.Combine(strDestiPath1, "AWSBackup-" + strCurrentDateTime);
                         objDestination.SetDestinationPath(strDestiPath1);
                     }
-                    else if(objDestination.GetDestinationType()==EnumDestinationType.WasabiCloudStorage)
+                    else if(objDestination.GetDestinationType()==EnumDestinationType.backupToAzureBlobStorage)
                     {
                         string strDestiPath1 = objDestination.GetDestinationPath();
                         string bucketPath = strDestiPath1.Substring(strDestiPath1.IndexOf(':') + 1);
@@ -636,13 +636,13 @@ namespace CloudBackupScheduler
                         strErrMsg = "License Limit Exceeded";
                         return false;
                     }
-                    if (objDestination.GetDestinationType() == EnumDestinationType.LocalDrive)
+                    if (objDestination.GetDestinationType() == EnumDestinationType.BackupToDisk)
                     {
                         CS3BackupEngine objS3BackupEngine = new CS3BackupEngine();
                         objS3BackupEngine.StartBackup(cS3Conn, lstSources, objMigrationFilter, objDestination.GetDestinationPath(), strProjectGuid, strJobGuid, Convert.ToInt32(strSessionId), ref bIsPaused, strBackupLogWriteOrNot, m_cLicenseValidator, m_cancellationTokenSource, ref strErrMsg, cSessionInfo);
                     }
 
-                    else if (objDestination.GetDestinationType() == EnumDestinationType.WasabiCloudStorage || objDestination.GetDestinationType() == EnumDestinationType.AWSS3)
+                    else if (objDestination.GetDestinationType() == EnumDestinationType.backupToAzureBlobStorage || objDestination.GetDestinationType() == EnumDestinationType.BackupToAWSS3)
                     {
                         CS3BackupEngineForCloudDestination objS3BackupEngine = new CS3BackupEngineForCloudDestination();
                         objS3BackupEngine.StartBackup(cS3Conn, lstSources, objMigrationFilter, objDestination, strProjectGuid, strJobGuid, Convert.ToInt32(strSessionId), strBackupLogWriteOrNot, m_cLicenseValidator, ref m_strErrorMsg, cSessionInfo, strTemppPath);
@@ -709,13 +709,13 @@ namespace CloudBackupScheduler
                     m_strErrorMsg = "Failed";
                     return false;
                 }
-                if (objDestination.GetDestinationType() == EnumDestinationType.LocalDrive)
+                if (objDestination.GetDestinationType() == EnumDestinationType.BackupToDisk)
                 {
                     string strDestiPath1 = objDestination.GetDestinationPath();
                     strDestiPath1 = Path.Combine(strDestiPath1, "AzureBlobStorageBackup-" + currentDateTime);
                     objDestination.SetDestinationPath(strDestiPath1);
                 }
-                else if (objDestination.GetDestinationType() == EnumDestinationType.WasabiCloudStorage)
+                else if (objDestination.GetDestinationType() == EnumDestinationType.backupToAzureBlobStorage)
                 {
                     string strDestiPath1 = objDestination.GetDestinationPath();
                     string bucketPath = strDestiPath1.Substring(strDestiPath1.IndexOf(':') + 1);
@@ -751,7 +751,7 @@ namespace CloudBackupScheduler
                     m_strErrorMsg = "License Limit Exceeded";
                     return false;
                 }
-                if (objDestination.GetDestinationType() == CloudInterfaces.EnumDestinationType.LocalDrive)
+                if (objDestination.GetDestinationType() == CloudInterfaces.EnumDestinationType.BackupToDisk)
                 {
                     CAzureBlobBackupEngine cAzureBlobBackupEngine = new CAzureBlobBackupEngine();
                     cAzureBlobBackupEngine.StartBackup(cAzureBlobConnection, lstSources, objMigrationFilter, objDestination.GetDestinationPath(), strProjectGuid, strJobGuid, Convert.ToInt32(strSessionId), ref bIsPaused, strBackupLogWriteOrNot, m_cLicenseValidator, m_cancellationTokenSource, ref m_strErrorMsg, cSessionInfo);
@@ -791,7 +791,7 @@ namespace CloudBackupScheduler
             try
             {
                 ReadWriteXml.CReadWriteJobStatus objREadWriteSttatusFile = new ReadWriteXml.CReadWriteJobStatus();
-                objREadWriteSttatusFile.WriteOrUpdateJobStatus(EnumJobState.Idle, strProjectGuid, strJobGuid);
+                objREadWriteSttatusFile.WriteOrUpdateJobStatus(EnumJobState.Ready, strProjectGuid, strJobGuid);
                 CReadWriteJobHistory objXmlProjectWriter = new CReadWriteJobHistory();
                 CBackupSession objBackupSession = new CBackupSession();
                 objBackupSession.StartDateTime = strStartTime;
@@ -870,10 +870,10 @@ namespace CloudBackupScheduler
             try
             {
                 ReadWriteXml.CReadWriteJobStatus objREadWriteSttatusFile = new ReadWriteXml.CReadWriteJobStatus();
-                if (objREadWriteSttatusFile.ReadJobStatus(strProjectGuid, strJobGuid) == CloudInterfaces.EnumJobState.Stopping)
+                if (objREadWriteSttatusFile.ReadJobStatus(strProjectGuid, strJobGuid) == CloudInterfaces.EnumJobState.Stoping)
                 {
                     m_cancellationTokenSource.Cancel();
-                    objREadWriteSttatusFile.WriteOrUpdateJobStatus(CloudInterfaces.EnumJobState.Idle, strProjectGuid, strJobGuid);
+                    objREadWriteSttatusFile.WriteOrUpdateJobStatus(CloudInterfaces.EnumJobState.Ready, strProjectGuid, strJobGuid);
                 }
             }
             catch (System.Exception exp)

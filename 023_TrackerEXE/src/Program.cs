@@ -81,11 +81,11 @@ namespace TrackerEXE
                             // the outer catch logs and the worker is never started.
                             strScheduleType= strSplitInputs[3];
 
-                            // The argument string opens with a double quote that is never closed,
+                            // The argument string is enclosed in double quotes,
                             // so the worker receives the comma-joined values as one argument; keep
                             // the order project, job, session, exe path, schedule type, since the
                             // worker splits on commas.
-                            Process process = Process.Start(System.IO.Path.Combine(tempPath, "CloudBackupScheduler.exe"), "\"" + strProjectGuid + "," + strJobGuid + "," + strSessionId + "," + strExePath + "," + strScheduleType);
+                            Process process = Process.Start(System.IO.Path.Combine(tempPath, "CloudBackupScheduler.exe"), "\"" + strProjectGuid + "," + strJobGuid + "," + strSessionId + "," + strExePath + "," + strScheduleType + "\"");
 
                             process.WaitForExit();
 
@@ -159,7 +159,7 @@ namespace TrackerEXE
         {
             try
             {
-                if (exitCode == 1)
+                if (exitCode != 0)
                 {
 
                     // Append new entry into session details.
