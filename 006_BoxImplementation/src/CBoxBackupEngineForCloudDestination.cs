@@ -68,11 +68,11 @@ namespace BoxImplementation
                 // honoured from the first folder on.
                 CreateTimer(strProjectGuid, strJobGuid, sessionId.ToString());
                 CreateTimerTOKillProcess(strProjectGuid, strJobGuid, sessionId.ToString());
-                if (cloudDestination.GetDestinationType() != EnumDestinationType.Local)
+                if (cloudDestination.GetDestinationType() != EnumDestinationType.BackupToDisk)
                 {
-                    if (cloudDestination.GetDestinationType() == EnumDestinationType.AWS_S3)
+                    if (cloudDestination.GetDestinationType() == EnumDestinationType.BackupToAWSS3)
                         m_DestinationImplementation = new CAWSDestinationImplementation(cloudDestination.GetCloudCredential());
-                    else if (cloudDestination.GetDestinationType() == EnumDestinationType.Azure)
+                    else if (cloudDestination.GetDestinationType() == EnumDestinationType.backupToAzureBlobStorage)
                         m_DestinationImplementation = new CAzureDestinationImplementation(cloudDestination.GetCloudCredential());
                 }
                 CBoxConnection cBoxConnection = (CBoxConnection)boxConnection;
@@ -109,13 +109,13 @@ namespace BoxImplementation
                     if (bIsUserClient)
                     {
                         BoxClient userClient = cBoxConnection.GetUserClient(strUserId);
-                        if (cObject.GetCheckState() == DownloadType.Full)
+                        if (cObject.GetCheckState() == DownloadType.DownloadWithFullHierarchy)
                         {
                             if (!EnumurateFullHierarchy(cObject, userClient, cFilterInfo, cloudDestination, strProjectGuid, strJobGuid, sessionId, strBackupLogWriteOrNot, licenseValidator, cSessionInfo))
                                 break;
                         }
 
-                        else if (cObject.GetCheckState() == DownloadType.CurrentFolderOnly)
+                        else if (cObject.GetCheckState() == DownloadType.DownloadCurrentFolderOnly)
                         {
                             if (!EnumurateOnlyCurrentFolder(cObject, userClient, cFilterInfo, cloudDestination, strProjectGuid, strJobGuid, sessionId, strBackupLogWriteOrNot, licenseValidator, cSessionInfo))
                                 break;
@@ -568,11 +568,11 @@ namespace BoxImplementation
                                 WriteErrorLog(new Exception("No Internet"), strProjectGuid, strJobGuid, sessionId.ToString());
                                 CReadWriteJobStatus objJobState = new CReadWriteJobStatus();
 
-                                objJobState.WriteOrUpdateJobStatus(EnumJobState.NetWorkNotAvilable, strProjectGuid, strJobGuid);
+                                objJobState.WriteOrUpdateJobStatus(EnumJobState.NoInternet, strProjectGuid, strJobGuid);
                                 while (!NetworkInterface.GetIsNetworkAvailable() && !m_cancellationTokenSource.IsCancellationRequested)
                                     Thread.Sleep(1000);
                                 WriteErrorLog(new Exception("Internet Avilable"), strProjectGuid, strJobGuid, sessionId.ToString());
-                                objJobState.WriteOrUpdateJobStatus(EnumJobState.InProgress, strProjectGuid, strJobGuid);
+                                objJobState.WriteOrUpdateJobStatus(EnumJobState.Running, strProjectGuid, strJobGuid);
                                 ++iRetryCount;
                                 bIsErrorInFileDetail = true;
                             }
@@ -658,11 +658,11 @@ namespace BoxImplementation
                             WriteErrorLog(new Exception("No Internet"), strProjectGuid, strJobGuid, sessionId.ToString());
                             CReadWriteJobStatus objJobState = new CReadWriteJobStatus();
 
-                            objJobState.WriteOrUpdateJobStatus(EnumJobState.NetWorkNotAvilable, strProjectGuid, strJobGuid);
+                            objJobState.WriteOrUpdateJobStatus(EnumJobState.NoInternet, strProjectGuid, strJobGuid);
                             while (!NetworkInterface.GetIsNetworkAvailable() && !m_cancellationTokenSource.IsCancellationRequested)
                                 Thread.Sleep(1000);
                             WriteErrorLog(new Exception("Internet Avilable"), strProjectGuid, strJobGuid, sessionId.ToString());
-                            objJobState.WriteOrUpdateJobStatus(EnumJobState.InProgress, strProjectGuid, strJobGuid);
+                            objJobState.WriteOrUpdateJobStatus(EnumJobState.Running, strProjectGuid, strJobGuid);
                             ++iRetryCount;
                             bIsErrorInFileDetail = true;
                         }
@@ -708,11 +708,11 @@ namespace BoxImplementation
                             WriteErrorLog(new Exception("No Internet"), strProjectGuid, strJobGuid, sessionId.ToString());
                             CReadWriteJobStatus objJobState = new CReadWriteJobStatus();
 
-                            objJobState.WriteOrUpdateJobStatus(EnumJobState.NetWorkNotAvilable, strProjectGuid, strJobGuid);
+                            objJobState.WriteOrUpdateJobStatus(EnumJobState.NoInternet, strProjectGuid, strJobGuid);
                             while (!NetworkInterface.GetIsNetworkAvailable() && !m_cancellationTokenSource.IsCancellationRequested)
                                 Thread.Sleep(1000);
                             WriteErrorLog(new Exception("Internet Avilable"), strProjectGuid, strJobGuid, sessionId.ToString());
-                            objJobState.WriteOrUpdateJobStatus(EnumJobState.InProgress, strProjectGuid, strJobGuid);
+                            objJobState.WriteOrUpdateJobStatus(EnumJobState.Running, strProjectGuid, strJobGuid);
                             ++iRetryCount;
                             bIsErrorInFileDetail = true;
                         }
@@ -1097,7 +1097,7 @@ namespace BoxImplementation
                                 WriteErrorLog(new Exception("No Internet"), strProjectGuid, strJobGuid, sessionId.ToString());
                                 CReadWriteJobStatus objJobState = new CReadWriteJobStatus();
 
-                                objJobState.WriteOrUpdateJobStatus(EnumJobState.NetWorkNotAvilable, strProjectGuid, strJobGuid);
+                                objJobState.WriteOrUpdateJobStatus(EnumJobState.NoInternet, strProjectGuid, strJobGuid);
                                 while (!m_cancellationTokenSource.IsCancellationRequested)
                                 {
                                     Thread.Sleep(1000);
@@ -1105,7 +1105,7 @@ namespace BoxImplementation
                                         break;
                                 }
                                 WriteErrorLog(new Exception("Internet Avilable"), strProjectGuid, strJobGuid, sessionId.ToString());
-                                objJobState.WriteOrUpdateJobStatus(EnumJobState.InProgress, strProjectGuid, strJobGuid);
+                                objJobState.WriteOrUpdateJobStatus(EnumJobState.Running, strProjectGuid, strJobGuid);
                             }
                             WriteErrorLog(new Exception("Error While Getting Stream or Copying Stream  to File " + cloudDestination.GetDestinationPath() + " " +
                                                         string.Format("from 0 to {0} and Retry count {1}", fileSize, iRetryCount)), strProjectGuid, strJobGuid, sessionId.ToString());
@@ -1162,7 +1162,7 @@ namespace BoxImplementation
                                     WriteErrorLog(new Exception("No Internet"), strProjectGuid, strJobGuid, sessionId.ToString());
                                     CReadWriteJobStatus objJobState = new CReadWriteJobStatus();
 
-                                    objJobState.WriteOrUpdateJobStatus(EnumJobState.NetWorkNotAvilable, strProjectGuid, strJobGuid);
+                                    objJobState.WriteOrUpdateJobStatus(EnumJobState.NoInternet, strProjectGuid, strJobGuid);
                                     while (!m_cancellationTokenSource.IsCancellationRequested)
                                     {
                                         Thread.Sleep(1000);
@@ -1170,7 +1170,7 @@ namespace BoxImplementation
                                             break;
                                     }
                                     WriteErrorLog(new Exception("Internet Avilable"), strProjectGuid, strJobGuid, sessionId.ToString());
-                                    objJobState.WriteOrUpdateJobStatus(EnumJobState.InProgress, strProjectGuid, strJobGuid);
+                                    objJobState.WriteOrUpdateJobStatus(EnumJobState.Running, strProjectGuid, strJobGuid);
                                 }
                                 WriteErrorLog(new Exception("Error While Getting Stream or Copying Stream  to File " + cloudDestination.GetDestinationPath() + " " +
                                                         string.Format("from 0 to {0} and Retry count {1}", fileSize, iRetryCount)), strProjectGuid, strJobGuid, sessionId.ToString());
@@ -1358,11 +1358,11 @@ namespace BoxImplementation
                             WriteErrorLog(new Exception("No Internet"), strProjectGuid, strJobGuid, sessionId.ToString());
                             CReadWriteJobStatus objJobState = new CReadWriteJobStatus();
 
-                            objJobState.WriteOrUpdateJobStatus(EnumJobState.NetWorkNotAvilable, strProjectGuid, strJobGuid);
+                            objJobState.WriteOrUpdateJobStatus(EnumJobState.NoInternet, strProjectGuid, strJobGuid);
                             while (!NetworkInterface.GetIsNetworkAvailable() && !m_cancellationTokenSource.IsCancellationRequested)
                                 Thread.Sleep(1000);
                             WriteErrorLog(new Exception("Internet Avilable"), strProjectGuid, strJobGuid, sessionId.ToString());
-                            objJobState.WriteOrUpdateJobStatus(EnumJobState.InProgress, strProjectGuid, strJobGuid);
+                            objJobState.WriteOrUpdateJobStatus(EnumJobState.Running, strProjectGuid, strJobGuid);
                             ++iRetryCount;
                             bIsErrorInFileDetail = true;
                         }
@@ -1406,11 +1406,11 @@ namespace BoxImplementation
                             WriteErrorLog(new Exception("No Internet"), strProjectGuid, strJobGuid, sessionId.ToString());
                             CReadWriteJobStatus objJobState = new CReadWriteJobStatus();
 
-                            objJobState.WriteOrUpdateJobStatus(EnumJobState.NetWorkNotAvilable, strProjectGuid, strJobGuid);
+                            objJobState.WriteOrUpdateJobStatus(EnumJobState.NoInternet, strProjectGuid, strJobGuid);
                             while (!NetworkInterface.GetIsNetworkAvailable() && !m_cancellationTokenSource.IsCancellationRequested)
                                 Thread.Sleep(1000);
                             WriteErrorLog(new Exception("Internet Avilable"), strProjectGuid, strJobGuid, sessionId.ToString());
-                            objJobState.WriteOrUpdateJobStatus(EnumJobState.InProgress, strProjectGuid, strJobGuid);
+                            objJobState.WriteOrUpdateJobStatus(EnumJobState.Running, strProjectGuid, strJobGuid);
                             ++iRetryCount;
                             bIsErrorInFileDetail = true;
                         }
@@ -1806,10 +1806,10 @@ namespace BoxImplementation
                                 WriteErrorLog(new Exception("No Internet "), strProjectGuid, strJobGuid, sessionId.ToString());
                                 CReadWriteJobStatus objJobState = new CReadWriteJobStatus();
 
-                                objJobState.WriteOrUpdateJobStatus(EnumJobState.NetWorkNotAvilable, strProjectGuid, strJobGuid);
+                                objJobState.WriteOrUpdateJobStatus(EnumJobState.NoInternet, strProjectGuid, strJobGuid);
                                 while (!NetworkInterface.GetIsNetworkAvailable() && !m_cancellationTokenSource.IsCancellationRequested)
                                     Thread.Sleep(1000);
-                                objJobState.WriteOrUpdateJobStatus(EnumJobState.InProgress, strProjectGuid, strJobGuid);
+                                objJobState.WriteOrUpdateJobStatus(EnumJobState.Running, strProjectGuid, strJobGuid);
                                 WriteErrorLog(new Exception("Internet Avilable"), strProjectGuid, strJobGuid, sessionId.ToString());
                             }
                             WriteErrorLog(new Exception("Error while Getting Files And Folders of Folder " + destinationPath +
@@ -1887,12 +1887,12 @@ namespace BoxImplementation
             try
             {
                 CReadWriteJobStatus cReadWrite = new CReadWriteJobStatus();
-                // A Terminated job state cancels every loop that checks the token, and the state
-                // is reset to Idle so the request is handled once.
-                if (cReadWrite.ReadJobStatus(strProjectGuid, strJobGuid) == EnumJobState.Terminated)
+                // A Stoping job state cancels every loop that checks the token, and the state
+                // is reset to Ready so the request is handled once.
+                if (cReadWrite.ReadJobStatus(strProjectGuid, strJobGuid) == EnumJobState.Stoping)
                 {
                     m_cancellationTokenSource.Cancel();
-                    cReadWrite.WriteOrUpdateJobStatus(EnumJobState.Idle, strProjectGuid, strJobGuid);
+                    cReadWrite.WriteOrUpdateJobStatus(EnumJobState.Ready, strProjectGuid, strJobGuid);
                 }
             }
             catch (Exception ex)
@@ -1928,13 +1928,13 @@ namespace BoxImplementation
                     // ref, which a volatile field cannot be passed as.
                     this.bisPausedNotVolatile = true;
                 }
-                else if (jobState == EnumJobState.Running)
+                else if (jobState == EnumJobState.Resuming)
                 {
                     this.bIsPaused = false;
                     this.bisPausedNotVolatile = false;
-                    // Running is turned into InProgress right away, so the resume is handled once
+                    // Resuming is turned into Running right away, so the resume is handled once
                     // and later polls leave the flags alone.
-                    cReadWrite.WriteOrUpdateJobStatus(EnumJobState.InProgress, strProjectGuid, strJobGuid);
+                    cReadWrite.WriteOrUpdateJobStatus(EnumJobState.Running, strProjectGuid, strJobGuid);
                 }
             }
             catch (Exception ex)
@@ -1949,9 +1949,9 @@ namespace BoxImplementation
         {
             try
             {
-                if (cloudDestination.GetDestinationType() == EnumDestinationType.Azure)
+                if (cloudDestination.GetDestinationType() == EnumDestinationType.backupToAzureBlobStorage)
                     return new CAzureDestinationImplementation(cloudDestination.GetCloudCredential());
-                else if (cloudDestination.GetDestinationType() == EnumDestinationType.AWS_S3)
+                else if (cloudDestination.GetDestinationType() == EnumDestinationType.BackupToAWSS3)
                     return new CAWSDestinationImplementation(cloudDestination.GetCloudCredential());
 
             }

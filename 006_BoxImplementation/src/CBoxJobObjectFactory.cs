@@ -176,7 +176,7 @@ namespace BoxImplementation
 						cBoxObject.SetLastModification(DateTime.Parse(node.Element("LastModificationDate").Value));
 						cBoxObject.SetSize(Convert.ToInt64(node.Element("Size").Value));
 						//B#446
-						cBoxObject.SetCheckState(node.Element("DownloadType").Value == "DownloadWithFullHierarchy" ? DownloadType.DownloadWithFullHierarchy : DownloadType.DownloadWithoutFullHierarchy);
+						cBoxObject.SetCheckState(node.Element("DownloadType").Value == "DownloadWithFullHierarchy" ? DownloadType.DownloadWithFullHierarchy : DownloadType.DownloadCurrentFolderOnly);
 
 						listSelectedCloudObjects.Add(cBoxObject);
 					}

@@ -94,13 +94,13 @@ namespace BoxClasses
                     if (bIsConnected)
                     {
                         Box.V2.BoxClient userClient = cBoxConnect.GetUserClient(strUserId);
-                        if (selectedFolder.GetCheckState() == DownloadType.FullHierarchy)
+                        if (selectedFolder.GetCheckState() == DownloadType.DownloadWithFullHierarchy)
                         {
                             //process All Entities
                             if (!EnumurateFullHierarchy(selectedFolder, userClient, cFilterInfo, destinationPath, strProjectGuid, strJobGuid, sessionId, strBackupLogWriteOrNot, licenseValidator, cSessionInfo))
                                 break;
                         }
-                        else if (selectedFolder.GetCheckState() == DownloadType.OnlyCurrentFolder)
+                        else if (selectedFolder.GetCheckState() == DownloadType.DownloadCurrentFolderOnly)
                         {
                             if (!EnumurateOnlyCurrentFolder(selectedFolder, userClient, cFilterInfo, destinationPath, strProjectGuid, strJobGuid, sessionId, strBackupLogWriteOrNot, licenseValidator, cSessionInfo))
                                 break;
@@ -2198,12 +2198,12 @@ namespace BoxClasses
                 var jobStatus = new CReadWriteJobStatus();
                 var Status = jobStatus.ReadJobStatus(strProjectGuid, strJobGuid);
 
-                // A Cancelled status sets the cancel flag and is reset to NotStarted, so the
+                // A Stoping status sets the cancel flag and is reset to Ready, so the
                 // request is acted on once. Every wait and retry loop ends on this flag.
-                if(Status == EnumJobState.Cancelled)
+                if(Status == EnumJobState.Stoping)
                 {
                     bisCancel = true;
-                    jobStatus.WriteOrUpdateJobStatus(EnumJobState.NotStarted, strProjectGuid, strJobGuid);
+                    jobStatus.WriteOrUpdateJobStatus(EnumJobState.Ready, strProjectGuid, strJobGuid);
                 }
 
             }
@@ -2236,7 +2236,7 @@ namespace BoxClasses
                 {
                     m_bIsPaused = true;
                 }
-                else if (enumJobState == EnumJobState.Resume)
+                else if (enumJobState == EnumJobState.Resuming)
                 {
                     // A Resume request clears the pause and sets the status back to Running, so
                     // the next poll does not act on it again.
