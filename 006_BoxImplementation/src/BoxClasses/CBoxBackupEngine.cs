@@ -439,8 +439,7 @@ namespace BoxClasses
 
                     try
                     {
-                        // A folder that already exists leaves the flag unchanged, so the result
-                        // depends on whether any part along the path was newly created.
+                        // A folder that already exists counts as created.
                         if (!System.IO.Directory.Exists(destinationPath))
                         {
                             if (System.IO.Directory.CreateDirectory(destinationPath) != null)
@@ -448,6 +447,7 @@ namespace BoxClasses
                                 blnISFolderCreated = true;
                             }
                         }
+                        else blnISFolderCreated = true;
                     }
                     catch (Exception ex)
                     {
@@ -1767,7 +1767,7 @@ namespace BoxClasses
                         childFolder.SetCheckState(folderObject.GetCheckState());
                         childFolder.SetLastModification(bItem.ModifiedAt.GetValueOrDefault().UtcDateTime);
                         childFolder.SetName(bItem.Name);
-                        childFolder.SetPath(folderObject.GetPath() + "\\" + bItem.Name);
+                        childFolder.SetPath(Path.Combine(folderObject.GetPath(), bItem.Name));
                         childFolder.SetSize(0);
                         childFolder.SetTypeString("folder");
                         childFolder.SetId(folderObject.GetId());

@@ -1,0 +1,217 @@
+using BoxClasses;
+using BoxImplementation;
+using CloudInterfaces;
+using ReadWriteXml;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Xunit;
+
+namespace Tests
+{
+    // Box jobs against the Box.V2 stand-in (stubs/Box.V2) over a fresh account folder.
+    public class BoxTests : IDisposable
+    {
+        readonly string m_strRoot = Path.Combine(Path.GetTempPath(), "box-" + Guid.NewGuid().ToString("N"));
+        const string JwtConfig = "{\"boxAppSettings\":{\"clientID\":\"cid\",\"clientSecret\":\"sec\",\"appAuth\":{\"publicKeyID\":\"pk1\",\"privateKey\":\"key\",\"passphrase\":\"pp\"}},\"enterpriseID\":\"EID\"}";
+
+        public BoxTests()
+        {
+            Environment.SetEnvironmentVariable("BOX_STANDIN_ROOT", Path.Combine(m_strRoot, "box"));
+            Write("box/app.json", "{\"clientID\":\"cid\",\"clientSecret\":\"sec\",\"enterpriseID\":\"77\",\"publicKeyID\":\"pk1\"}");
+            Write("box/users/101/name.txt", "Alice");
+            Write("box/users/101/root/top.txt", "top");
+            Write("box/users/101/root/Docs/a.txt", "a v3");
+            Write("box/users/101/root/Docs/.versions/a.txt/1", "a v1");
+            Write("box/users/101/root/Docs/.versions/a.txt/2", "a v2!");
+            Write("box/users/101/root/Docs/Sub/b.pdf", "pdf");
+            Write("box/users/102/name.txt", "Bob");
+            Directory.CreateDirectory(Path.Combine(m_strRoot, "box/users/102/root"));
+        }
+
+        public void Dispose() { Directory.Delete(m_strRoot, true); }
+
+        string Write(string strRel, string strText)
+        {
+            string strPath = Path.Combine(m_strRoot, strRel);
+            Directory.CreateDirectory(Path.GetDirectoryName(strPath));
+            File.WriteAllText(strPath, strText);
+            return strPath;
+        }
+
+        static CBoxCredential Ccg(string strSecret, string strEnterprise = "77")
+        {
+            var cred = new CBoxCredential();
+            cred.SetClientId("cid");
+            cred.SetClientSecret(strSecret);
+            cred.SetEnterpriseId(strEnterprise);
+            return cred;
+        }
+
+        [Theory]
+        [InlineData("sec", "77", "")]
+        [InlineData("wrong", "77", "Error: Invalid Client ID or Client Secret. Please verify the credentials and try again.")]
+        [InlineData("sec", "78", "Error: Invalid Enterprise ID")]
+        public void CcgSignInShowsTheServiceAnswer(string strSecret, string strEnterprise, string strShown)
+        {
+            string strErr = "";
+            Assert.Equal(strShown == "", new CBoxConnection().Connect(Ccg(strSecret, strEnterprise), ref strErr));
+            Assert.Equal(strShown, strErr);
+        }
+
+        [Theory]
+        [InlineData("77", "")]
+        [InlineData("78", "Error: Unauthorized app. Please verify the app is authorized by the enterprise admin and try again.")]
+        [InlineData("{not json", "Error: Invalid configuration file")]
+        public void JwtSignInReadsTheConfigFile(string strEnterprise, string strShown)
+        {
+            var cred = new CBoxCredential();
+            cred.SetConfigFilePath(Write("app config.json", strEnterprise.StartsWith("{") ? strEnterprise : JwtConfig.Replace("EID", strEnterprise)));
+            string strErr = "";
+            Assert.Equal(strShown == "", new CBoxConnection().Connect(cred, ref strErr));
+            Assert.Equal(strShown, strErr);
+        }
+
+        [Fact]
+        public void UsersThenFoldersThenFilesAreListed()
+        {
+            var conn = new CBoxConnection();
+            var enumerator = new CBoxObjectEnumarator();
+            string strErr = "";
+            Assert.True(conn.Connect(Ccg("sec"), ref strErr));
+            var users = new List<ICloudObject>();
+            Assert.True(enumerator.GetRootObjectList(conn, users, ref strErr));
+            Assert.Equal(new[] { "101:Alice", "102:Bob" }, users.Select(u => u.GetId() + ":" + u.GetPath()));
+            var folders = new List<ICloudObject>();
+            Assert.True(enumerator.GetSubFolderObjectList(conn, users[0], folders, ref strErr));
+            var subFolders = new List<ICloudObject>();
+            Assert.True(enumerator.GetSubFolderObjectList(conn, folders.Single(), subFolders, ref strErr));
+            Assert.Equal(Path.Combine("Alice", "Docs", "Sub"), subFolders.Single().GetPath());
+            var files = new List<ICloudObject>();
+            Assert.True(enumerator.GetFileObjectList(conn, folders[0], files, ref strErr));
+            Assert.Equal("a.txt", files.Single().GetName());
+            Assert.Equal(4, files.Single().GetSize());
+        }
+
+        // The wizard's user root as selected: Id = user id, UserId = folder "0".
+        static CBoxObject AliceRoot(DownloadType downloadType)
+        {
+            var alice = new CBoxObject();
+            alice.SetId("101"); alice.SetUserId("0"); alice.SetName("Alice"); alice.SetPath("Alice"); alice.SetTypeString("folder");
+            alice.SetCheckState(downloadType);
+            return alice;
+        }
+
+        CProjectJobId WriteJob(CBoxCredential cred, CMigrationFilter filter, params CBoxObject[] selected)
+        {
+            var ids = new CProjectJobId(Guid.NewGuid().ToString(), Guid.NewGuid().ToString(), "job");
+            var destination = new CCloudDestination();
+            destination.SetDetinationType(EnumDestinationType.BackupToDisk);
+            destination.SetDestinationPath(Path.Combine(m_strRoot, "out"));
+            new CBoxJobInfoWriter().WriteInXML(cred, new List<ICloudObject>(selected), new List<ICloudObject>(selected), filter, destination, ids,
+                new CJobScheduleInfo { DeleteStatus = "false", CreationDate = DateTime.Now.ToString(), JobSummary = "" });
+            return ids;
+        }
+
+        [Fact]
+        public void JobWithJwtConfigIsWrittenAndReadBack()
+        {
+            var cred = new CBoxCredential();
+            cred.SetConfigFilePath(Write("config.json", JwtConfig.Replace("EID", "77")));
+            CProjectJobId ids = WriteJob(cred, new CMigrationFilter(), AliceRoot(DownloadType.DownloadWithFullHierarchy));
+
+            string strCrbox = Path.Combine(Path.GetDirectoryName(CPathHandle.GetJobInfoPath(ids.m_strProjectId, ids.m_strJobId)), "crbox.dat");
+            Assert.DoesNotContain("pk1", File.ReadAllText(strCrbox));
+            var factory = new CBoxJobObjectFactory(ids);
+            string strErr = "";
+            var read = (CBoxCredential)factory.GetCloudCredential(ref strErr);
+            Assert.Equal(new[] { "cid", "sec", "77", "pk1", "key" }, new[] { read.GetClientId(), read.GetClientSecret(), read.GetEnterpriseId(), read.GetPublicKey(), read.GetEncryptedPrivateKey() });
+            var source = (CBoxObject)factory.GetSourceObjects(ref strErr).Single();
+            Assert.Equal(new[] { "101", "0", "Alice" }, new[] { source.GetId(), source.GetUserId(), source.GetPath() });
+            Assert.Equal(DownloadType.DownloadWithFullHierarchy, source.GetCheckState());
+            Assert.Equal(EnumDestinationType.BackupToDisk, factory.GetCloudDestination(ref strErr).GetDestinationType());
+            // The signed-in user client the engines use comes from the key material read back.
+            read.SetUserId("101");
+            Assert.True(new CBoxConnection().Connect(read, ref strErr), strErr);
+        }
+
+        // The steps of CStartBackup.StartBackupForBox after its licence check, for a local folder.
+        string RunJob(CProjectJobId ids)
+        {
+            var licence = new CLicenseValidator(new ModuleWiseLicenseDetails
+            {
+                m_strModuleName = "Box",
+                m_iSoftwareVersion = (int)EnumSoftwareversionId.DemoLicense,
+                m_strLicenseID = Guid.NewGuid().ToString(),
+                m_strSizeWithType = "1 GB"
+            }, "{" + Guid.NewGuid() + "}");
+            var factory = new CBoxJobObjectFactory(ids);
+            string strErr = "";
+            var cred = (CBoxCredential)factory.GetCloudCredential(ref strErr);
+            if (cred.GetConfigFilePath() == "") cred.SetConfigFilePath(null);
+            IMigrationFilter filter = factory.GetMigrationFilter(ref strErr);
+            List<string> rootIds = factory.GetSourceRootFoldersIds(ref strErr);
+            var conn = new CBoxConnection();
+            conn.SetBoxCredentials(cred);
+            string strDest = Path.Combine(factory.GetCloudDestination(ref strErr).GetDestinationPath(), "BoxBackup-1");
+            List<ICloudObject> sources = factory.GetSourceObjects(ref strErr);
+            Assert.Equal("", strErr);
+            Assert.True(licence.AddMembers(rootIds, ref strErr));
+            bool bIsPaused = false;
+            new CBoxBackupEngine().StartBackup(conn, sources, filter, strDest, ids.m_strProjectId, ids.m_strJobId, 1, ref bIsPaused, "1", licence, new CancellationTokenSource(), ref strErr, new CSessionInfo());
+            return strDest;
+        }
+
+        static string Tree(string strDir)
+        {
+            return string.Join(" ", Directory.GetFiles(strDir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal)
+                .Select(f => f.Substring(strDir.Length + 1).Replace(Path.DirectorySeparatorChar, '/') + "=" + File.ReadAllText(f)));
+        }
+
+        [Fact]
+        public void WholeTreeWithAllVersionsIsBackedUpToALocalFolder()
+        {
+            var filter = new CMigrationFilter();
+            filter.SetTimeOut(1);
+            filter.SetIncludeVersionCheck(true);
+            filter.SetAllVersionsCheck(true);
+            string strDest = RunJob(WriteJob(Ccg("sec"), filter, AliceRoot(DownloadType.DownloadWithFullHierarchy)));
+            Assert.Equal("Alice/Docs/Sub/b(Version 1.0).pdf=pdf Alice/Docs/a(Version 1.0).txt=a v1 Alice/Docs/a(Version 2.0).txt=a v2! Alice/Docs/a(Version 3.0).txt=a v3 Alice/top(Version 1.0).txt=top", Tree(strDest));
+        }
+
+        // Two folders, each its own files only, the subfolder first (its parent's path then exists already);
+        // the type filter keeps .txt; the two most recent versions.
+        [Fact]
+        public void CurrentFoldersWithTypeAndRecentVersionFilters()
+        {
+            var filter = new CMigrationFilter();
+            filter.SetTimeOut(1);
+            filter.SetFileTypeCheck(true);
+            filter.SetIncludeFileType(".txt");
+            filter.SetIncludeVersionCheck(true);
+            filter.SetIncludeMostRecentVersionsCheck(true);
+            filter.SetNumberOfRecentVersions(2);
+            string strDest = RunJob(WriteJob(Ccg("sec"), filter, Folder("Docs", "Sub"), Folder("Docs")));
+            Assert.Equal("Alice/Docs/a(Version 2.0).txt=a v2! Alice/Docs/a(Version 3.0).txt=a v3", Tree(strDest));
+        }
+
+        // A folder of Alice's as the wizard's browse gives it, to be backed up without its subfolders.
+        static CBoxObject Folder(params string[] names)
+        {
+            var conn = new CBoxConnection();
+            string strErr = "";
+            conn.Connect(Ccg("sec"), ref strErr);
+            CBoxObject folder = AliceRoot(DownloadType.DownloadCurrentFolderOnly);
+            foreach (string strName in names)
+            {
+                var folders = new List<ICloudObject>();
+                new CBoxObjectEnumarator().GetSubFolderObjectList(conn, folder, folders, ref strErr);
+                folder = (CBoxObject)folders.Single(f => f.GetName() == strName);
+            }
+            folder.SetCheckState(DownloadType.DownloadCurrentFolderOnly);
+            return folder;
+        }
+    }
+}
