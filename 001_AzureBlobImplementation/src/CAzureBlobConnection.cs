@@ -64,7 +64,7 @@ namespace AzureBlobImplementation
         {
             try
             {
-                var client = new RestClient("https://login.microsoftonline.com/" + cAzureBlobCredential.GetTenantId() + "/oauth2/token");
+                var client = new RestClient(CAzureBlobService.GetLoginHostUrl() + cAzureBlobCredential.GetTenantId() + "/oauth2/token");
                 var request = new RestRequest();
                 client.Timeout = m_nTimeOut;
                 request.Method = Method.POST;
@@ -143,7 +143,7 @@ namespace AzureBlobImplementation
         {
             try
             {
-                var client = new RestClient("https://login.microsoftonline.com/" + m_cAzureBlobCredential.GetTenantId() + "/oauth2/token");
+                var client = new RestClient(CAzureBlobService.GetLoginHostUrl() + m_cAzureBlobCredential.GetTenantId() + "/oauth2/token");
                 var request = new RestRequest();
                 client.Timeout = m_nTimeOut;
                 request.Method = Method.POST;
