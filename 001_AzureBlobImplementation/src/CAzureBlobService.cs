@@ -119,8 +119,11 @@ namespace AzureBlobImplementation
             List<CAzureBlobObject> lstObjects = new List<CAzureBlobObject>();
             foreach (XElement item in root.Element("Blobs").Elements())
             {
-                CAzureBlobObject cAzureBlobObject = new CAzureBlobObject();
                 string strName = item.Element("Name").Value;
+                // A blob whose name ends in '/' is a folder placeholder, not a file.
+                if (item.Name == "Blob" && strName.EndsWith("/"))
+                    continue;
+                CAzureBlobObject cAzureBlobObject = new CAzureBlobObject();
                 cAzureBlobObject.SetStorageAccountName(strStorageAccountName);
                 cAzureBlobObject.SetContainerName(strContainerName);
                 cAzureBlobObject.SetPath(strName);
