@@ -9,7 +9,6 @@ using System.Threading.Tasks;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Text;
-using Dropbox.Api;
 
 namespace DropBoxImplementation
 {
@@ -113,7 +112,7 @@ namespace DropBoxImplementation
                         break;
 
                     //Get Files and folders for selected folders
-                    if (cFolderObject.GetCheckState() == DownloadType.FileWithSubFolders)
+                    if (cFolderObject.GetCheckState() == DownloadType.DownloadWithFullHierarchy)
                     {
                         // A false result means the license storage ran out, so the remaining
                         // selected folders are skipped. Listing failures return true and the loop
@@ -121,7 +120,7 @@ namespace DropBoxImplementation
                         if (EnumurateFullHierarchy(cDropBoxConnect, cFolderObject, cFilterInfo, destinationPath, strProjectGuid, strJobGuid, sessionId, strAuthAdmin, strBackupLogWriteOrNot, licenseValidator, cSessionInfo) == false)
                             break;
                     }
-                    else if (cFolderObject.GetCheckState() == DownloadType.FileAndCurrentFolder)
+                    else if (cFolderObject.GetCheckState() == DownloadType.DownloadCurrentFolderOnly)
                     {
                         //Get Files for files 
                         if (EnumurateOnlyCurrentFolder(cDropBoxConnect, cFolderObject, cFilterInfo, destinationPath, strProjectGuid, strJobGuid, sessionId, strAuthAdmin, strBackupLogWriteOrNot, licenseValidator, cSessionInfo) == false)
@@ -1055,7 +1054,7 @@ namespace DropBoxImplementation
                         {
                             WriteErrorLog(new Exception("No Internet"), strProjectGuid, strJobGuid, sessionId.ToString());
                             CReadWriteJobStatus cReadWriteJobStatus = new CReadWriteJobStatus();
-                            cReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.NetworkError, strProjectGuid, strJobGuid);
+                            cReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.NoInternet, strProjectGuid, strJobGuid);
                             while (NetworkInterface.GetIsNetworkAvailable() == false && !m_cancellationTokenSource.IsCancellationRequested)
                             {
                                 Thread.Sleep(1000);
@@ -1258,7 +1257,7 @@ namespace DropBoxImplementation
                             WriteErrorLog(new Exception("No Internet"), strProjectGuid, strJobGuid, sessionId.ToString());
 
                             CReadWriteJobStatus cReadWriteJobStatus = new CReadWriteJobStatus();
-                            cReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.NetworkError, strProjectGuid, strJobGuid);
+                            cReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.NoInternet, strProjectGuid, strJobGuid);
                             while (NetworkInterface.GetIsNetworkAvailable() == false && !m_cancellationTokenSource.IsCancellationRequested)
                             {
                                 Thread.Sleep(1000);
@@ -1591,7 +1590,7 @@ namespace DropBoxImplementation
                                         WriteErrorLog(new Exception("No Internet"), strProjectGuid, strJobGuid, sessionId.ToString());
 
                                         CReadWriteJobStatus cReadWriteJobStatus = new CReadWriteJobStatus();
-                                        cReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.NetworkError, strProjectGuid, strJobGuid);
+                                        cReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.NoInternet, strProjectGuid, strJobGuid);
                                         while (NetworkInterface.GetIsNetworkAvailable() == false && !m_cancellationTokenSource.IsCancellationRequested)
                                         {
                                             Thread.Sleep(1000);
@@ -1667,7 +1666,7 @@ namespace DropBoxImplementation
                                     {
                                         WriteErrorLog(new Exception(" No Internet"), strProjectGuid, strJobGuid, sessionId.ToString());
                                         CReadWriteJobStatus cReadWriteJobStatus = new CReadWriteJobStatus();
-                                        cReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.NetworkError, strProjectGuid, strJobGuid);
+                                        cReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.NoInternet, strProjectGuid, strJobGuid);
                                         while (NetworkInterface.GetIsNetworkAvailable() == false && !m_cancellationTokenSource.IsCancellationRequested)
                                         {
                                             Thread.Sleep(1000);
@@ -2201,7 +2200,7 @@ namespace DropBoxImplementation
                         {
                             WriteErrorLog(new Exception("No Internet "), strProjectGuid, strJobGuid, sessionId.ToString());
                             CReadWriteJobStatus cReadWriteJobStatus = new CReadWriteJobStatus();
-                            cReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.NetworkError, strProjectGuid, strJobGuid);
+                            cReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.NoInternet, strProjectGuid, strJobGuid);
                             while (NetworkInterface.GetIsNetworkAvailable() == false && !m_cancellationTokenSource.IsCancellationRequested)
                             {
                                 Thread.Sleep(1000);
@@ -2310,15 +2309,15 @@ namespace DropBoxImplementation
         /// <param name="strSessionId"></param>
         private void KillJob(string strProjectGuid, string strJobGuid, string strSessionId)
         {
-            // A Kill request cancels the shared token, and the status is set to Completed so the
+            // A Stoping request cancels the shared token, and the status is set to Ready so the
             // request is handled once.
             try
             {
                 CReadWriteJobStatus cReadWriteJobStatus = new CReadWriteJobStatus();
-                if (cReadWriteJobStatus.ReadJobStatus(strProjectGuid, strJobGuid) == EnumJobState.Kill)
+                if (cReadWriteJobStatus.ReadJobStatus(strProjectGuid, strJobGuid) == EnumJobState.Stoping)
                 {
                     m_cancellationTokenSource.Cancel();
-                    cReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Completed, strProjectGuid, strJobGuid);
+                    cReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Ready, strProjectGuid, strJobGuid);
                 }
             }
             catch (Exception ex)
@@ -2363,7 +2362,7 @@ namespace DropBoxImplementation
                 {
                     m_bIsPaused = true;
                 }
-                else if (jobState == EnumJobState.Resume)
+                else if (jobState == EnumJobState.Resuming)
                 {
                     m_bIsPaused = false;
                     // Resume is rewritten as Running so later ticks do not handle it again.

@@ -64,13 +64,13 @@ namespace DropBoxImplementation
 
                 // The destination is chosen once for folder creation. Uploads get their own
                 // instance per file from GetDestinationImplementationClass.
-                if (cloudDestination.GetDestinationType() != EnumDestinationType.Local)
+                if (cloudDestination.GetDestinationType() != EnumDestinationType.BackupToDisk)
                 {
-                    if (cloudDestination.GetDestinationType() == EnumDestinationType.AWS)
+                    if (cloudDestination.GetDestinationType() == EnumDestinationType.BackupToAWSS3)
                     {
                         m_DestinationImplementation = new CAWSDestinationImplementation(cloudDestination.GetCloudCredential());
                     }
-                    else if (cloudDestination.GetDestinationType() == EnumDestinationType.Azure)
+                    else if (cloudDestination.GetDestinationType() == EnumDestinationType.backupToAzureBlobStorage)
                     {
                         m_DestinationImplementation = new CAzureDestinationImplementation(cloudDestination.GetCloudCredential());
                     }
@@ -86,14 +86,14 @@ namespace DropBoxImplementation
                     // Either one ends the loop for all remaining selections.
                     if (bIsLicenseLimitExceed == false && CheckCancellationAndPauseStatus("", strProjectGuid, strJobGuid, sessionId))
                     {
-                        if (dropBoxObject.GetCheckState() == DownloadType.Itself_SubFilesAndSubFolders)
+                        if (dropBoxObject.GetCheckState() == DownloadType.DownloadWithFullHierarchy)
                         {
                             if (!EnumurateFullHierarchy(dropBoxCon, dropBoxObject, cFilterInfo, cloudDestination, strProjectGuid, strJobGuid, sessionId, strAuthAdmin, strBackupLogWriteOrNot, licenseValidator, cSessionInfo))
                             {
                                 break;
                             }
                         }
-                        else if (dropBoxObject.GetCheckState() == DownloadType.Itself_SubFiles)
+                        else if (dropBoxObject.GetCheckState() == DownloadType.DownloadCurrentFolderOnly)
                         {
                             if (!EnumurateOnlyCurrentFolder(dropBoxCon, dropBoxObject, cFilterInfo, cloudDestination, strProjectGuid, strJobGuid, sessionId, strAuthAdmin, strBackupLogWriteOrNot, licenseValidator, cSessionInfo))
                             {
@@ -864,13 +864,13 @@ namespace DropBoxImplementation
                         {
                             WriteErrorLog(new Exception("No Internet"), strProjectGuid, strJobGuid, sessionId.ToString());
                             CReadWriteJobStatus cReadWriteJobStatus = new CReadWriteJobStatus();
-                            cReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Suspended_By_High_Priority_Job, strProjectGuid, strJobGuid);
+                            cReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.NoInternet, strProjectGuid, strJobGuid);
                             while (NetworkInterface.GetIsNetworkAvailable() == false && m_CancellationTokenSource.IsCancellationRequested == false)
                             {
                                 Thread.Sleep(1000);
                             }
                             WriteErrorLog(new Exception("Internet Avilable"), strProjectGuid, strJobGuid, sessionId.ToString());
-                            cReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.InProgress, strProjectGuid, strJobGuid);
+                            cReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Running, strProjectGuid, strJobGuid);
                         }
                         // The version lookup is tried at most three times: the count starts at 1
                         // and the loop stops once it passes 3. The waits between tries are 5, 10
@@ -1016,13 +1016,13 @@ namespace DropBoxImplementation
                         {
                             WriteErrorLog(new Exception("No Internet"), strProjectGuid, strJobGuid, sessionId.ToString());
                             CReadWriteJobStatus cReadWriteJobStatus = new CReadWriteJobStatus();
-                            cReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Suspended_By_High_Priority_Job, strProjectGuid, strJobGuid);
+                            cReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.NoInternet, strProjectGuid, strJobGuid);
                             while (NetworkInterface.GetIsNetworkAvailable() == false && m_CancellationTokenSource.IsCancellationRequested == false)
                             {
                                 Thread.Sleep(1000);
                             }
                             WriteErrorLog(new Exception("Internet Avialble"), strProjectGuid, strJobGuid, sessionId.ToString());
-                            cReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.InProgress, strProjectGuid, strJobGuid);
+                            cReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Running, strProjectGuid, strJobGuid);
                         }
                         ++iRetryCount;
                         bRetry = true;
@@ -1372,13 +1372,13 @@ namespace DropBoxImplementation
                                     {
                                         WriteErrorLog(new Exception("No Internet"), strProjectGuid, strJobGuid, sessionId.ToString());
                                         CReadWriteJobStatus cReadWriteJobStatus = new CReadWriteJobStatus();
-                                        cReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Suspended_By_High_Priority_Job, strProjectGuid, strJobGuid);
+                                        cReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.NoInternet, strProjectGuid, strJobGuid);
                                         while (NetworkInterface.GetIsNetworkAvailable() == false && m_CancellationTokenSource.IsCancellationRequested == false)
                                         {
                                             Thread.Sleep(1000);
                                         }
                                         WriteErrorLog(new Exception("Internet Avilable"), strProjectGuid, strJobGuid, sessionId.ToString());
-                                        cReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.InProgress, strProjectGuid, strJobGuid);
+                                        cReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Running, strProjectGuid, strJobGuid);
                                     }
                                 }
                                 else
@@ -1448,13 +1448,13 @@ namespace DropBoxImplementation
                                     {
                                         WriteErrorLog(new Exception(" No Internet"), strProjectGuid, strJobGuid, sessionId.ToString());
                                         CReadWriteJobStatus cReadWriteJobStatus = new CReadWriteJobStatus();
-                                        cReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Suspended_By_High_Priority_Job, strProjectGuid, strJobGuid);
+                                        cReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.NoInternet, strProjectGuid, strJobGuid);
                                         while (NetworkInterface.GetIsNetworkAvailable() == false && m_CancellationTokenSource.IsCancellationRequested == false)
                                         {
                                             Thread.Sleep(1000);
                                         }
                                         WriteErrorLog(new Exception("Internet Avialble"), strProjectGuid, strJobGuid, sessionId.ToString());
-                                        cReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.InProgress, strProjectGuid, strJobGuid);
+                                        cReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Running, strProjectGuid, strJobGuid);
                                     }
                                 }
                                 else
@@ -1875,12 +1875,12 @@ namespace DropBoxImplementation
                         {
                             WriteErrorLog(new Exception("No Internet "), strProjectGuid, strJobGuid, sessionId.ToString());
                             CReadWriteJobStatus cReadWriteJobStatus = new CReadWriteJobStatus();
-                            cReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Suspended_By_High_Priority_Job, strProjectGuid, strJobGuid);
+                            cReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.NoInternet, strProjectGuid, strJobGuid);
                             while (NetworkInterface.GetIsNetworkAvailable() == false && m_CancellationTokenSource.IsCancellationRequested == false)
                             {
                                 Thread.Sleep(1000);
                             }
-                            cReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.InProgress, strProjectGuid, strJobGuid);
+                            cReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Running, strProjectGuid, strJobGuid);
                             WriteErrorLog(new Exception("Internet Avilable"), strProjectGuid, strJobGuid, sessionId.ToString());
                         }
                         bRetry = true;
@@ -1944,12 +1944,12 @@ namespace DropBoxImplementation
             try
             {
                 CReadWriteJobStatus cReadWriteJobStatusObject = new CReadWriteJobStatus();
-                // The kill request arrives as DummyState in the job status file. Resetting it to
-                // NONE after cancelling makes sure the cancel is acted on only once.
-                if (cReadWriteJobStatusObject.ReadJobStatus(strProjectGuid, strJobGuid) == EnumJobState.DummyState)
+                // The kill request arrives as Stoping in the job status file. Resetting it to
+                // Ready after cancelling makes sure the cancel is acted on only once.
+                if (cReadWriteJobStatusObject.ReadJobStatus(strProjectGuid, strJobGuid) == EnumJobState.Stoping)
                 {
                     m_CancellationTokenSource.Cancel();
-                    cReadWriteJobStatusObject.WriteOrUpdateJobStatus(EnumJobState.NONE, strProjectGuid, strJobGuid);
+                    cReadWriteJobStatusObject.WriteOrUpdateJobStatus(EnumJobState.Ready, strProjectGuid, strJobGuid);
                 }
             }
             catch (Exception ex)
@@ -1978,18 +1978,18 @@ namespace DropBoxImplementation
             {
                 CReadWriteJobStatus cReadWriteJobStatus = new CReadWriteJobStatus();
                 EnumJobState enumJobState = cReadWriteJobStatus.ReadJobStatus(strProjectGuid, strJobGuid);
-                if (enumJobState == EnumJobState.WaitingDueToPause)
+                if (enumJobState == EnumJobState.Paused)
                 {
                     bIsPausedNotVolatile = true;
                     bIsPaused = true;
                 }
-                else if (enumJobState == EnumJobState.WaitingForResume)
+                else if (enumJobState == EnumJobState.Resuming)
                 {
                     bIsPausedNotVolatile = false;
                     bIsPaused = false;
-                    // Writing InProgress back acknowledges the resume, so the tracker does not
+                    // Writing Running back acknowledges the resume, so the tracker does not
                     // handle the same resume twice.
-                    cReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.InProgress, strProjectGuid, strJobGuid);
+                    cReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Running, strProjectGuid, strJobGuid);
                 }
             }
             catch (Exception ex)
@@ -2001,13 +2001,13 @@ namespace DropBoxImplementation
         {
             try
             {
-                if (cloudDestination.GetDestinationType() == EnumDestinationType.Azure)
+                if (cloudDestination.GetDestinationType() == EnumDestinationType.backupToAzureBlobStorage)
                 {
                     ICloudDestinationImplementation m_AzureDestinationImplementation1 = new CAzureDestinationImplementation(cloudDestination.GetCloudCredential());
 
                     return m_AzureDestinationImplementation1;
                 }
-                else if (cloudDestination.GetDestinationType() == EnumDestinationType.AWS)
+                else if (cloudDestination.GetDestinationType() == EnumDestinationType.BackupToAWSS3)
                 {
                     ICloudDestinationImplementation m_AWSDestinationImplementation1 = new CAWSDestinationImplementation(cloudDestination.GetCloudCredential());
                     return m_AWSDestinationImplementation1;

@@ -168,8 +168,8 @@ namespace DropBoxImplementation
                         dropBoxObject.SetLastModification(DateTime.Parse(e.Element("LastModificationDate").Value));
                         dropBoxObject.SetSize(Convert.ToInt64(e.Element("Size").Value));
                         // Any DownloadType text other than "DownloadWithFullHierarchy", including
-                        // an empty one, becomes DownloadType.Download.
-                        dropBoxObject.SetCheckState(e.Element("DownloadType").Value == "DownloadWithFullHierarchy" ? DownloadType.DownloadWithFullHierarchy : DownloadType.Download); 
+                        // an empty one, becomes DownloadType.DownloadCurrentFolderOnly.
+                        dropBoxObject.SetCheckState(e.Element("DownloadType").Value == "DownloadWithFullHierarchy" ? DownloadType.DownloadWithFullHierarchy : DownloadType.DownloadCurrentFolderOnly); 
                         dropBoxObject.SetFolderType(e.Element("FolderType").Value);
                         dropBoxObject.SetWindowPath(e.Element("WindowPath").Value);
                         cloudObjectList.Add(dropBoxObject);
