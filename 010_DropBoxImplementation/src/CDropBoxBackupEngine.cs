@@ -316,10 +316,10 @@ namespace DropBoxImplementation
 
                                 cDropBoxSubFolderObject.SetName(jsonObject.StringOf("entries[i].name"));
                                 // The API path is joined with "/" and the local mirror path with
-                                // "\\". The child inherits the check state, folder type and user
+                                // the platform separator. The child inherits the check state, folder type and user
                                 // so the same headers and recursion mode apply.
                                 cDropBoxSubFolderObject.SetPath(dropBoxObject.GetPath() + "/" + jsonObject.StringOf("entries[i].name"));
-                                cDropBoxSubFolderObject.SetWindowPath(dropBoxObject.GetWindowPath() + "\\" + jsonObject.StringOf("entries[i].name"));
+                                cDropBoxSubFolderObject.SetWindowPath(Path.Combine(dropBoxObject.GetWindowPath(), jsonObject.StringOf("entries[i].name")));
                                 cDropBoxSubFolderObject.SetCheckState(dropBoxObject.GetCheckState());
                                 cDropBoxSubFolderObject.SetSize(0);
                                 cDropBoxSubFolderObject.SetTypeString("Folder");

@@ -1,0 +1,248 @@
+using Chilkat;
+using CloudInterfaces;
+using DropBoxImplementation;
+using ReadWriteXml;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using Xunit;
+
+namespace Tests
+{
+    // The stand-in server with a Dropbox team: alice (Docs, two pages of entries, a revision), bob, team folder Sales.
+    public class DropboxServer
+    {
+        public readonly string m_strData = Path.Combine(Path.GetTempPath(), "dbx-" + Guid.NewGuid());
+
+        public DropboxServer()
+        {
+            string strRoot = Path.Combine(m_strData, "dropbox");
+            Put(strRoot, "app.json", "{\"client_id\":\"cid\",\"client_secret\":\"sec\",\"admin\":\"alice@ex.com\",\"page_size\":2}");
+            Put(strRoot, "members/alice@ex.com/Docs/a.txt", "hello alice");
+            Put(strRoot, "members/alice@ex.com/Docs/.revisions/a.txt/0123456789ab", "old alice");
+            File.SetLastWriteTimeUtc(Path.Combine(strRoot, "members/alice@ex.com/Docs/.revisions/a.txt/0123456789ab"), new DateTime(2020, 1, 1));
+            Put(strRoot, "members/alice@ex.com/Docs/z.txt", "zed");
+            Put(strRoot, "members/alice@ex.com/Docs/Deep/b.txt", "deep b");
+            Put(strRoot, "members/alice@ex.com/Docs/Deep/c.log", "log");
+            Directory.CreateDirectory(Path.Combine(strRoot, "members/alice@ex.com/Docs/More"));
+            Directory.CreateDirectory(Path.Combine(strRoot, "members/bob@ex.com"));
+            Put(strRoot, "team_folders/Sales/q.txt", "quarter");
+            Put(strRoot, "team_folders/Sales/Q1/r.log", "report");
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            string strPort = ((IPEndPoint)probe.LocalEndpoint).Port.ToString();
+            probe.Stop();
+            new Thread(() => CloudServer.Program.Main(new[] { strPort, m_strData })) { IsBackground = true }.Start();
+            string strBase = "http://127.0.0.1:" + strPort + "/dropbox";
+            Environment.SetEnvironmentVariable("CHILKAT_HOST_MAP", string.Join(";", new[] { "api.dropboxapi.com", "content.dropboxapi.com", "api.dropbox.com", "www.dropbox.com" }.Select(h => h + "=" + strBase)));
+            Thread.Sleep(500);
+        }
+
+        private static void Put(string strRoot, string strPath, string strText)
+        {
+            string strFile = Path.Combine(strRoot, strPath);
+            Directory.CreateDirectory(Path.GetDirectoryName(strFile));
+            File.WriteAllText(strFile, strText);
+        }
+
+        public static CDropBoxCredential Credential(string strSecret = "sec")
+        {
+            CDropBoxCredential credential = new CDropBoxCredential();
+            credential.SetClientId("cid");
+            credential.SetClientSecret(strSecret);
+            return credential;
+        }
+
+        // Sign-in as CDropBoxConnection does it behind its Chilkat unlock check (which the trial stand-in fails):
+        // OAuth2 code flow through a browser that follows redirects, then the refresh-token grant.
+        public static string SignIn(ref string rstrRefreshToken)
+        {
+            OAuth2 oauth2 = new OAuth2 { ListenPort = 3017, AuthorizationEndpoint = "https://www.dropbox.com/oauth2/authorize", TokenEndpoint = "https://api.dropboxapi.com/oauth2/token", ClientId = "cid", ClientSecret = "sec" };
+            oauth2.AddAuthQueryParam("token_access_type", "offline");
+            string strUrl = oauth2.StartAuth();
+            for (int nHop = 0; nHop < 2; nHop++)
+            {
+                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(strUrl);
+                request.AllowAutoRedirect = false;
+                using (WebResponse response = request.GetResponse())
+                {
+                    strUrl = response.Headers["Location"];
+                }
+            }
+            Assert.Equal("https://www.chilkatsoft.com/oauth2_allowed.html", strUrl);
+            for (int nWait = 0; nWait < 50 && oauth2.AuthFlowState < 3; nWait++)
+            {
+                oauth2.SleepMs(100);
+            }
+            Assert.Equal(3, oauth2.AuthFlowState);
+            rstrRefreshToken = oauth2.RefreshToken;
+
+            Http http = new Http { Login = "cid", Password = "sec" };
+            HttpRequest req = new HttpRequest();
+            req.AddParam("grant_type", "refresh_token");
+            req.AddParam("refresh_token", rstrRefreshToken);
+            Chilkat.StringBuilder sb = new Chilkat.StringBuilder();
+            http.PostUrlEncoded("https://api.dropbox.com/oauth2/token", req).GetBodySb(sb);
+            JsonObject json = new JsonObject();
+            json.LoadSb(sb);
+            return json.StringOf("access_token");
+        }
+
+        public static CDropBoxConnection Connected()
+        {
+            string strRefresh = "";
+            CDropBoxConnection connection = new CDropBoxConnection();
+            typeof(CDropBoxConnection).GetField("m_strAccessToken", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(connection, SignIn(ref strRefresh));
+            typeof(CDropBoxConnection).GetField("m_dtTokenTimer", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(connection, DateTime.Now);
+            return connection;
+        }
+    }
+
+    [CollectionDefinition("Dropbox")]
+    public class DropboxCollection : ICollectionFixture<DropboxServer> { }
+
+    [Collection("Dropbox")]
+    public class DropboxTests
+    {
+        private readonly DropboxServer m_server;
+
+        public DropboxTests(DropboxServer server)
+        {
+            m_server = server;
+        }
+
+        [Fact]
+        public void ConnectStopsAtChilkatTrialUnlock()
+        {
+            string strErr = "";
+            Assert.False(new CDropBoxConnection().Connect(DropboxServer.Credential(), ref strErr));
+            Assert.Equal("Unlocked in trial mode.", strErr);
+        }
+
+        [Fact]
+        public void SignInGivesRefreshTokenAccessTokenAndAdmin()
+        {
+            string strRefresh = "", strErr = "", strAdmin = "";
+            Assert.NotNull(DropboxServer.SignIn(ref strRefresh));
+            Assert.NotEmpty(strRefresh);
+            Assert.True(DropboxServer.Connected().GetAuthenticatedAdmin(ref strErr, ref strAdmin), strErr);
+            Assert.StartsWith("dbmid:", strAdmin);
+            Assert.False(new CDropBoxConnection().GetAuthenticatedAdmin(ref strErr, ref strAdmin));
+        }
+
+        [Fact]
+        public void MembersTeamFoldersAndTheirFoldersAndFilesAreListed()
+        {
+            CDropBoxConnection connection = DropboxServer.Connected();
+            CDropBoxObjectEnumarator enumerator = new CDropBoxObjectEnumarator();
+            string strErr = "";
+            List<ICloudObject> roots = new List<ICloudObject>();
+            Assert.True(enumerator.GetRootObjectList(connection, roots, ref strErr), strErr);
+            Assert.Equal(new[] { "alice@ex.com", "bob@ex.com", "Sales" }, roots.Select(o => ((CDropBoxObject)o).GetName()));
+
+            List<ICloudObject> docs = Sub(enumerator, connection, roots[0], false);
+            List<ICloudObject> deep = Sub(enumerator, connection, docs.Single(), false);
+            Assert.Equal(new[] { "Deep", "More" }, deep.Select(o => ((CDropBoxObject)o).GetName()));
+            Assert.Equal(new[] { "a.txt:11", "z.txt:3" }, Sub(enumerator, connection, docs.Single(), true).Select(o => ((CDropBoxObject)o).GetName() + ":" + ((CDropBoxObject)o).GetSize()));
+            Assert.Equal(new[] { "Q1" }, Sub(enumerator, connection, roots[2], false).Select(o => ((CDropBoxObject)o).GetName()));
+            Assert.Equal(new[] { "q.txt" }, Sub(enumerator, connection, roots[2], true).Select(o => ((CDropBoxObject)o).GetName()));
+        }
+
+        private static List<ICloudObject> Sub(CDropBoxObjectEnumarator enumerator, CDropBoxConnection connection, ICloudObject folder, bool bFiles)
+        {
+            string strErr = "";
+            List<ICloudObject> list = new List<ICloudObject>();
+            Assert.True(bFiles ? enumerator.GetFileObjectList(connection, folder, list, ref strErr) : enumerator.GetSubFolderObjectList(connection, folder, list, ref strErr), strErr);
+            return list;
+        }
+
+        private static List<ICloudObject> Roots(CDropBoxConnection connection)
+        {
+            string strErr = "";
+            List<ICloudObject> roots = new List<ICloudObject>();
+            new CDropBoxObjectEnumarator().GetRootObjectList(connection, roots, ref strErr);
+            return roots;
+        }
+
+        private static CMigrationFilter Filter(bool bVersions, string strInclude)
+        {
+            CMigrationFilter filter = new CMigrationFilter();
+            filter.SetStartDate(DateTime.Now.AddYears(-10));
+            filter.SetEndDate(DateTime.Now.AddYears(1));
+            filter.SetIncludeFileType(strInclude);
+            filter.SetExcludeFileType("");
+            filter.SetFileTypeCheck(strInclude != "");
+            filter.SetIncludeVersionCheck(bVersions);
+            filter.SetAllVersionsCheck(bVersions);
+            return filter;
+        }
+
+        // The job the wizard writes for a selected folder, read back as CStartBackup reads it.
+        private static CDropBoxJobObjectFactory WriteJob(ICloudObject source, DownloadType downloadType, CMigrationFilter filter, string strDestination)
+        {
+            CProjectJobId job = new CProjectJobId(Guid.NewGuid().ToString(), Guid.NewGuid().ToString(), "Nightly");
+            ((CDropBoxObject)source).SetCheckState(downloadType);
+            CCloudDestination destination = new CCloudDestination();
+            destination.SetDetinationType(EnumDestinationType.BackupToDisk);
+            destination.SetDestinationPath(strDestination);
+            new CDropBoxJobInfoWriter().WriteInXML(DropboxServer.Credential(), Roots(DropboxServer.Connected()), new List<ICloudObject> { source }, filter, destination,
+                job, new CJobScheduleInfo { DeleteStatus = "Created", CreationDate = DateTime.Now.ToString(), JobSummary = "" });
+            return new CDropBoxJobObjectFactory(job);
+        }
+
+        [Fact]
+        public void JobIsWrittenAndReadBack()
+        {
+            ICloudObject docs = Sub(new CDropBoxObjectEnumarator(), DropboxServer.Connected(), Roots(DropboxServer.Connected())[0], false).Single();
+            CDropBoxJobObjectFactory factory = WriteJob(docs, DownloadType.DownloadWithFullHierarchy, Filter(true, "*.txt"), "/tmp/out");
+            string strErr = "";
+            Assert.Equal("sec", ((CDropBoxCredential)factory.GetCloudCredential(ref strErr)).GetClientSecret());
+            CDropBoxObject source = (CDropBoxObject)factory.GetSourceObjects(ref strErr).Single();
+            Assert.Equal(new object[] { "/docs", ((CDropBoxObject)docs).GetUserID(), DownloadType.DownloadWithFullHierarchy, "MemberFolder" },
+                new object[] { source.GetPath(), source.GetUserID(), source.GetCheckState(), source.GetFolderType() });
+            Assert.Equal(3, factory.GetSourceRootFoldersIds(ref strErr).Count);
+            Assert.Equal("*.txt", factory.GetMigrationFilter(ref strErr).GetIncludeFileType());
+            Assert.Equal("/tmp/out", factory.GetCloudDestination(ref strErr).GetDestinationPath());
+        }
+
+        // Dropbox -> local folder behind the licence check (a demo licence), as CStartBackup.StartBackupForDropBox runs it.
+        [Theory]
+        [InlineData(0, DownloadType.DownloadWithFullHierarchy, true, "", "alice@ex.com/Docs/Deep/b(Version 1.0).txt|alice@ex.com/Docs/Deep/c(Version 1.0).log|alice@ex.com/Docs/a(Version 1.0).txt=old alice|alice@ex.com/Docs/a(Version 2.0).txt=hello alice|alice@ex.com/Docs/z(Version 1.0).txt")]
+        [InlineData(0, DownloadType.DownloadCurrentFolderOnly, false, "*.txt", "alice@ex.com/Docs/a.txt=hello alice|alice@ex.com/Docs/z.txt")]
+        [InlineData(2, DownloadType.DownloadWithFullHierarchy, false, "*.txt", "Sales/q.txt=quarter")]
+        public void BackupToLocalFolder(int nRoot, DownloadType downloadType, bool bVersions, string strInclude, string strExpected)
+        {
+            CDropBoxConnection connection = DropboxServer.Connected();
+            ICloudObject source = Roots(connection)[nRoot];
+            if (nRoot == 0)
+            {
+                source = Sub(new CDropBoxObjectEnumarator(), connection, source, false).Single();
+            }
+            string strOut = Path.Combine(Path.GetTempPath(), "dbx-out-" + Guid.NewGuid());
+            CDropBoxJobObjectFactory factory = WriteJob(source, downloadType, Filter(bVersions, strInclude), strOut);
+            string strErr = "";
+            CProjectJobId job = (CProjectJobId)typeof(CDropBoxJobObjectFactory).GetField("m_cProjectJobId", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(factory);
+            string strDestination = Path.Combine(factory.GetCloudDestination(ref strErr).GetDestinationPath(), "DropBoxBackup-" + DateTime.Now.ToString("d-M-yyyy-H-m-s"));
+            CLicenseValidator licence = new CLicenseValidator(new ModuleWiseLicenseDetails { m_strModuleName = "Dropbox", m_iSoftwareVersion = (int)EnumSoftwareversionId.DemoLicense, m_strLicenseID = Guid.NewGuid().ToString(), m_strSizeWithType = "1 GB" }, "{" + Guid.NewGuid() + "}");
+            bool bPaused = false;
+            new CDropBoxBackupEngine().StartBackup(connection, factory.GetSourceObjects(ref strErr), factory.GetMigrationFilter(ref strErr), strDestination, job.m_strProjectId, job.m_strJobId, 1,
+                ref bPaused, "1", licence, new CancellationTokenSource(), ref strErr, new CSessionInfo());
+
+            IEnumerable<string> files = Directory.GetFiles(strDestination, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal)
+                .Select(f => f.Substring(strDestination.Length + 1).Replace(Path.DirectorySeparatorChar, '/'));
+            Assert.Equal(strExpected.Split('|').Select(e => e.Split('=')[0]), files);
+            foreach (string strCheck in strExpected.Split('|').Where(e => e.Contains("=")))
+            {
+                Assert.Equal(strCheck.Split('=')[1], File.ReadAllText(Path.Combine(strDestination, strCheck.Split('=')[0])));
+            }
+            List<CFolderDetail> summary = new CReadWriteBackupSummary().ReadBackupSummary(job.m_strProjectId, job.m_strJobId, "1");
+            Assert.NotEmpty(summary);
+            Assert.All(summary, f => Assert.Equal("Completed", f.Status));
+        }
+    }
+}
