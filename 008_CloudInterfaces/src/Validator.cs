@@ -55,7 +55,7 @@ namespace CloudInterfaces
                 }
                 else
                 {
-                    strFileName += strFilenameSplit[iFileNameCount] + "\\";
+                    strFileName += strFilenameSplit[iFileNameCount] + Path.DirectorySeparatorChar;
                 }
             }
         }

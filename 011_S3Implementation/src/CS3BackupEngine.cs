@@ -181,7 +181,7 @@ namespace S3Implementation
                         {
                             taskStatus1 = m_taskStatus;
                         }
-                        if ((lSuccessFileCount == 0 && lFailedFileCount == 0 && taskStatus1 == EnumTaskStatus.Processing) || (lSuccessFileCount != 0 && lFailedFileCount == 0 && taskStatus1 == EnumTaskStatus.Processing))
+                        if ((lSuccessFileCount == 0 && lFailedFileCount == 0 && taskStatus1 == EnumTaskStatus.Complete) || (lSuccessFileCount != 0 && lFailedFileCount == 0 && taskStatus1 == EnumTaskStatus.Complete))
                             objReadBackupSummary.UpdateFolderStatus(destinationPath, strProjectGuid, strJobGuid, sessionId.ToString(), "Completed", value);
                         else if ((lSuccessFileCount != 0 && lFailedFileCount == 0 && taskStatus1 == EnumTaskStatus.PartiallyComplete) || (lSuccessFileCount == 0 && lFailedFileCount == 0 && taskStatus1 == EnumTaskStatus.PartiallyComplete) || lFailedFileCount != 0)
                             objReadBackupSummary.UpdateFolderStatus(destinationPath, strProjectGuid, strJobGuid, sessionId.ToString(), "Failed", value);
@@ -343,7 +343,7 @@ namespace S3Implementation
                         {
                             taskStatus1 = m_taskStatus;
                         }
-                        if ((lSuccessFileCount == 0 && lFailedFileCount == 0 && taskStatus1 == EnumTaskStatus.Processing) || (lSuccessFileCount != 0 && lFailedFileCount == 0 && taskStatus1 == EnumTaskStatus.Processing))
+                        if ((lSuccessFileCount == 0 && lFailedFileCount == 0 && taskStatus1 == EnumTaskStatus.Complete) || (lSuccessFileCount != 0 && lFailedFileCount == 0 && taskStatus1 == EnumTaskStatus.Complete))
                             objReadBackupSummary.UpdateFolderStatus(destinationPath, strProjectGuid, strJobGuid, sessionId.ToString(), "Completed", value);
                         else if ((lSuccessFileCount != 0 && lFailedFileCount == 0 && taskStatus1 == EnumTaskStatus.PartiallyComplete) || (lSuccessFileCount == 0 && lFailedFileCount == 0 && taskStatus1 == EnumTaskStatus.PartiallyComplete) || lFailedFileCount != 0)
                             objReadBackupSummary.UpdateFolderStatus(destinationPath, strProjectGuid, strJobGuid, sessionId.ToString(), "Failed", value);
@@ -421,7 +421,7 @@ namespace S3Implementation
                 {
                     destinationPath = System.IO.Path.Combine(destinationPath, hierarchyFolders[i]);
                     destinationPath=destinationPath.Trim();
-                    if (destinationPath.Length >= 248)
+                    if (destinationPath.Length >= 248 && Path.DirectorySeparatorChar == '\\')
                     {
                        if(IsNetworkPathForLogPathExist(destinationPath,  strProjectGuid,  strJobGuid,  sessionId.ToString()))
                         {
@@ -857,7 +857,7 @@ namespace S3Implementation
                 destinationPath = System.IO.Path.Combine(destinationPath, fileName);
               
                 downloadFilePath = destinationPath;
-                if (destinationPath.Length >= 260)
+                if (destinationPath.Length >= 260 && Path.DirectorySeparatorChar == '\\')
                 {
                     if (destinationPath.Substring(0, 4) != @"\\?\")
                     {
@@ -891,7 +891,7 @@ namespace S3Implementation
                     ProcessedSizeWrite = "0"
                 }, strProjectId, strJobId);
                 ReadWriteXml.CFileDetail objFileDetails = new ReadWriteXml.CFileDetail();
-                objFileDetails.SourceFileName = folderObject.GetPath() + @"\" + fileName;
+                objFileDetails.SourceFileName = folderObject.GetPath() + Path.DirectorySeparatorChar + fileName;
                 objFileDetails.DestinationFileName = destinationPath;
                 objFileDetails.Status = "Processing";
                 objFileDetails.ErrorDetail = "";
@@ -1213,7 +1213,7 @@ namespace S3Implementation
             {
                 ReadWriteXml.CReadWriteBackupLog objReadWriteBackupLog = new ReadWriteXml.CReadWriteBackupLog();
                 ReadWriteXml.CFileDetail objFileDetail = new ReadWriteXml.CFileDetail();
-                objFileDetail.SourceFileName = folderObject.GetPath() + @"\" + fileName;
+                objFileDetail.SourceFileName = folderObject.GetPath() + Path.DirectorySeparatorChar + fileName;
                 objFileDetail.DestinationFileName = destinationPath;
                 objFileDetail.Status = fileStatus;
                 objFileDetail.ErrorDetail = errorDetail;

@@ -1134,7 +1134,7 @@ namespace S3Implementation
                 new CReadWriteCurrentProcessingDetails().AddFileDetail(fileDetailForCurrentProcessing, strProjectId, strJobId);
 
                 CFileDetail fileDetailObj = new CFileDetail();
-                fileDetailObj.SourceFileName = folderObject.GetPath() + "\\" + fileName;
+                fileDetailObj.SourceFileName = folderObject.GetPath() + Path.DirectorySeparatorChar + fileName;
                 fileDetailObj.DestinationFileName = cloudDestination.GetDestinationPath();
                 fileDetailObj.Status = "Processing";
                 fileDetailObj.ErrorDetail = "";
@@ -1164,7 +1164,7 @@ namespace S3Implementation
                     // Windows paths of 260 characters or more are prefixed with \\?\ so that .NET
                     // Framework file APIs accept them. The Contains check stops the prefix being
                     // added twice.
-                    if (destinationPath.Length >= 260 && !destinationPath.Contains("\\\\?\\"))
+                    if (destinationPath.Length >= 260 && Path.DirectorySeparatorChar == '\\' && !destinationPath.Contains("\\\\?\\"))
                     {
                         destinationPath = "\\\\?\\" + destinationPath;
                     }
@@ -1563,7 +1563,7 @@ namespace S3Implementation
             {
                 CReadWriteBackupLog objReadWriteBackupLog = new CReadWriteBackupLog();
                 CFileDetail fileDetailObj = new CFileDetail();
-                fileDetailObj.SourceFileName = folderObject.GetPath() + "\\" + fileName;
+                fileDetailObj.SourceFileName = folderObject.GetPath() + Path.DirectorySeparatorChar + fileName;
                 fileDetailObj.DestinationFileName = destinationPath;
                 fileDetailObj.Status = fileStatus;
                 fileDetailObj.ErrorDetail = errorDetail;

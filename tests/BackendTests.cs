@@ -1,0 +1,228 @@
+using Amazon;
+using Amazon.S3;
+using Amazon.S3.Model;
+using CloudBackupScheduler;
+using CloudInterfaces;
+using ReadWriteXml;
+using S3Implementation;
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Xml.Linq;
+using Xunit;
+
+namespace Tests
+{
+    // moto_server on a free port; the SDK's own AWS_ENDPOINT_URL_S3 points the unmodified code (and the exes it starts) at it.
+    public class MotoServer : IDisposable
+    {
+        readonly Process m_process;
+        public MotoServer()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int nPort = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            m_process = Process.Start(new ProcessStartInfo("moto_server", "-p " + nPort) { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true });
+            m_process.ErrorDataReceived += (s, e) => { };
+            m_process.OutputDataReceived += (s, e) => { };
+            m_process.BeginErrorReadLine();
+            m_process.BeginOutputReadLine();
+            Environment.SetEnvironmentVariable("AWS_ENDPOINT_URL_S3", "http://127.0.0.1:" + nPort);
+            for (int i = 0; i < 100; i++)
+            {
+                try { using (new TcpClient("127.0.0.1", nPort)) break; } catch (SocketException) { Thread.Sleep(100); }
+            }
+        }
+        public void Dispose() { m_process.Kill(); m_process.WaitForExit(); }
+    }
+
+    public class BackendTests : IClassFixture<MotoServer>, IDisposable
+    {
+        readonly string m_strRoot = Path.Combine(Path.GetTempPath(), "backend-" + Guid.NewGuid().ToString("N"));
+        readonly string m_strBucket = "src-" + Guid.NewGuid().ToString("N").Substring(0, 12);
+        readonly AmazonS3Client m_s3 = new AmazonS3Client("key", "secret", RegionEndpoint.USEast1);
+
+        public BackendTests(MotoServer server)
+        {
+            Directory.CreateDirectory(m_strRoot);
+            m_s3.PutBucketAsync(m_strBucket).Wait();
+        }
+
+        public void Dispose() { Directory.Delete(m_strRoot, true); }
+
+        void Put(string strKey, string strText, string strBucket = null)
+        {
+            m_s3.PutObjectAsync(new PutObjectRequest { BucketName = strBucket ?? m_strBucket, Key = strKey, ContentBody = strText }).Wait();
+        }
+
+        static CS3Credential Credential()
+        {
+            var cred = new CS3Credential();
+            cred.SetAccessKey("key");
+            cred.SetSecretKey("secret");
+            cred.SetRegionEndPoint("us-east-1");
+            return cred;
+        }
+
+        CS3Object Bucket(DownloadType downloadType)
+        {
+            var bucket = new CS3Object();
+            bucket.SetId(m_strBucket); bucket.SetName(m_strBucket); bucket.SetTypeString("Bucket");
+            bucket.SetCheckState(downloadType);
+            return bucket;
+        }
+
+        // A folder as the wizard's browse gives it (CS3ObjectEnumarator.GetSubFolderObjectList).
+        CS3Object Folder(string strPath, DownloadType downloadType)
+        {
+            var folder = new CS3Object();
+            folder.SetBucketName(m_strBucket); folder.SetTypeString("Folder"); folder.SetPath(strPath);
+            folder.SetName(strPath.TrimEnd('/').Split('/').Last());
+            folder.SetCheckState(downloadType);
+            return folder;
+        }
+
+        static CMigrationFilter Filter()
+        {
+            var filter = new CMigrationFilter();
+            filter.SetTimeOut(1);
+            filter.SetStartDate(DateTime.Now.AddDays(-1));
+            filter.SetEndDate(DateTime.Now.AddDays(1));
+            return filter;
+        }
+
+        CCloudDestination LocalDestination()
+        {
+            var destination = new CCloudDestination();
+            destination.SetDetinationType(EnumDestinationType.BackupToDisk);
+            destination.SetDestinationPath(Path.Combine(m_strRoot, "out"));
+            return destination;
+        }
+
+        // What the wizard's StartSchedule writes.
+        static CProjectJobId WriteJob(CMigrationFilter filter, ICloudDestination destination, params CS3Object[] selected)
+        {
+            var ids = new CProjectJobId(Guid.NewGuid().ToString(), Guid.NewGuid().ToString(), "job");
+            new CS3JobInfoWriter().WriteInXML(Credential(), selected.Select(s => (ICloudObject)s).ToList(), selected.Select(s => (ICloudObject)s).ToList(), filter, destination, ids,
+                new CJobScheduleInfo { DeleteStatus = "", CreationDate = DateTime.Now.ToString(), JobSummary = "" });
+            return ids;
+        }
+
+        static ModuleWiseLicenseDetails Licence(string strSize = "1 GB")
+        {
+            return new ModuleWiseLicenseDetails
+            {
+                m_strModuleName = "Amazon S3",
+                m_iSoftwareVersion = (int)EnumSoftwareversionId.FullLicense,
+                m_iLicenseStatus = (int)EnumLicenseStatus.NormalWorking,
+                m_strLicenseID = Guid.NewGuid().ToString(),
+                m_iNoOfUsersSitesTeamsGdUsers = 5,
+                m_strSizeWithType = strSize
+            };
+        }
+
+        static object Call(object target, string strMethod, params object[] args)
+        {
+            return typeof(CStartBackup).GetMethod(strMethod, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, args);
+        }
+
+        // CStartBackup.StartBackup after its licence check: session "Running", StartBackupForAWS, session update.
+        const string Stamp = "1-2-2026-3-4-5";
+        static CBackupSession RunJob(CProjectJobId ids, ModuleWiseLicenseDetails details, string strTemp = null)
+        {
+            var start = new CStartBackup();
+            typeof(CStartBackup).GetField("m_cLicenseValidator", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(start, new CLicenseValidator(details, "{" + Guid.NewGuid() + "}"));
+            string strSession = new CReadWriteJobHistory().GetSessionId(ids.m_strProjectId, ids.m_strJobId);
+            string strStart = DateTime.Now.ToString();
+            Call(start, "AddSessionDetailInFile", ids.m_strProjectId, ids.m_strJobId, strSession, strStart);
+            var errField = typeof(CStartBackup).GetField("m_strErrorMsg", BindingFlags.NonPublic | BindingFlags.Instance);
+            object[] args = { ids.m_strProjectId, ids.m_strJobId, strSession, "1", Stamp, errField.GetValue(start), strTemp ?? Path.GetTempPath() };
+            Call(start, "StartBackupForAWS", args);
+            errField.SetValue(start, args[5]);
+            Call(start, "UpdateJobAndSessionStatusAfterCompletion", ids.m_strProjectId, ids.m_strJobId, strSession, strStart);
+            var sessions = new List<CBackupSession>();
+            new CReadWriteJobHistory().ReadJobHistory(sessions, ids.m_strProjectId, ids.m_strJobId);
+            return sessions.Single(s => s.BackupSessionId == strSession);
+        }
+
+        string Tree(string strDir)
+        {
+            return string.Join(" ", Directory.GetFiles(strDir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal)
+                .Select(f => f.Substring(strDir.Length + 1).Replace(Path.DirectorySeparatorChar, '/').Replace(m_strBucket, "B") + "=" + File.ReadAllText(f)));
+        }
+
+        string Out() { return Path.Combine(m_strRoot, "out", "AWSBackup-" + Stamp); }
+
+        static string SessionFile(CProjectJobId ids, string strSession, string strName)
+        {
+            return Path.Combine(Path.GetDirectoryName(CPathHandle.GetJobHistoryPath(ids.m_strProjectId, ids.m_strJobId)), "SessionHistory", "Session_" + strSession, strName);
+        }
+
+        [Fact]
+        public void WholeBucketIsBackedUpToALocalFolder()
+        {
+            Put("top.txt", "top");
+            Put("a/one.txt", "one");
+            Put("a/b/two.pdf", "two");
+            Put("a/b/c/three.txt", "three");
+            CProjectJobId ids = WriteJob(Filter(), LocalDestination(), Bucket(DownloadType.DownloadWithFullHierarchy));
+            CBackupSession session = RunJob(ids, Licence());
+            Assert.Equal("B/a/b/c/three.txt=three B/a/b/two.pdf=two B/a/one.txt=one B/top.txt=top", Tree(Out()));
+            Assert.Equal(new[] { "Completed", "", "4", "0", "4", "14" }, new[] { session.BackupStatus, session.Remark, session.TotalSuccessFileCount, session.TotalFailFileCount, session.TotalSuccessFolderCount, session.TotalBackupSize });
+            List<CFolderDetail> folders = new CReadWriteBackupSummary().ReadBackupSummary(ids.m_strProjectId, ids.m_strJobId, session.BackupSessionId);
+            Assert.Equal(new[] { "B Completed 1", "B/a/ Completed 1", "B/a/b/ Completed 1", "B/a/b/c/ Completed 1" }, folders.Select(f => f.SourcePath.Replace(m_strBucket, "B") + " " + f.Status + " " + f.SuccessFileCount));
+            Assert.Equal(4, XDocument.Load(SessionFile(ids, session.BackupSessionId, "BackupLog.xml")).Descendants("Status").Count(e => e.Value == "Success"));
+            Assert.Equal(EnumJobState.Ready, new CReadWriteJobStatus().ReadJobStatus(ids.m_strProjectId, ids.m_strJobId));
+        }
+
+        // One folder without its subfolders, three versions of a.txt, with each filter.
+        [Theory]
+        [InlineData("all", "B/docs/a(Version 1.0).txt=v1 B/docs/a(Version 2.0).txt=v2 B/docs/a(Version 3.0).txt=v3 B/docs/b(Version 1.0).log=b")]
+        [InlineData("recent", "B/docs/a(Version 2.0).txt=v2 B/docs/a(Version 3.0).txt=v3 B/docs/b(Version 1.0).log=b")]
+        [InlineData("type", "B/docs/a.txt=v3")]
+        [InlineData("date", "")]
+        public void FolderWithVersionAndFilters(string strCase, string strTree)
+        {
+            m_s3.PutBucketVersioningAsync(new PutBucketVersioningRequest { BucketName = m_strBucket, VersioningConfig = new S3BucketVersioningConfig { Status = VersionStatus.Enabled } }).Wait();
+            Put("docs/a.txt", "v1");
+            Put("docs/a.txt", "v2");
+            Put("docs/a.txt", "v3");
+            Put("docs/b.log", "b");
+            Put("docs/sub/c.txt", "c");
+            CMigrationFilter filter = Filter();
+            filter.SetIncludeVersionCheck(strCase == "all" || strCase == "recent");
+            filter.SetAllVersionsCheck(strCase == "all");
+            filter.SetIncludeMostRecentVersionsCheck(strCase == "recent");
+            filter.SetNumberOfRecentVersions(2);
+            filter.SetFileTypeCheck(strCase == "type");
+            filter.SetIncludeFileType(".txt");
+            filter.SetDateModificationCheck(strCase == "date");
+            if (strCase == "date")
+                filter.SetStartDate(DateTime.Now.AddHours(1));
+            CBackupSession session = RunJob(WriteJob(filter, LocalDestination(), Folder("docs/", DownloadType.DownloadCurrentFolderOnly)), Licence());
+            Assert.Equal(strTree, Tree(Out()));
+            Assert.Equal("Completed", session.BackupStatus);
+        }
+
+        // A backup that would pass the licence's storage limit stops there.
+        [Fact]
+        public void StorageLimitStopsTheBackup()
+        {
+            Put("a.txt", "small");
+            Put("b.txt", new string('x', 2000));
+            CProjectJobId ids = WriteJob(Filter(), LocalDestination(), Bucket(DownloadType.DownloadWithFullHierarchy));
+            CBackupSession session = RunJob(ids, Licence("1 KB"));
+            Assert.Equal("B/a.txt=small", Tree(Out()));
+            Assert.Equal(new[] { "Completed with error", "License Limit Exceeded" }, new[] { session.BackupStatus, session.Remark });
+            Assert.Equal("License Limit Exceeded", new CReadWriteBackupSummary().ReadBackupSummary(ids.m_strProjectId, ids.m_strJobId, session.BackupSessionId).Single().Status);
+        }
+    }
+}
