@@ -224,5 +224,34 @@ namespace Tests
             Assert.Equal(new[] { "Completed with error", "License Limit Exceeded" }, new[] { session.BackupStatus, session.Remark });
             Assert.Equal("License Limit Exceeded", new CReadWriteBackupSummary().ReadBackupSummary(ids.m_strProjectId, ids.m_strJobId, session.BackupSessionId).Single().Status);
         }
+
+        // As the scheduled task runs it: mono TrackerEXE.exe "project,job,logflag,temp".
+        static Process StartTracker(CProjectJobId ids)
+        {
+            string strExe = Path.Combine(Path.GetDirectoryName(typeof(CStartBackup).Assembly.Location), "TrackerEXE.exe");
+            return Process.Start(new ProcessStartInfo("mono", "\"" + strExe + "\" \"" + ids.m_strProjectId + "," + ids.m_strJobId + ",1," + Path.GetTempPath() + "\"") { UseShellExecute = false });
+        }
+
+        static List<string> Sessions(CProjectJobId ids)
+        {
+            var sessions = new List<CBackupSession>();
+            new CReadWriteJobHistory().ReadJobHistory(sessions, ids.m_strProjectId, ids.m_strJobId);
+            return sessions.Select(s => s.BackupSessionId + " " + s.BackupStatus + " " + s.Remark).ToList();
+        }
+
+        // The next start marks the session a crash left "Running"; the worker then stops at the licence check (the stand-in refuses).
+        [Fact]
+        public void TrackerMarksTheInterruptedSessionAndTheWorkerRefusesWithoutLicence()
+        {
+            Put("a.txt", "a");
+            CProjectJobId ids = WriteJob(Filter(), LocalDestination(), Bucket(DownloadType.DownloadWithFullHierarchy));
+            var history = new CReadWriteJobHistory();
+            history.WriteJobHistory(new CBackupSession { BackupSessionId = history.GetSessionId(ids.m_strProjectId, ids.m_strJobId), BackupStatus = "Running" }, ids.m_strProjectId, ids.m_strJobId, 1);
+            Process tracker = StartTracker(ids);
+            tracker.WaitForExit();
+            Assert.Equal(new[] { "1 Abnormally Terminated ", "2 Failed Failed" }, Sessions(ids));
+            Assert.Contains("License Expired", File.ReadAllText(SessionFile(ids, "2", "ErrorLog.txt")));
+            Assert.False(Directory.Exists(Path.Combine(m_strRoot, "out")));
+        }
     }
 }

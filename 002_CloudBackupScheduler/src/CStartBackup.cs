@@ -65,12 +65,13 @@ namespace CloudBackupScheduler
                     m_strLicenseGuid = CProjectAttribute.GetObject().GetBoxModuleGuid();
                     string strServerName = CProjectAttribute.GetObject().GetBoxModuleName();
                     var moduleWiseLicenseDetails =  GetModuleWiseLicenseDetails(strServerName, strProjectGuid, strJobGuid, strSessionId);
-                    // A failed or expired license only writes a log entry here. The job still goes
-                    // on to UpdateJobAndSessionStatusAfterCompletion, which sets the state back to
-                    // Idle.
+                    // A failed or expired license writes a log entry and marks the session Failed.
+                    // The job still goes on to UpdateJobAndSessionStatusAfterCompletion, which sets
+                    // the state back to Idle.
                     if (!ValidateLicense(m_strLicenseGuid, moduleWiseLicenseDetails, strProjectGuid, strJobGuid, strSessionId))
                     {
                         CLogger.GetInstance().WriteErrorLog("License Expired", strProjectGuid, strJobGuid, strSessionId);
+                        m_strErrorMsg = "Failed";
                     }
                     else
                     {
@@ -85,6 +86,7 @@ namespace CloudBackupScheduler
                     if (!ValidateLicense(m_strLicenseGuid, moduleWiseLicenseDetails, strProjectGuid, strJobGuid, strSessionId))
                     {
                         CLogger.GetInstance().WriteErrorLog("License Expired", strProjectGuid, strJobGuid, strSessionId);
+                        m_strErrorMsg = "Failed";
                     }
                     else
                     {
@@ -98,6 +100,7 @@ namespace CloudBackupScheduler
                     if (!ValidateLicense(m_strLicenseGuid, moduleWiseLicenseDetails, strProjectGuid, strJobGuid, strSessionId))
                     {
                         CLogger.GetInstance().WriteErrorLog("License Expired", strProjectGuid, strJobGuid, strSessionId);
+                        m_strErrorMsg = "Failed";
                     }
                     else
                     {
@@ -111,6 +114,7 @@ namespace CloudBackupScheduler
                     if (!ValidateLicense(m_strLicenseGuid, moduleWiseLicenseDetails, strProjectGuid, strJobGuid, strSessionId))
                     {
                         CLogger.GetInstance().WriteErrorLog("License Expired", strProjectGuid, strJobGuid, strSessionId);
+                        m_strErrorMsg = "Failed";
                     }
                     else
                     {
@@ -211,8 +215,8 @@ namespace CloudBackupScheduler
             try
             {
                 m_cLicenseValidator = new CloudInterfaces.CLicenseValidator(moduleWiseLicenseDetails, strLicenseGuid);
-                // CheckForExpiry may write its reason into m_strErrorMsg. That field later becomes
-                // the session Remark and drives GetBackupStatusBasedOnReason.
+                // CheckForExpiry may write its reason into m_strErrorMsg. On a failure the caller
+                // logs it and replaces it with "Failed", the session Remark and status.
                 if (m_cLicenseValidator.CheckForExpiry(ref m_strErrorMsg))
                 {
                     return true;
