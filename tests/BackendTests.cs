@@ -253,5 +253,34 @@ namespace Tests
             Assert.Contains("License Expired", File.ReadAllText(SessionFile(ids, "2", "ErrorLog.txt")));
             Assert.False(Directory.Exists(Path.Combine(m_strRoot, "out")));
         }
+
+        // The worker killed while it runs (exit 137 under Mono): TrackerEXE records the session "Abnormally Terminated".
+        [Fact]
+        public void TrackerMarksTheSessionWhenTheWorkerIsKilled()
+        {
+            CProjectJobId ids = WriteJob(Filter(), LocalDestination(), Bucket(DownloadType.DownloadWithFullHierarchy));
+            Process tracker = StartTracker(ids);
+            Process worker = null;
+            while (worker == null && !tracker.HasExited)
+            {
+                foreach (string strDir in Directory.GetDirectories("/proc").Where(d => char.IsDigit(Path.GetFileName(d)[0])))
+                {
+                    try
+                    {
+                        string strCmd = File.ReadAllText(Path.Combine(strDir, "cmdline"));
+                        if (strCmd.Contains("CloudBackupScheduler.exe") && strCmd.Contains(ids.m_strJobId))
+                            worker = Process.GetProcessById(int.Parse(Path.GetFileName(strDir)));
+                    }
+                    catch (IOException) { }
+                }
+            }
+            // Once the worker has opened its session (before its licence check ends it).
+            string strHistory = CPathHandle.GetJobHistoryPath(ids.m_strProjectId, ids.m_strJobId);
+            while (!worker.HasExited && !(File.Exists(strHistory) && File.ReadAllText(strHistory).Contains("<BackupStatus>Running"))) { }
+            worker.Kill();
+            tracker.WaitForExit();
+            Assert.Equal("1 Abnormally Terminated ", Sessions(ids).Single());
+            Assert.Equal(EnumJobState.Ready, new CReadWriteJobStatus().ReadJobStatus(ids.m_strProjectId, ids.m_strJobId));
+        }
     }
 }

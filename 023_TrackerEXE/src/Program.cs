@@ -17,7 +17,7 @@ namespace TrackerEXE
         //Then it will update the status of the session and the folder stared as pending.
         //Intermidiate exe will call the active server EXE and then wait for them to exit normally.
         //if normal exit then this exe will exit without doing anything.
-        //In case of abnormal exit(i.e exit with exit cocde 1 ), Updtae the session detail and folder detail status as interruped.
+        //In case of abnormal exit(i.e exit with a non-zero exit code ), Updtae the session detail and folder detail status as interruped.
 
         static void Main(string[] args)
         {
@@ -168,7 +168,7 @@ namespace TrackerEXE
                     CBackupSession backupSession = new CBackupSession();
                     backupSession.BackupSessionId = strSessionId;
                     backupSession.BackupStatus = "Abnormally Terminated";
-                    // session exit code is 1
+                    // session exit code is not 0
                     backupSession.EndDateTime = strExitTime;
                     backupSession.Remark = "";
                     backupSession.TotalFailFileCount = "";
