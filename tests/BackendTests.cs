@@ -135,16 +135,19 @@ namespace Tests
 
         // CStartBackup.StartBackup after its licence check: session "Running", StartBackupForAWS, session update.
         const string Stamp = "1-2-2026-3-4-5";
-        static CBackupSession RunJob(CProjectJobId ids, ModuleWiseLicenseDetails details, string strTemp = null)
+        static CBackupSession RunJob(CProjectJobId ids, ModuleWiseLicenseDetails details, EnumJobState requested = EnumJobState.Running)
         {
             var start = new CStartBackup();
             typeof(CStartBackup).GetField("m_cLicenseValidator", BindingFlags.NonPublic | BindingFlags.Instance)
-                .SetValue(start, new CLicenseValidator(details, "{" + Guid.NewGuid() + "}"));
+                .SetValue(start, new CLicenseValidator(details, ProjectAttributes.CProjectAttribute.GetObject().GetAwsModuleGuid()));
             string strSession = new CReadWriteJobHistory().GetSessionId(ids.m_strProjectId, ids.m_strJobId);
             string strStart = DateTime.Now.ToString();
             Call(start, "AddSessionDetailInFile", ids.m_strProjectId, ids.m_strJobId, strSession, strStart);
+            new CReadWriteJobStatus().WriteOrUpdateJobStatus(EnumJobState.Running, ids.m_strProjectId, ids.m_strJobId);
+            // What the job list writes while the job runs.
+            new CReadWriteJobStatus().WriteOrUpdateJobStatus(requested, ids.m_strProjectId, ids.m_strJobId);
             var errField = typeof(CStartBackup).GetField("m_strErrorMsg", BindingFlags.NonPublic | BindingFlags.Instance);
-            object[] args = { ids.m_strProjectId, ids.m_strJobId, strSession, "1", Stamp, errField.GetValue(start), strTemp ?? Path.GetTempPath() };
+            object[] args = { ids.m_strProjectId, ids.m_strJobId, strSession, "1", Stamp, errField.GetValue(start), Path.GetTempPath() };
             Call(start, "StartBackupForAWS", args);
             errField.SetValue(start, args[5]);
             Call(start, "UpdateJobAndSessionStatusAfterCompletion", ids.m_strProjectId, ids.m_strJobId, strSession, strStart);
@@ -155,7 +158,7 @@ namespace Tests
 
         string Tree(string strDir)
         {
-            return string.Join(" ", Directory.GetFiles(strDir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal)
+            return !Directory.Exists(strDir) ? "" : string.Join(" ", Directory.GetFiles(strDir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal)
                 .Select(f => f.Substring(strDir.Length + 1).Replace(Path.DirectorySeparatorChar, '/').Replace(m_strBucket, "B") + "=" + File.ReadAllText(f)));
         }
 
@@ -280,6 +283,29 @@ namespace Tests
             worker.Kill();
             tracker.WaitForExit();
             Assert.Equal("1 Abnormally Terminated ", Sessions(ids).Single());
+            Assert.Equal(EnumJobState.Ready, new CReadWriteJobStatus().ReadJobStatus(ids.m_strProjectId, ids.m_strJobId));
+        }
+
+        // Pause, resume and stop as the job list writes them to JobStatus.xml while the job runs.
+        [Fact]
+        public void PauseResumeAndStopReachTheRunningEngine()
+        {
+            Put("a.txt", "a");
+            Put("b/c.txt", "c");
+            CProjectJobId ids = WriteJob(Filter(), LocalDestination(), Bucket(DownloadType.DownloadWithFullHierarchy));
+            CBackupSession session = null;
+            var run = new Thread(() => session = RunJob(ids, Licence(), EnumJobState.Paused));
+            run.Start();
+            for (int i = 0; i < 300 && !Sessions(ids).Contains("1 Paused "); i++) Thread.Sleep(100);
+            Thread.Sleep(2500);
+            Assert.Equal("", Tree(Out()));
+            new CReadWriteJobStatus().WriteOrUpdateJobStatus(EnumJobState.Resuming, ids.m_strProjectId, ids.m_strJobId);
+            run.Join();
+            Assert.Equal(new[] { "Completed", "B/a.txt=a B/b/c.txt=c" }, new[] { session.BackupStatus, Tree(Out()) });
+
+            Directory.Delete(Out(), true);
+            session = RunJob(ids, Licence(), EnumJobState.Stoping);
+            Assert.Equal(new[] { "Aborted By User", "" }, new[] { session.BackupStatus, Tree(Out()) });
             Assert.Equal(EnumJobState.Ready, new CReadWriteJobStatus().ReadJobStatus(ids.m_strProjectId, ids.m_strJobId));
         }
     }

@@ -59,7 +59,7 @@ namespace S3Implementation
                             break;
                     }
                 }
-                strErrMsg = m_strErrMsg;
+                strErrMsg = m_cancellationTokenSource.IsCancellationRequested ? "Aborted By User" : m_strErrMsg;
             }
             catch (Exception ex)
             {

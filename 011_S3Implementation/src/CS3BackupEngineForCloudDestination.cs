@@ -156,7 +156,7 @@ namespace S3Implementation
                 }
                 // Copied out before the temp folder is deleted, so a deletion error cannot lose
                 // the message.
-                strErrMsg = m_strErrMsg;
+                strErrMsg = m_CancellationTokenSource.IsCancellationRequested ? "Aborted By User" : m_strErrMsg;
                 if (Directory.Exists(m_strTempDirectoryPath))
                 {
                     Directory.Delete(m_strTempDirectoryPath, true);
