@@ -41,13 +41,9 @@ namespace DestinationImplementation
         {
             try
             {
-                m_nTimeOut = cFilterInfo.GetTimeOut() * 60 * 1000;
-                string strToken = GetToken(ref strErrmsg);
+                string strToken = GetToken(cFilterInfo, "Create Directory Or Folder", ref strErrmsg);
                 if (strToken == null)
-                {
-                    strErrmsg = "Error while getting Azure Blob token to Create Directory Or Folder" + "\nError : " + strErrmsg;
                     return null;
-                }
                 CAzureBlobObject cAzureBlobObject = (CAzureBlobObject)destcloudObject;
                 // Blob folders are only name prefixes, so a folder needs no request of its own; the
                 // container is created if it is missing.
@@ -92,13 +88,9 @@ namespace DestinationImplementation
         {
             try
             {
-                m_nTimeOut = cFilterInfo.GetTimeOut() * 60 * 1000;
-                string strToken = GetToken(ref strErrmsg);
+                string strToken = GetToken(cFilterInfo, "Create file", ref strErrmsg);
                 if (strToken == null)
-                {
-                    strErrmsg = "Error while getting Azure Blob token to Create file" + "\nError : " + strErrmsg;
                     return null;
-                }
                 String strBlobName = strPath;
                 strBlobName = strBlobName.Substring(strBlobName.IndexOf(':') + 1);
                 strBlobName = strBlobName.Substring(strBlobName.IndexOf('/') + 1);
@@ -243,6 +235,15 @@ namespace DestinationImplementation
             {
                 m_SemaphoreForFileUpload.Release();
             }
+        }
+
+        private string GetToken(CMigrationFilter cFilterInfo, string strFor, ref string strErrmsg)
+        {
+            m_nTimeOut = cFilterInfo.GetTimeOut() * 60 * 1000;
+            string strToken = GetToken(ref strErrmsg);
+            if (strToken == null)
+                strErrmsg = "Error while getting Azure Blob token to " + strFor + "\nError : " + strErrmsg;
+            return strToken;
         }
 
         private string GetToken(ref string strErrmsg)
