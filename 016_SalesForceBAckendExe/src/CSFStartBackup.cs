@@ -57,7 +57,7 @@ namespace SalesForceBAckendExe
                 CreateTimer(strProjectGuid, strJobGuid, strSessionId);
                 CreateTimerTOKillProcess(strProjectGuid, strJobGuid, strSessionId);
                 CReadWriteJobStatus ObjReadWriteJobStatus = new CReadWriteJobStatus();
-                ObjReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.idRUNNING, strProjectGuid, strJobGuid);
+                ObjReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Running, strProjectGuid, strJobGuid);
 
                 // Builds the backup folder suffix without zero padding, so 5 March 2024 at
                 // 09:07:03 gives "5_3_2024_9_7_3". The same string is later written to the summary
@@ -245,14 +245,14 @@ namespace SalesForceBAckendExe
             {
                 CReadWriteJobStatus ObjReadWriteJobStatus = new CReadWriteJobStatus();
                 EnumJobState enJobState = ObjReadWriteJobStatus.ReadJobStatus(strProjectGuid, strJobGuid);
-                if (enJobState == EnumJobState.idPAUSED)
+                if (enJobState == EnumJobState.Paused)
                 {
                     bIsPaused = true;
                 }
-                else if (enJobState == EnumJobState.idRESUMED)
+                else if (enJobState == EnumJobState.Resuming)
                 {
                     bIsPaused = false;
-                    ObjReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.idRUNNING, strProjectGuid, strJobGuid);
+                    ObjReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Running, strProjectGuid, strJobGuid);
                 }
             }
             catch (Exception ex)
@@ -300,10 +300,10 @@ namespace SalesForceBAckendExe
             {
                 CReadWriteJobStatus ObjReadWriteJobStatus = new CReadWriteJobStatus();
                 EnumJobState enJobState = ObjReadWriteJobStatus.ReadJobStatus(strProjectGuid, strJobGuid);
-                if (enJobState == EnumJobState.idKILLED)
+                if (enJobState == EnumJobState.Stoping)
                 {
                     m_cancellationTokenSource.Cancel();
-                    ObjReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.idCOMPLETED, strProjectGuid, strJobGuid);
+                    ObjReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Ready, strProjectGuid, strJobGuid);
                     CBackupSession obSession = new CBackupSession();
                     obSession.BackupSessionId = strSessionId;
                     obSession.EndDateTime = DateTime.Now.ToString();
@@ -410,7 +410,7 @@ namespace SalesForceBAckendExe
                 }
 
                 CReadWriteJobStatus objReadWriteJobStatus = new CReadWriteJobStatus();
-                objReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.idCOMPLETED, strProjectGuid, strJobGuid);
+                objReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Ready, strProjectGuid, strJobGuid);
 
 
                 // The count fields are written back crosswise; the history fields take their
