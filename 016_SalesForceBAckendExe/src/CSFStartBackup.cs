@@ -100,7 +100,7 @@ namespace SalesForceBAckendExe
                 if (objICloudConnection.Connect(objCred, ref ConnectionMsg,10))//Here check credential
                 {
                     //Backup path
-                    string strBackupActualPath = objDest.m_DestinationPath + "\\" + "Salesforce_Backup" + strCurrentDateTime;
+                    string strBackupActualPath = System.IO.Path.Combine(objDest.m_DestinationPath, "Salesforce_Backup" + strCurrentDateTime);
                     objSFBackupEngine.StartBackup(objICloudConnection, lMasterdata, MigrationFilter, strBackupActualPath, strProjectGuid, strJobGuid, Convert.ToInt32(strSessionId), ref bIsPaused, strBackupLogWriteOrNot, null, m_cancellationTokenSource, ref StrErromessage, sessionInfo);
                     // The XML summary is written before the session history is closed, and both
                     // read the same error text set by the engine.
@@ -590,7 +590,7 @@ namespace SalesForceBAckendExe
 
                 // 248 is the folder-length threshold used here, lower than the 260 used for file
                 // paths below.
-                if (strLongPath.Length >= 248)
+                if (strLongPath.Length >= 248 && Path.DirectorySeparatorChar == '\\')
                 {
                     if (IsNetworkPathForLogPathExist(strLongPath, strProjectGuid, strJobGuid, strSessionId.ToString()))
                     {
@@ -639,7 +639,7 @@ namespace SalesForceBAckendExe
         {
             try
             {
-                if (FilePath.Length >= 260 && FilePath.Substring(0, 4) != @"\\?\")
+                if (FilePath.Length >= 260 && Path.DirectorySeparatorChar == '\\' && FilePath.Substring(0, 4) != @"\\?\")
                 {
                     if (FilePath.Substring(0, 2) == @"\\")
                     {

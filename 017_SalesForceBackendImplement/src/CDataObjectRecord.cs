@@ -70,10 +70,10 @@ namespace SalesForceBackendImplement
                 if (sObjectListView.sobjects.Count > 0)
                 {
 
-                    String objectInfoFolderPath = DestinationPath + "\\Configuration";
+                    String objectInfoFolderPath = Path.Combine(DestinationPath, "Configuration");
                     FolderLongPath(ref objectInfoFolderPath, strProjectGuid, strJobGuid, sessionId.ToString());
                     string ObjectLisInfo = JsonConvert.SerializeObject(objectInfoList);
-                    File.WriteAllText(objectInfoFolderPath + "\\" + "ObjectInfo.json", ObjectLisInfo);
+                    File.WriteAllText(Path.Combine(objectInfoFolderPath, "ObjectInfo.json"), ObjectLisInfo);
                     DivideObjectList(sObjectListView, AccessToken, DomainUrl, DestinationPath, cancellationTokenSource, ref bIsPaused,strBackupLogWriteOrNot, strProjectGuid, strJobGuid, sessionId.ToString(), ref StrErrorMessage, cSessionInfo);
                 }
 
@@ -201,11 +201,11 @@ namespace SalesForceBackendImplement
                 if (contentDocumentLinkCount > 0)
                 {
 
-                    String StrDestinationPath = DestinationPath + "\\" + "Data";
+                    String StrDestinationPath = Path.Combine(DestinationPath, "Data");
                     FolderLongPath(ref StrDestinationPath, strProjectGuid, strJobGuid, sessionId);
-                    String StrContentDocLink = StrDestinationPath + "\\" + "ContentDocumentLink";
+                    String StrContentDocLink = Path.Combine(StrDestinationPath, "ContentDocumentLink");
                     FolderLongPath(ref StrContentDocLink, strProjectGuid, strJobGuid, sessionId);
-                    String ObjectPath = StrContentDocLink + "\\" + "ContentDocumentLink.csv";
+                    String ObjectPath = Path.Combine(StrContentDocLink, "ContentDocumentlink.csv");
                     fileLongPath(ref ObjectPath, strProjectGuid, strJobGuid, sessionId);
                     if (File.Exists(ObjectPath))
                     {
@@ -248,7 +248,7 @@ namespace SalesForceBackendImplement
             try
             {
 
-                  DestinationPath = DestinationPath + "\\" + "Data";
+                  DestinationPath = Path.Combine(DestinationPath, "Data");
                 FolderLongPath(ref DestinationPath, strProjectGuid, strJobGuid, sessionId);
 
                 foreach (ObjectDetails objectDetail in objectDetailList)
@@ -281,7 +281,7 @@ namespace SalesForceBackendImplement
                 string objDestPath = DestinationPath;
 
 
-                DestinationPath = DestinationPath +"\\"+ objectDetail.ObjectName;
+                DestinationPath = Path.Combine(DestinationPath, objectDetail.ObjectName);
                 List<string> ColumnNames = new List<string>();
                 JArray jsonColumns = (JArray)JObject.Parse(objectDetail.ObjectDescribe)["fields"];                
                 foreach (JToken column in jsonColumns)
@@ -364,11 +364,11 @@ namespace SalesForceBackendImplement
                                 ContentVersion(splitContent, objDestPath, DomainUrl, AccessToken, objectDetail.ObjectName, cancellationTokenSource, ref bIsPaused,strBackupLogWriteOrNot, strProjectGuid, strJobGuid, sessionId.ToString(), ref bLimitExceeded, ref fileSize);
                             }
 
-                            String filepath = DestinationPath + "\\" + objectDetail.ObjectName + "_ObjectDescribe.json";
+                            String filepath = Path.Combine(DestinationPath, objectDetail.ObjectName + "_ObjectDescribe.json");
                             fileLongPath(ref filepath, strProjectGuid, strJobGuid, sessionId);
                             File.WriteAllText(filepath, objectDetail.ObjectDescribe);
                             CReadWriteCsv csv = new CReadWriteCsv();
-                            String csvPath =  DestinationPath + "\\" + objectDetail.ObjectName + ".csv";
+                            String csvPath =  Path.Combine(DestinationPath, objectDetail.ObjectName + ".csv");
                             fileLongPath(ref csvPath, strProjectGuid, strJobGuid, sessionId);
                             csv.WriteCsv(splitContent, csvPath);
                             // Get information about the file
@@ -414,7 +414,7 @@ namespace SalesForceBackendImplement
                 }
                 if (objectDetail.ObjectName == "ContentDocumentLink")
                 {
-                    String filepath = DestinationPath + "\\" + objectDetail.ObjectName + "_ObjectDescribe.json";
+                    String filepath = Path.Combine(DestinationPath, objectDetail.ObjectName + "_ObjectDescribe.json");
                     fileLongPath(ref filepath, strProjectGuid, strJobGuid, sessionId);
                     File.WriteAllText(filepath, objectDetail.ObjectDescribe);
                 }
@@ -671,8 +671,8 @@ namespace SalesForceBackendImplement
             try
             {
                 String name = "ContentDocumentLink";
-                String path = dataBackupPath + "\\" + name;
-                String configPath = m_destinationPath + "\\Configuration";
+                String path = Path.Combine(dataBackupPath, name);
+                String configPath = Path.Combine(m_destinationPath, "Configuration");
                 FolderLongPath(ref path, strProjectGuid, strJobGuid, sessionId);
                 FolderLongPath(ref configPath, strProjectGuid, strJobGuid, sessionId);
 
@@ -767,8 +767,8 @@ namespace SalesForceBackendImplement
                     if (AttachmentList.Count > 0)
                     {
                         CReadWriteCsv csv = new CReadWriteCsv();
-                        String csvPath = path + "\\ContentDocumentlink.csv";
-                        String configcsvPath = configPath + "\\ContentDocumentlink.csv";
+                        String csvPath = Path.Combine(path, "ContentDocumentlink.csv");
+                        String configcsvPath = Path.Combine(configPath, "ContentDocumentlink.csv");
                         fileLongPath(ref csvPath, strProjectGuid, strJobGuid, sessionId);
                         fileLongPath(ref configcsvPath, strProjectGuid, strJobGuid, sessionId);
                         if (!File.Exists(csvPath))
@@ -804,7 +804,7 @@ namespace SalesForceBackendImplement
             try
             {
                 String name = "ContentVersion";
-                String newPath = path + "\\" + name;
+                String newPath = Path.Combine(path, name);
                 FolderLongPath(ref newPath, strProjectGuid, strJobGuid, sessionId);
 
                 foreach (var record in writeData)
@@ -858,7 +858,7 @@ namespace SalesForceBackendImplement
                                                 using (HttpContent content = response.Content)
                                                 {
                                                     byte[] data = content.ReadAsByteArrayAsync().Result;
-                                                    String fileName = newPath + "\\" + ToLocalFileName(ContentDocumentId + "_" + PathOnClient);
+                                                    String fileName = Path.Combine(newPath, ToLocalFileName(ContentDocumentId + "_" + PathOnClient));
                                                     fileLongPath(ref fileName, strProjectGuid, strJobGuid, sessionId);
                                                     File.WriteAllBytes(fileName, data);
                             fileSize = fileSize + data.Length;
@@ -935,7 +935,7 @@ namespace SalesForceBackendImplement
 
 
                 string Id = id.ToString();
-                string directoryPath = path + "\\" + "Images";
+                string directoryPath = Path.Combine(path, "Images");
                 FolderLongPath(ref path, strProjectGuid, strJobGuid, sessionId);
                 FolderLongPath(ref directoryPath, strProjectGuid, strJobGuid, sessionId);
 
@@ -952,7 +952,7 @@ namespace SalesForceBackendImplement
                         var response = client.Execute(request);
                         if (response.IsSuccessful)
                         {
-                            String fileName = directoryPath + "\\" + ToLocalFileName(image.Refid + "_" + image.Name);
+                            String fileName = Path.Combine(directoryPath, ToLocalFileName(image.Refid + "_" + image.Name));
                             fileLongPath(ref fileName, strProjectGuid, strJobGuid, sessionId);
                             File.WriteAllBytes(fileName, response.RawBytes);
                         }
@@ -1474,7 +1474,7 @@ namespace SalesForceBackendImplement
                 //Converts the path to long path format if its length is more than 248 characters
                 bool isUNCPath = false;
                 bool isUNCPathConvert = false;
-                if (strLongPath.Length >= 248)
+                if (strLongPath.Length >= 248 && Path.DirectorySeparatorChar == '\\')
                 { 
                     //Checks if the path is a network path (UNC path)
                     if (IsNetworkPathForLogPathExist(strLongPath, strProjectGuid, strJobGuid, strSessionId.ToString()))
@@ -1515,7 +1515,7 @@ namespace SalesForceBackendImplement
         {
             try
             {
-                if (FilePath.Length >= 260)
+                if (FilePath.Length >= 260 && Path.DirectorySeparatorChar == '\\')
                 {
                     if (FilePath.Substring(0, 4) != @"\\?\")
                     {

@@ -1,0 +1,154 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Xml.Linq;
+using CloudInterfaces;
+using ReadWriteXml;
+using SalesForceImplementaion;
+using Xunit;
+
+namespace Tests
+{
+    // Salesforce backup (issue 11) against the stand-in server, which the test starts from bin/ on a free port.
+    public class SalesforceBackupTests : IDisposable
+    {
+        const string Account = "001000000000001AAA", Version = "068000000000001AAA", Document = "069000000000001AAA", Folder = "00l000000000001AAA";
+        readonly string m_strData = Path.Combine(Path.GetTempPath(), "sfdata_" + Guid.NewGuid().ToString("N"));
+        readonly string m_strDest = Path.Combine(Path.GetTempPath(), "sfdest_" + Guid.NewGuid().ToString("N"));
+        readonly Process m_server;
+        readonly string m_strUrl;
+
+        public SalesforceBackupTests()
+        {
+            string sf = Path.Combine(m_strData, "salesforce");
+            Write(sf, "credentials.json", "{'client_id':'cid','client_secret':'right'}");
+            Write(sf, "sobjects/Account/describe.json", "{'name':'Account','keyPrefix':'001','queryable':true,'createable':true,'updateable':true,'childRelationships':[{'childSObject':'ContentDocumentLink'}],'fields':["
+                + "{'name':'Id','type':'id'},{'name':'Name','type':'string','createable':true,'updateable':true},{'name':'Description','type':'textarea','createable':true,'updateable':true},{'name':'Active__c','type':'boolean','custom':true,'createable':true,'updateable':true}]}");
+            Write(sf, "sobjects/Account/records/" + Account + ".json", "{'Id':'" + Account + "','Name':'Acme','Description':'<p><img src=\\\"http://x/servlet/rtaImage?eid=1&amp;refid=0EM000000000001\\\" alt=\\\"logo.png\\\"></img></p>','Active__c':true}");
+            Write(sf, "sobjects/Account/images/" + Account + "/Description/0EM000000000001", "PNGDATA");
+            Write(sf, "sobjects/ContentVersion/describe.json", "{'name':'ContentVersion','keyPrefix':'068','queryable':true,'createable':true,'updateable':true,'childRelationships':[],'fields':["
+                + "{'name':'Id','type':'id'},{'name':'Title','type':'string'},{'name':'PathOnClient','type':'string'},{'name':'ContentDocumentId','type':'reference'},{'name':'VersionData','type':'base64'}]}");
+            Write(sf, "sobjects/ContentVersion/records/" + Version + ".json", "{'Id':'" + Version + "','Title':'notes','PathOnClient':'notes.txt','ContentDocumentId':'" + Document + "','VersionData':'/services/data/v60.0/sobjects/ContentVersion/" + Version + "/VersionData'}");
+            Write(sf, "sobjects/ContentVersion/files/" + Version, "file body");
+            Write(sf, "sobjects/ContentDocumentLink/describe.json", "{'name':'ContentDocumentLink','queryable':true,'createable':true,'updateable':false,'childRelationships':[],'fields':["
+                + "{'name':'Id','type':'id'},{'name':'LinkedEntityId','type':'reference'},{'name':'ContentDocumentId','type':'reference'},{'name':'IsDeleted','type':'boolean'},{'name':'SystemModstamp','type':'datetime'},{'name':'ShareType','type':'picklist'},{'name':'Visibility','type':'picklist'}]}");
+            Write(sf, "sobjects/ContentDocumentLink/records/06A000000000001AAA.json", "{'Id':'06A000000000001AAA','LinkedEntityId':'" + Account + "','ContentDocumentId':'" + Document + "','IsDeleted':false,'ShareType':'V','Visibility':'AllUsers'}");
+            Write(sf, "metadata/ApexClass/Hello.xml", "<ApexClass xmlns=\"http://soap.sforce.com/2006/04/metadata\"><fullName>Hello</fullName><apiVersion>60.0</apiVersion><status>Active</status></ApexClass>");
+            Write(sf, "sobjects/Folder/records/" + Folder + ".json", "{'Id':'" + Folder + "','Name':'Sales','DeveloperName':'Sales','AccessType':'Public','IsReadonly':false,'Type':'Report'}");
+            Write(sf, "sobjects/Report/records/00O000000000001AAA.json", "{'Id':'00O000000000001AAA','OwnerId':'" + Folder + "','Name':'Pipeline','DeveloperName':'Pipeline','FolderName':'Sales','Format':'Tabular'}");
+            Write(sf, "analytics/reports/00O000000000001AAA.json", "{'reportMetadata':{'id':'00O000000000001AAA','name':'Pipeline','developerName':'Pipeline','folderId':'" + Folder + "'}}");
+            TcpListener probe = new TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            int nPort = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            m_strUrl = "http://127.0.0.1:" + nPort;
+            m_server = Process.Start(new ProcessStartInfo("mono", "CloudServer.exe " + nPort + " \"" + m_strData + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
+            m_server.StandardOutput.ReadLine();
+        }
+
+        public void Dispose()
+        {
+            m_server.Kill();
+            Directory.Delete(m_strData, true);
+            if (Environment.GetEnvironmentVariable("KEEP") == null && Directory.Exists(m_strDest))
+                Directory.Delete(m_strDest, true);
+        }
+
+        static void Write(string strRoot, string strFile, string strText)
+        {
+            string strPath = Path.Combine(strRoot, strFile);
+            Directory.CreateDirectory(Path.GetDirectoryName(strPath));
+            File.WriteAllText(strPath, strFile.EndsWith(".json") ? strText.Replace('\'', '"') : strText);
+        }
+
+        CSalesForceCredtionals Credentials(string strSecret)
+        {
+            CSalesForceCredtionals cred = new CSalesForceCredtionals();
+            cred.SetClientId("cid");
+            cred.SetClientSecret(strSecret);
+            cred.SetDomainUrl(m_strUrl);
+            return cred;
+        }
+
+        [Theory]
+        [InlineData("right", true, "")]
+        [InlineData("wrong", false, "Error: Invalid Client Secret")]
+        public void SignInTakesOnlyTheRightSecret(string strSecret, bool bExpected, string strExpectedError)
+        {
+            CSalesForceConnection connection = new CSalesForceConnection();
+            string strError = "";
+            Assert.Equal(bExpected, connection.Connect(Credentials(strSecret), ref strError, 10));
+            Assert.Equal(strExpectedError, strError);
+            Assert.Equal(bExpected, connection.GetAccessToken() != "");
+        }
+
+        [Fact]
+        public void BackupBehindLicenceWritesDataFilesImagesLinksMetadataAndSession()
+        {
+            ModuleWiseLicenseDetails licence = new ModuleWiseLicenseDetails { m_strModuleName = ProjectAttributes.CProjectAttribute.GetObject().GetSalesforceModuleName(), m_iSoftwareVersion = (int)EnumSoftwareversionId.FullLicense, m_iLicenseStatus = (int)EnumLicenseStatus.NormalWorking };
+            string strLicenceError = "";
+            Assert.True(new CLicenseValidator(licence, ProjectAttributes.CProjectAttribute.GetObject().GetSalesforceModuleGuid()).CheckForFullValid(ref strLicenceError));
+            string strProject = Guid.NewGuid().ToString(), strJob = Guid.NewGuid().ToString();
+            // What CSFStartBackup.StartBackup does after ValidateLicense, with its own private steps.
+            object start = Activator.CreateInstance(Type.GetType("SalesForceBAckendExe.CSFStartBackup, SalesForceBackendExe"), true);
+            Invoke(start, "AddSessionDetailInFile", strProject, strJob, "1", DateTime.Now.ToString());
+            CSalesForceConnection connection = new CSalesForceConnection();
+            string strError = "", strErrmessage = "";
+            Assert.True(connection.Connect(Credentials("right"), ref strError, 10));
+            string strBackup = Path.Combine(m_strDest, "Salesforce_Backup1_1_2025_1_1_1");
+            bool bPaused = false;
+            CSessionInfo session = new CSessionInfo();
+            new CSalesForceBackupEngine().StartBackup(connection, new List<ICloudObject>(), null, strBackup, strProject, strJob, 1, ref bPaused, "1", null, new CancellationTokenSource(), ref strErrmessage, session);
+            Invoke(start, "CheckBaackUpDetails", new CancellationTokenSource(), strErrmessage, strProject, "1", strJob, strBackup, "1_1_2025_1_1_1");
+            Invoke(start, "UpdateJobAndSessionStatusAfterCompletion", strProject, strJob, "1", DateTime.Now.ToString(), false, session);
+
+            string strData = Path.Combine(strBackup, "Data");
+            Assert.Contains("Acme", File.ReadAllText(Path.Combine(strData, "Account", "Account.csv")));
+            Assert.Contains("\"Active__c\"", File.ReadAllText(Path.Combine(strData, "Account", "Account_ObjectDescribe.json")));
+            Assert.Equal("PNGDATA", File.ReadAllText(Path.Combine(strData, "Account", "Images", "0EM000000000001_logo.png")));
+            Assert.Equal("file body", File.ReadAllText(Path.Combine(strData, "ContentVersion", Document + "_notes.txt")));
+            Assert.True(File.Exists(Path.Combine(strData, "ContentDocumentLink", "ContentDocumentLink_ObjectDescribe.json")));
+            Assert.Contains(Account, File.ReadAllText(Path.Combine(strBackup, "Configuration", "ContentDocumentlink.csv")));
+            Assert.Equal("Completed", XDocument.Load(Path.Combine(strBackup, "Configuration", "BackUpInfo.xml")).Root.Element("BackUpDetails").Element("Status").Value);
+            Assert.Contains("<fullName>Hello</fullName>", File.ReadAllText(Path.Combine(strBackup, "Metadata", "ApexClass", "Hello.xml")));
+            Assert.Contains("\"Sales\"", File.ReadAllText(Path.Combine(strBackup, "Metadata", "reports", "Sales", "Sales_FolderDetails.json")));
+            Assert.Contains("Pipeline", File.ReadAllText(Path.Combine(strBackup, "Metadata", "reports", "Sales", "Pipeline.json")));
+            CBackupSession recorded = Session(strProject, strJob);
+            Assert.Equal("Completed", recorded.BackupStatus);
+            Assert.Equal("4", recorded.TotalSuccessFileCount);
+            Assert.Equal("0", recorded.TotalFailFileCount);
+        }
+
+        [Fact]
+        public void BackendExeWithRefusingLicenceBacksUpNothing()
+        {
+            string strProject = Guid.NewGuid().ToString(), strJob = Guid.NewGuid().ToString();
+            CSalesForceDestinationPath destination = new CSalesForceDestinationPath();
+            destination.SetDestinationPath(m_strDest);
+            new CSalesForceJobInfoWriter().WriteInXML(Credentials("right"), null, null, null, destination, new CProjectJobId(strProject, strJob, "job"), new CJobScheduleInfo());
+            Process exe = Process.Start(new ProcessStartInfo("mono", "SalesForceBackendExe.exe \"" + strProject + "," + strJob + ",1,0\"") { UseShellExecute = false });
+            Assert.True(exe.WaitForExit(60000));
+            CBackupSession recorded = Session(strProject, strJob);
+            Assert.Equal("Completed", recorded.BackupStatus);
+            Assert.NotEqual("", recorded.EndDateTime);
+            Assert.False(Directory.Exists(m_strDest));
+        }
+
+        static void Invoke(object target, string strMethod, params object[] args)
+        {
+            target.GetType().GetMethod(strMethod, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
+        }
+
+        static CBackupSession Session(string strProject, string strJob)
+        {
+            List<CBackupSession> sessions = new List<CBackupSession>();
+            new CReadWriteJobHistory().ReadJobHistory(sessions, strProject, strJob);
+            return sessions.Single();
+        }
+    }
+}
