@@ -87,26 +87,32 @@ namespace Tests
             Assert.Equal(bExpected, connection.GetAccessToken() != "");
         }
 
-        [Fact]
-        public void BackupBehindLicenceWritesDataFilesImagesLinksMetadataAndSession()
+        // What CSFStartBackup.StartBackup does once ValidateLicense passes (its private steps by reflection),
+        // behind a licence the test builds.
+        string Backup(string strProject, string strJob, bool bPaused, int nStopAfter)
         {
             ModuleWiseLicenseDetails licence = new ModuleWiseLicenseDetails { m_strModuleName = ProjectAttributes.CProjectAttribute.GetObject().GetSalesforceModuleName(), m_iSoftwareVersion = (int)EnumSoftwareversionId.FullLicense, m_iLicenseStatus = (int)EnumLicenseStatus.NormalWorking };
-            string strLicenceError = "";
-            Assert.True(new CLicenseValidator(licence, ProjectAttributes.CProjectAttribute.GetObject().GetSalesforceModuleGuid()).CheckForFullValid(ref strLicenceError));
-            string strProject = Guid.NewGuid().ToString(), strJob = Guid.NewGuid().ToString();
-            // What CSFStartBackup.StartBackup does after ValidateLicense, with its own private steps.
+            string strError = "", strErrmessage = "";
+            Assert.True(new CLicenseValidator(licence, ProjectAttributes.CProjectAttribute.GetObject().GetSalesforceModuleGuid()).CheckForFullValid(ref strError));
             object start = Activator.CreateInstance(Type.GetType("SalesForceBAckendExe.CSFStartBackup, SalesForceBackendExe"), true);
             Invoke(start, "AddSessionDetailInFile", strProject, strJob, "1", DateTime.Now.ToString());
             CSalesForceConnection connection = new CSalesForceConnection();
-            string strError = "", strErrmessage = "";
             Assert.True(connection.Connect(Credentials("right"), ref strError, 10));
             string strBackup = Path.Combine(m_strDest, "Salesforce_Backup1_1_2025_1_1_1");
-            bool bPaused = false;
             CSessionInfo session = new CSessionInfo();
-            new CSalesForceBackupEngine().StartBackup(connection, new List<ICloudObject>(), null, strBackup, strProject, strJob, 1, ref bPaused, "1", null, new CancellationTokenSource(), ref strErrmessage, session);
-            Invoke(start, "CheckBaackUpDetails", new CancellationTokenSource(), strErrmessage, strProject, "1", strJob, strBackup, "1_1_2025_1_1_1");
+            CancellationTokenSource cancel = new CancellationTokenSource(nStopAfter);
+            new CSalesForceBackupEngine().StartBackup(connection, new List<ICloudObject>(), null, strBackup, strProject, strJob, 1, ref bPaused, "1", null, cancel, ref strErrmessage, session);
+            start.GetType().GetField("StrErromessage", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(start, strErrmessage);
+            Invoke(start, "CheckBaackUpDetails", cancel, strErrmessage, strProject, "1", strJob, strBackup, "1_1_2025_1_1_1");
             Invoke(start, "UpdateJobAndSessionStatusAfterCompletion", strProject, strJob, "1", DateTime.Now.ToString(), false, session);
+            return strBackup;
+        }
 
+        [Fact]
+        public void BackupBehindLicenceWritesDataFilesImagesLinksMetadataAndSession()
+        {
+            string strProject = Guid.NewGuid().ToString(), strJob = Guid.NewGuid().ToString();
+            string strBackup = Backup(strProject, strJob, false, -1);
             string strData = Path.Combine(strBackup, "Data");
             Assert.Contains("Acme", File.ReadAllText(Path.Combine(strData, "Account", "Account.csv")));
             Assert.Contains("\"Active__c\"", File.ReadAllText(Path.Combine(strData, "Account", "Account_ObjectDescribe.json")));
@@ -122,6 +128,15 @@ namespace Tests
             Assert.Equal("Completed", recorded.BackupStatus);
             Assert.Equal("4", recorded.TotalSuccessFileCount);
             Assert.Equal("0", recorded.TotalFailFileCount);
+        }
+
+        [Fact]
+        public void StopWhilePausedRecordsAbortedByUser()
+        {
+            string strProject = Guid.NewGuid().ToString(), strJob = Guid.NewGuid().ToString();
+            string strBackup = Backup(strProject, strJob, true, 200);
+            Assert.Equal("Aborted By User", Session(strProject, strJob).BackupStatus);
+            Assert.Equal("Partially Completed", XDocument.Load(Path.Combine(strBackup, "Configuration", "BackUpInfo.xml")).Root.Element("BackUpDetails").Element("Status").Value);
         }
 
         [Fact]

@@ -75,7 +75,7 @@ namespace SalesForceImplementaion
                     }
                     if (cancellationTokenSource.IsCancellationRequested)
                     {
-                        strErrmessage = "Aborted by User.";
+                        strErrmessage = "Aborted by User";
                         return;
                     }
                     if (bIsPaused)

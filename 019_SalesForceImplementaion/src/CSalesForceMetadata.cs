@@ -49,7 +49,7 @@ namespace SalesForceImplementaion
                     }
                     if (cancellationTokenSource.IsCancellationRequested)
                     {
-                        strErrmessage = "Aborted by User.";
+                        strErrmessage = "Aborted by User";
                         return;
                     }
                     string strTypePath = Path.Combine(strMetadataPath, metadataObject.infolder == "true" ? metadataObject.directoryName : metadataObject.xmlName);
