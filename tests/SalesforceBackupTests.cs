@@ -55,7 +55,7 @@ namespace Tests
         {
             m_server.Kill();
             Directory.Delete(m_strData, true);
-            if (Environment.GetEnvironmentVariable("KEEP") == null && Directory.Exists(m_strDest))
+            if (Directory.Exists(m_strDest))
                 Directory.Delete(m_strDest, true);
         }
 
@@ -96,9 +96,11 @@ namespace Tests
             Assert.True(new CLicenseValidator(licence, ProjectAttributes.CProjectAttribute.GetObject().GetSalesforceModuleGuid()).CheckForFullValid(ref strError));
             object start = Activator.CreateInstance(Type.GetType("SalesForceBAckendExe.CSFStartBackup, SalesForceBackendExe"), true);
             Invoke(start, "AddSessionDetailInFile", strProject, strJob, "1", DateTime.Now.ToString());
+            string strJobInfo = WriteJob(strProject, strJob);
+            CSalesForceJobFactory factory = new CSalesForceJobFactory(null);
             CSalesForceConnection connection = new CSalesForceConnection();
-            Assert.True(connection.Connect(Credentials("right"), ref strError, 10));
-            string strBackup = Path.Combine(m_strDest, "Salesforce_Backup1_1_2025_1_1_1");
+            Assert.True(connection.Connect(factory.ReadCredtionals(strJobInfo), ref strError, 10));
+            string strBackup = Path.Combine(((CSalesForceDestinationPath)factory.ReadDestination(strJobInfo)).m_DestinationPath, "Salesforce_Backup1_1_2025_1_1_1");
             CSessionInfo session = new CSessionInfo();
             CancellationTokenSource cancel = new CancellationTokenSource(nStopAfter);
             new CSalesForceBackupEngine().StartBackup(connection, new List<ICloudObject>(), null, strBackup, strProject, strJob, 1, ref bPaused, "1", null, cancel, ref strErrmessage, session);
@@ -143,15 +145,22 @@ namespace Tests
         public void BackendExeWithRefusingLicenceBacksUpNothing()
         {
             string strProject = Guid.NewGuid().ToString(), strJob = Guid.NewGuid().ToString();
-            CSalesForceDestinationPath destination = new CSalesForceDestinationPath();
-            destination.SetDestinationPath(m_strDest);
-            new CSalesForceJobInfoWriter().WriteInXML(Credentials("right"), null, null, null, destination, new CProjectJobId(strProject, strJob, "job"), new CJobScheduleInfo());
+            WriteJob(strProject, strJob);
             Process exe = Process.Start(new ProcessStartInfo("mono", "SalesForceBackendExe.exe \"" + strProject + "," + strJob + ",1,0\"") { UseShellExecute = false });
             Assert.True(exe.WaitForExit(60000));
             CBackupSession recorded = Session(strProject, strJob);
             Assert.Equal("Completed", recorded.BackupStatus);
             Assert.NotEqual("", recorded.EndDateTime);
             Assert.False(Directory.Exists(m_strDest));
+        }
+
+        // The job as the wizard saves it: JobInfo.xml by CSalesForceJobInfoWriter.
+        string WriteJob(string strProject, string strJob)
+        {
+            CSalesForceDestinationPath destination = new CSalesForceDestinationPath();
+            destination.SetDestinationPath(m_strDest);
+            new CSalesForceJobInfoWriter().WriteInXML(Credentials("right"), null, null, null, destination, new CProjectJobId(strProject, strJob, "job"), new CJobScheduleInfo());
+            return CPathHandle.GetJobInfoPath(strProject, strJob);
         }
 
         static void Invoke(object target, string strMethod, params object[] args)
