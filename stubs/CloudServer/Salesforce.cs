@@ -90,7 +90,7 @@ namespace CloudServer
                     if (File.Exists(strBinary))
                         Program.Reply(context, 200, "application/octet-stream", File.ReadAllBytes(strBinary));
                     else
-                        Reply(context, Tuple.Create(404, (JToken)Errors("The requested resource does not exist", "NOT_FOUND")));
+                        Reply(context, NotFound());
                     return true;
                 }
                 Dictionary<string, string> query = ParseQuery(request.Url.Query);
@@ -113,7 +113,7 @@ namespace CloudServer
             if (strMethod == "GET" && parts.Length == 3 && parts[0] == "sobjects" && parts[2] == "describe")
             {
                 JObject describe = Describe(strRoot, parts[1]);
-                return describe == null ? Tuple.Create(404, (JToken)Errors("The requested resource does not exist", "NOT_FOUND")) : Ok(describe);
+                return describe == null ? NotFound() : Ok(describe);
             }
             if (parts[0] == "query" || (parts[0] == "tooling" && parts.Length > 1 && parts[1] == "query"))
             {
@@ -121,7 +121,7 @@ namespace CloudServer
                 string strLocator = parts.Length > (parts[0] == "tooling" ? 2 : 1) ? parts.Last() : null;
                 string strSoql = strLocator == null ? query["q"] : Encoding.UTF8.GetString(Convert.FromBase64String(strLocator.Substring(0, strLocator.LastIndexOf('-')).Replace('_', '/')));
                 int nStart = strLocator == null ? 0 : int.Parse(strLocator.Substring(strLocator.LastIndexOf('-') + 1));
-                return Query(strRoot, strStore, strRest, strSoql, nStart);
+                return Query(strRoot, strStore, strSoql, nStart);
             }
             if (strMethod == "POST" && strRest == "composite")
             {
@@ -144,7 +144,7 @@ namespace CloudServer
             {
                 bool bAllOrNone = (bool?)body["allOrNone"] ?? false;
                 List<JObject> records = body["records"].Cast<JObject>().ToList();
-                List<Tuple<int, JToken>> results = records.Select(r => Save(strRoot, "sobjects", (string)r["attributes"]["type"], r, strMethod == "PATCH" ? (string)r["Id"] : null, true)).ToList();
+                List<Tuple<int, JToken>> results = records.Select(r => Save(strRoot, "sobjects", (string)r["attributes"]["type"], r, strMethod == "PATCH" ? (string)r["Id"] : null)).ToList();
                 if (bAllOrNone && results.Any(x => x.Item1 >= 400))
                 {
                     for (int i = 0; i < records.Count; i++)
@@ -157,32 +157,32 @@ namespace CloudServer
             }
             if (strMethod == "POST" && parts.Length == 2 && parts[0] == "sobjects")
             {
-                return Save(strRoot, "sobjects", parts[1], (JObject)body, null, false);
+                return Save(strRoot, "sobjects", parts[1], (JObject)body, null);
             }
             if (strMethod == "PATCH" && (parts.Length == 3 && parts[0] == "sobjects" || parts.Length == 4 && parts[0] == "tooling"))
             {
-                Tuple<int, JToken> saved = Save(strRoot, parts[0], parts[parts.Length - 2], (JObject)body, parts[parts.Length - 1], false);
+                Tuple<int, JToken> saved = Save(strRoot, parts[0], parts[parts.Length - 2], (JObject)body, parts[parts.Length - 1]);
                 return saved.Item1 < 400 ? Tuple.Create(204, (JToken)null) : saved;
             }
             if (strMethod == "GET" && parts.Length == 4 && parts[0] == "tooling")
             {
                 JObject record = ReadRecord(strRoot, "tooling", parts[2], parts[3]);
-                return record == null ? Tuple.Create(404, (JToken)Errors("The requested resource does not exist", "NOT_FOUND")) : Ok(record);
+                return record == null ? NotFound() : Ok(record);
             }
             if (parts[0] == "analytics" && parts.Length >= 2)
             {
                 return Analytics(strRoot, strMethod, parts, body);
             }
-            return Tuple.Create(404, (JToken)Errors("The requested resource does not exist", "NOT_FOUND"));
+            return NotFound();
         }
 
         // SOQL in the shapes the code sends: SELECT fields|FIELDS(ALL)|count() FROM X [WHERE f = 'v' | f IN ('v',…)] [LIMIT n] [OFFSET n].
-        static Tuple<int, JToken> Query(string strRoot, string strStore, string strRest, string strSoql, int nStart)
+        static Tuple<int, JToken> Query(string strRoot, string strStore, string strSoql, int nStart)
         {
             Match soql = Regex.Match(strSoql, @"^\s*select\s+(?<fields>.+?)\s+from\s+(?<object>\w+)(\s+where\s+(?<field>\w+)\s*(?<op>=|in)\s*(?<value>\(.*\)|'(?:[^'\\]|\\.)*'))?(\s+limit\s+(?<limit>\d+))?(\s+offset\s+(?<offset>\d+))?\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
             if (!soql.Success)
             {
-                return Tuple.Create(400, (JToken)Errors("unexpected token: " + strSoql, "MALFORMED_QUERY"));
+                return Fail(400, "unexpected token: " + strSoql, "MALFORMED_QUERY");
             }
             string strObject = soql.Groups["object"].Value;
             List<JObject> records;
@@ -197,7 +197,7 @@ namespace CloudServer
             }
             else
             {
-                return Tuple.Create(400, (JToken)Errors("sObject type '" + strObject + "' is not supported.", "INVALID_TYPE"));
+                return Fail(400, "sObject type '" + strObject + "' is not supported.", "INVALID_TYPE");
             }
             if (soql.Groups["field"].Success)
             {
@@ -237,26 +237,26 @@ namespace CloudServer
         }
 
         // Creates (strId null) or updates a record; fields must be in the describe when there is one.
-        static Tuple<int, JToken> Save(string strRoot, string strStore, string strObject, JObject body, string strId, bool bKeepId)
+        static Tuple<int, JToken> Save(string strRoot, string strStore, string strObject, JObject body, string strId)
         {
             JObject describe = Describe(strRoot, strObject);
             JObject record = strId == null ? new JObject() : ReadRecord(strRoot, strStore, strObject, strId);
             if (record == null)
             {
-                return Tuple.Create(404, (JToken)Errors("entity is deleted or does not exist: " + strId, "ENTITY_IS_DELETED"));
+                return Fail(404, "entity is deleted or does not exist: " + strId, "ENTITY_IS_DELETED");
             }
             foreach (JProperty property in body.Properties().Where(p => p.Name != "attributes" && p.Name != "Id"))
             {
                 if (describe != null && !describe["fields"].Any(f => ((string)f["name"]).Equals(property.Name, StringComparison.OrdinalIgnoreCase)))
                 {
-                    return Tuple.Create(400, (JToken)Errors("No such column '" + property.Name + "' on sobject of type " + strObject, "INVALID_FIELD"));
+                    return Fail(400, "No such column '" + property.Name + "' on sobject of type " + strObject, "INVALID_FIELD");
                 }
                 record[property.Name] = property.Value.DeepClone();
             }
             if (strObject == "Folder" && strId == null && Directory.Exists(Path.Combine(strRoot, strStore, "Folder", "records"))
                 && Directory.EnumerateFiles(Path.Combine(strRoot, strStore, "Folder", "records")).Select(ReadJson).Any(f => (string)f["DeveloperName"] == (string)record["DeveloperName"]))
             {
-                return Tuple.Create(400, (JToken)Errors("The name is already in use: " + record["DeveloperName"], "DUPLICATE_DEVELOPER_NAME"));
+                return Fail(400, "The name is already in use: " + record["DeveloperName"], "DUPLICATE_DEVELOPER_NAME");
             }
             record["Id"] = strId ?? NewId(describe);
             WriteRecord(strRoot, strStore, strObject, record);
@@ -287,9 +287,9 @@ namespace CloudServer
             }
             if (fields == null || file == null)
             {
-                return Tuple.Create(400, (JToken)Errors("Multipart message must include entity_content and VersionData", "INVALID_MULTIPART_REQUEST"));
+                return Fail(400, "Multipart message must include entity_content and VersionData", "INVALID_MULTIPART_REQUEST");
             }
-            Tuple<int, JToken> saved = Save(strRoot, "sobjects", "ContentVersion", fields, null, false);
+            Tuple<int, JToken> saved = Save(strRoot, "sobjects", "ContentVersion", fields, null);
             if (saved.Item1 < 400)
             {
                 string strId = (string)saved.Item2["id"];
@@ -314,7 +314,7 @@ namespace CloudServer
             if (strMethod == "GET" && parts.Length == 4 && parts[3] == "describe")
             {
                 string strFile = Path.Combine(strFolder, parts[2] + ".json");
-                return File.Exists(strFile) ? Ok(ReadJson(strFile)) : Tuple.Create(404, (JToken)Errors("The item you requested was not found.", "NOT_FOUND"));
+                return File.Exists(strFile) ? Ok(ReadJson(strFile)) : Fail(404, "The item you requested was not found.", "NOT_FOUND");
             }
             if (strMethod == "POST" && parts.Length == 2)
             {
@@ -323,7 +323,7 @@ namespace CloudServer
                 JObject folder = ReadRecord(strRoot, "sobjects", "Folder", (string)header["folderId"]);
                 if (folder == null)
                 {
-                    return Tuple.Create(400, (JToken)Errors("The folder ID " + header["folderId"] + " is invalid.", "BAD_REQUEST"));
+                    return Fail(400, "The folder ID " + header["folderId"] + " is invalid.", "BAD_REQUEST");
                 }
                 string strId = (bReport ? "00O" : "01Z") + NewId(null).Substring(3);
                 header["id"] = strId;
@@ -335,7 +335,7 @@ namespace CloudServer
                 WriteRecord(strRoot, "sobjects", bReport ? "Report" : "Dashboard", record);
                 return Ok(item);
             }
-            return Tuple.Create(404, (JToken)Errors("The requested resource does not exist", "NOT_FOUND"));
+            return NotFound();
         }
 
         // Metadata API (SOAP): describeMetadata, listMetadata, readMetadata, upsertMetadata over metadata/<Type>/<fullName>.xml.
@@ -484,6 +484,16 @@ namespace CloudServer
         static JArray Errors(string strMessage, string strCode)
         {
             return new JArray(new JObject { ["message"] = strMessage, ["errorCode"] = strCode });
+        }
+
+        static Tuple<int, JToken> Fail(int nStatus, string strMessage, string strCode)
+        {
+            return Tuple.Create(nStatus, (JToken)Errors(strMessage, strCode));
+        }
+
+        static Tuple<int, JToken> NotFound()
+        {
+            return Fail(404, "The requested resource does not exist", "NOT_FOUND");
         }
 
         static Tuple<int, JToken> Ok(JToken body)
