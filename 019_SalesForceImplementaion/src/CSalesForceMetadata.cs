@@ -77,6 +77,13 @@ namespace SalesForceImplementaion
                     {
                         cSessionInfo.lTotalSuccessFileCount += 1;
                     }
+                    if (strBackupLogWriteOrNot == "1")
+                    {
+                        CFileDetail fileDetail = new CFileDetail() { SourceFileName = metadataObject.xmlName, DestinationFileName = strTypePath, Status = "Processing", ErrorDetail = "" };
+                        m_cDataObjectRecord.WriteBackUpLog(fileDetail, strProjectGuid, strJobGuid, strSessionId);
+                        fileDetail.Status = "Completed";
+                        m_cDataObjectRecord.UpdateBackUpLog(fileDetail, strProjectGuid, strJobGuid, strSessionId, lErrorList);
+                    }
                     m_cDataObjectRecord.WriteBacupSumm(metadataObject.xmlName, strTypePath, strTypePath, strProjectGuid, strJobGuid, strSessionId, "Processing");
                     m_cDataObjectRecord.UpdateBackUpSumm(metadataObject.xmlName, strTypePath, strTypePath, strProjectGuid, strJobGuid, strSessionId, nCount.ToString(), lErrorList, lErrorList.Count, lSize);
                 }
