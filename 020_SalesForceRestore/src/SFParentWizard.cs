@@ -244,10 +244,10 @@ namespace SalesForceRestore
 
         private void SFParentWizard_Load(object sender, EventArgs e)
         {
-            string errorMessage = "";
+            string errorMessage = "Please purchase License to perform this operation.";
             // The licence is checked on Load, before any page is shown. Setting bisClosed first
             // lets the Close below skip the confirmation prompt.
-            if (m_licenseValidator.CheckForFullValid(ref errorMessage) == false)
+            if (m_licenseValidator == null || m_licenseValidator.CheckForFullValid(ref errorMessage) == false)
             {
                 MessageBox.Show(errorMessage, m_projectAttribute.GetMessageTitle(), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 bisClosed = true;
