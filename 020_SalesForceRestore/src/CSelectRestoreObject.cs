@@ -40,7 +40,7 @@ namespace SalesForceRestore
             try
             {
                 // FolderLongPath may prefix this with "\\?\" once it reaches 248 characters.
-                string BackupPath = SourcePath + "\\" + SelectedBackup;
+                string BackupPath = Path.Combine(SourcePath, SelectedBackup);
                 FolderLongPath(ref BackupPath);
                 List<string> folderlist = Directory.EnumerateDirectories(BackupPath).ToList();
                 string[] SalesforceBackup = new string[] { "Configuration", "Data", "Metadata" };
@@ -173,7 +173,7 @@ namespace SalesForceRestore
                     Process = "Metadata";
                 }
                 m_ObjectList.Clear();
-                string BackupPath = m_SourcePath + "\\" + m_SelectedBackUp + "\\"+ m_SelectedProcess;
+                string BackupPath = Path.Combine(m_SourcePath, m_SelectedBackUp, m_SelectedProcess);
                 FolderLongPath(ref BackupPath);
                 List<string> folderlist = Directory.EnumerateDirectories(BackupPath).ToList();
                 // When the process folder has no subfolders, the grid is not cleared, but
@@ -185,7 +185,7 @@ namespace SalesForceRestore
                     if (Process == "Data")
                     {
 
-                        string SourceConfigPath = m_SourcePath + "\\" + m_SelectedBackUp + "\\Configuration";
+                        string SourceConfigPath = Path.Combine(m_SourcePath, m_SelectedBackUp, "Configuration");
                         FolderLongPath(ref SourceConfigPath);
 
                         // Only a file named exactly ObjectInfo.json is read. If it is absent, no
