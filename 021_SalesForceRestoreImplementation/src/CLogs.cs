@@ -75,7 +75,7 @@ namespace SalesForceRestoreImplementation
                 XElement restoreFolderPath  = new XElement("SessionPath", strSessionFolderPath);
 
                 XElement restoreInfo = new XElement("RestoreDetails");
-                restoreInfo.Add(new XElement[] { objTypeMsg ,startTimeMsg, sessionIdMsg, endTimeMsg, totalObjMsg });
+                restoreInfo.Add(new XElement[] { objTypeMsg ,startTimeMsg, sessionIdMsg, endTimeMsg, totalObjMsg, restoreFolderPath });
 
                 // ElementAt(0) throws if the file has no RestoreInfo element. That goes to the
                 // catch, and nothing is saved.

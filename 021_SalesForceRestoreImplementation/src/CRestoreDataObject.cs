@@ -30,7 +30,7 @@ namespace SalesForceRestoreImplementation
                 // The backup root is the source folder plus the chosen backup name. Object data
                 // sits below it in a "Data" folder, and shared link data sits in a "Configuration"
                 // folder.
-                string strPath = m_Sourcepath + "\\" + m_selectedbackup;
+                string strPath = Path.Combine(m_Sourcepath, m_selectedbackup);
                 // FolderLongPath may add the \\?\ prefix when the path is long. It also creates
                 // the folder if it does not exist yet.
                 FolderLongPath(ref strPath);
@@ -77,9 +77,9 @@ namespace SalesForceRestoreImplementation
                 // Each object folder holds its describe JSON and a CSV, both named after the
                 // object, e.g. Data\Account\Account_ObjectDescribe.json and
                 // Data\Account\Account.csv.
-                string ObjectDescribepath = FilePath + "\\" + SelectedProcess + "\\" + ObjectName + "\\" + ObjectName + "_ObjectDescribe.json";
-                string CSVpath = FilePath + "\\" + SelectedProcess + "\\" + ObjectName + "\\" + ObjectName + ".csv";
-                string Objectpath = FilePath + "\\" + SelectedProcess + "\\" + ObjectName;
+                string ObjectDescribepath = Path.Combine(FilePath, SelectedProcess, ObjectName, ObjectName + "_ObjectDescribe.json");
+                string CSVpath = Path.Combine(FilePath, SelectedProcess, ObjectName, ObjectName + ".csv");
+                string Objectpath = Path.Combine(FilePath, SelectedProcess, ObjectName);
                 fileLongPath(ref ObjectDescribepath);
                 fileLongPath(ref CSVpath);
                 FolderLongPath(ref ObjectDescribepath);
@@ -102,13 +102,13 @@ namespace SalesForceRestoreImplementation
                         WriteRestoreLog(SessionPath, restoringProcess);
                         return restoringProcess;
                     }
-                    string ObjectPath = FilePath + "\\" + SelectedProcess + "\\" + ObjectName;
+                    string ObjectPath = Path.Combine(FilePath, SelectedProcess, ObjectName);
 
                     if (value)
                     {
                         // The Configuration folder holds ContentDocumentlink.csv, which is read
                         // once records are created, to reattach files.
-                        string configPath = FilePath + "\\Configuration";
+                        string configPath = Path.Combine(FilePath, "Configuration");
                         FolderLongPath(ref ObjectPath);
                         FolderLongPath(ref configPath);
                         RestoreRecord(cObjectField.name, records, cObjectField.fields, cSfConnection.m_AccessToken, cSfConnection.DomainUrl, configPath, ObjectPath, cancellationToken, restoringProcess, SessionPath, selectedMode, restoreHelper, rowIndex);
@@ -928,12 +928,12 @@ namespace SalesForceRestoreImplementation
                                     }
                                     else
                                     {
-                                        // TRUE or FALSE in any casing is stored as a bool, but
-                                        // only the exact text TRUE becomes true.
+                                        // TRUE or FALSE in any casing (the backup writes True and
+                                        // False) is stored as the matching bool.
                                         if (value.ToUpper() == "FALSE" || value.ToUpper() == "TRUE")
                                         {
                                             bool result = false;
-                                            if (value == "TRUE")
+                                            if (value.ToUpper() == "TRUE")
                                             {
                                                 result = true;
                                             }
@@ -975,7 +975,7 @@ namespace SalesForceRestoreImplementation
             {
                 // The link file is read fresh on each call. Mutating these rows therefore never
                 // affects a later call.
-                string contentPath = DestinationPath + "\\ContentDocumentlink.csv";
+                string contentPath = Path.Combine(DestinationPath, "ContentDocumentlink.csv");
                 List<Dictionary<string, dynamic>> records = ReadFile(contentPath);
                 if (records.Count > 0)
                 {
@@ -1227,7 +1227,7 @@ namespace SalesForceRestoreImplementation
         {
             try
             {
-                string filepath = objectpath + "\\Images";
+                string filepath = Path.Combine(objectpath, "Images");
                 FolderLongPath(ref filepath);
                 if (Directory.Exists(filepath))
                 {
@@ -1393,7 +1393,7 @@ namespace SalesForceRestoreImplementation
                                     string SharingOption = record["SharingOption"].ToString();
                                     // Backed-up files are named as ContentDocumentId, an
                                     // underscore, then PathOnClient, inside the object folder.
-                                    string filepath = objectPath + "\\" + ContentDocumentId + "_" + Path;
+                                    string filepath = System.IO.Path.Combine(objectPath, ContentDocumentId + "_" + Path);
                                     fileLongPath(ref filepath);
                                     // A record whose file is missing is neither counted nor logged
                                     // as failed. It still counts toward the total.

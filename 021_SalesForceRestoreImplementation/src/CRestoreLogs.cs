@@ -45,9 +45,8 @@ namespace SalesForceRestoreImplementation
         {
             int ProcessId = Process.GetCurrentProcess().Id;
             int ThreadId = Thread.CurrentThread.ManagedThreadId;
-            // Path is the folder only; the file name is appended with a backslash, so Path should
-            // not end in one.
-            string detailsPath = Path + "\\ErrorLogs.txt";
+            // Path is the folder only; the file name is joined to it.
+            string detailsPath = System.IO.Path.Combine(Path, "ErrorLogs.txt");
             if (!File.Exists(detailsPath))
             {
                 File.Create(detailsPath).Close();
@@ -76,7 +75,7 @@ namespace SalesForceRestoreImplementation
 
         public void RestorationLogs(string strMessage, string Path)
         {
-            string detailsPath = Path + "\\RestoreLogs.txt";
+            string detailsPath = System.IO.Path.Combine(Path, "RestoreLogs.txt");
 
             if (!File.Exists(detailsPath))
             {
@@ -105,7 +104,7 @@ namespace SalesForceRestoreImplementation
             {
                 // The summary overwrites any earlier RestoreSummary.csv in the folder rather than
                 // appending.
-                Path += "\\RestoreSummary.csv";
+                Path = System.IO.Path.Combine(Path, "RestoreSummary.csv");
                 using (StreamWriter writer = new StreamWriter(Path))
                 {
                     CsvConfiguration config = new CsvConfiguration(CultureInfo.InvariantCulture);

@@ -24,7 +24,7 @@ namespace SalesForceRestoreImplementation
                 CRestoringProcess Process = new CRestoringProcess();
                 // The backup folder path is built from the source path and the chosen backup name,
                 // then widened for long paths.
-                string SourceFolderpath = m_Sourcepath + "\\" + m_selectedbackup;
+                string SourceFolderpath = Path.Combine(m_Sourcepath, m_selectedbackup);
                 FolderLongPath(ref SourceFolderpath);
                 foreach (ObjectInfo objectname in SelectedObjects)
                 {
@@ -78,7 +78,7 @@ namespace SalesForceRestoreImplementation
                     dataObject.WriteRestoreLog(SessionPath, restoringProcess);
                     return restoringProcess;
                 }
-                string id1 = Path + "\\" + SelectedProcess + "\\" + ObjectName;
+                string id1 = System.IO.Path.Combine(Path, SelectedProcess, ObjectName);
                 FolderLongPath(ref id1);
                 List<string> Enumeratefiles = Directory.EnumerateFiles(id1).ToList();
 
@@ -164,7 +164,7 @@ namespace SalesForceRestoreImplementation
             string id1;
             try
             {
-                string id = path + "\\Metadata\\" + objectName;
+                string id = Path.Combine(path, "Metadata", objectName);
                 FolderLongPath(ref id);
                 List<string> Enumeratefiles = Directory.EnumerateDirectories(id).ToList();
                 int total = 0;
