@@ -1,11 +1,16 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using CloudInterfaces;
 using ProjectAttributes;
+using Newtonsoft.Json.Linq;
 using ReadWriteXml;
 using SalesForceRestore;
 using Xunit;
@@ -147,6 +152,135 @@ namespace Tests
             Assert.Contains(Next(wizard), x => x.Contains(strMessage));
             Assert.Equal(nPage, wizard.m_nPageIndex);
             wizard.Dispose();
+        }
+
+        /// <summary>The local Salesforce stand-in on a free port; its org holds the connected app "cid"/"secret".</summary>
+        static Process StartServer(string strData, out string strUrl)
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int nPort = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            Directory.CreateDirectory(Path.Combine(strData, "salesforce"));
+            File.WriteAllText(Path.Combine(strData, "salesforce", "credentials.json"), "{\"client_id\":\"cid\",\"client_secret\":\"secret\"}");
+            Process server = Process.Start(new ProcessStartInfo("mono", "CloudServer.exe " + nPort + " \"" + strData + "\"") { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory });
+            server.StandardOutput.ReadLine();
+            strUrl = "http://127.0.0.1:" + nPort;
+            return server;
+        }
+
+        static void WriteJson(string strFile, string strJson)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(strFile));
+            File.WriteAllText(strFile, strJson);
+        }
+
+        /// <summary>Walks the wizard from the source page to sign-in, all objects of the process chosen.</summary>
+        static SFParentWizard WalkToSignIn(string strRoot, string strProcess)
+        {
+            SFParentWizard wizard = OpenLicensedWizard();
+            Find<TextBox>(wizard.m_formPages[0], "m_txtSourcePath").Text = strRoot;
+            Next(wizard);
+            Find<ListBox>(wizard.m_formPages[1], "m_lstBackUp").SelectedIndex = 0;
+            Next(wizard);
+            Find<RadioButton>(wizard.m_formPages[2], "m_rb" + strProcess).Checked = true;
+            Next(wizard);
+            Find<CheckBox>(wizard.m_formPages[3], "CbSelectAll").Checked = true;
+            Next(wizard);
+            if (strProcess == "Data")
+                Next(wizard);
+            return wizard;
+        }
+
+        /// <summary>Signs in; on success waits for the restore to reach the summary. Returns the messages shown.</summary>
+        static List<string> SignInAndRestore(SFParentWizard wizard, string strUrl, string strSecret)
+        {
+            Find<TextBox>(wizard.m_formPages[5], "m_txtDomainUrl").Text = strUrl;
+            Find<TextBox>(wizard.m_formPages[5], "m_txtClientId").Text = "cid";
+            Find<TextBox>(wizard.m_formPages[5], "m_txtClientSecret").Text = strSecret;
+            List<string> lstTexts = Next(wizard);
+            DateTime dtEnd = DateTime.Now.AddSeconds(120);
+            while (wizard.m_nPageIndex == 6 && DateTime.Now < dtEnd)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+            return lstTexts;
+        }
+
+        /// <summary>Summary rows by object name: total, success, update, skip, fail.</summary>
+        static Dictionary<string, string> Summary(SFParentWizard wizard)
+        {
+            Assert.Equal(7, wizard.m_nPageIndex);
+            return Find<DataGridView>(wizard.m_formPages[7], "m_dgSummary").Rows.Cast<DataGridViewRow>().ToDictionary(x => x.Cells[0].Value.ToString().Trim(), x => string.Join(",", Enumerable.Range(2, 5).Select(i => x.Cells[i].Value)));
+        }
+
+        static string SessionPath(SFParentWizard wizard)
+        {
+            return Find<Label>(wizard.m_formPages[7], "m_lblLogPath").Text.Substring("Restore logs: ".Length);
+        }
+
+        static List<JObject> Records(string strData, string strObject)
+        {
+            string strFolder = Path.Combine(strData, "salesforce", "sobjects", strObject, "records");
+            return Directory.Exists(strFolder) ? Directory.EnumerateFiles(strFolder).Select(x => JObject.Parse(File.ReadAllText(x))).ToList() : new List<JObject>();
+        }
+
+        [Fact]
+        public void DataRestoreCreatesRecordsSkipsExistingAndRelinksFiles()
+        {
+            string strRoot = NewTempDir(), strData = NewTempDir();
+            string strBackup = Path.Combine(strRoot, MakeBackup(strRoot, "Completed", "", true));
+            string strDescribe = File.ReadAllText(Path.Combine(strBackup, "Data", "Account", "Account_ObjectDescribe.json")).Replace("\"childRelationships\":[]", "\"childRelationships\":[{\"childSObject\":\"ContentDocumentLink\"}]");
+            File.WriteAllText(Path.Combine(strBackup, "Data", "Account", "Account_ObjectDescribe.json"), strDescribe);
+            File.WriteAllText(Path.Combine(strBackup, "Configuration", "ContentDocumentlink.csv"), "ContentDocumentId,Id,SystemModstamp,LinkedEntityId,Visibility,ShareType,IsDeleted\r\n069A0000000001,06AA0000000001,2024-01-01T00:00:00.000+0000,001A0000000001,AllUsers,V,False\r\n");
+            WriteJson(Path.Combine(strData, "salesforce", "sobjects", "Account", "describe.json"), strDescribe.Replace("{\"name\":\"Account\",", "{\"name\":\"Account\",\"keyPrefix\":\"001\",\"createable\":true,\"queryable\":true,\"updateable\":true,"));
+            WriteJson(Path.Combine(strData, "salesforce", "sobjects", "Account", "records", "001A0000000002.json"), "{\"Id\":\"001A0000000002\",\"Name\":\"Globex\"}");
+            WriteJson(Path.Combine(strData, "salesforce", "sobjects", "ContentDocumentLink", "describe.json"), "{\"name\":\"ContentDocumentLink\",\"keyPrefix\":\"06A\",\"createable\":true,\"queryable\":true,\"fields\":[{\"name\":\"Id\"},{\"name\":\"ContentDocumentId\"},{\"name\":\"LinkedEntityId\"},{\"name\":\"Visibility\"},{\"name\":\"ShareType\"}],\"childRelationships\":[]}");
+            Process server = StartServer(strData, out string strUrl);
+            try
+            {
+                SFParentWizard wizard = WalkToSignIn(strRoot, "Data");
+                Assert.Contains(SignInAndRestore(wizard, strUrl, "wrong"), x => x.Contains("Invalid Client Secret"));
+                Assert.Equal(5, wizard.m_nPageIndex);
+                SignInAndRestore(wizard, strUrl, "secret");
+                Assert.Equal("2,1,0,1,0", Summary(wizard)["Account"]);
+                JObject acme = Records(strData, "Account").Single(x => (string)x["Name"] == "Acme");
+                Assert.True((bool)acme["IsActive__c"]);
+                Assert.Equal((string)acme["Id"], (string)Records(strData, "ContentDocumentLink").Single()["LinkedEntityId"]);
+                string strSession = SessionPath(wizard);
+                Assert.Contains("Account,Data,2,1,0,1,0", File.ReadAllText(Path.Combine(strSession, "RestoreSummary.csv")));
+                Assert.True(File.Exists(Path.Combine(strSession, "RestoreSummary.xml")));
+                XElement info = XDocument.Load(Path.Combine(Path.GetDirectoryName(strSession), "RestoreInfo.xml")).Root.Elements().Single(x => (string)x.Element("SessionId") == Path.GetFileName(strSession));
+                Assert.Equal(strSession, (string)info.Element("SessionPath"));
+                Assert.NotEqual("", (string)info.Element("EndTime"));
+                wizard.Dispose();
+            }
+            finally { server.Kill(); }
+        }
+
+        [Fact]
+        public void MetadataRestoreUpsertsComponentsAndReportsIntoNewFolder()
+        {
+            string strRoot = NewTempDir(), strData = NewTempDir();
+            string strBackup = Path.Combine(strRoot, MakeBackup(strRoot, "Completed", "", true));
+            WriteJson(Path.Combine(strBackup, "Metadata", "reports", "MyFolder", "MyFolder_FolderDetails.json"), "{\"Id\":\"00lA0000000001\",\"Name\":\"My Folder\",\"DeveloperName\":\"MyFolder\",\"AccessType\":\"Public\",\"Type\":\"Report\"}");
+            WriteJson(Path.Combine(strBackup, "Metadata", "reports", "MyFolder", "Pipeline.json"), "{\"reportMetadata\":{\"name\":\"Pipeline\",\"developerName\":\"Pipeline\",\"folderId\":\"00lA0000000001\"}}");
+            Process server = StartServer(strData, out string strUrl);
+            try
+            {
+                SFParentWizard wizard = WalkToSignIn(strRoot, "Metadata");
+                SignInAndRestore(wizard, strUrl, "secret");
+                Dictionary<string, string> summary = Summary(wizard);
+                Assert.Equal("1,1,0,0,0", summary["ApexClass"]);
+                Assert.Equal("1,1,0,0,0", summary["reports"]);
+                Assert.Contains("<status>Active</status>", File.ReadAllText(Path.Combine(strData, "salesforce", "metadata", "ApexClass", "Hello.xml")));
+                string strFolderId = (string)Records(strData, "Folder").Single(x => (string)x["DeveloperName"] == "MyFolder")["Id"];
+                JObject report = JObject.Parse(File.ReadAllText(Directory.EnumerateFiles(Path.Combine(strData, "salesforce", "analytics", "reports")).Single()));
+                Assert.Equal(strFolderId, (string)report["reportMetadata"]["folderId"]);
+                wizard.Dispose();
+            }
+            finally { server.Kill(); }
         }
 
         [Fact]
