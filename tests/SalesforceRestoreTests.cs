@@ -72,7 +72,7 @@ namespace Tests
             string strBackup = Path.Combine(strRoot, strName);
             Directory.CreateDirectory(Path.Combine(strBackup, "Configuration"));
             File.WriteAllText(Path.Combine(strBackup, "Configuration", "BackUpInfo.xml"), "<BackUpInfo><BackUpDetails><Status>" + strStatus + "</Status><Error>" + strError + "</Error></BackUpDetails></BackUpInfo>");
-            File.WriteAllText(Path.Combine(strBackup, "Configuration", "ObjectInfo.json"), "[{\"ObjectName\":\"Account\",\"Createable\":true,\"Updateable\":true},{\"ObjectName\":\"Contact\",\"Createable\":true,\"Updateable\":true}]");
+            File.WriteAllText(Path.Combine(strBackup, "Configuration", "ObjectInfo.json"), "[{\"ObjectName\":\"Account\",\"Createable\":true,\"Updateable\":true},{\"ObjectName\":\"ContentVersion\",\"Createable\":true,\"Updateable\":true}]");
             Directory.CreateDirectory(Path.Combine(strBackup, "Data", "Account"));
             File.WriteAllText(Path.Combine(strBackup, "Data", "Account", "Account_ObjectDescribe.json"), "{\"name\":\"Account\",\"fields\":[{\"name\":\"Id\",\"type\":\"id\"},{\"name\":\"Name\",\"type\":\"string\",\"createable\":true,\"updateable\":true},{\"name\":\"IsActive__c\",\"type\":\"boolean\",\"createable\":true,\"updateable\":true}],\"childRelationships\":[]}");
             File.WriteAllText(Path.Combine(strBackup, "Data", "Account", "Account.csv"), "Id,Name,IsActive__c\r\n001A0000000001,Acme,True\r\n001A0000000002,Globex,False\r\n");
@@ -208,11 +208,11 @@ namespace Tests
             return lstTexts;
         }
 
-        /// <summary>Summary rows by object name: total, success, update, skip, fail.</summary>
+        /// <summary>Summary rows by object name: total, success, update, skip, fail, status, error.</summary>
         static Dictionary<string, string> Summary(SFParentWizard wizard)
         {
             Assert.Equal(7, wizard.m_nPageIndex);
-            return Find<DataGridView>(wizard.m_formPages[7], "m_dgSummary").Rows.Cast<DataGridViewRow>().ToDictionary(x => x.Cells[0].Value.ToString().Trim(), x => string.Join(",", Enumerable.Range(2, 5).Select(i => x.Cells[i].Value)));
+            return Find<DataGridView>(wizard.m_formPages[7], "m_dgSummary").Rows.Cast<DataGridViewRow>().ToDictionary(x => x.Cells[0].Value.ToString().Trim(), x => string.Join(",", Enumerable.Range(2, 7).Select(i => x.Cells[i].Value)));
         }
 
         static string SessionPath(SFParentWizard wizard)
@@ -236,7 +236,13 @@ namespace Tests
             File.WriteAllText(Path.Combine(strBackup, "Configuration", "ContentDocumentlink.csv"), "ContentDocumentId,Id,SystemModstamp,LinkedEntityId,Visibility,ShareType,IsDeleted\r\n069A0000000001,06AA0000000001,2024-01-01T00:00:00.000+0000,001A0000000001,AllUsers,V,False\r\n");
             WriteJson(Path.Combine(strData, "salesforce", "sobjects", "Account", "describe.json"), strDescribe.Replace("{\"name\":\"Account\",", "{\"name\":\"Account\",\"keyPrefix\":\"001\",\"createable\":true,\"queryable\":true,\"updateable\":true,"));
             WriteJson(Path.Combine(strData, "salesforce", "sobjects", "Account", "records", "001A0000000002.json"), "{\"Id\":\"001A0000000002\",\"Name\":\"Globex\"}");
+            WriteJson(Path.Combine(strData, "salesforce", "tooling", "CustomField", "records", "00NA0000000001.json"), "{\"Id\":\"00NA0000000001\",\"DeveloperName\":\"IsActive\",\"TableEnumOrId\":\"Account\",\"FullName\":\"Account.IsActive__c\",\"Metadata\":{\"type\":\"Checkbox\",\"required\":true}}");
             WriteJson(Path.Combine(strData, "salesforce", "sobjects", "ContentDocumentLink", "describe.json"), "{\"name\":\"ContentDocumentLink\",\"keyPrefix\":\"06A\",\"createable\":true,\"queryable\":true,\"fields\":[{\"name\":\"Id\"},{\"name\":\"ContentDocumentId\"},{\"name\":\"LinkedEntityId\"},{\"name\":\"Visibility\"},{\"name\":\"ShareType\"}],\"childRelationships\":[]}");
+            string strVersionDescribe = "{\"name\":\"ContentVersion\",\"fields\":[{\"name\":\"Id\"}" + string.Concat("Title,PathOnClient,Description,OwnerId,ContentLocation,SharingPrivacy,SharingOption,ContentDocumentId".Split(',').Select(x => ",{\"name\":\"" + x + "\",\"createable\":true}")) + "],\"childRelationships\":[]}";
+            WriteJson(Path.Combine(strBackup, "Data", "ContentVersion", "ContentVersion_ObjectDescribe.json"), strVersionDescribe);
+            File.WriteAllText(Path.Combine(strBackup, "Data", "ContentVersion", "ContentVersion.csv"), "Id,Title,PathOnClient,Description,OwnerId,ContentLocation,SharingPrivacy,SharingOption,ContentDocumentId\r\n068A0000000001,readme,readme.txt,,005A0000000001,S,N,A,069A0000000001\r\n");
+            File.WriteAllText(Path.Combine(strBackup, "Data", "ContentVersion", "069A0000000001_readme.txt"), "hello file");
+            WriteJson(Path.Combine(strData, "salesforce", "sobjects", "ContentVersion", "describe.json"), strVersionDescribe.Replace("{\"name\":\"ContentVersion\",", "{\"name\":\"ContentVersion\",\"keyPrefix\":\"068\",\"createable\":true,\"queryable\":true,"));
             Process server = StartServer(strData, out string strUrl);
             try
             {
@@ -244,7 +250,10 @@ namespace Tests
                 Assert.Contains(SignInAndRestore(wizard, strUrl, "wrong"), x => x.Contains("Invalid Client Secret"));
                 Assert.Equal(5, wizard.m_nPageIndex);
                 SignInAndRestore(wizard, strUrl, "secret");
-                Assert.Equal("2,1,0,1,0", Summary(wizard)["Account"]);
+                Dictionary<string, string> summary = Summary(wizard);
+                Assert.Equal("2,1,0,1,0,success,", summary["Account"]);
+                Assert.Equal("1,1,0,0,0,success,", summary["ContentVersion"]);
+                Assert.Equal("hello file", File.ReadAllText(Directory.EnumerateFiles(Path.Combine(strData, "salesforce", "sobjects", "ContentVersion", "files")).Single()));
                 JObject acme = Records(strData, "Account").Single(x => (string)x["Name"] == "Acme");
                 Assert.True((bool)acme["IsActive__c"]);
                 Assert.Equal((string)acme["Id"], (string)Records(strData, "ContentDocumentLink").Single()["LinkedEntityId"]);
@@ -272,8 +281,8 @@ namespace Tests
                 SFParentWizard wizard = WalkToSignIn(strRoot, "Metadata");
                 SignInAndRestore(wizard, strUrl, "secret");
                 Dictionary<string, string> summary = Summary(wizard);
-                Assert.Equal("1,1,0,0,0", summary["ApexClass"]);
-                Assert.Equal("1,1,0,0,0", summary["reports"]);
+                Assert.Equal("1,1,0,0,0,success,", summary["ApexClass"]);
+                Assert.Equal("1,1,0,0,0,success,", summary["reports"]);
                 Assert.Contains("<status>Active</status>", File.ReadAllText(Path.Combine(strData, "salesforce", "metadata", "ApexClass", "Hello.xml")));
                 string strFolderId = (string)Records(strData, "Folder").Single(x => (string)x["DeveloperName"] == "MyFolder")["Id"];
                 JObject report = JObject.Parse(File.ReadAllText(Directory.EnumerateFiles(Path.Combine(strData, "salesforce", "analytics", "reports")).Single()));
