@@ -176,7 +176,7 @@ namespace Tests
         }
 
         /// <summary>Walks the wizard from the source page to sign-in, all objects of the process chosen.</summary>
-        static SFParentWizard WalkToSignIn(string strRoot, string strProcess)
+        static SFParentWizard WalkToSignIn(string strRoot, string strProcess, string strMode = null)
         {
             SFParentWizard wizard = OpenLicensedWizard();
             Find<TextBox>(wizard.m_formPages[0], "m_txtSourcePath").Text = strRoot;
@@ -188,7 +188,10 @@ namespace Tests
             Find<CheckBox>(wizard.m_formPages[3], "CbSelectAll").Checked = true;
             Next(wizard);
             if (strProcess == "Data")
+            {
+                Find<RadioButton>(wizard.m_formPages[4], strMode).Checked = true;
                 Next(wizard);
+            }
             return wizard;
         }
 
@@ -226,8 +229,10 @@ namespace Tests
             return Directory.Exists(strFolder) ? Directory.EnumerateFiles(strFolder).Select(x => JObject.Parse(File.ReadAllText(x))).ToList() : new List<JObject>();
         }
 
-        [Fact]
-        public void DataRestoreCreatesRecordsSkipsExistingAndRelinksFiles()
+        [Theory]
+        [InlineData("m_rbSkipExisting", "2,1,0,1,0,success,")]
+        [InlineData("m_rbUpdateExisting", "2,1,1,0,0,success,")]
+        public void DataRestoreCreatesRecordsMeetsExistingOnesAndRelinksFiles(string strMode, string strAccountSummary)
         {
             string strRoot = NewTempDir(), strData = NewTempDir();
             string strBackup = Path.Combine(strRoot, MakeBackup(strRoot, "Completed", "", true));
@@ -246,19 +251,19 @@ namespace Tests
             Process server = StartServer(strData, out string strUrl);
             try
             {
-                SFParentWizard wizard = WalkToSignIn(strRoot, "Data");
+                SFParentWizard wizard = WalkToSignIn(strRoot, "Data", strMode);
                 Assert.Contains(SignInAndRestore(wizard, strUrl, "wrong"), x => x.Contains("Invalid Client Secret"));
                 Assert.Equal(5, wizard.m_nPageIndex);
                 SignInAndRestore(wizard, strUrl, "secret");
                 Dictionary<string, string> summary = Summary(wizard);
-                Assert.Equal("2,1,0,1,0,success,", summary["Account"]);
+                Assert.Equal(strAccountSummary, summary["Account"]);
                 Assert.Equal("1,1,0,0,0,success,", summary["ContentVersion"]);
                 Assert.Equal("hello file", File.ReadAllText(Directory.EnumerateFiles(Path.Combine(strData, "salesforce", "sobjects", "ContentVersion", "files")).Single()));
                 JObject acme = Records(strData, "Account").Single(x => (string)x["Name"] == "Acme");
                 Assert.True((bool)acme["IsActive__c"]);
                 Assert.Equal((string)acme["Id"], (string)Records(strData, "ContentDocumentLink").Single()["LinkedEntityId"]);
                 string strSession = SessionPath(wizard);
-                Assert.Contains("Account,Data,2,1,0,1,0", File.ReadAllText(Path.Combine(strSession, "RestoreSummary.csv")));
+                Assert.Contains("Account,Data," + strAccountSummary.Substring(0, 9), File.ReadAllText(Path.Combine(strSession, "RestoreSummary.csv")));
                 Assert.True(File.Exists(Path.Combine(strSession, "RestoreSummary.xml")));
                 XElement info = XDocument.Load(Path.Combine(Path.GetDirectoryName(strSession), "RestoreInfo.xml")).Root.Elements().Single(x => (string)x.Element("SessionId") == Path.GetFileName(strSession));
                 Assert.Equal(strSession, (string)info.Element("SessionPath"));
