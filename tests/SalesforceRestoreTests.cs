@@ -46,12 +46,13 @@ namespace Tests
         }
 
         /// <summary>A licence the test builds (full, working): the wizard is driven from behind its check.</summary>
-        static SFParentWizard OpenLicensedWizard()
+        static SFParentWizard OpenLicensedWizard(string strSourcePath)
         {
             SFParentWizard wizard = new SFParentWizard(Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml"));
             ModuleWiseLicenseDetails details = new ModuleWiseLicenseDetails() { m_strModuleName = CProjectAttribute.GetObject().GetSalesforceModuleName(), m_iSoftwareVersion = (int)EnumSoftwareversionId.FullLicense, m_iLicenseStatus = (int)EnumLicenseStatus.NormalWorking };
             typeof(SFParentWizard).GetField("m_licenseValidator", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(wizard, new CLicenseValidator(details, CProjectAttribute.GetObject().GetSalesforceModuleGuid()));
             wizard.Show();
+            Find<TextBox>(wizard.m_formPages[0], "m_txtSourcePath").Text = strSourcePath;
             return wizard;
         }
 
@@ -99,8 +100,7 @@ namespace Tests
         {
             string strRoot = NewTempDir();
             Directory.CreateDirectory(Path.Combine(strRoot, "Other"));
-            SFParentWizard wizard = OpenLicensedWizard();
-            Find<TextBox>(wizard.m_formPages[0], "m_txtSourcePath").Text = strCase == "none" ? "" : strCase == "missing" ? Path.Combine(strRoot, "missing") : strRoot;
+            SFParentWizard wizard = OpenLicensedWizard(strCase == "none" ? "" : strCase == "missing" ? Path.Combine(strRoot, "missing") : strRoot);
             Assert.Contains(Next(wizard), x => x.Contains(strMessage));
             Assert.Equal(0, wizard.m_nPageIndex);
             wizard.Dispose();
@@ -114,8 +114,7 @@ namespace Tests
             string strRoot = NewTempDir();
             Directory.CreateDirectory(Path.Combine(strRoot, "Other"));
             string strBackup = MakeBackup(strRoot, "Completed", "", true);
-            SFParentWizard wizard = OpenLicensedWizard();
-            Find<TextBox>(wizard.m_formPages[0], "m_txtSourcePath").Text = strRoot;
+            SFParentWizard wizard = OpenLicensedWizard(strRoot);
             Next(wizard);
             ListBox lstBackUp = Find<ListBox>(wizard.m_formPages[1], "m_lstBackUp");
             Assert.Equal(new[] { strBackup }, lstBackUp.Items.Cast<string>());
@@ -143,13 +142,8 @@ namespace Tests
         {
             string strRoot = NewTempDir();
             MakeBackup(strRoot, strStatus, strError, false);
-            SFParentWizard wizard = OpenLicensedWizard();
-            Find<TextBox>(wizard.m_formPages[0], "m_txtSourcePath").Text = strRoot;
-            Next(wizard);
-            Find<ListBox>(wizard.m_formPages[1], "m_lstBackUp").SelectedIndex = 0;
-            Next(wizard);
-            Find<RadioButton>(wizard.m_formPages[2], "m_rb" + strProcess).Checked = true;
-            Assert.Contains(Next(wizard), x => x.Contains(strMessage));
+            SFParentWizard wizard = WalkToObjects(strRoot, strProcess, out List<string> lstTexts);
+            Assert.Contains(lstTexts, x => x.Contains(strMessage));
             Assert.Equal(nPage, wizard.m_nPageIndex);
             wizard.Dispose();
         }
@@ -175,16 +169,22 @@ namespace Tests
             File.WriteAllText(strFile, strJson);
         }
 
-        /// <summary>Walks the wizard from the source page to sign-in, all objects of the process chosen.</summary>
-        static SFParentWizard WalkToSignIn(string strRoot, string strProcess, string strMode = null)
+        /// <summary>Walks the wizard from the source page past the process page (the first backup, the process given).</summary>
+        static SFParentWizard WalkToObjects(string strRoot, string strProcess, out List<string> lstTexts)
         {
-            SFParentWizard wizard = OpenLicensedWizard();
-            Find<TextBox>(wizard.m_formPages[0], "m_txtSourcePath").Text = strRoot;
+            SFParentWizard wizard = OpenLicensedWizard(strRoot);
             Next(wizard);
             Find<ListBox>(wizard.m_formPages[1], "m_lstBackUp").SelectedIndex = 0;
             Next(wizard);
             Find<RadioButton>(wizard.m_formPages[2], "m_rb" + strProcess).Checked = true;
-            Next(wizard);
+            lstTexts = Next(wizard);
+            return wizard;
+        }
+
+        /// <summary>Walks the wizard on to sign-in, all objects of the process chosen.</summary>
+        static SFParentWizard WalkToSignIn(string strRoot, string strProcess, string strMode = null)
+        {
+            SFParentWizard wizard = WalkToObjects(strRoot, strProcess, out List<string> lstTexts);
             Find<CheckBox>(wizard.m_formPages[3], "CbSelectAll").Checked = true;
             Next(wizard);
             if (strProcess == "Data")
