@@ -57,7 +57,7 @@ namespace SalesForceBAckendExe
                 CreateTimer(strProjectGuid, strJobGuid, strSessionId);
                 CreateTimerTOKillProcess(strProjectGuid, strJobGuid, strSessionId);
                 CReadWriteJobStatus ObjReadWriteJobStatus = new CReadWriteJobStatus();
-                ObjReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.idRUNNING, strProjectGuid, strJobGuid);
+                ObjReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Running, strProjectGuid, strJobGuid);
 
                 // Builds the backup folder suffix without zero padding, so 5 March 2024 at
                 // 09:07:03 gives "5_3_2024_9_7_3". The same string is later written to the summary
@@ -100,7 +100,7 @@ namespace SalesForceBAckendExe
                 if (objICloudConnection.Connect(objCred, ref ConnectionMsg,10))//Here check credential
                 {
                     //Backup path
-                    string strBackupActualPath = objDest.m_DestinationPath + "\\" + "Salesforce_Backup" + strCurrentDateTime;
+                    string strBackupActualPath = System.IO.Path.Combine(objDest.m_DestinationPath, "Salesforce_Backup" + strCurrentDateTime);
                     objSFBackupEngine.StartBackup(objICloudConnection, lMasterdata, MigrationFilter, strBackupActualPath, strProjectGuid, strJobGuid, Convert.ToInt32(strSessionId), ref bIsPaused, strBackupLogWriteOrNot, null, m_cancellationTokenSource, ref StrErromessage, sessionInfo);
                     // The XML summary is written before the session history is closed, and both
                     // read the same error text set by the engine.
@@ -245,14 +245,14 @@ namespace SalesForceBAckendExe
             {
                 CReadWriteJobStatus ObjReadWriteJobStatus = new CReadWriteJobStatus();
                 EnumJobState enJobState = ObjReadWriteJobStatus.ReadJobStatus(strProjectGuid, strJobGuid);
-                if (enJobState == EnumJobState.idPAUSED)
+                if (enJobState == EnumJobState.Paused)
                 {
                     bIsPaused = true;
                 }
-                else if (enJobState == EnumJobState.idRESUMED)
+                else if (enJobState == EnumJobState.Resuming)
                 {
                     bIsPaused = false;
-                    ObjReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.idRUNNING, strProjectGuid, strJobGuid);
+                    ObjReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Running, strProjectGuid, strJobGuid);
                 }
             }
             catch (Exception ex)
@@ -300,10 +300,10 @@ namespace SalesForceBAckendExe
             {
                 CReadWriteJobStatus ObjReadWriteJobStatus = new CReadWriteJobStatus();
                 EnumJobState enJobState = ObjReadWriteJobStatus.ReadJobStatus(strProjectGuid, strJobGuid);
-                if (enJobState == EnumJobState.idKILLED)
+                if (enJobState == EnumJobState.Stoping)
                 {
                     m_cancellationTokenSource.Cancel();
-                    ObjReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.idCOMPLETED, strProjectGuid, strJobGuid);
+                    ObjReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Ready, strProjectGuid, strJobGuid);
                     CBackupSession obSession = new CBackupSession();
                     obSession.BackupSessionId = strSessionId;
                     obSession.EndDateTime = DateTime.Now.ToString();
@@ -410,7 +410,7 @@ namespace SalesForceBAckendExe
                 }
 
                 CReadWriteJobStatus objReadWriteJobStatus = new CReadWriteJobStatus();
-                objReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.idCOMPLETED, strProjectGuid, strJobGuid);
+                objReadWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Ready, strProjectGuid, strJobGuid);
 
 
                 // The count fields are written back crosswise; the history fields take their
@@ -590,7 +590,7 @@ namespace SalesForceBAckendExe
 
                 // 248 is the folder-length threshold used here, lower than the 260 used for file
                 // paths below.
-                if (strLongPath.Length >= 248)
+                if (strLongPath.Length >= 248 && Path.DirectorySeparatorChar == '\\')
                 {
                     if (IsNetworkPathForLogPathExist(strLongPath, strProjectGuid, strJobGuid, strSessionId.ToString()))
                     {
@@ -639,7 +639,7 @@ namespace SalesForceBAckendExe
         {
             try
             {
-                if (FilePath.Length >= 260 && FilePath.Substring(0, 4) != @"\\?\")
+                if (FilePath.Length >= 260 && Path.DirectorySeparatorChar == '\\' && FilePath.Substring(0, 4) != @"\\?\")
                 {
                     if (FilePath.Substring(0, 2) == @"\\")
                     {
