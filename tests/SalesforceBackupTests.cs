@@ -10,6 +10,7 @@ using System.Xml.Linq;
 using CloudInterfaces;
 using ReadWriteXml;
 using SalesForceImplementaion;
+using SalesForceRestore;
 using Xunit;
 
 namespace Tests
@@ -32,9 +33,10 @@ namespace Tests
             Write(sf, "sobjects/Account/records/" + Account + ".json", "{'Id':'" + Account + "','Name':'Acme','Description':'<p><img src=\\\"http://x/servlet/rtaImage?eid=1&amp;refid=0EM000000000001\\\" alt=\\\"logo.png\\\"></img></p>','Active__c':true}");
             Write(sf, "sobjects/Account/images/" + Account + "/Description/0EM000000000001", "PNGDATA");
             Write(sf, "sobjects/ContentVersion/describe.json", "{'name':'ContentVersion','keyPrefix':'068','queryable':true,'createable':true,'updateable':true,'childRelationships':[],'fields':["
-                + "{'name':'Id','type':'id'},{'name':'Title','type':'string'},{'name':'PathOnClient','type':'string'},{'name':'ContentDocumentId','type':'reference'},{'name':'VersionData','type':'base64'}]}");
-            Write(sf, "sobjects/ContentVersion/records/" + Version + ".json", "{'Id':'" + Version + "','Title':'notes','PathOnClient':'notes.txt','ContentDocumentId':'" + Document + "','VersionData':'/services/data/v60.0/sobjects/ContentVersion/" + Version + "/VersionData'}");
+                + "{'name':'Id','type':'id'},{'name':'VersionData','type':'base64'}" + string.Concat("Title,PathOnClient,Description,OwnerId,ContentLocation,SharingPrivacy,SharingOption,ContentDocumentId".Split(',').Select(x => ",{'name':'" + x + "','type':'string','createable':true}")) + "]}");
+            Write(sf, "sobjects/ContentVersion/records/" + Version + ".json", "{'Id':'" + Version + "','Title':'notes','PathOnClient':'notes.txt','OwnerId':'005000000000001AAA','ContentLocation':'S','SharingPrivacy':'N','SharingOption':'A','ContentDocumentId':'" + Document + "','VersionData':'/services/data/v60.0/sobjects/ContentVersion/" + Version + "/VersionData'}");
             Write(sf, "sobjects/ContentVersion/files/" + Version, "file body");
+            Write(sf, "tooling/CustomField/records/00N000000000001AAA.json", "{'Id':'00N000000000001AAA','DeveloperName':'Active','TableEnumOrId':'Account','FullName':'Account.Active__c','Metadata':{'type':'Checkbox','required':false}}");
             Write(sf, "sobjects/ContentDocumentLink/describe.json", "{'name':'ContentDocumentLink','queryable':true,'createable':true,'updateable':false,'childRelationships':[],'fields':["
                 + "{'name':'Id','type':'id'},{'name':'LinkedEntityId','type':'reference'},{'name':'ContentDocumentId','type':'reference'},{'name':'IsDeleted','type':'boolean'},{'name':'SystemModstamp','type':'datetime'},{'name':'ShareType','type':'picklist'},{'name':'Visibility','type':'picklist'}]}");
             Write(sf, "sobjects/ContentDocumentLink/records/06A000000000001AAA.json", "{'Id':'06A000000000001AAA','LinkedEntityId':'" + Account + "','ContentDocumentId':'" + Document + "','IsDeleted':false,'ShareType':'V','Visibility':'AllUsers'}");
@@ -130,6 +132,30 @@ namespace Tests
             Assert.Equal("Completed", recorded.BackupStatus);
             Assert.Equal("4", recorded.TotalSuccessFileCount);
             Assert.Equal("0", recorded.TotalFailFileCount);
+        }
+
+        [Fact]
+        public void BackupRestoresThroughTheRestoreWizardIntoAnEmptyOrg()
+        {
+            Backup(Guid.NewGuid().ToString(), Guid.NewGuid().ToString(), false, -1);
+            string strOrg = Path.Combine(Path.GetTempPath(), "sforg_" + Guid.NewGuid().ToString("N"));
+            foreach (string strFile in Directory.GetFiles(m_strData, "*", SearchOption.AllDirectories).Where(x => x.EndsWith("describe.json") || x.Contains("tooling")))
+                Write(strOrg, strFile.Substring(m_strData.Length + 1), File.ReadAllText(strFile));
+            Process server = SalesforceRestoreTests.StartServer(strOrg, out string strUrl);
+            try
+            {
+                SFParentWizard wizard = SalesforceRestoreTests.WalkToSignIn(m_strDest, "Data", "m_rbSkipExisting");
+                SalesforceRestoreTests.SignInAndRestore(wizard, strUrl, "secret");
+                Assert.Equal("1,1,0,0,0,success,", SalesforceRestoreTests.Summary(wizard)["Account"]);
+                wizard.Dispose();
+                Newtonsoft.Json.Linq.JObject acme = SalesforceRestoreTests.Records(strOrg, "Account").Single();
+                Assert.Equal("Acme", (string)acme["Name"]);
+                Assert.True((bool)acme["Active__c"]);
+                Assert.NotEqual(Account, (string)acme["Id"]);
+                Assert.Equal((string)acme["Id"], (string)SalesforceRestoreTests.Records(strOrg, "ContentDocumentLink").Single()["LinkedEntityId"]);
+                Assert.Equal("file body", File.ReadAllText(Directory.GetFiles(Path.Combine(strOrg, "salesforce", "sobjects", "ContentVersion", "files")).Single()));
+            }
+            finally { server.Kill(); Directory.Delete(strOrg, true); }
         }
 
         [Fact]

@@ -149,7 +149,7 @@ namespace Tests
         }
 
         /// <summary>The local Salesforce stand-in on a free port; its org holds the connected app "cid"/"secret".</summary>
-        static Process StartServer(string strData, out string strUrl)
+        internal static Process StartServer(string strData, out string strUrl)
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -182,7 +182,7 @@ namespace Tests
         }
 
         /// <summary>Walks the wizard on to sign-in, all objects of the process chosen.</summary>
-        static SFParentWizard WalkToSignIn(string strRoot, string strProcess, string strMode = null)
+        internal static SFParentWizard WalkToSignIn(string strRoot, string strProcess, string strMode = null)
         {
             SFParentWizard wizard = WalkToObjects(strRoot, strProcess, out List<string> lstTexts);
             Find<CheckBox>(wizard.m_formPages[3], "CbSelectAll").Checked = true;
@@ -196,7 +196,7 @@ namespace Tests
         }
 
         /// <summary>Signs in; on success waits for the restore to reach the summary. Returns the messages shown.</summary>
-        static List<string> SignInAndRestore(SFParentWizard wizard, string strUrl, string strSecret)
+        internal static List<string> SignInAndRestore(SFParentWizard wizard, string strUrl, string strSecret)
         {
             Find<TextBox>(wizard.m_formPages[5], "m_txtDomainUrl").Text = strUrl;
             Find<TextBox>(wizard.m_formPages[5], "m_txtClientId").Text = "cid";
@@ -212,7 +212,7 @@ namespace Tests
         }
 
         /// <summary>Summary rows by object name: total, success, update, skip, fail, status, error.</summary>
-        static Dictionary<string, string> Summary(SFParentWizard wizard)
+        internal static Dictionary<string, string> Summary(SFParentWizard wizard)
         {
             Assert.Equal(7, wizard.m_nPageIndex);
             return Find<DataGridView>(wizard.m_formPages[7], "m_dgSummary").Rows.Cast<DataGridViewRow>().ToDictionary(x => x.Cells[0].Value.ToString().Trim(), x => string.Join(",", Enumerable.Range(2, 7).Select(i => x.Cells[i].Value)));
@@ -223,7 +223,7 @@ namespace Tests
             return Find<Label>(wizard.m_formPages[7], "m_lblLogPath").Text.Substring("Restore logs: ".Length);
         }
 
-        static List<JObject> Records(string strData, string strObject)
+        internal static List<JObject> Records(string strData, string strObject)
         {
             string strFolder = Path.Combine(strData, "salesforce", "sobjects", strObject, "records");
             return Directory.Exists(strFolder) ? Directory.EnumerateFiles(strFolder).Select(x => JObject.Parse(File.ReadAllText(x))).ToList() : new List<JObject>();
