@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Xml.Linq;
@@ -27,7 +26,6 @@ namespace Tests
         public SalesforceBackupTests()
         {
             string sf = Path.Combine(m_strData, "salesforce");
-            Write(sf, "credentials.json", "{'client_id':'cid','client_secret':'right'}");
             Write(sf, "sobjects/Account/describe.json", "{'name':'Account','keyPrefix':'001','queryable':true,'createable':true,'updateable':true,'childRelationships':[{'childSObject':'ContentDocumentLink'}],'fields':["
                 + "{'name':'Id','type':'id'},{'name':'Name','type':'string','createable':true,'updateable':true},{'name':'Description','type':'textarea','createable':true,'updateable':true},{'name':'Active__c','type':'boolean','custom':true,'createable':true,'updateable':true}]}");
             Write(sf, "sobjects/Account/records/" + Account + ".json", "{'Id':'" + Account + "','Name':'Acme','Description':'<p><img src=\\\"http://x/servlet/rtaImage?eid=1&amp;refid=0EM000000000001\\\" alt=\\\"logo.png\\\"></img></p>','Active__c':true}");
@@ -44,13 +42,7 @@ namespace Tests
             Write(sf, "sobjects/Folder/records/" + Folder + ".json", "{'Id':'" + Folder + "','Name':'Sales','DeveloperName':'Sales','AccessType':'Public','IsReadonly':false,'Type':'Report'}");
             Write(sf, "sobjects/Report/records/00O000000000001AAA.json", "{'Id':'00O000000000001AAA','OwnerId':'" + Folder + "','Name':'Pipeline','DeveloperName':'Pipeline','FolderName':'Sales','Format':'Tabular'}");
             Write(sf, "analytics/reports/00O000000000001AAA.json", "{'reportMetadata':{'id':'00O000000000001AAA','name':'Pipeline','developerName':'Pipeline','folderId':'" + Folder + "'}}");
-            TcpListener probe = new TcpListener(System.Net.IPAddress.Loopback, 0);
-            probe.Start();
-            int nPort = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            m_strUrl = "http://127.0.0.1:" + nPort;
-            m_server = Process.Start(new ProcessStartInfo("mono", "CloudServer.exe " + nPort + " \"" + m_strData + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
-            m_server.StandardOutput.ReadLine();
+            m_server = SalesforceRestoreTests.StartServer(m_strData, out m_strUrl);
         }
 
         public void Dispose()
@@ -78,7 +70,7 @@ namespace Tests
         }
 
         [Theory]
-        [InlineData("right", true, "")]
+        [InlineData("secret", true, "")]
         [InlineData("wrong", false, "Error: Invalid Client Secret")]
         public void SignInTakesOnlyTheRightSecret(string strSecret, bool bExpected, string strExpectedError)
         {
@@ -185,7 +177,7 @@ namespace Tests
         {
             CSalesForceDestinationPath destination = new CSalesForceDestinationPath();
             destination.SetDestinationPath(m_strDest);
-            new CSalesForceJobInfoWriter().WriteInXML(Credentials("right"), null, null, null, destination, new CProjectJobId(strProject, strJob, "job"), new CJobScheduleInfo());
+            new CSalesForceJobInfoWriter().WriteInXML(Credentials("secret"), null, null, null, destination, new CProjectJobId(strProject, strJob, "job"), new CJobScheduleInfo());
             return CPathHandle.GetJobInfoPath(strProject, strJob);
         }
 
