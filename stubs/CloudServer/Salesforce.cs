@@ -191,7 +191,7 @@ namespace CloudServer
                 records = Directory.EnumerateDirectories(Path.Combine(strRoot, "sobjects")).Select(x => Describe(strRoot, Path.GetFileName(x))).Where(x => x != null)
                     .Select(d => new JObject { ["QualifiedApiName"] = d["name"], ["DurableId"] = d["durableId"] ?? d["name"] }).ToList();
             }
-            else if (Directory.Exists(Path.Combine(strRoot, strStore, strObject)))
+            else if (strStore == "tooling" || Directory.Exists(Path.Combine(strRoot, strStore, strObject)))
             {
                 records = Directory.Exists(Path.Combine(strRoot, strStore, strObject, "records")) ? Directory.EnumerateFiles(Path.Combine(strRoot, strStore, strObject, "records"), "*.json").OrderBy(x => x, StringComparer.Ordinal).Select(ReadJson).ToList() : new List<JObject>();
             }
