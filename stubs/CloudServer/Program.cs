@@ -16,6 +16,7 @@ namespace CloudServer
         private static readonly Func<HttpListenerContext, string, bool>[] Parts =
         {
             Azure.Serve,
+            Salesforce.Serve,
         };
 
         public static void Main(string[] args)
