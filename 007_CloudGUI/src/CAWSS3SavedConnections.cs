@@ -100,7 +100,7 @@ namespace CloudGUI
                         List<ICloudObject> m_PreSelectedCloudObjects = new List<ICloudObject>();
 
                         m_awsS3Connection = new CS3Connection();
-                        CFormAuthenticateAndGetFoldersProgress oCFormAuthenticateAndGetFolders = new CFormAuthenticateAndGetFoldersProgress(m_AWSCredential, m_awsS3Connection, EnumDestinationType.Cloud, m_PreSelectedCloudObjects);
+                        CFormAuthenticateAndGetFoldersProgress oCFormAuthenticateAndGetFolders = new CFormAuthenticateAndGetFoldersProgress(m_AWSCredential, m_awsS3Connection, EnumDestinationType.BackupToAWSS3, m_PreSelectedCloudObjects);
 
                         oCFormAuthenticateAndGetFolders.ShowDialog();
                         string exstatus = "";
@@ -108,7 +108,7 @@ namespace CloudGUI
                         // text come from GetSuccessStatus.
                         if (oCFormAuthenticateAndGetFolders.GetSuccessStatus(ref exstatus))
                         {
-                            m_FileFolderEnumration = new CFormEnumrateDestination(EnumDestinationType.Cloud, m_awsS3Connection, m_PreSelectedCloudObjects);
+                            m_FileFolderEnumration = new CFormEnumrateDestination(EnumDestinationType.BackupToAWSS3, m_awsS3Connection, m_PreSelectedCloudObjects);
 
                             if (m_FileFolderEnumration.ShowDialog() == DialogResult.OK)
                             {

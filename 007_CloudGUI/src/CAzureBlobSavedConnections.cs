@@ -102,12 +102,12 @@ namespace CloudGUI
                             List<CloudInterfaces.ICloudObject> myCloudObjectsStorage = new List<CloudInterfaces.ICloudObject>();
 							m_azureBlobConnection = new CAzureBlobConnection();
 
-							CFormAuthenticateAndGetFoldersProgress formUploadProgress = new CFormAuthenticateAndGetFoldersProgress(m_AzureBlobCredential, m_azureBlobConnection, CloudInterfaces.EnumDestinationType.DESTINATION_TYPE_BROWSE, myCloudObjectsStorage);
+							CFormAuthenticateAndGetFoldersProgress formUploadProgress = new CFormAuthenticateAndGetFoldersProgress(m_AzureBlobCredential, m_azureBlobConnection, CloudInterfaces.EnumDestinationType.backupToAzureBlobStorage, myCloudObjectsStorage);
 							formUploadProgress.ShowDialog();
                             string ErrorMessage = "";
                             if(formUploadProgress.GetSuccessStatus(ref ErrorMessage))
                             {
-                                m_FileFolderEnumration = new CFormEnumrateDestination(CloudInterfaces.EnumDestinationType.DESTINATION_TYPE_BROWSE, m_azureBlobConnection, myCloudObjectsStorage);
+                                m_FileFolderEnumration = new CFormEnumrateDestination(CloudInterfaces.EnumDestinationType.backupToAzureBlobStorage, m_azureBlobConnection, myCloudObjectsStorage);
                                 if (m_FileFolderEnumration.ShowDialog() == DialogResult.OK)
                                 {
                                     m_TestBoxDestinationPath.Text = ((CFormEnumrateDestination)m_FileFolderEnumration).GetSelectedPath();

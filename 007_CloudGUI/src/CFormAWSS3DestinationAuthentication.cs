@@ -129,7 +129,7 @@ namespace CloudGUI
             List<ICloudObject> lstCloudObjects = new List<ICloudObject>();
 
             CFormAuthenticateAndGetFoldersProgress cFormAuthenticateAndGetFoldersProgress =
-                new CFormAuthenticateAndGetFoldersProgress(cS3Credential, cS3Connection, EnumDestinationType.AWSS3, lstCloudObjects);
+                new CFormAuthenticateAndGetFoldersProgress(cS3Credential, cS3Connection, EnumDestinationType.BackupToAWSS3, lstCloudObjects);
 
             // Blocks until the progress form closes; its status is read only afterwards.
             // Credentials are saved only when that check succeeds.

@@ -116,22 +116,22 @@ namespace CloudGUI
                         pictureBoxTickForAWS.Visible = true;
                         pictureBoxForAWS.Image = imageListActive.Images[0];
                     }
-                    else if (module == EModules.DROPBOX)
+                    else if (module == EModules.Dropbox)
                     {
                         pictureBoxTickForDropbox.Visible = true;
                         pictureBoxForDropbox.Image = imageListActive.Images[1];
                     }
-                    else if (module == EModules.BOX)
+                    else if (module == EModules.Box)
                     {
                         pictureBoxTickForBox.Visible = true;
                         pictureBoxForBox.Image = imageListActive.Images[2];
                     }
-                    else if (module == EModules.AZURE)
+                    else if (module == EModules.Azure)
                     {
                         pictureBoxTickForAzure.Visible = true;
                         pictureBoxForAzure.Image = imageListActive.Images[3];
                     }
-                    else if (module == EModules.SALESFORCE)
+                    else if (module == EModules.Salesforce)
                     {
                         pictureBoxTickForSalesforce.Visible = true;
                         pictureBoxForSalesforce.Image = imageListActive.Images[4];
@@ -167,22 +167,22 @@ namespace CloudGUI
                         pictureBoxTickForAWS.Visible = true;
                         pictureBoxForAWS.Image = RimageListActive.Images[0];
                     }
-                    else if (module == EModules.DROPBOX)
+                    else if (module == EModules.Dropbox)
                     {
                         pictureBoxTickForDropbox.Visible = true;
                         pictureBoxForDropbox.Image = RimageListActive.Images[1];
                     }
-                    else if (module == EModules.BOX)
+                    else if (module == EModules.Box)
                     {
                         pictureBoxTickForBox.Visible = true;
                         pictureBoxForBox.Image = RimageListActive.Images[2];
                     }
-                    else if (module == EModules.AZURE)
+                    else if (module == EModules.Azure)
                     {
                         pictureBoxTickForAzure.Visible = true;
                         pictureBoxForAzure.Image = RimageListActive.Images[3];
                     }
-                    else if (module == EModules.SALESFORCE)
+                    else if (module == EModules.Salesforce)
                     {
                         pictureBoxTickForSalesforce.Visible = true;
                         pictureBoxForSalesforce.Image = RimageListActive.Images[4];
@@ -222,13 +222,13 @@ namespace CloudGUI
                 if (pictureBoxTickForAWS.Visible)
                     return EModules.AWS;
                 else if (pictureBoxTickForDropbox.Visible)
-                    return EModules.DROPBOX;
+                    return EModules.Dropbox;
                 else if (pictureBoxTickForBox.Visible)
-                    return EModules.BOX;
+                    return EModules.Box;
                 else if (pictureBoxTickForAzure.Visible)
-                    return EModules.AZURE;
+                    return EModules.Azure;
                 else if (pictureBoxTickForSalesforce.Visible)
-                    return EModules.SALESFORCE;
+                    return EModules.Salesforce;
                 else
                     return EModules.AWS;
             }
@@ -447,7 +447,7 @@ namespace CloudGUI
         {
             try
             {
-                SetCheckModule(EModules.DROPBOX);
+                SetCheckModule(EModules.Dropbox);
             }
             catch (Exception exp)
             {
@@ -473,7 +473,7 @@ namespace CloudGUI
         {
             try
             {
-                SetCheckModule(EModules.BOX);
+                SetCheckModule(EModules.Box);
             }
             catch (Exception exp)
             {
@@ -499,7 +499,7 @@ namespace CloudGUI
         {
             try
             {
-                SetCheckModule(EModules.AZURE);
+                SetCheckModule(EModules.Azure);
             }
             catch (Exception exp)
             {
@@ -524,7 +524,7 @@ namespace CloudGUI
         {
             try
             {
-                SetCheckModule(EModules.SALESFORCE);
+                SetCheckModule(EModules.Salesforce);
             }
             catch (Exception exp)
             {

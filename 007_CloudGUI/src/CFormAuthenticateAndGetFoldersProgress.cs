@@ -71,7 +71,7 @@ namespace CloudGUI
         {
             try
             {
-                if (m_DestinationType == EnumDestinationType.Amazon)
+                if (m_DestinationType == EnumDestinationType.BackupToAWSS3)
                 {
                     // When the destination is Amazon the credential must be a CS3Credential,
                     // because any other type makes this cast throw.
@@ -80,7 +80,7 @@ namespace CloudGUI
                     // keep the two calls in step.
                     if (!m_CloudConnection.Connect(cs3Credential, ref m_strErrMsg, 10)) return false;
                 }
-                else if (m_DestinationType == EnumDestinationType.Azure)
+                else if (m_DestinationType == EnumDestinationType.backupToAzureBlobStorage)
                 {
                     // When the destination is Azure the credential must be a CAzureBlobCredential
                     // for this cast to succeed.
@@ -105,7 +105,7 @@ namespace CloudGUI
         {
             try
             {
-                if (m_DestinationType == EnumDestinationType.Amazon)
+                if (m_DestinationType == EnumDestinationType.BackupToAWSS3)
                 {
                     CS3ObjectEnumarator s3ObjectEnumarator = new CS3ObjectEnumarator();
                     // The enumerator adds entries to m_CloudObjects in place and writes any
@@ -113,7 +113,7 @@ namespace CloudGUI
                     if (!s3ObjectEnumarator.GetRootObjectList(m_CloudConnection, m_CloudObjects, ref m_strErrMsg))
                         return false;
                 }
-                else if (m_DestinationType == EnumDestinationType.Azure)
+                else if (m_DestinationType == EnumDestinationType.backupToAzureBlobStorage)
                 {
                     CAzureBlobObjectEnumrator azureBlobObjectEnumrator = new CAzureBlobObjectEnumrator();
                     if (!azureBlobObjectEnumrator.GetRootObjectList(m_CloudConnection, m_CloudObjects, ref m_strErrMsg))

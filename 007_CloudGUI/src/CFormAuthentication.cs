@@ -44,19 +44,19 @@ namespace CloudGUI
     {
       try
       {
-        if (eModules == EModules.eS3_Module)
+        if (eModules == EModules.AWS)
         {
           m_htmlPath = "HelpGuide - For AWS S3.html";
           m_form = new CFormAuthenticationS3();
           ShowForm(m_form);
         }
-        else if (eModules == EModules.eBox_Module)
+        else if (eModules == EModules.Box)
         {
           m_htmlPath = "HELPGUIDE - FOR BOX.html";
           m_form = new CFormAuthenticationBox();
           ShowForm(m_form);
         }
-        else if (eModules == EModules.eDropBox_Moudle)
+        else if (eModules == EModules.Dropbox)
         {
           m_htmlPath = "HELP GUIDE FOR DROPBOX.html";
           m_form = new CFormAuthenticationDropBox();

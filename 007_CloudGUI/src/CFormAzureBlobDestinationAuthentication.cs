@@ -99,7 +99,7 @@ namespace CloudGUI
 
             CAzureBlobConnection cAzureBlobConnection = new CAzureBlobConnection();
             List<ICloudObject> cloudFolders = new List<ICloudObject>();
-            CFormAuthenticateAndGetFoldersProgress cFormAuthenticateAndGetFoldersProgress = new CFormAuthenticateAndGetFoldersProgress(cAzureBlobCredential, cAzureBlobConnection, EnumDestinationType.DESTTYPE_AZUREBLOB, cloudFolders);
+            CFormAuthenticateAndGetFoldersProgress cFormAuthenticateAndGetFoldersProgress = new CFormAuthenticateAndGetFoldersProgress(cAzureBlobCredential, cAzureBlobConnection, EnumDestinationType.backupToAzureBlobStorage, cloudFolders);
             // This is modal and blocks until the progress form has tried to authenticate and list
             // folders into cloudFolders.
             cFormAuthenticateAndGetFoldersProgress.ShowDialog();

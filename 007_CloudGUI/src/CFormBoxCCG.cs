@@ -4,14 +4,10 @@ using System.Drawing;
 using System.Windows.Forms;
 using CloudInterfaces;
 using BoxImplementation;
-using Dropbox.Api;
-using Dropbox.Api.FileProperties;
-using Kernel.DropBoxUtilty;
 using System.IO;
 using System.Diagnostics;
 using System.Xml.Linq;
 using ProjectAttributes;
-using Salesforce.Net.Help;
 
 namespace CloudGUI
 {

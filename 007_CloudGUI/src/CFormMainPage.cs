@@ -219,7 +219,7 @@ namespace CloudGUI
                         m_nPageIndex--;
                         return;
                     }
-                    if(_cFormAddBackupJob.GetCheckModule()==EModules.SALESFORCE)
+                    if(_cFormAddBackupJob.GetCheckModule()==EModules.Salesforce)
                     {
                         // The nested wizard handles this module on its own. The index goes back so
                         // this form stays on page 0 if that wizard is not accepted.
@@ -239,7 +239,7 @@ namespace CloudGUI
                     m_licenseValidator = null;
                     CFormAuthentication cFormAuthentication = m_formPages[1] as CFormAuthentication;
                     EModules _eModules = (m_formPages[0] as CFormAddBackupJob).GetCheckModule();
-                    if(_eModules==EModules.AWS_S3)
+                    if(_eModules==EModules.AWS)
                     {
                         cloudConnection = new S3Implementation.CS3Connection();
                         cloudObjectEnumarator = new S3Implementation.CS3ObjectEnumarator();
@@ -255,7 +255,7 @@ namespace CloudGUI
                             }
                         }
                     }
-                    else if(_eModules==EModules.BOX)
+                    else if(_eModules==EModules.Box)
                     {
                         cloudConnection = new BoxImplementation.CBoxConnection();
                         cloudObjectEnumarator = new BoxImplementation.CBoxObjectEnumarator();
@@ -271,7 +271,7 @@ namespace CloudGUI
                             }
                         }
                     }
-                    else if(_eModules==EModules.DROPBOX)
+                    else if(_eModules==EModules.Dropbox)
                     {
                         cloudConnection = new DropBoxImplementation.CDropBoxConnection();
                         cloudObjectEnumarator = new DropBoxImplementation.CDropBoxObjectEnumarator();
@@ -636,7 +636,7 @@ namespace CloudGUI
                     // The action gets one argument: a leading quote, then project id, job id, log
                     // flag and temp path, joined by commas. With logging on this gives
                     // "\"<project>,<job>,1,<temp>".
-                    taskDefinition.Actions.Add(Path.GetDirectoryName(Application.ExecutablePath) + "\\TrackerEXE.exe",
+                    taskDefinition.Actions.Add(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "TrackerEXE.exe"),
                         "\"" + m_projectJobId.m_strProjectId + "," + m_projectJobId.m_strJobId + "," + (m_bIsLogSetting ? "1" : "0") + "," + m_strTempPath);
                     // The task is named after the job id, which is also its description, so
                     // FindTask below finds it by that id.
@@ -663,6 +663,11 @@ namespace CloudGUI
                 // open.
                 if(salesforceParenrWizard.ShowDialog()==DialogResult.OK)
                 {
+                    // The nested wizard wrote the job; its schedule page gives the task's trigger.
+                    m_formPages[6] = salesforceParenrWizard.GetSchedulePage();
+                    if (CreateSchedule())
+                        new CReadWriteProjectJobs().WriteProjectJob(m_projectJobId.m_strProjectId, new CJobDetail() { JobName = m_projectJobId.m_strJobName, JobGuid = m_projectJobId.m_strJobId, CloudService = "Salesforce", DeleteStatus = "" });
+                    CCloudGUI.strProjectId = m_projectJobId.m_strProjectId;
                     bisClosed = true;
                     Close();
                 }

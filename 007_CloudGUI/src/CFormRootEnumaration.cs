@@ -36,7 +36,7 @@ namespace CloudGUI
                 {
                     m_dCloudBoject.Add(cloudObject.GetId(), false);
                     ListViewItem item = new ListViewItem(new string[] { cloudObject.GetName() });
-                    cloudObject.SetCheckState(CloudInterfaces.DownloadType.UNCHECK);
+                    cloudObject.SetCheckState(CloudInterfaces.DownloadType.NoDownload);
                     // Tag holds the id so m_listView_ItemChecked can find the dictionary entry.
                     item.Tag = cloudObject.GetId();
                     m_listView.Items.Add(item);
