@@ -14,6 +14,8 @@ namespace CloudGUI
         EnumDestinationType m_destinationType;
         ICloudConnection m_cloudConnection;
         ICloudObjectEnumarator m_cloudObjectEnumarator;
+        // Kept at OK: the tree forgets its selection once the closed dialog's handle goes.
+        TreeNode m_selectedNode;
 
         public CFormEnumrateDestination(EnumDestinationType destinationType, ICloudConnection cloudConnection, List<ICloudObject> listCloudObject)
         {
@@ -70,13 +72,14 @@ namespace CloudGUI
                     ProjectAttributes.CProjectAttribute.GetObject().GetMessageTitle(), MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
+            m_selectedNode = m_treeView.SelectedNode;
             DialogResult = DialogResult.OK;
             Close();
         }
 
         public ICloudObject GetSelectedObject()
         {
-            return m_treeView.SelectedNode == null ? null : (ICloudObject)m_treeView.SelectedNode.Tag;
+            return m_selectedNode == null ? null : (ICloudObject)m_selectedNode.Tag;
         }
 
         /// <summary>
@@ -85,10 +88,10 @@ namespace CloudGUI
         /// </summary>
         public string GetSelectedPath()
         {
-            if (m_treeView.SelectedNode == null)
+            if (m_selectedNode == null)
                 return "";
             List<string> lstrNames = new List<string>();
-            for (TreeNode node = m_treeView.SelectedNode; node != null; node = node.Parent)
+            for (TreeNode node = m_selectedNode; node != null; node = node.Parent)
                 lstrNames.Insert(0, node.Text);
             if (m_destinationType != EnumDestinationType.BackupToAWSS3)
                 lstrNames.RemoveAt(0);
