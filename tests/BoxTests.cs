@@ -2,8 +2,10 @@ using BoxClasses;
 using BoxImplementation;
 using CloudInterfaces;
 using ReadWriteXml;
+using S3Implementation;
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -106,10 +108,15 @@ namespace Tests
 
         CProjectJobId WriteJob(CBoxCredential cred, CMigrationFilter filter, params CBoxObject[] selected)
         {
-            var ids = new CProjectJobId(Guid.NewGuid().ToString(), Guid.NewGuid().ToString(), "job");
             var destination = new CCloudDestination();
             destination.SetDetinationType(EnumDestinationType.BackupToDisk);
             destination.SetDestinationPath(Path.Combine(m_strRoot, "out"));
+            return WriteJob(cred, filter, destination, selected);
+        }
+
+        CProjectJobId WriteJob(CBoxCredential cred, CMigrationFilter filter, ICloudDestination destination, params CBoxObject[] selected)
+        {
+            var ids = new CProjectJobId(Guid.NewGuid().ToString(), Guid.NewGuid().ToString(), "job");
             new CBoxJobInfoWriter().WriteInXML(cred, new List<ICloudObject>(selected), new List<ICloudObject>(selected), filter, destination, ids,
                 new CJobScheduleInfo { DeleteStatus = "false", CreationDate = DateTime.Now.ToString(), JobSummary = "" });
             return ids;
@@ -137,7 +144,7 @@ namespace Tests
             Assert.True(new CBoxConnection().Connect(read, ref strErr), strErr);
         }
 
-        // The steps of CStartBackup.StartBackupForBox after its licence check, for a local folder.
+        // The steps of CStartBackup.StartBackupForBox after its licence check.
         string RunJob(CProjectJobId ids)
         {
             var licence = new CLicenseValidator(new ModuleWiseLicenseDetails
@@ -155,12 +162,17 @@ namespace Tests
             List<string> rootIds = factory.GetSourceRootFoldersIds(ref strErr);
             var conn = new CBoxConnection();
             conn.SetBoxCredentials(cred);
-            string strDest = Path.Combine(factory.GetCloudDestination(ref strErr).GetDestinationPath(), "BoxBackup-1");
+            ICloudDestination destination = factory.GetCloudDestination(ref strErr);
+            string strDest = destination.GetDestinationType() == EnumDestinationType.BackupToDisk ? Path.Combine(destination.GetDestinationPath(), "BoxBackup-1") : destination.GetDestinationPath() + "/BoxBackup-1";
+            destination.SetDestinationPath(strDest);
             List<ICloudObject> sources = factory.GetSourceObjects(ref strErr);
             Assert.Equal("", strErr);
             Assert.True(licence.AddMembers(rootIds, ref strErr));
             bool bIsPaused = false;
-            new CBoxBackupEngine().StartBackup(conn, sources, filter, strDest, ids.m_strProjectId, ids.m_strJobId, 1, ref bIsPaused, "1", licence, new CancellationTokenSource(), ref strErr, new CSessionInfo());
+            if (destination.GetDestinationType() == EnumDestinationType.BackupToDisk)
+                new CBoxBackupEngine().StartBackup(conn, sources, filter, strDest, ids.m_strProjectId, ids.m_strJobId, 1, ref bIsPaused, "1", licence, new CancellationTokenSource(), ref strErr, new CSessionInfo());
+            else
+                new CBoxBackupEngineForCloudDestination().StartBackup(conn, sources, filter, destination, ids.m_strProjectId, ids.m_strJobId, 1, "1", licence, ref strErr, new CSessionInfo(), Path.Combine(m_strRoot, "temp"));
             return strDest;
         }
 
@@ -179,6 +191,48 @@ namespace Tests
             filter.SetAllVersionsCheck(true);
             string strDest = RunJob(WriteJob(Ccg("sec"), filter, AliceRoot(DownloadType.DownloadWithFullHierarchy)));
             Assert.Equal("Alice/Docs/Sub/b(Version 1.0).pdf=pdf Alice/Docs/a(Version 1.0).txt=a v1 Alice/Docs/a(Version 2.0).txt=a v2! Alice/Docs/a(Version 3.0).txt=a v3 Alice/top(Version 1.0).txt=top", Tree(strDest));
+        }
+
+        [Fact]
+        public void WholeTreeIsBackedUpToS3()
+        {
+            int nPort = FreePort();
+            using (Process moto = Process.Start(new ProcessStartInfo("moto_server", "-p " + nPort) { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true }))
+            {
+                try
+                {
+                    Environment.SetEnvironmentVariable("AWS_ENDPOINT_URL_S3", "http://127.0.0.1:" + nPort);
+                    var s3Cred = new CS3Credential();
+                    s3Cred.SetAccessKey("testing"); s3Cred.SetSecretKey("testing"); s3Cred.SetRegionEndPoint("us-east-1");
+                    var s3 = new CS3Connection();
+                    string strErr = "";
+                    for (int i = 0; i < 50 && !s3.Connect(s3Cred, ref strErr); i++) Thread.Sleep(200);
+                    s3.GetAWSConnection().PutBucket("boxbk");
+                    var bucket = new CS3Object();
+                    bucket.SetName("boxbk"); bucket.SetBucketName("boxbk"); bucket.SetTypeString("Bucket"); bucket.SetId("boxbk"); bucket.SetPath("boxbk");
+                    var destination = new CCloudDestination();
+                    destination.SetDetinationType(EnumDestinationType.BackupToAWSS3);
+                    destination.SetCloudCredential(s3Cred);
+                    destination.SetCloudObject(bucket);
+                    destination.SetDestinationPath("boxbk");
+                    var filter = new CMigrationFilter();
+                    filter.SetTimeOut(1);
+                    RunJob(WriteJob(Ccg("sec"), filter, destination, AliceRoot(DownloadType.DownloadWithFullHierarchy)));
+                    var keys = s3.GetAWSConnection().ListObjects("boxbk").S3Objects.Where(o => !o.Key.EndsWith("/"))
+                        .Select(o => o.Key + "=" + new StreamReader(s3.GetAWSConnection().GetObject("boxbk", o.Key).ResponseStream).ReadToEnd());
+                    Assert.Equal("BoxBackup-1/Alice/Docs/Sub/b.pdf=pdf BoxBackup-1/Alice/Docs/a.txt=a v3 BoxBackup-1/Alice/top.txt=top", string.Join(" ", keys.OrderBy(k => k, StringComparer.Ordinal)));
+                }
+                finally { moto.Kill(); Environment.SetEnvironmentVariable("AWS_ENDPOINT_URL_S3", null); }
+            }
+        }
+
+        static int FreePort()
+        {
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            int nPort = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return nPort;
         }
 
         // Two folders, each its own files only, the subfolder first (its parent's path then exists already);

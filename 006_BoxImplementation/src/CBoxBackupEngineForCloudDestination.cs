@@ -1527,7 +1527,7 @@ namespace BoxImplementation
                         cBoxObject.SetCheckState(folderObject.GetCheckState());
                         cBoxObject.SetLastModification(entry.ModifiedAt.GetValueOrDefault().UtcDateTime);
                         cBoxObject.SetName(entry.Name);
-                        cBoxObject.SetPath(folderObject.GetPath() + '\\' + entry.Name);
+                        cBoxObject.SetPath(Path.Combine(folderObject.GetPath(), entry.Name));
                         cBoxObject.SetSize(0);
                         cBoxObject.SetTypeString("folder");
                         cBoxObject.SetId(folderObject.GetId());
