@@ -1,3 +1,4 @@
+using AzureBlobImplementation;
 using BoxClasses;
 using BoxImplementation;
 using CloudInterfaces;
@@ -163,13 +164,15 @@ namespace Tests
             var conn = new CBoxConnection();
             conn.SetBoxCredentials(cred);
             ICloudDestination destination = factory.GetCloudDestination(ref strErr);
-            string strDest = destination.GetDestinationType() == EnumDestinationType.BackupToDisk ? Path.Combine(destination.GetDestinationPath(), "BoxBackup-1") : destination.GetDestinationPath() + "/BoxBackup-1";
+            EnumDestinationType type = destination.GetDestinationType();
+            string strDest = type == EnumDestinationType.BackupToDisk ? Path.Combine(destination.GetDestinationPath(), "BoxBackup-1")
+                : destination.GetDestinationPath() + (type == EnumDestinationType.backupToAzureBlobStorage ? "/boxbackup-1" : "/BoxBackup-1");
             destination.SetDestinationPath(strDest);
             List<ICloudObject> sources = factory.GetSourceObjects(ref strErr);
             Assert.Equal("", strErr);
             Assert.True(licence.AddMembers(rootIds, ref strErr));
             bool bIsPaused = false;
-            if (destination.GetDestinationType() == EnumDestinationType.BackupToDisk)
+            if (type == EnumDestinationType.BackupToDisk)
                 new CBoxBackupEngine().StartBackup(conn, sources, filter, strDest, ids.m_strProjectId, ids.m_strJobId, 1, ref bIsPaused, "1", licence, new CancellationTokenSource(), ref strErr, new CSessionInfo());
             else
                 new CBoxBackupEngineForCloudDestination().StartBackup(conn, sources, filter, destination, ids.m_strProjectId, ids.m_strJobId, 1, "1", licence, ref strErr, new CSessionInfo(), Path.Combine(m_strRoot, "temp"));
@@ -223,6 +226,27 @@ namespace Tests
                     Assert.Equal("BoxBackup-1/Alice/Docs/Sub/b.pdf=pdf BoxBackup-1/Alice/Docs/a.txt=a v3 BoxBackup-1/Alice/top.txt=top", string.Join(" ", keys.OrderBy(k => k, StringComparer.Ordinal)));
                 }
                 finally { moto.Kill(); Environment.SetEnvironmentVariable("AWS_ENDPOINT_URL_S3", null); }
+            }
+        }
+
+        [Fact]
+        public void WholeTreeIsBackedUpToAzure()
+        {
+            using (var azure = new AzureServerFixture())
+            {
+                string strAccount = azure.NewAccount("target/keep.txt", "K");
+                var container = new CAzureBlobObject();
+                container.SetStorageAccountName(strAccount); container.SetContainerName("target"); container.SetName("target"); container.SetPath(""); container.SetTypeString("Container");
+                var destination = new CCloudDestination();
+                destination.SetDetinationType(EnumDestinationType.backupToAzureBlobStorage);
+                destination.SetCloudCredential(AzureServerFixture.Credential());
+                destination.SetCloudObject(container);
+                destination.SetDestinationPath("Azure:target");
+                var filter = new CMigrationFilter();
+                filter.SetTimeOut(1);
+                RunJob(WriteJob(Ccg("sec"), filter, destination, AliceRoot(DownloadType.DownloadWithFullHierarchy)));
+                string strRoot = Path.Combine(azure.DataFolder, "azure", "subscriptions", "sub1", strAccount, "target", "boxbackup-1");
+                Assert.Equal("Alice/Docs/Sub/b.pdf=pdf Alice/Docs/a.txt=a v3 Alice/top.txt=top", Tree(strRoot));
             }
         }
 
