@@ -94,7 +94,7 @@ namespace Tests
                             button.PerformClick();
                         }
                         else if (fillDialog != null)
-                            try { fillDialog(form); } catch (Exception ex) { Console.WriteLine(ex); }
+                            fillDialog(form);
                     }
                 };
                 timer.Start();
@@ -105,7 +105,6 @@ namespace Tests
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
             Assert.True(thread.Join(TimeSpan.FromMinutes(2)), "UI thread hung; messages: " + string.Join(" | ", m_messages));
-            Console.WriteLine(string.Join(" | ", m_messages));
             if (error != null)
                 throw error;
         }
@@ -210,7 +209,6 @@ namespace Tests
                 Assert.Equal(1, grid.Rows.Count);
                 saved.GetType().GetMethod("dataGridSavedConnections_CellContentClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(saved, new object[] { grid, new DataGridViewCellEventArgs(0, 0) });
                 Get<Button>(saved, "BrowseBtn").PerformClick();
-                Console.WriteLine("path " + Get<TextBox>(saved, "m_TestBoxDestinationPath").Text + " local " + Get<RadioButton>(destination, "radioButtonLocal").Checked);
                 Assert.Equal(EnumDestinationType.BackupToAWSS3, destination.GetSelectedDestinationType());
                 Assert.Equal(m_moto.Bucket + ":/docs", destination.GetSelectedDestinationPath());
                 Assert.Equal("docs/", destination.GetSelectedObject().GetPath());
@@ -218,7 +216,6 @@ namespace Tests
                 Assert.Equal(0, grid.Rows.Count);
             }, form =>
             {
-                Console.WriteLine("dialog " + form.GetType().Name);
                 if (form is CFormEnumrateDestination)
                 {
                     TreeView tree = Get<TreeView>(form, "m_treeView");
@@ -226,7 +223,6 @@ namespace Tests
                     bucket.Expand();
                     tree.SelectedNode = bucket.Nodes.Cast<TreeNode>().Single(n => n.Text == "docs");
                     Get<Button>(form, "m_btnOk").PerformClick();
-                    Console.WriteLine("nodes " + bucket.Nodes.Count + " sel " + tree.SelectedNode + " dr " + form.DialogResult + " path " + ((CFormEnumrateDestination)form).GetSelectedPath());
                 }
                 else if (form.GetType().Name == "CFormAWSS3DestinationAuthentication")
                 {
