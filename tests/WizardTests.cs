@@ -109,6 +109,20 @@ namespace Tests
                 throw error;
         }
 
+        /// <summary>The test's own licence, written by WriteLicenseInfoInXMLFile and moved to a temp file the wizard
+        /// reads and deletes. The writer leaves out the software version, which the reader takes from "SoftwareVersion".</summary>
+        static string WriteLicence(string strModule, EnumSoftwareversionId version)
+        {
+            string strError = "", strLicensePath = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            new ReadWriteLicenseInfo().WriteLicenseInfoInXMLFile(new List<ModuleWiseLicenseDetails> { new ModuleWiseLicenseDetails {
+                m_strModuleName = strModule, m_iLicenseStatus = (int)EnumLicenseStatus.NormalWorking, m_strLicenseID = Guid.NewGuid().ToString(), m_strSizeWithType = "2 GB" } }, false, ref strError);
+            File.Move(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "KMSLicense\\") + "KMSCloudLicense.xml", strLicensePath);
+            XDocument licence = XDocument.Load(strLicensePath);
+            licence.Root.Element("ModuleDetails").Add(new XElement("SoftwareVersion", new ReadWriteLicenseInfo().Encrypt(((int)version).ToString(), true)));
+            licence.Save(strLicensePath);
+            return strLicensePath;
+        }
+
         /// <summary>Opens the wizard for S3, names a new project and job, signs in to moto, ticks the bucket.</summary>
         CFormMainPage StartS3Wizard(string strLicensePath, string strProject)
         {
@@ -133,17 +147,7 @@ namespace Tests
         {
             string strProject = "Wizard-" + Guid.NewGuid();
             string strDestination = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
-            // The test's own demo licence, where WriteLicenseInfoInXMLFile puts it; the wizard reads and deletes it.
-            string strError = "";
-            new ReadWriteLicenseInfo().WriteLicenseInfoInXMLFile(new List<ModuleWiseLicenseDetails> { new ModuleWiseLicenseDetails {
-                m_strModuleName = CProjectAttribute.GetObject().GetAwsModuleName(), m_iSoftwareVersion = (int)EnumSoftwareversionId.DemoLicense,
-                m_strLicenseID = Guid.NewGuid().ToString(), m_strSizeWithType = "2 GB" } }, false, ref strError);
-            string strLicensePath = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
-            File.Move(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "KMSLicense\\") + "KMSCloudLicense.xml", strLicensePath);
-            // The writer leaves out the software version, which the reader takes from "SoftwareVersion".
-            XDocument licence = XDocument.Load(strLicensePath);
-            licence.Root.Element("ModuleDetails").Add(new XElement("SoftwareVersion", new ReadWriteLicenseInfo().Encrypt("1", true)));
-            licence.Save(strLicensePath);
+            string strLicensePath = WriteLicence(CProjectAttribute.GetObject().GetAwsModuleName(), EnumSoftwareversionId.DemoLicense);
 
             RunUi(() =>
             {
@@ -160,16 +164,22 @@ namespace Tests
             });
 
             Assert.False(File.Exists(strLicensePath));
-            string strProjectId = new CReadWriteProjectInfo().ReadProjectInfo().Single(p => p.ProjectName == strProject).ProjectGuid;
-            CJobDetail job = new CReadWriteProjectJobs().ReadProjectJob(strProjectId).Single();
-            Assert.Equal("AWS S3", job.CloudService);
-            XElement jobInfo = XDocument.Load(CPathHandle.GetJobInfoPath(strProjectId, job.JobGuid)).Root;
+            XElement jobInfo = JobRegistered(strProject, "AWS S3");
             Assert.Equal("AWSS3", jobInfo.Element("SourceServerName").Value);
             XElement folder = jobInfo.Element("SourceSelectedObjects").Element("FolderDetail");
             Assert.Equal(m_moto.Bucket, folder.Element("Name").Value);
             Assert.Equal("DownloadWithFullHierarchy", folder.Element("DownloadType").Value);
             Assert.Equal("BackupToDisk", jobInfo.Element("Destination").Element("DestinationType").Value);
             Assert.Equal(strDestination, jobInfo.Element("Destination").Element("DestinationPath").Value);
+            Directory.Delete(strDestination);
+        }
+
+        /// <summary>The project's one job, its scheduled task running TrackerEXE with "project,job,1,…"; returns its JobInfo.xml.</summary>
+        static XElement JobRegistered(string strProject, string strService)
+        {
+            string strProjectId = new CReadWriteProjectInfo().ReadProjectInfo().Single(p => p.ProjectName == strProject).ProjectGuid;
+            CJobDetail job = new CReadWriteProjectJobs().ReadProjectJob(strProjectId).Single();
+            Assert.Equal(strService, job.CloudService);
             using (TaskService taskService = new TaskService())
             {
                 Microsoft.Win32.TaskScheduler.Task task = taskService.FindTask(job.JobGuid);
@@ -177,6 +187,7 @@ namespace Tests
                 Assert.Contains(strProjectId + "," + job.JobGuid + ",1,", task.Definition.Actions[0].Arguments);
                 taskService.RootFolder.DeleteTask(job.JobGuid, false);
             }
+            return XDocument.Load(CPathHandle.GetJobInfoPath(strProjectId, job.JobGuid)).Root;
         }
 
         [Fact]
@@ -232,6 +243,55 @@ namespace Tests
                 }
             });
             Assert.DoesNotContain("AWSConnection_1", File.ReadAllText(strFile));
+        }
+
+        [Fact]
+        public void SalesforceWizardWritesJobAndRegistersTask()
+        {
+            string strProject = "Wizard-" + Guid.NewGuid(), strData = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Directory.CreateDirectory(Path.Combine(strData, "salesforce"));
+            File.WriteAllText(Path.Combine(strData, "salesforce", "credentials.json"), "{'client_id':'cid','client_secret':'right'}");
+            TcpListener probe = new TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            int nPort = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            Process server = Process.Start(new ProcessStartInfo("mono", "CloudServer.exe " + nPort + " \"" + strData + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
+            server.StandardOutput.ReadLine();
+            string strLicensePath = WriteLicence(CProjectAttribute.GetObject().GetSalesforceModuleName(), EnumSoftwareversionId.FullLicense);
+            try
+            {
+                RunUi(() =>
+                {
+                    bool bLog = true;
+                    CFormMainPage wizard = new CFormMainPage(strLicensePath, ref bLog, EModules.Salesforce, null, Path.GetTempPath());
+                    wizard.Show();
+                    UserControl[] pages = Get<UserControl[]>(wizard, "m_formPages");
+                    Get<ComboBox>(pages[0], "comboBoxProjectName").Text = strProject;
+                    Get<TextBox>(pages[0], "textBoxJobName").Text = "Job1";
+                    Get<Button>(wizard, "m_btnNext").PerformClick();
+                }, form =>
+                {
+                    if (!(form is Kernel_Salesforce_GUI.SalesforceParenrWizard))
+                        return;
+                    Get<TextBox>(form, "m_textBoxClientId").Text = "cid";
+                    Get<TextBox>(form, "m_textBoxClientSecret").Text = "right";
+                    Get<TextBox>(form, "m_textBoxDomainUrl").Text = "http://127.0.0.1:" + nPort;
+                    Button next = Get<Button>(form, "m_btnNext");
+                    next.PerformClick();
+                    Get<TextBox>(Get<CBrowseDestination>(form, "m_browseDestination"), "m_TestBoxDestinationPath").Text = strData;
+                    next.PerformClick();
+                    Get<RadioButton>(Get<CFormSelectSchedule>(form, "m_formSelectSchedule"), "radioButtonSchedule").Checked = true;
+                    next.PerformClick();
+                });
+            }
+            finally
+            {
+                server.Kill();
+                Directory.Delete(strData, true);
+            }
+            XElement jobInfo = JobRegistered(strProject, "Salesforce");
+            Assert.Equal("Salesforce", jobInfo.Element("SourceServerName").Value);
+            Assert.Equal(strData, jobInfo.Element("DestinationPath").Value);
         }
     }
 }

@@ -83,8 +83,9 @@ namespace CloudGUI
         }
 
         /// <summary>
-        /// "bucket:/folder/sub" (S3) or "container:/folder/sub" (Azure): the destination classes
-        /// take the key from what follows ":/", the bucket or container from the selected object.
+        /// "bucket:/folder/sub" (S3) or "container:/folder/sub" (Azure), "bucket:" for the bucket
+        /// itself: the destination classes take the key from what follows ":/", the bucket or
+        /// container from the selected object.
         /// </summary>
         public string GetSelectedPath()
         {
@@ -95,7 +96,10 @@ namespace CloudGUI
                 lstrNames.Insert(0, node.Text);
             if (m_destinationType != EnumDestinationType.BackupToAWSS3)
                 lstrNames.RemoveAt(0);
-            return lstrNames[0] + ":/" + string.Join("/", lstrNames.GetRange(1, lstrNames.Count - 1));
+            string strPath = lstrNames[0] + ":";
+            for (int i = 1; i < lstrNames.Count; i++)
+                strPath += "/" + lstrNames[i];
+            return strPath;
         }
     }
 }
