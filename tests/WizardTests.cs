@@ -27,10 +27,7 @@ namespace Tests
 
         public MotoFixture()
         {
-            TcpListener listener = new TcpListener(System.Net.IPAddress.Loopback, 0);
-            listener.Start();
-            int nPort = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
+            int nPort = FreePort();
             m_process = Process.Start(new ProcessStartInfo("moto_server", "-p " + nPort) { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true });
             Environment.SetEnvironmentVariable("AWS_ENDPOINT_URL_S3", "http://127.0.0.1:" + nPort);
             AmazonS3Client client = new AmazonS3Client("key", "secret", new AmazonS3Config { ServiceURL = "http://127.0.0.1:" + nPort, ForcePathStyle = true });
@@ -40,6 +37,15 @@ namespace Tests
                 catch (Exception) { if (i > 100) throw; Thread.Sleep(200); }
             }
             client.PutObject(new PutObjectRequest { BucketName = Bucket, Key = "docs/a.txt", ContentBody = "hello" });
+        }
+
+        public static int FreePort()
+        {
+            TcpListener listener = new TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            int nPort = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return nPort;
         }
 
         public void Dispose()
@@ -155,6 +161,11 @@ namespace Tests
                 UserControl[] pages = Get<UserControl[]>(wizard, "m_formPages");
                 Button next = Get<Button>(wizard, "m_btnNext");
                 next.PerformClick();   // licence, folders
+                CFormFileAndFolderEnumeration folders = (CFormFileAndFolderEnumeration)pages[3];
+                Assert.Equal(DownloadType.DownloadWithFullHierarchy, folders.GetAllNodesObjects().Single().GetCheckState());
+                TreeNode bucket = Get<TreeView>(folders, "m_treeView").Nodes[0];
+                bucket.Expand();
+                bucket.Nodes.Cast<TreeNode>().Single(n => n.Text == "docs").Checked = false;   // the bucket's own files only
                 next.PerformClick();   // filters
                 next.PerformClick();   // destination
                 Get<TextBox>(Get<CBrowseDestination>(pages[5], "m_browseDestination"), "m_TestBoxDestinationPath").Text = strDestination;
@@ -168,7 +179,7 @@ namespace Tests
             Assert.Equal("AWSS3", jobInfo.Element("SourceServerName").Value);
             XElement folder = jobInfo.Element("SourceSelectedObjects").Element("FolderDetail");
             Assert.Equal(m_moto.Bucket, folder.Element("Name").Value);
-            Assert.Equal("DownloadWithFullHierarchy", folder.Element("DownloadType").Value);
+            Assert.Equal("DownloadCurrentFolderOnly", folder.Element("DownloadType").Value);
             Assert.Equal("BackupToDisk", jobInfo.Element("Destination").Element("DestinationType").Value);
             Assert.Equal(strDestination, jobInfo.Element("Destination").Element("DestinationPath").Value);
             Directory.Delete(strDestination);
@@ -251,10 +262,7 @@ namespace Tests
             string strProject = "Wizard-" + Guid.NewGuid(), strData = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
             Directory.CreateDirectory(Path.Combine(strData, "salesforce"));
             File.WriteAllText(Path.Combine(strData, "salesforce", "credentials.json"), "{'client_id':'cid','client_secret':'right'}");
-            TcpListener probe = new TcpListener(System.Net.IPAddress.Loopback, 0);
-            probe.Start();
-            int nPort = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            int nPort = MotoFixture.FreePort();
             Process server = Process.Start(new ProcessStartInfo("mono", "CloudServer.exe " + nPort + " \"" + strData + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
             server.StandardOutput.ReadLine();
             string strLicensePath = WriteLicence(CProjectAttribute.GetObject().GetSalesforceModuleName(), EnumSoftwareversionId.FullLicense);

@@ -43,13 +43,9 @@ namespace CloudGUI
             {
                 if (e.Node.Nodes.Count != 1 || e.Node.Nodes[0].Tag != null)
                     return;
-                string strErr = "";
                 List<ICloudObject> listFolders = new List<ICloudObject>();
-                CFormSubFolderInProgress formSubFolder = new CFormSubFolderInProgress(m_cloudConnection, m_cloudObjectEnumarator, listFolders, (ICloudObject)e.Node.Tag);
-                formSubFolder.ShowDialog();
-                if (!formSubFolder.GetSuccessStatus(ref strErr))
+                if (!ListChildren(new CFormSubFolderInProgress(m_cloudConnection, m_cloudObjectEnumarator, listFolders, (ICloudObject)e.Node.Tag), null))
                 {
-                    MessageBox.Show(strErr, ProjectAttributes.CProjectAttribute.GetObject().GetMessageTitle(), MessageBoxButtons.OK, MessageBoxIcon.Information);
                     e.Cancel = true;
                     return;
                 }
@@ -61,6 +57,25 @@ namespace CloudGUI
             {
                 string strErrMsg = ex.Message; while (ex.InnerException != null) { ex = ex.InnerException; strErrMsg += ex.Message; } CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrMsg, ex.StackTrace, DateTime.Now));
             }
+        }
+
+        /// <summary>
+        /// Lists a folder's subfolders, then (when given) its files, each behind its progress
+        /// dialog; a failure is shown to the user and gives false.
+        /// </summary>
+        internal static bool ListChildren(CFormSubFolderInProgress formSubFolder, CFormFilesInProgress formFiles)
+        {
+            string strErr = "";
+            formSubFolder.ShowDialog();
+            bool bResult = formSubFolder.GetSuccessStatus(ref strErr);
+            if (bResult && formFiles != null)
+            {
+                formFiles.ShowDialog();
+                bResult = formFiles.GetSuccessStatus(ref strErr);
+            }
+            if (!bResult)
+                MessageBox.Show(strErr, ProjectAttributes.CProjectAttribute.GetObject().GetMessageTitle(), MessageBoxButtons.OK, MessageBoxIcon.Information);
+            return bResult;
         }
 
         private void m_btnOk_Click(object sender, EventArgs e)

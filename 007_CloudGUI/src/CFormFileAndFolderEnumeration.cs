@@ -62,21 +62,10 @@ namespace CloudGUI
                 if (e.Node.Nodes.Count != 1 || e.Node.Nodes[0].Tag != null)
                     return;
                 ICloudObject cloudObject = (ICloudObject)e.Node.Tag;
-                string strErr = "";
-                List<ICloudObject> listFolders = new List<ICloudObject>();
-                CFormSubFolderInProgress formSubFolder = new CFormSubFolderInProgress(m_cloudConnection, m_cloudObjectEnumarator, listFolders, cloudObject);
-                formSubFolder.ShowDialog();
-                List<ICloudObject> listFiles = new List<ICloudObject>();
-                bool bResult = formSubFolder.GetSuccessStatus(ref strErr);
-                if (bResult)
+                List<ICloudObject> listFolders = new List<ICloudObject>(), listFiles = new List<ICloudObject>();
+                if (!CFormEnumrateDestination.ListChildren(new CFormSubFolderInProgress(m_cloudConnection, m_cloudObjectEnumarator, listFolders, cloudObject),
+                    new CFormFilesInProgress(m_cloudConnection, m_cloudObjectEnumarator, listFiles, cloudObject)))
                 {
-                    CFormFilesInProgress formFiles = new CFormFilesInProgress(m_cloudConnection, m_cloudObjectEnumarator, listFiles, cloudObject);
-                    formFiles.ShowDialog();
-                    bResult = formFiles.GetSuccessStatus(ref strErr);
-                }
-                if (!bResult)
-                {
-                    MessageBox.Show(strErr, ProjectAttributes.CProjectAttribute.GetObject().GetMessageTitle(), MessageBoxButtons.OK, MessageBoxIcon.Information);
                     e.Cancel = true;
                     return;
                 }
