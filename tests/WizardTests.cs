@@ -130,7 +130,7 @@ namespace Tests
         }
 
         /// <summary>Opens the wizard for S3, names a new project and job, signs in to moto, ticks the bucket.</summary>
-        CFormMainPage StartS3Wizard(string strLicensePath, string strProject)
+        CFormMainPage StartS3Wizard(string strLicensePath, string strProject, bool bCustomRegion = false)
         {
             bool bLog = true;
             CFormMainPage wizard = new CFormMainPage(strLicensePath, ref bLog, EModules.AWS, null, Path.GetTempPath());
@@ -142,6 +142,12 @@ namespace Tests
             UserControl signIn = Get<UserControl>(pages[1], "m_form");
             Get<TextBox>(signIn, "m_textBoxAccessKey").Text = "AKIDTEST";
             Get<TextBox>(signIn, "m_textBoxSecretKey").Text = "secret";
+            ComboBox endPoint = Get<ComboBox>(signIn, "m_comboBoxEndPoint");
+            if (bCustomRegion)
+            {
+                endPoint.SelectedIndex = endPoint.Items.Count - 1;   // "Add new end point"
+                Assert.Equal("My region -> eu-west-3", endPoint.Text);
+            }
             Get<Button>(wizard, "m_btnNext").PerformClick();
             ListView listView = Get<ListView>(pages[2], "m_listView");
             listView.Items.Cast<ListViewItem>().First(i => i.Text == m_moto.Bucket).Checked = true;
@@ -202,13 +208,20 @@ namespace Tests
         }
 
         [Fact]
-        public void WizardStopsAtLicencePageWithoutLicence()
+        public void WizardWithCustomRegionStopsAtLicencePageWithoutLicence()
         {
             RunUi(() =>
             {
-                CFormMainPage wizard = StartS3Wizard(Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml"), "Wizard-" + Guid.NewGuid());
+                CFormMainPage wizard = StartS3Wizard(Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml"), "Wizard-" + Guid.NewGuid(), true);
                 Get<Button>(wizard, "m_btnNext").PerformClick();
                 Assert.Equal(2, Get<int>(wizard, "m_nPageIndex"));
+            }, form =>
+            {
+                if (!(form is CFormNewEndPoint))
+                    return;
+                Get<TextBox>(form, "m_textBoxRegionName").Text = "My region";
+                Get<TextBox>(form, "m_textBoxRegionCode").Text = "eu-west-3";
+                Get<Button>(form, "btnAdd").PerformClick();
             });
             Assert.Contains("Please purchase License to perform backup operation.", m_messages);
         }
