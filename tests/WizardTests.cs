@@ -54,14 +54,16 @@ namespace Tests
         }
     }
 
-    public class WizardTests : IClassFixture<MotoFixture>
+    public class WizardTests : IClassFixture<MotoFixture>, IClassFixture<AzureServerFixture>
     {
         MotoFixture m_moto;
+        AzureServerFixture m_azure;
         List<string> m_messages = new List<string>();
 
-        public WizardTests(MotoFixture moto)
+        public WizardTests(MotoFixture moto, AzureServerFixture azure)
         {
             m_moto = moto;
+            m_azure = azure;
         }
 
         static T Get<T>(object o, string strName)
@@ -226,37 +228,47 @@ namespace Tests
             Assert.Contains("Please purchase License to perform backup operation.", m_messages);
         }
 
-        [Fact]
-        public void SavedS3DestinationIsAddedBrowsedAndRemoved()
+        // A saved destination is added through its sign-in dialog, browsed to a folder and removed.
+        [Theory]
+        [InlineData("S3", "radioButtonAWSS3", "m_awsS3SavedConnections", "ADDNewConnectionBtn")]
+        [InlineData("Azure", "radioButtonAzure", "m_azureBlobSavedConnections", "button1")]
+        public void SavedDestinationIsAddedBrowsedAndRemoved(string strService, string strRadio, string strPanel, string strAdd)
         {
-            string strFile = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Setting", "S3", "DestCreden.xml");
+            string strFile = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Setting", strService, "DestCreden.xml");
             File.Delete(strFile);
+            // The tree path to the folder: bucket/docs, or storage account/container/docs.
+            string[] strNodes = strService == "S3" ? new[] { m_moto.Bucket, "docs" } : new[] { m_azure.NewAccount("cont/docs/a.txt", "hello"), "cont", "docs" };
             RunUi(() =>
             {
                 CFormDestination destination = new CFormDestination();
                 Form host = new Form();
                 host.Controls.Add(destination);
                 host.Show();
-                Get<RadioButton>(destination, "radioButtonAWSS3").Checked = true;
-                CAWSS3SavedConnections saved = Get<CAWSS3SavedConnections>(destination, "m_awsS3SavedConnections");
+                Get<RadioButton>(destination, strRadio).Checked = true;
+                UserControl saved = Get<UserControl>(destination, strPanel);
                 DataGridView grid = Get<DataGridView>(saved, "dataGridSavedConnections");
-                Get<Button>(saved, "ADDNewConnectionBtn").PerformClick();
+                Get<Button>(saved, strAdd).PerformClick();
                 Assert.Equal(1, grid.Rows.Count);
                 saved.GetType().GetMethod("dataGridSavedConnections_CellContentClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(saved, new object[] { grid, new DataGridViewCellEventArgs(0, 0) });
                 Get<Button>(saved, "BrowseBtn").PerformClick();
-                Assert.Equal(EnumDestinationType.BackupToAWSS3, destination.GetSelectedDestinationType());
-                Assert.Equal(m_moto.Bucket + ":/docs", destination.GetSelectedDestinationPath());
-                Assert.Equal("docs/", destination.GetSelectedObject().GetPath());
+                Assert.Equal(strService == "S3" ? EnumDestinationType.BackupToAWSS3 : EnumDestinationType.backupToAzureBlobStorage, destination.GetSelectedDestinationType());
+                Assert.Equal(strNodes[strNodes.Length - 2] + ":/docs", destination.GetSelectedDestinationPath());
+                Assert.Equal("docs", destination.GetSelectedObject().GetName());
                 Get<Button>(saved, "btnRemoveConnection").PerformClick();
                 Assert.Equal(0, grid.Rows.Count);
             }, form =>
             {
                 if (form is CFormEnumrateDestination)
                 {
-                    TreeView tree = Get<TreeView>(form, "m_treeView");
-                    TreeNode bucket = tree.Nodes.Cast<TreeNode>().First(n => n.Text == m_moto.Bucket);
-                    bucket.Expand();
-                    tree.SelectedNode = bucket.Nodes.Cast<TreeNode>().Single(n => n.Text == "docs");
+                    TreeNodeCollection nodes = Get<TreeView>(form, "m_treeView").Nodes;
+                    TreeNode node = null;
+                    foreach (string strName in strNodes)
+                    {
+                        node = nodes.Cast<TreeNode>().Single(n => n.Text == strName);
+                        node.Expand();
+                        nodes = node.Nodes;
+                    }
+                    node.TreeView.SelectedNode = node;
                     Get<Button>(form, "m_btnOk").PerformClick();
                 }
                 else if (form.GetType().Name == "CFormAWSS3DestinationAuthentication")
@@ -265,8 +277,16 @@ namespace Tests
                     Get<TextBox>(form, "m_textBoxSecretKey").Text = "secret";
                     Get<Button>(form, "btnAdd").PerformClick();
                 }
+                else if (form.GetType().Name == "CFormAzureBlobDestinationAuthentication")
+                {
+                    Get<TextBox>(form, "m_textBoxTenantId").Text = "tenant1";
+                    Get<TextBox>(form, "m_textBoxClientId").Text = "client1";
+                    Get<TextBox>(form, "m_textBoxClientSecret").Text = "secret1";
+                    Get<TextBox>(form, "m_textBoxSubscriptionId").Text = "sub1";
+                    Get<Button>(form, "btnAdd").PerformClick();
+                }
             });
-            Assert.DoesNotContain("AWSConnection_1", File.ReadAllText(strFile));
+            Assert.Empty(XDocument.Load(strFile).Root.Element("ConnectionDetails").Elements());
         }
 
         [Fact]
