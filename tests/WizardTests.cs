@@ -131,49 +131,58 @@ namespace Tests
             return strLicensePath;
         }
 
-        /// <summary>Opens the wizard for S3, names a new project and job, signs in to moto, ticks the bucket.</summary>
-        CFormMainPage StartS3Wizard(string strLicensePath, string strProject, bool bCustomRegion = false)
+        /// <summary>Opens the wizard for S3 (on moto) or Azure (on the stand-in server), names a new project and job,
+        /// signs in, ticks the root (bucket or storage account) and returns it with the wizard.</summary>
+        CFormMainPage StartWizard(EModules module, string strLicensePath, string strProject, out string strRoot, bool bCustomRegion = false)
         {
             bool bLog = true;
-            CFormMainPage wizard = new CFormMainPage(strLicensePath, ref bLog, EModules.AWS, null, Path.GetTempPath());
+            CFormMainPage wizard = new CFormMainPage(strLicensePath, ref bLog, module, null, Path.GetTempPath());
             wizard.Show();
             UserControl[] pages = Get<UserControl[]>(wizard, "m_formPages");
             Get<ComboBox>(pages[0], "comboBoxProjectName").Text = strProject;
             Get<TextBox>(pages[0], "textBoxJobName").Text = "Job1";
             Get<Button>(wizard, "m_btnNext").PerformClick();
             UserControl signIn = Get<UserControl>(pages[1], "m_form");
-            Get<TextBox>(signIn, "m_textBoxAccessKey").Text = "AKIDTEST";
-            Get<TextBox>(signIn, "m_textBoxSecretKey").Text = "secret";
-            ComboBox endPoint = Get<ComboBox>(signIn, "m_comboBoxEndPoint");
+            string[] strFields = module == EModules.AWS ? new[] { "m_textBoxAccessKey", "AKIDTEST", "m_textBoxSecretKey", "secret" }
+                : new[] { "m_textBoxTenantId", "tenant1", "m_textBoxClientId", "client1", "m_textBoxClientSecret", "secret1", "m_textBoxSubscriptionId", "sub1" };
+            for (int i = 0; i < strFields.Length; i += 2)
+                Get<TextBox>(signIn, strFields[i]).Text = strFields[i + 1];
+            strRoot = module == EModules.AWS ? m_moto.Bucket : m_azure.NewAccount("cont/docs/a.txt", "hello");
             if (bCustomRegion)
             {
+                ComboBox endPoint = Get<ComboBox>(signIn, "m_comboBoxEndPoint");
                 endPoint.SelectedIndex = endPoint.Items.Count - 1;   // "Add new end point"
                 Assert.Equal("My region -> eu-west-3", endPoint.Text);
             }
             Get<Button>(wizard, "m_btnNext").PerformClick();
-            ListView listView = Get<ListView>(pages[2], "m_listView");
-            listView.Items.Cast<ListViewItem>().First(i => i.Text == m_moto.Bucket).Checked = true;
+            string strName = strRoot;
+            Get<ListView>(pages[2], "m_listView").Items.Cast<ListViewItem>().First(i => i.Text == strName).Checked = true;
             return wizard;
         }
 
-        [Fact]
-        public void S3WizardWritesJobAndRegistersTask()
+        // Through every page to Finish; the root's first subfolder is unticked, so the root is backed up without it.
+        [Theory]
+        [InlineData(EModules.AWS, "AWS S3", "AWSS3")]
+        [InlineData(EModules.Azure, "Azure Blob Storage", "Azure Blob Storage")]
+        public void WizardWritesJobAndRegistersTask(EModules module, string strService, string strServerName)
         {
-            string strProject = "Wizard-" + Guid.NewGuid();
+            string strProject = "Wizard-" + Guid.NewGuid(), strRoot = null;
             string strDestination = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
-            string strLicensePath = WriteLicence(CProjectAttribute.GetObject().GetAwsModuleName(), EnumSoftwareversionId.DemoLicense);
+            CProjectAttribute attribute = CProjectAttribute.GetObject();
+            string strLicensePath = WriteLicence(module == EModules.AWS ? attribute.GetAwsModuleName() : attribute.GetAzureBlobModuleName(), EnumSoftwareversionId.DemoLicense);
 
             RunUi(() =>
             {
-                CFormMainPage wizard = StartS3Wizard(strLicensePath, strProject);
+                CFormMainPage wizard = StartWizard(module, strLicensePath, strProject, out strRoot);
                 UserControl[] pages = Get<UserControl[]>(wizard, "m_formPages");
                 Button next = Get<Button>(wizard, "m_btnNext");
                 next.PerformClick();   // licence, folders
                 CFormFileAndFolderEnumeration folders = (CFormFileAndFolderEnumeration)pages[3];
                 Assert.Equal(DownloadType.DownloadWithFullHierarchy, folders.GetAllNodesObjects().Single().GetCheckState());
-                TreeNode bucket = Get<TreeView>(folders, "m_treeView").Nodes[0];
-                bucket.Expand();
-                bucket.Nodes.Cast<TreeNode>().Single(n => n.Text == "docs").Checked = false;   // the bucket's own files only
+                TreeNode root = Get<TreeView>(folders, "m_treeView").Nodes[0];
+                root.Expand();
+                Assert.Equal(module == EModules.AWS ? "docs" : "cont", root.Nodes[0].Text);
+                root.Nodes[0].Checked = false;
                 next.PerformClick();   // filters
                 next.PerformClick();   // destination
                 Get<TextBox>(Get<CBrowseDestination>(pages[5], "m_browseDestination"), "m_TestBoxDestinationPath").Text = strDestination;
@@ -183,10 +192,10 @@ namespace Tests
             });
 
             Assert.False(File.Exists(strLicensePath));
-            XElement jobInfo = JobRegistered(strProject, "AWS S3");
-            Assert.Equal("AWSS3", jobInfo.Element("SourceServerName").Value);
+            XElement jobInfo = JobRegistered(strProject, strService);
+            Assert.Equal(strServerName, jobInfo.Element("SourceServerName").Value);
             XElement folder = jobInfo.Element("SourceSelectedObjects").Element("FolderDetail");
-            Assert.Equal(m_moto.Bucket, folder.Element("Name").Value);
+            Assert.Equal(strRoot, folder.Element("Name").Value);
             Assert.Equal("DownloadCurrentFolderOnly", folder.Element("DownloadType").Value);
             Assert.Equal("BackupToDisk", jobInfo.Element("Destination").Element("DestinationType").Value);
             Assert.Equal(strDestination, jobInfo.Element("Destination").Element("DestinationPath").Value);
@@ -214,7 +223,7 @@ namespace Tests
         {
             RunUi(() =>
             {
-                CFormMainPage wizard = StartS3Wizard(Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml"), "Wizard-" + Guid.NewGuid(), true);
+                CFormMainPage wizard = StartWizard(EModules.AWS, Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml"), "Wizard-" + Guid.NewGuid(), out string strRoot, true);
                 Get<Button>(wizard, "m_btnNext").PerformClick();
                 Assert.Equal(2, Get<int>(wizard, "m_nPageIndex"));
             }, form =>
