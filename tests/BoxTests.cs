@@ -44,6 +44,13 @@ namespace Tests
             return strPath;
         }
 
+        static CMigrationFilter Filter()
+        {
+            var filter = new CMigrationFilter();
+            filter.SetTimeOut(1);
+            return filter;
+        }
+
         static CBoxCredential Ccg(string strSecret, string strEnterprise = "77")
         {
             var cred = new CBoxCredential();
@@ -181,19 +188,48 @@ namespace Tests
 
         static string Tree(string strDir)
         {
-            return string.Join(" ", Directory.GetFiles(strDir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal)
+            return !Directory.Exists(strDir) ? "" : string.Join(" ", Directory.GetFiles(strDir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal)
                 .Select(f => f.Substring(strDir.Length + 1).Replace(Path.DirectorySeparatorChar, '/') + "=" + File.ReadAllText(f)));
         }
 
         [Fact]
         public void WholeTreeWithAllVersionsIsBackedUpToALocalFolder()
         {
-            var filter = new CMigrationFilter();
-            filter.SetTimeOut(1);
+            var filter = Filter();
             filter.SetIncludeVersionCheck(true);
             filter.SetAllVersionsCheck(true);
             string strDest = RunJob(WriteJob(Ccg("sec"), filter, AliceRoot(DownloadType.DownloadWithFullHierarchy)));
             Assert.Equal("Alice/Docs/Sub/b(Version 1.0).pdf=pdf Alice/Docs/a(Version 1.0).txt=a v1 Alice/Docs/a(Version 2.0).txt=a v2! Alice/Docs/a(Version 3.0).txt=a v3 Alice/top(Version 1.0).txt=top", Tree(strDest));
+        }
+
+        // The job list's Stop (Stoping) reaches the engine, which copies nothing and clears the request.
+        [Fact]
+        public void StopRequestAbortsTheBackup()
+        {
+            CProjectJobId ids = WriteJob(Ccg("sec"), Filter(), AliceRoot(DownloadType.DownloadWithFullHierarchy));
+            var status = new CReadWriteJobStatus();
+            status.WriteOrUpdateJobStatus(EnumJobState.Stoping, ids.m_strProjectId, ids.m_strJobId);
+            RunJob(ids);
+            Assert.Equal("", Tree(Path.Combine(m_strRoot, "out")));
+            Assert.Equal(EnumJobState.Ready, status.ReadJobStatus(ids.m_strProjectId, ids.m_strJobId));
+        }
+
+        // Paused holds the engine before any file; the job list's Resume (Resuming) lets it finish.
+        [Fact]
+        public void PauseHoldsTheBackupUntilResumed()
+        {
+            CProjectJobId ids = WriteJob(Ccg("sec"), Filter(), AliceRoot(DownloadType.DownloadWithFullHierarchy));
+            var status = new CReadWriteJobStatus();
+            status.WriteOrUpdateJobStatus(EnumJobState.Paused, ids.m_strProjectId, ids.m_strJobId);
+            string strDest = null;
+            var engine = new Thread(() => strDest = RunJob(ids));
+            engine.Start();
+            Thread.Sleep(3000);
+            Assert.Equal("", Tree(Path.Combine(m_strRoot, "out")));
+            status.WriteOrUpdateJobStatus(EnumJobState.Resuming, ids.m_strProjectId, ids.m_strJobId);
+            Assert.True(engine.Join(30000));
+            Assert.Equal("Alice/Docs/Sub/b.pdf=pdf Alice/Docs/a.txt=a v3 Alice/top.txt=top", Tree(strDest));
+            Assert.Equal(EnumJobState.Running, status.ReadJobStatus(ids.m_strProjectId, ids.m_strJobId));
         }
 
         [Fact]
@@ -218,8 +254,7 @@ namespace Tests
                     destination.SetCloudCredential(s3Cred);
                     destination.SetCloudObject(bucket);
                     destination.SetDestinationPath("boxbk");
-                    var filter = new CMigrationFilter();
-                    filter.SetTimeOut(1);
+                    var filter = Filter();
                     RunJob(WriteJob(Ccg("sec"), filter, destination, AliceRoot(DownloadType.DownloadWithFullHierarchy)));
                     var keys = s3.GetAWSConnection().ListObjects("boxbk").S3Objects.Where(o => !o.Key.EndsWith("/"))
                         .Select(o => o.Key + "=" + new StreamReader(s3.GetAWSConnection().GetObject("boxbk", o.Key).ResponseStream).ReadToEnd());
@@ -242,8 +277,7 @@ namespace Tests
                 destination.SetCloudCredential(AzureServerFixture.Credential());
                 destination.SetCloudObject(container);
                 destination.SetDestinationPath("Azure:target");
-                var filter = new CMigrationFilter();
-                filter.SetTimeOut(1);
+                var filter = Filter();
                 RunJob(WriteJob(Ccg("sec"), filter, destination, AliceRoot(DownloadType.DownloadWithFullHierarchy)));
                 string strRoot = Path.Combine(azure.DataFolder, "azure", "subscriptions", "sub1", strAccount, "target", "boxbackup-1");
                 Assert.Equal("Alice/Docs/Sub/b.pdf=pdf Alice/Docs/a.txt=a v3 Alice/top.txt=top", Tree(strRoot));
@@ -264,8 +298,7 @@ namespace Tests
         [Fact]
         public void CurrentFoldersWithTypeAndRecentVersionFilters()
         {
-            var filter = new CMigrationFilter();
-            filter.SetTimeOut(1);
+            var filter = Filter();
             filter.SetFileTypeCheck(true);
             filter.SetIncludeFileType(".txt");
             filter.SetIncludeVersionCheck(true);

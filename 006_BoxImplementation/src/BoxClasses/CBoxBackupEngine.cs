@@ -1922,6 +1922,7 @@ namespace BoxClasses
                                 retryCount++;
                                 bIsErrorFound = true;
                             }
+                            else bIsErrorFound = false;
                         } while (retryCount <= 3 && bIsErrorFound == true);
                         // Returning false on cancel makes the caller treat the chunk as not
                         // downloaded.
