@@ -177,6 +177,7 @@ namespace Tests
             filter.SetIncludeFileType(strInclude);
             filter.SetExcludeFileType("");
             filter.SetFileTypeCheck(strInclude != "");
+            filter.SetTimeOut(10);
             filter.SetIncludeVersionCheck(bVersions);
             filter.SetAllVersionsCheck(bVersions);
             return filter;
@@ -243,6 +244,55 @@ namespace Tests
             List<CFolderDetail> summary = new CReadWriteBackupSummary().ReadBackupSummary(job.m_strProjectId, job.m_strJobId, "1");
             Assert.NotEmpty(summary);
             Assert.All(summary, f => Assert.Equal("Completed", f.Status));
+        }
+
+        // Dropbox -> S3 (moto) through the cloud-destination engine, as CStartBackup runs it for an S3 destination.
+        [Fact]
+        public void BackupToS3()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int nPort = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            System.Diagnostics.Process moto = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("moto_server", "-p " + nPort) { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true });
+            try
+            {
+                Environment.SetEnvironmentVariable("AWS_ENDPOINT_URL_S3", "http://127.0.0.1:" + nPort);
+                S3Implementation.CS3Credential s3Credential = new S3Implementation.CS3Credential();
+                s3Credential.SetAccessKey("testing");
+                s3Credential.SetSecretKey("testing");
+                s3Credential.SetRegionEndPoint("us-east-1");
+                Amazon.S3.AmazonS3Client s3 = new Amazon.S3.AmazonS3Client("testing", "testing", Amazon.RegionEndpoint.USEast1);
+                for (int nTry = 0; nTry < 50; nTry++)
+                {
+                    try { s3.PutBucket("backup"); break; } catch (Exception) { Thread.Sleep(200); }
+                }
+                S3Implementation.CS3Object bucket = new S3Implementation.CS3Object();
+                bucket.SetName("backup");
+                bucket.SetTypeString("Bucket");
+                CCloudDestination destination = new CCloudDestination();
+                destination.SetDetinationType(EnumDestinationType.BackupToAWSS3);
+                destination.SetCloudCredential(s3Credential);
+                destination.SetCloudObject(bucket);
+                destination.SetDestinationPath("AWSS3:backup/DropBoxBackup-1");
+
+                CDropBoxConnection connection = DropboxServer.Connected();
+                CDropBoxObject docs = (CDropBoxObject)Sub(new CDropBoxObjectEnumarator(), connection, Roots(connection)[0], false).Single();
+                docs.SetCheckState(DownloadType.DownloadWithFullHierarchy);
+                string strProject = Guid.NewGuid().ToString(), strJob = Guid.NewGuid().ToString(), strErr = "";
+                CLicenseValidator licence = new CLicenseValidator(new ModuleWiseLicenseDetails { m_strModuleName = "Dropbox", m_iSoftwareVersion = (int)EnumSoftwareversionId.DemoLicense, m_strLicenseID = Guid.NewGuid().ToString(), m_strSizeWithType = "1 GB" }, "{" + Guid.NewGuid() + "}");
+                new CDropBoxBackupEngineForCloudDestination().StartBackup(connection, new List<ICloudObject> { docs }, Filter(true, ""), destination, strProject, strJob, 1, "1", licence, ref strErr, new CSessionInfo(), Path.GetTempPath());
+
+                List<string> keys = s3.ListObjects("backup").S3Objects.Select(o => o.Key).Where(k => !k.EndsWith("/")).OrderBy(k => k, StringComparer.Ordinal).ToList();
+                Assert.Equal(new[] { "Deep/b.txt", "Deep/c.log", "a.txt", "z.txt" }.Select(k => "DropBoxBackup-1/alice@ex.com/Docs/" + k), keys);
+                Assert.Equal("hello alice", new StreamReader(s3.GetObject("backup", "DropBoxBackup-1/alice@ex.com/Docs/a.txt").ResponseStream).ReadToEnd());
+                List<CFolderDetail> summary = new CReadWriteBackupSummary().ReadBackupSummary(strProject, strJob, "1");
+                Assert.Equal(new[] { "Completed", "Completed", "Completed" }, summary.Select(f => f.Status));
+            }
+            finally
+            {
+                moto.Kill();
+            }
         }
     }
 }

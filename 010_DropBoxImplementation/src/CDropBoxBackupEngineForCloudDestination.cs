@@ -133,7 +133,7 @@ namespace DropBoxImplementation
                 }
                 lock (lockTaskStatus)
                 {
-                    m_taskStatus = EnumTaskStatus.Complete;
+                    m_taskStatus = EnumTaskStatus.Processing;
                 }
                 m_FilesDetails.Clear();
                 string destinationPath = cloudDestination.GetDestinationPath();
@@ -287,7 +287,7 @@ namespace DropBoxImplementation
                             // so the team admin or user header chosen for the parent also applies
                             // to them.
                             cDropBoxObject.SetPath(dropBoxObject.GetPath() + "/" + json.StringOf("entries[i].name"));
-                            cDropBoxObject.SetWindowPath(dropBoxObject.GetWindowPath() + "\\" + json.StringOf("entries[i].name"));
+                            cDropBoxObject.SetWindowPath(Path.Combine(dropBoxObject.GetWindowPath(), json.StringOf("entries[i].name")));
                             cDropBoxObject.SetCheckState(dropBoxObject.GetCheckState());
                             cDropBoxObject.SetSize(0);
                             cDropBoxObject.SetTypeString("Folder");
