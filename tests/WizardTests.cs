@@ -144,10 +144,13 @@ namespace Tests
             Get<Button>(wizard, "m_btnNext").PerformClick();
             UserControl signIn = Get<UserControl>(pages[1], "m_form");
             string[] strFields = module == EModules.AWS ? new[] { "m_textBoxAccessKey", "AKIDTEST", "m_textBoxSecretKey", "secret" }
-                : new[] { "m_textBoxTenantId", "tenant1", "m_textBoxClientId", "client1", "m_textBoxClientSecret", "secret1", "m_textBoxSubscriptionId", "sub1" };
+                : module == EModules.Azure ? new[] { "m_textBoxTenantId", "tenant1", "m_textBoxClientId", "client1", "m_textBoxClientSecret", "secret1", "m_textBoxSubscriptionId", "sub1" }
+                : new[] { "m_textBoxConfigFilePath", BoxStandIn() };
+            if (module == EModules.Box)
+                signIn = Get<UserControl>(signIn, "m_formBoxJWT");
             for (int i = 0; i < strFields.Length; i += 2)
                 Get<TextBox>(signIn, strFields[i]).Text = strFields[i + 1];
-            strRoot = module == EModules.AWS ? m_moto.Bucket : m_azure.NewAccount("cont/docs/a.txt", "hello");
+            strRoot = module == EModules.AWS ? m_moto.Bucket : module == EModules.Azure ? m_azure.NewAccount("cont/docs/a.txt", "hello") : "Alice";
             if (bCustomRegion)
             {
                 ComboBox endPoint = Get<ComboBox>(signIn, "m_comboBoxEndPoint");
@@ -160,16 +163,30 @@ namespace Tests
             return wizard;
         }
 
+        /// <summary>The Box stand-in's folder with the app and user Alice holding docs/a.txt; returns the app's JWT config file.</summary>
+        static string BoxStandIn()
+        {
+            string strRoot = Path.Combine(Path.GetTempPath(), "box-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(strRoot, "users", "101", "root", "docs"));
+            File.WriteAllText(Path.Combine(strRoot, "app.json"), "{\"clientID\":\"cid\",\"clientSecret\":\"sec\",\"enterpriseID\":\"77\",\"publicKeyID\":\"pk1\"}");
+            File.WriteAllText(Path.Combine(strRoot, "users", "101", "name.txt"), "Alice");
+            File.WriteAllText(Path.Combine(strRoot, "users", "101", "root", "docs", "a.txt"), "hello");
+            File.WriteAllText(Path.Combine(strRoot, "config.json"), "{\"boxAppSettings\":{\"clientID\":\"cid\",\"clientSecret\":\"sec\",\"appAuth\":{\"publicKeyID\":\"pk1\",\"privateKey\":\"key\",\"passphrase\":\"pp\"}},\"enterpriseID\":\"77\"}");
+            Environment.SetEnvironmentVariable("BOX_STANDIN_ROOT", strRoot);
+            return Path.Combine(strRoot, "config.json");
+        }
+
         // Through every page to Finish; the root's first subfolder is unticked, so the root is backed up without it.
         [Theory]
         [InlineData(EModules.AWS, "AWS S3", "AWSS3")]
         [InlineData(EModules.Azure, "Azure Blob Storage", "Azure Blob Storage")]
+        [InlineData(EModules.Box, "Box", "Box")]
         public void WizardWritesJobAndRegistersTask(EModules module, string strService, string strServerName)
         {
             string strProject = "Wizard-" + Guid.NewGuid(), strRoot = null;
             string strDestination = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
             CProjectAttribute attribute = CProjectAttribute.GetObject();
-            string strLicensePath = WriteLicence(module == EModules.AWS ? attribute.GetAwsModuleName() : attribute.GetAzureBlobModuleName(), EnumSoftwareversionId.DemoLicense);
+            string strLicensePath = WriteLicence(module == EModules.AWS ? attribute.GetAwsModuleName() : module == EModules.Azure ? attribute.GetAzureBlobModuleName() : attribute.GetBoxModuleName(), EnumSoftwareversionId.DemoLicense);
 
             RunUi(() =>
             {
@@ -181,7 +198,7 @@ namespace Tests
                 Assert.Equal(DownloadType.DownloadWithFullHierarchy, folders.GetAllNodesObjects().Single().GetCheckState());
                 TreeNode root = Get<TreeView>(folders, "m_treeView").Nodes[0];
                 root.Expand();
-                Assert.Equal(module == EModules.AWS ? "docs" : "cont", root.Nodes[0].Text);
+                Assert.Equal(module == EModules.Azure ? "cont" : "docs", root.Nodes[0].Text);
                 root.Nodes[0].Checked = false;
                 next.PerformClick();   // filters
                 next.PerformClick();   // destination
