@@ -15,10 +15,7 @@ namespace CloudServer
         // A part answers a request and returns true, or returns false when the request is not its own.
         private static readonly Func<HttpListenerContext, string, bool>[] Parts =
         {
-<<<<<<< HEAD
-=======
             Dropbox.Serve,
->>>>>>> h-gui
             Azure.Serve,
             Salesforce.Serve,
         };
