@@ -23,7 +23,7 @@ namespace DestinationImplementation
     /// </summary>
     public class CAzureDestinationImplementation : ICloudDestinationImplementation
     {
-        // A new instance is made per file: one connection per credential keeps the blob token until it expires.
+        // A new instance is made per file: one connection per sign-in host and credential keeps the blob token until it expires.
         private static Dictionary<string, CAzureBlobConnection> m_dictConnections = new Dictionary<string, CAzureBlobConnection>();
         private const int m_nBlockSize = 4 * 1024 * 1024;
         CAzureBlobCredential m_AzureBlobCredential;
@@ -250,7 +250,7 @@ namespace DestinationImplementation
         {
             lock (m_dictConnections)
             {
-                string strKey = m_AzureBlobCredential.GetTenantId() + "|" + m_AzureBlobCredential.GetClientId() + "|" + m_AzureBlobCredential.GetClientSecret();
+                string strKey = CAzureBlobService.GetLoginHostUrl() + "|" + m_AzureBlobCredential.GetTenantId() + "|" + m_AzureBlobCredential.GetClientId() + "|" + m_AzureBlobCredential.GetClientSecret();
                 CAzureBlobConnection cAzureBlobConnection;
                 if (!m_dictConnections.TryGetValue(strKey, out cAzureBlobConnection))
                 {
