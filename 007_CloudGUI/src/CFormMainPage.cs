@@ -633,11 +633,11 @@ namespace CloudGUI
                     // A zero time limit lifts the Task Scheduler execution limit, so a long backup
                     // is not stopped part way.
                     taskDefinition.Settings.ExecutionTimeLimit = new TimeSpan(0);
-                    // The action gets one argument: a leading quote, then project id, job id, log
+                    // The action gets one argument in quotes: project id, job id, log
                     // flag and temp path, joined by commas. With logging on this gives
-                    // "\"<project>,<job>,1,<temp>".
+                    // "\"<project>,<job>,1,<temp>\"".
                     taskDefinition.Actions.Add(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "TrackerEXE.exe"),
-                        "\"" + m_projectJobId.m_strProjectId + "," + m_projectJobId.m_strJobId + "," + (m_bIsLogSetting ? "1" : "0") + "," + m_strTempPath);
+                        "\"" + m_projectJobId.m_strProjectId + "," + m_projectJobId.m_strJobId + "," + (m_bIsLogSetting ? "1" : "0") + "," + m_strTempPath + "\"");
                     // The task is named after the job id, which is also its description, so
                     // FindTask below finds it by that id.
                     taskService.RootFolder.RegisterTaskDefinition(m_projectJobId.m_strJobId, taskDefinition);

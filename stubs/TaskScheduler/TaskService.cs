@@ -108,9 +108,7 @@ namespace Microsoft.Win32.TaskScheduler
         public void Run()
         {
             ExecAction action = Definition.Actions[0];
-            // Windows reads an unclosed quote as running to the end of the command line; Mono refuses it, so it is closed here.
-            string strArguments = action.Arguments.Split('"').Length % 2 == 0 ? action.Arguments + "\"" : action.Arguments;
-            Process process = Process.Start(new ProcessStartInfo(action.Path, strArguments) { UseShellExecute = false });
+            Process process = Process.Start(new ProcessStartInfo(action.Path, action.Arguments) { UseShellExecute = false });
             LastRunTime = DateTime.Now;
             ProcessId = process.Id;
             Save();
