@@ -119,7 +119,7 @@ namespace RensaTec
                 // m_strProjectId is never assigned in this method. It is set only by the
                 // SelectedValueChanged handler that this Text assignment raises, and the check
                 // further down relies on that.
-                comboBoxProject.Text = m_DProject[new CReadWriteProjectInfo().GetRecentProject()];
+                comboBoxProject.Text = m_DProject.TryGetValue(new CReadWriteProjectInfo().GetRecentProject() ?? "", out string strRecentProject) ? strRecentProject : "";
                 // ReloadJobs has already selected index 0 when there are jobs. This line also
                 // covers the case where none were loaded.
                 comboBoxJob.SelectedIndex = comboBoxJob.Items.Count > 0 ? 0 : -1;

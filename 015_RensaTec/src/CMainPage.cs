@@ -778,7 +778,7 @@ namespace RensaTec
                 string strProjectId = cReadWriteProjectInfo.GetRecentProject();
                 // The log flag is passed by value, so toggling Log Settings later does not reach a
                 // wizard that was already created.
-                roboCloudBackupGUI = new CCloudGUI(strFilePath, m_logSetting.IsLogSetting, EModules.eBackup, strProjectId,m_strTempPath);
+                roboCloudBackupGUI = new CCloudGUI(strFilePath, m_logSetting.IsLogSetting, EModules.AWS, strProjectId,m_strTempPath);
                 roboCloudBackupGUI.StartCloudGUI();
 
                 // The tree is reloaded after the wizard returns so that any project change made
@@ -1113,7 +1113,7 @@ namespace RensaTec
                  writeInFile();
                 // m_currentNode is set only by a right click, and this menu opens only on project
                 // nodes, so its Tag holds the GUID set by ReloadProjectNode.
-                CCloudGUI roboCloudBackupGUI = new CCloudGUI(strFilePath, m_logSetting.IsLogSetting, EModules.eBackup, m_currentNode.Tag.ToString(),m_strTempPath);
+                CCloudGUI roboCloudBackupGUI = new CCloudGUI(strFilePath, m_logSetting.IsLogSetting, EModules.AWS, m_currentNode.Tag.ToString(),m_strTempPath);
                 roboCloudBackupGUI.StartCloudGUI();
                 ReloadProjectNode();
             }

@@ -70,8 +70,8 @@ namespace RensaTec
                 obveZaLicensing.WriteLicenseXML(lstModuleNames, m_projectAttribute.GetMessageTitle(), (int)m_projectAttribute.GetIconIndex());
 
                 CReadWriteProjectInfo projectInfo = new CReadWriteProjectInfo();
-                // Recent projects are passed in so the backup GUI can offer them.
-                List<CProjectInfoForBackup> recentProjectInfos = projectInfo.GetRecentProject();
+                // The recent project id is passed in so the backup GUI selects that project.
+                string recentProjectInfos = projectInfo.GetRecentProject();
                 CCloudGUI cloudGUI = new CCloudGUI(strPath, m_logSetting.IsLogSetting, eModules, recentProjectInfos, m_strTempPath);
                 cloudGUI.StartCloudGUI();
                 // This refresh runs only after StartCloudGUI returns, so projects saved there show
@@ -176,7 +176,7 @@ namespace RensaTec
         {
             try
             {
-                AddJob(EModules.DROPBOX);
+                AddJob(EModules.Dropbox);
             }
             catch (Exception exc)
             {
@@ -194,7 +194,7 @@ namespace RensaTec
         {
             try
             {
-                AddJob(EModules.BOX);
+                AddJob(EModules.Box);
             }
             catch (Exception exc)
             {
@@ -212,7 +212,7 @@ namespace RensaTec
         {
             try
             {
-                AddJob(EModules.AZUREBLOB);
+                AddJob(EModules.Azure);
             }
             catch (Exception exc)
             {
@@ -230,7 +230,7 @@ namespace RensaTec
         {
             try
             {
-                AddJob(EModules.SALESFORCE);
+                AddJob(EModules.Salesforce);
             }
             catch (Exception exc)
             {

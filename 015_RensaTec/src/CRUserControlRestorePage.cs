@@ -22,7 +22,7 @@ namespace RensaTec
         {
             try
             {
-                AddJob(EModules.SALESFORCE);
+                AddJob(EModules.Salesforce);
             }
             catch (Exception exc)
             {
@@ -37,7 +37,7 @@ namespace RensaTec
         }
 
         /// <summary>
-        /// Writes a license XML that lists only the Salesforce module. Only SALESFORCE opens the
+        /// Writes a license XML that lists only the Salesforce module. Only Salesforce opens the
         /// wizard; any other value just writes the license.
         /// </summary>
         private void AddJob(EModules eModules)
@@ -50,7 +50,7 @@ namespace RensaTec
                 IObveZaLicensing obveZaLicensing = new CObveZaLicensing();
                 obveZaLicensing.WriteLicenseXML(lstModuleNames, m_projectAttribute.GetMessageTitle(), (int)m_projectAttribute.GetIconIndex());
 
-               if(eModules == EModules.SALESFORCE)
+               if(eModules == EModules.Salesforce)
                 {
                     SFParentWizard sfParentWizard = new SFParentWizard(strPath);
                     // The call is modal and blocks this page until the wizard closes.

@@ -260,7 +260,7 @@ namespace RensaTec
         {
             try
             {
-                AddJob(EModules.AzureBlob);
+                AddJob(EModules.Azure);
             }
             catch (Exception exception)
             {

@@ -299,9 +299,9 @@ namespace RensaTec
                 LicensingInterface.IObveZaLicensing obveZaLicensing = new LicensingInterface.CObveZaLicensing();
 
                 // The license XML is written with all five module names before the job GUI opens
-                // for this project, with EModules.None as its module argument.
+                // for this project, with EModules.AWS as its module argument.
                 obveZaLicensing.WriteLicenseXML(listModuleList, m_projectAttribute.GetMessageTitle(), (int)(m_projectAttribute.GetIconIndex()));
-                CloudGUI.CCloudGUI cloudGUI = new CloudGUI.CCloudGUI(strLicenseFilePath, m_logSetting.IsLogSetting, EModules.None, m_strProjectGuid, m_strTempPath);
+                CloudGUI.CCloudGUI cloudGUI = new CloudGUI.CCloudGUI(strLicenseFilePath, m_logSetting.IsLogSetting, EModules.AWS, m_strProjectGuid, m_strTempPath);
                 cloudGUI.StartCloudGUI();
 
                 // The side tree is rebuilt before the job list, so any project change made in the
@@ -723,7 +723,7 @@ namespace RensaTec
 
                 // Button text and image show the next action. For a running job the label becomes
                 // "Resume" once Pause is written.
-                if (eJobState == EnumJobState.Idle)
+                if (eJobState == EnumJobState.Ready)
                 {
                     btnPauseResume.Text = "Pause";
                     btnPauseResume.Image = imageList.Images[0];
@@ -743,14 +743,14 @@ namespace RensaTec
                 {
                     btnPauseResume.Text = "Resume";
                     btnPauseResume.Image = imageList.Images[1];
-                    m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Pause, m_strProjectGuid, m_strJobId);
+                    m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Paused, m_strProjectGuid, m_strJobId);
                     dataGridViewJobsList.SelectedRows[0].Cells[3].Value = "Pause";
                 }
                 else
                 {
                     btnPauseResume.Text = "Pause";
                     btnPauseResume.Image = imageList.Images[0];
-                    m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Resume, m_strProjectGuid, m_strJobId);
+                    m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Resuming, m_strProjectGuid, m_strJobId);
                     dataGridViewJobsList.SelectedRows[0].Cells[3].Value = "Running";
                 }
             }
@@ -793,12 +793,12 @@ namespace RensaTec
                 }
 
                 // The scheduler state and EnumJobState are compared by their ToString names, so
-                // this branch depends on those names matching. When the scheduler reports Idle but
+                // this branch depends on those names matching. When the scheduler reports Ready but
                 // the stored status says otherwise, CLastExe is asked to check the last session
-                // before Idle is returned.
+                // before Ready is returned.
                 if (taskfound)
                 {
-                    if (strStatus == EnumJobState.Idle.ToString())
+                    if (strStatus == EnumJobState.Ready.ToString())
                     {
                         EnumJobState jobState = m_readWriteJobStatus.ReadJobStatus(m_strProjectGuid, strJobId);
                         if (jobState.ToString() != strStatus)
@@ -807,7 +807,7 @@ namespace RensaTec
                             lastExe.CheckLastSessionStatus(m_strProjectGuid, strJobId);
                         }
 
-                        return EnumJobState.Idle;
+                        return EnumJobState.Ready;
                     }
                     // While the scheduler task is not idle, the stored job status decides the
                     // state (Running, Pause, NoInternet and so on), not the scheduler.
@@ -826,8 +826,8 @@ namespace RensaTec
             }
 
             // This is reached when no scheduler task exists or any lookup throws, so callers treat
-            // unknown and missing jobs as Idle.
-            return EnumJobState.Idle;
+            // unknown and missing jobs as Ready.
+            return EnumJobState.Ready;
         }
 
         /// <summary>
@@ -931,7 +931,7 @@ namespace RensaTec
 
                 dataGridViewJobsList.SelectedRows[0].Cells[3].Value = strStatus;
 
-                if (eJobState == EnumJobState.Idle)
+                if (eJobState == EnumJobState.Ready)
                 {
                     labelLastStatus.Text = "Last Backup Status:";
                     splitContainer2.Panel2Collapsed = true;
@@ -1028,7 +1028,7 @@ namespace RensaTec
 
                     dataGridViewJobsList.Rows[nSelectedRow].Cells[3].Value = strStatus;
 
-                    if (eJobState == EnumJobState.Idle)
+                    if (eJobState == EnumJobState.Ready)
                     {
                         pauseToolStripMenuItem.Text = "Pause";
                         pauseToolStripMenuItem.Enabled = false;
@@ -1126,21 +1126,21 @@ namespace RensaTec
 
                 dataGridViewJobsList.Rows[nSelectedRow].Cells[3].Value = strStatus;
 
-                // Idle and NoInternet jobs are left alone. For any other state, Running is sent a
+                // Ready and NoInternet jobs are left alone. For any other state, Running is sent a
                 // Pause request and everything else a Resume request.
-                if (eJobState == EnumJobState.Idle || eJobState == EnumJobState.NoInternet)
+                if (eJobState == EnumJobState.Ready || eJobState == EnumJobState.NoInternet)
                 {
                     return;
                 }
 
                 if (eJobState == EnumJobState.Running)
                 {
-                    m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Pause, m_strProjectGuid, strJobId);
+                    m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Paused, m_strProjectGuid, strJobId);
                     dataGridViewJobsList.Rows[nSelectedRow].Cells[3].Value = "Pause";
                 }
                 else
                 {
-                    m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Resume, m_strProjectGuid, strJobId);
+                    m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Resuming, m_strProjectGuid, strJobId);
                     dataGridViewJobsList.Rows[nSelectedRow].Cells[3].Value = "Running";
                 }
             }
@@ -1307,9 +1307,9 @@ namespace RensaTec
 
                 // Stopping works only through the stored job status. The scheduler task itself is
                 // not ended here. An idle job gets nothing written, but the buttons still reset.
-                if (eJobState != EnumJobState.Idle)
+                if (eJobState != EnumJobState.Ready)
                 {
-                    m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Stop, m_strProjectGuid, m_strJobId);
+                    m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Stoping, m_strProjectGuid, m_strJobId);
                 }
                 // The buttons are set to the idle layout right away, without waiting for the job
                 // to report that it stopped.
@@ -1354,9 +1354,9 @@ namespace RensaTec
                 dataGridViewJobsList.Rows[nSelectedRow].Cells[3].Value = eJobState;
 
                 // An idle job gets no Stop request written.
-                if (eJobState != EnumJobState.Idle)
+                if (eJobState != EnumJobState.Ready)
                 {
-                    m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Stop, m_strProjectGuid, strJobId);
+                    m_readWriteJobStatus.WriteOrUpdateJobStatus(EnumJobState.Stoping, m_strProjectGuid, strJobId);
                 }
             }
             catch (Exception ex)

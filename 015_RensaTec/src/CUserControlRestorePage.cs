@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using CloudInterfaces;
-using GUILayer;
 using LicensingInterface;
 using ProjectAttributes;
 using ReadWriteXml;
 using SalesForceRestore;
-using RensaTec.Properties;
 
 
 namespace RensaTec
@@ -36,7 +34,7 @@ namespace RensaTec
                 // name.
                 licensing.WriteLicenseXML(licenseInfo, m_projectAttribute.GetMessageTitle(), (int)m_projectAttribute.GetIconIndex());
                 
-                if (eModules == EModules.eSalesForce)
+                if (eModules == EModules.Salesforce)
                 {
                     SFParentWizard psriTaskJob = new SFParentWizard(licensePath);
                     // Modal, so this page is blocked until the wizard closes.
@@ -62,7 +60,7 @@ namespace RensaTec
         {
             try
             {
-                AddJob(EModules.eSalesForce);
+                AddJob(EModules.Salesforce);
             }
             catch (Exception ex)
             {

@@ -1,0 +1,32 @@
+namespace RensaTec.Properties
+{
+    /// <summary>
+    /// Strongly-typed access to Properties/Resources.resx.
+    /// </summary>
+    internal class Resources
+    {
+        private static global::System.Resources.ResourceManager resourceMan;
+
+        internal static global::System.Resources.ResourceManager ResourceManager
+        {
+            get
+            {
+                if (resourceMan == null)
+                {
+                    resourceMan = new global::System.Resources.ResourceManager("RensaTec.Properties.Resources", typeof(Resources).Assembly);
+                }
+                return resourceMan;
+            }
+        }
+
+        internal static global::System.Drawing.Bitmap tick
+        {
+            get { return (global::System.Drawing.Bitmap)ResourceManager.GetObject("tick"); }
+        }
+
+        internal static global::System.Drawing.Bitmap folder_icon
+        {
+            get { return (global::System.Drawing.Bitmap)ResourceManager.GetObject("folder_icon"); }
+        }
+    }
+}
