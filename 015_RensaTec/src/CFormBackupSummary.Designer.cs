@@ -122,7 +122,7 @@ namespace RensaTec
             dataGridViewCellStyle2.SelectionBackColor = System.Drawing.Color.FromArgb(((int)(((byte)(188)))), ((int)(((byte)(220)))), ((int)(((byte)(244)))));
             dataGridViewCellStyle2.SelectionForeColor = System.Drawing.Color.Black;
             this.dataGridViewBackupSummary.RowsDefaultCellStyle = dataGridViewCellStyle2;
-            this.dataGridViewBackupSummary.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.ColumnHeaderSelect;
+            this.dataGridViewBackupSummary.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.CellSelect;
             this.dataGridViewBackupSummary.Size = new System.Drawing.Size(790, 406);
             this.dataGridViewBackupSummary.TabIndex = 0;
             this.dataGridViewBackupSummary.CellContentClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dataGridViewBackupSummary_CellContentClick);

@@ -510,7 +510,7 @@ namespace RensaTec
             dataGridViewCellStyle8.SelectionBackColor = System.Drawing.Color.White;
             dataGridViewCellStyle8.SelectionForeColor = System.Drawing.Color.Black;
             this.dataGridViewBackupSummary.RowsDefaultCellStyle = dataGridViewCellStyle8;
-            this.dataGridViewBackupSummary.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.ColumnHeaderSelect;
+            this.dataGridViewBackupSummary.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.CellSelect;
             this.dataGridViewBackupSummary.Size = new System.Drawing.Size(1240, 168);
             this.dataGridViewBackupSummary.TabIndex = 10;
             // 
@@ -565,7 +565,7 @@ namespace RensaTec
             dataGridViewCellStyle12.SelectionBackColor = System.Drawing.Color.White;
             dataGridViewCellStyle12.SelectionForeColor = System.Drawing.Color.Black;
             this.dataGridCurrentjobstatus.RowsDefaultCellStyle = dataGridViewCellStyle12;
-            this.dataGridCurrentjobstatus.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.ColumnHeaderSelect;
+            this.dataGridCurrentjobstatus.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.CellSelect;
             this.dataGridCurrentjobstatus.Size = new System.Drawing.Size(1240, 183);
             this.dataGridCurrentjobstatus.TabIndex = 11;
             // 
