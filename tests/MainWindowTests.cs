@@ -1,0 +1,201 @@
+using CloudInterfaces;
+using Microsoft.Win32.TaskScheduler;
+using ReadWriteXml;
+using RensaTec;
+using S3Implementation;
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+namespace Tests
+{
+    // The main window (015) driven through its own handlers under Xvfb; modal windows are answered by a timer.
+    public class MainWindowTests
+    {
+        static object Field(object o, string strName) => o.GetType().GetField(strName, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+        static void Call(object o, string strName, params object[] args) => o.GetType().GetMethod(strName, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, args);
+        static void Click(object o, string strHandler) => Call(o, strHandler, null, EventArgs.Empty);
+        static Action<Form> Press(string strButton) => f => ((Button)Field(f, strButton)).PerformClick();
+        static readonly Action<Form> Yes = f => f.DialogResult = DialogResult.Yes;
+        static Action<Form> SaveAs(string strPath) => f =>
+        {
+            List<Control> all = new List<Control>();
+            for (int i = -1; i < all.Count; i++) all.AddRange((i < 0 ? f : all[i]).Controls.Cast<Control>());
+            all.OfType<ComboBox>().First(c => c.Text.Contains("_Record_")).Text = strPath;
+            all.OfType<Button>().First(b => b.Text == "Save").PerformClick();
+        };
+
+        // Each step waits until a window of its type is on top (and not the one the last step acted on), then acts on it.
+        static Timer Answer(params (string strForm, Action<Form> act)[] steps)
+        {
+            int n = 0;
+            Form lastForm = null;
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
+                if (n < steps.Length && top != null && top != lastForm && top.GetType().Name == steps[n].strForm)
+                {
+                    lastForm = top;
+                    top.BeginInvoke(steps[n++].act, top);
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        static TreeNode ProjectNode(CMainPage page, string strGuid) =>
+            ((TreeView)Field(page, "treeViewSideMenu")).Nodes[1].Nodes.Cast<TreeNode>().SingleOrDefault(n => (string)n.Tag == strGuid);
+
+        static string NewProject()
+        {
+            string strGuid = Guid.NewGuid().ToString();
+            new CReadWriteProjectInfo().WriteProjectInfo(new CProjectDetail { ProjectName = "P" + strGuid.Substring(0, 8), ProjectGuid = strGuid, DeleteStatus = "" });
+            return strGuid;
+        }
+
+        [Fact]
+        public void WindowOpensOnTheHomePageAndTheTreeSwitchesPages()
+        {
+            using (CMainPage page = new CMainPage())
+            {
+                TreeView tree = (TreeView)Field(page, "treeViewSideMenu");
+                Panel content = (Panel)Field(page, "m_panelMainContent");
+                Assert.Equal(new[] { "NodeHome", "NodeBackupProjects", "NodeRestore" }, tree.Nodes.Cast<TreeNode>().Select(n => n.Name));
+                Assert.IsType<CRUserControlHomePage>(content.Controls[0]);
+                Call(page, "treeViewSideMenu_AfterSelect", tree, new TreeViewEventArgs(tree.Nodes[2]));
+                Assert.IsType<CRUserControlRestorePage>(content.Controls[0]);
+            }
+        }
+
+        [Fact]
+        public void ProjectIsAddedAndRemovedOnlyOnceItsJobsAreGone()
+        {
+            string strName = "P" + Guid.NewGuid().ToString("N");
+            using (CMainPage page = new CMainPage())
+            {
+                using (Answer(("CFormAddBackupProject", f => { f.Controls["textBoxProjectName"].Text = strName; Press("buttonOK")(f); })))
+                    Click(page, "addProjectToolStripMenuItem_Click");
+                string strGuid = new CReadWriteProjectInfo().ReadProjectInfo().Single(p => p.ProjectName == strName && p.DeleteStatus == "").ProjectGuid;
+                TreeNode node = ProjectNode(page, strGuid);
+                ((TreeView)Field(page, "treeViewSideMenu")).SelectedNode = node;
+
+                string strJob = Guid.NewGuid().ToString();
+                new CReadWriteProjectJobs().WriteProjectJob(strGuid, new CJobDetail { JobName = "J", JobGuid = strJob, CloudService = "Box", DeleteStatus = "" });
+                using (Answer(("MessageBoxForm", Yes), ("MessageBoxForm", f => f.Close())))
+                    Click(page, "RemoveProjectTool_Click");
+                Assert.NotNull(ProjectNode(page, strGuid));
+
+                new CReadWriteProjectJobs().RemoveJob(strGuid, strJob);
+                using (Answer(("MessageBoxForm", Yes)))
+                    Click(page, "RemoveProjectTool_Click");
+                Assert.Equal("Deleted", new CReadWriteProjectInfo().ReadProjectInfo().Single(p => p.ProjectGuid == strGuid).DeleteStatus);
+                Assert.Null(ProjectNode(page, strGuid));
+            }
+        }
+
+        [Fact]
+        public void JobListShowsTheJobAndWritesPauseResumeStopForARunningJob()
+        {
+            // What the wizard's last page leaves: JobInfo.xml, the scheduled task and the job in ProjectJob.xml.
+            CProjectJobId ids = new CProjectJobId(NewProject(), Guid.NewGuid().ToString(), "Nightly");
+            CS3Credential cred = new CS3Credential();
+            cred.SetAccessKey("a"); cred.SetSecretKey("s"); cred.SetRegionEndPoint("us-east-1");
+            CCloudDestination destination = new CCloudDestination();
+            destination.SetDetinationType(EnumDestinationType.BackupToDisk);
+            destination.SetDestinationPath(Path.GetTempPath());
+            new CS3JobInfoWriter().WriteInXML(cred, new List<ICloudObject>(), new List<ICloudObject>(), new CMigrationFilter(), destination, ids,
+                new CJobScheduleInfo { DeleteStatus = "", CreationDate = "18-12-2026", JobSummary = "Daily" });
+            using (TaskService taskService = new TaskService())
+            {
+                TaskDefinition definition = taskService.NewTask();
+                definition.Triggers.Add(new DailyTrigger { StartBoundary = DateTime.Today.AddDays(1).AddHours(10) });
+                definition.Actions.Add("/bin/sleep", "30");
+                taskService.RootFolder.RegisterTaskDefinition(ids.m_strJobId, definition);
+            }
+            new CReadWriteProjectJobs().WriteProjectJob(ids.m_strProjectId, new CJobDetail { JobName = "Nightly", JobGuid = ids.m_strJobId, CloudService = "AWS S3", DeleteStatus = "" });
+            CReadWriteJobStatus jobStatus = new CReadWriteJobStatus();
+
+            using (CMainPage page = new CMainPage())
+            {
+                Call(page, "treeViewSideMenu_AfterSelect", null, new TreeViewEventArgs(ProjectNode(page, ids.m_strProjectId)));
+                object jobList = Field(page, "m_ProjectJobList");
+                DataGridView grid = (DataGridView)Field(jobList, "dataGridViewJobsList");
+                DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().Single();
+                Assert.Equal(new object[] { "Nightly", "AWS S3", "Ready", "Never" }, new[] { 0, 1, 3, 6 }.Select(i => row.Cells[i].Value));
+                Assert.Equal(DateTime.Today.AddDays(1).AddHours(10).ToString("d, MMMM, yyyy hh:mm:ss tt"), row.Cells[5].Value);
+                row.Selected = true;
+                grid.CurrentCell = row.Cells[0];
+
+                // The scheduler reports a job that is not running as Ready: no pause request, the job is marked Ready.
+                Click(jobList, "btnPauseResume_Click");
+                Assert.Equal(EnumJobState.Ready, jobStatus.ReadJobStatus(ids.m_strProjectId, ids.m_strJobId));
+
+                Click(jobList, "buttonStartJob_Click");
+                Process process = Process.GetProcessById(new TaskService().FindTask(ids.m_strJobId).ProcessId);
+                jobStatus.WriteOrUpdateJobStatus(EnumJobState.Running, ids.m_strProjectId, ids.m_strJobId);   // as CStartBackup does on starting
+                try
+                {
+                    Click(jobList, "btnPauseResume_Click");
+                    Assert.Equal(EnumJobState.Paused, jobStatus.ReadJobStatus(ids.m_strProjectId, ids.m_strJobId));
+                    Click(jobList, "btnPauseResume_Click");
+                    Assert.Equal(EnumJobState.Resuming, jobStatus.ReadJobStatus(ids.m_strProjectId, ids.m_strJobId));
+                    using (Answer(("MessageBoxForm", Yes)))
+                        Click(jobList, "btnStop_Click");
+                    Assert.Equal(EnumJobState.Stoping, jobStatus.ReadJobStatus(ids.m_strProjectId, ids.m_strJobId));
+                }
+                finally
+                {
+                    process.Kill();
+                    process.WaitForExit();
+                }
+
+                using (Answer(("MessageBoxForm", Yes)))
+                    Click(jobList, "buttonRemoveJob_Click");
+                Assert.Null(new TaskService().FindTask(ids.m_strJobId));
+                Assert.Equal("Deleted", new CReadWriteProjectJobs().ReadProjectJob(ids.m_strProjectId).Single().DeleteStatus);
+                Assert.Equal(0, grid.Rows.Count);
+            }
+        }
+
+        [Fact]
+        public void ReportsSaveTheSessionsAndTheSummaryAsCsvAndListFileErrors()
+        {
+            string strProject = NewProject(), strJob = Guid.NewGuid().ToString();
+            new CReadWriteProjectJobs().WriteProjectJob(strProject, new CJobDetail { JobName = "Nightly", JobGuid = strJob, CloudService = "AWS S3", DeleteStatus = "" });
+            CReadWriteJobHistory history = new CReadWriteJobHistory();
+            string strSession = history.GetSessionId(strProject, strJob);
+            history.WriteJobHistory(new CBackupSession { BackupSessionId = strSession, BackupStatus = "Completed with error", StartDateTime = "start", EndDateTime = "end", Remark = "",
+                TotalFailFileCount = "1", TotalSuccessFileCount = "3", TotalFailFolderCount = "0", TotalSuccessFolderCount = "1", TotalBackupSize = "0", TotalRenameCount = "0" },
+                strProject, strJob, int.Parse(strSession));
+            new CReadWriteBackupSummary().WriteBackupSummary(new CFolderDetail { SourcePath = "bucket/docs", DestinationPath = "out/docs", SuccessFileCount = "3", FailFileCount = "1",
+                ErrorDetails = new List<CErrorDetail> { new CErrorDetail { FileName = "a.txt", ErrorInfo = "Access denied" } }, Status = "Completed", FolderId = "1",
+                TotalSizeBackup = "0", FolderProcessedEndTime = "end" }, strProject, strJob, strSession);
+            string strSessionsCsv = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv"), strSummaryCsv = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv");
+            string strErrorList = null;
+
+            using (CMainPage page = new CMainPage())
+            using (Answer(("CFormJobSessionReport", Press("btnSaveReport")), ("DialogForm", SaveAs(strSessionsCsv)), ("MessageBoxForm", f => f.Close()),
+                ("CFormJobSessionReport", f => { ((DataGridView)Field(f, "dataGridViewJobHistory")).Rows[0].Selected = true; Press("btnViewDetails")(f); }),
+                ("CFormBackupSummary", f => Call(f, "dataGridViewBackupSummary_CellContentClick", null, new DataGridViewCellEventArgs(7, 0))),
+                ("CFormFileErrorList", f => { strErrorList = ((RichTextBox)Field(f, "m_richTextBoxErrorDetail")).Text; f.Close(); }),
+                ("CFormBackupSummary", Press("btnSaveReport")), ("DialogForm", SaveAs(strSummaryCsv)), ("MessageBoxForm", f => f.Close()),
+                ("CFormBackupSummary", f => f.Close()), ("CFormJobSessionReport", f => f.Close())))
+                Click(page, "reportsToolStripMenuItem_Click");
+
+            string[] sessions = File.ReadAllLines(strSessionsCsv), summary = File.ReadAllLines(strSummaryCsv);
+            File.Delete(strSessionsCsv); File.Delete(strSummaryCsv);
+            Assert.Equal("Job: Nightly", sessions[1]);
+            Assert.StartsWith(strSession + ",start,end,Completed with error,\"Failed 1 files, 0 folders.", sessions[4]);
+            Assert.Equal("Session Id: " + strSession, summary[3]);
+            Assert.StartsWith("bucket/docs,out/docs,", summary[5]);
+            Assert.Contains("1 file failed.", summary[5]);
+            Assert.Contains("a.txt", strErrorList);
+        }
+    }
+}
