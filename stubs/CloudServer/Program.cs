@@ -16,6 +16,7 @@ namespace CloudServer
         private static readonly Func<HttpListenerContext, string, bool>[] Parts =
         {
             Dropbox.Serve,
+            Azure.Serve,
             Salesforce.Serve,
         };
 
