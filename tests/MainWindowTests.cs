@@ -73,6 +73,22 @@ namespace Tests
             }
         }
 
+        [Theory]
+        [InlineData("AwsBtn_Click", EModules.AWS)]
+        [InlineData("DropboxBtn_Click", EModules.Dropbox)]
+        [InlineData("BoxBtn_Click", EModules.Box)]
+        [InlineData("AzureblobStorageBtn_Click", EModules.Azure)]
+        [InlineData("SalesforceBtn_Click", EModules.Salesforce)]
+        public void HomePageButtonOpensTheJobWizardOnItsService(string strHandler, EModules eModule)
+        {
+            object checkedModule = null;
+            using (CMainPage page = new CMainPage())
+            using (Answer(("CFormMainPage", f => { object jobPage = ((UserControl[])Field(f, "m_formPages"))[0]; checkedModule = jobPage.GetType().GetMethod("GetCheckModule").Invoke(jobPage, null); f.Close(); }),
+                ("MessageBoxForm", Yes)))
+                Click(Field(page, "m_RhomePage"), strHandler);
+            Assert.Equal(eModule, checkedModule);
+        }
+
         [Fact]
         public void ProjectIsAddedAndRemovedOnlyOnceItsJobsAreGone()
         {
