@@ -31,9 +31,10 @@ namespace Tests
         };
 
         // Each step waits until a window of its type is on top (and not the one the last step acted on), then acts on it.
+        // A window left waiting 30 s is closed, so a test fails instead of hanging.
         static Timer Answer(params (string strForm, Action<Form> act)[] steps)
         {
-            int n = 0;
+            int n = 0, nTicks = 0;
             Form lastForm = null;
             Timer timer = new Timer { Interval = 100 };
             timer.Tick += (s, e) =>
@@ -42,8 +43,11 @@ namespace Tests
                 if (n < steps.Length && top != null && top != lastForm && top.GetType().Name == steps[n].strForm)
                 {
                     lastForm = top;
+                    nTicks = 0;
                     top.BeginInvoke(steps[n++].act, top);
                 }
+                else if (top != null && ++nTicks > 300)
+                    top.Close();
             };
             timer.Start();
             return timer;
@@ -212,6 +216,17 @@ namespace Tests
             Assert.StartsWith("bucket/docs,out/docs,", summary[5]);
             Assert.Contains("1 file failed.", summary[5]);
             Assert.Contains("a.txt", strErrorList);
+        }
+
+        [Fact]
+        public void ReportsOpenWithoutARecentProject()
+        {
+            File.Delete(CPathHandle.GetRecentProjectInfoPath());
+            bool bOpened = false;
+            using (CMainPage page = new CMainPage())
+            using (Answer(("CFormJobSessionReport", f => { bOpened = true; f.Close(); })))
+                Click(page, "reportsToolStripMenuItem_Click");
+            Assert.True(bOpened);
         }
     }
 }
