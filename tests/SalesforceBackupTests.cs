@@ -3,13 +3,13 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Xml.Linq;
 using CloudInterfaces;
 using ReadWriteXml;
 using SalesForceImplementaion;
+using SalesForceRestore;
 using Xunit;
 
 namespace Tests
@@ -26,15 +26,15 @@ namespace Tests
         public SalesforceBackupTests()
         {
             string sf = Path.Combine(m_strData, "salesforce");
-            Write(sf, "credentials.json", "{'client_id':'cid','client_secret':'right'}");
             Write(sf, "sobjects/Account/describe.json", "{'name':'Account','keyPrefix':'001','queryable':true,'createable':true,'updateable':true,'childRelationships':[{'childSObject':'ContentDocumentLink'}],'fields':["
                 + "{'name':'Id','type':'id'},{'name':'Name','type':'string','createable':true,'updateable':true},{'name':'Description','type':'textarea','createable':true,'updateable':true},{'name':'Active__c','type':'boolean','custom':true,'createable':true,'updateable':true}]}");
             Write(sf, "sobjects/Account/records/" + Account + ".json", "{'Id':'" + Account + "','Name':'Acme','Description':'<p><img src=\\\"http://x/servlet/rtaImage?eid=1&amp;refid=0EM000000000001\\\" alt=\\\"logo.png\\\"></img></p>','Active__c':true}");
             Write(sf, "sobjects/Account/images/" + Account + "/Description/0EM000000000001", "PNGDATA");
             Write(sf, "sobjects/ContentVersion/describe.json", "{'name':'ContentVersion','keyPrefix':'068','queryable':true,'createable':true,'updateable':true,'childRelationships':[],'fields':["
-                + "{'name':'Id','type':'id'},{'name':'Title','type':'string'},{'name':'PathOnClient','type':'string'},{'name':'ContentDocumentId','type':'reference'},{'name':'VersionData','type':'base64'}]}");
-            Write(sf, "sobjects/ContentVersion/records/" + Version + ".json", "{'Id':'" + Version + "','Title':'notes','PathOnClient':'notes.txt','ContentDocumentId':'" + Document + "','VersionData':'/services/data/v60.0/sobjects/ContentVersion/" + Version + "/VersionData'}");
+                + "{'name':'Id','type':'id'},{'name':'VersionData','type':'base64'}" + string.Concat("Title,PathOnClient,Description,OwnerId,ContentLocation,SharingPrivacy,SharingOption,ContentDocumentId".Split(',').Select(x => ",{'name':'" + x + "','type':'string','createable':true}")) + "]}");
+            Write(sf, "sobjects/ContentVersion/records/" + Version + ".json", "{'Id':'" + Version + "','Title':'notes','PathOnClient':'notes.txt','OwnerId':'005000000000001AAA','ContentLocation':'S','SharingPrivacy':'N','SharingOption':'A','ContentDocumentId':'" + Document + "','VersionData':'/services/data/v60.0/sobjects/ContentVersion/" + Version + "/VersionData'}");
             Write(sf, "sobjects/ContentVersion/files/" + Version, "file body");
+            Write(sf, "tooling/CustomField/records/00N000000000001AAA.json", "{'Id':'00N000000000001AAA','DeveloperName':'Active','TableEnumOrId':'Account','FullName':'Account.Active__c','Metadata':{'type':'Checkbox','required':false}}");
             Write(sf, "sobjects/ContentDocumentLink/describe.json", "{'name':'ContentDocumentLink','queryable':true,'createable':true,'updateable':false,'childRelationships':[],'fields':["
                 + "{'name':'Id','type':'id'},{'name':'LinkedEntityId','type':'reference'},{'name':'ContentDocumentId','type':'reference'},{'name':'IsDeleted','type':'boolean'},{'name':'SystemModstamp','type':'datetime'},{'name':'ShareType','type':'picklist'},{'name':'Visibility','type':'picklist'}]}");
             Write(sf, "sobjects/ContentDocumentLink/records/06A000000000001AAA.json", "{'Id':'06A000000000001AAA','LinkedEntityId':'" + Account + "','ContentDocumentId':'" + Document + "','IsDeleted':false,'ShareType':'V','Visibility':'AllUsers'}");
@@ -42,13 +42,7 @@ namespace Tests
             Write(sf, "sobjects/Folder/records/" + Folder + ".json", "{'Id':'" + Folder + "','Name':'Sales','DeveloperName':'Sales','AccessType':'Public','IsReadonly':false,'Type':'Report'}");
             Write(sf, "sobjects/Report/records/00O000000000001AAA.json", "{'Id':'00O000000000001AAA','OwnerId':'" + Folder + "','Name':'Pipeline','DeveloperName':'Pipeline','FolderName':'Sales','Format':'Tabular'}");
             Write(sf, "analytics/reports/00O000000000001AAA.json", "{'reportMetadata':{'id':'00O000000000001AAA','name':'Pipeline','developerName':'Pipeline','folderId':'" + Folder + "'}}");
-            TcpListener probe = new TcpListener(System.Net.IPAddress.Loopback, 0);
-            probe.Start();
-            int nPort = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            m_strUrl = "http://127.0.0.1:" + nPort;
-            m_server = Process.Start(new ProcessStartInfo("mono", "CloudServer.exe " + nPort + " \"" + m_strData + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
-            m_server.StandardOutput.ReadLine();
+            m_server = SalesforceRestoreTests.StartServer(m_strData, out m_strUrl);
         }
 
         public void Dispose()
@@ -76,7 +70,7 @@ namespace Tests
         }
 
         [Theory]
-        [InlineData("right", true, "")]
+        [InlineData("secret", true, "")]
         [InlineData("wrong", false, "Error: Invalid Client Secret")]
         public void SignInTakesOnlyTheRightSecret(string strSecret, bool bExpected, string strExpectedError)
         {
@@ -133,6 +127,30 @@ namespace Tests
         }
 
         [Fact]
+        public void BackupRestoresThroughTheRestoreWizardIntoAnEmptyOrg()
+        {
+            Backup(Guid.NewGuid().ToString(), Guid.NewGuid().ToString(), false, -1);
+            string strOrg = Path.Combine(Path.GetTempPath(), "sforg_" + Guid.NewGuid().ToString("N"));
+            foreach (string strFile in Directory.GetFiles(m_strData, "*", SearchOption.AllDirectories).Where(x => x.EndsWith("describe.json") || x.Contains("tooling")))
+                Write(strOrg, strFile.Substring(m_strData.Length + 1), File.ReadAllText(strFile));
+            Process server = SalesforceRestoreTests.StartServer(strOrg, out string strUrl);
+            try
+            {
+                SFParentWizard wizard = SalesforceRestoreTests.WalkToSignIn(m_strDest, "Data", "m_rbSkipExisting");
+                SalesforceRestoreTests.SignInAndRestore(wizard, strUrl, "secret");
+                Assert.Equal("1,1,0,0,0,success,", SalesforceRestoreTests.Summary(wizard)["Account"]);
+                wizard.Dispose();
+                Newtonsoft.Json.Linq.JObject acme = SalesforceRestoreTests.Records(strOrg, "Account").Single();
+                Assert.Equal("Acme", (string)acme["Name"]);
+                Assert.True((bool)acme["Active__c"]);
+                Assert.NotEqual(Account, (string)acme["Id"]);
+                Assert.Equal((string)acme["Id"], (string)SalesforceRestoreTests.Records(strOrg, "ContentDocumentLink").Single()["LinkedEntityId"]);
+                Assert.Equal("file body", File.ReadAllText(Directory.GetFiles(Path.Combine(strOrg, "salesforce", "sobjects", "ContentVersion", "files")).Single()));
+            }
+            finally { server.Kill(); Directory.Delete(strOrg, true); }
+        }
+
+        [Fact]
         public void StopWhilePausedRecordsAbortedByUser()
         {
             string strProject = Guid.NewGuid().ToString(), strJob = Guid.NewGuid().ToString();
@@ -159,7 +177,7 @@ namespace Tests
         {
             CSalesForceDestinationPath destination = new CSalesForceDestinationPath();
             destination.SetDestinationPath(m_strDest);
-            new CSalesForceJobInfoWriter().WriteInXML(Credentials("right"), null, null, null, destination, new CProjectJobId(strProject, strJob, "job"), new CJobScheduleInfo());
+            new CSalesForceJobInfoWriter().WriteInXML(Credentials("secret"), null, null, null, destination, new CProjectJobId(strProject, strJob, "job"), new CJobScheduleInfo());
             return CPathHandle.GetJobInfoPath(strProject, strJob);
         }
 
