@@ -43,13 +43,9 @@ namespace CloudGUI
             {
                 if (e.Node.Nodes.Count != 1 || e.Node.Nodes[0].Tag != null)
                     return;
-                string strErr = "";
                 List<ICloudObject> listFolders = new List<ICloudObject>();
-                CFormSubFolderInProgress formSubFolder = new CFormSubFolderInProgress(m_cloudConnection, m_cloudObjectEnumarator, listFolders, (ICloudObject)e.Node.Tag);
-                formSubFolder.ShowDialog();
-                if (!formSubFolder.GetSuccessStatus(ref strErr))
+                if (!ListChildren(new CFormSubFolderInProgress(m_cloudConnection, m_cloudObjectEnumarator, listFolders, (ICloudObject)e.Node.Tag), null))
                 {
-                    MessageBox.Show(strErr, ProjectAttributes.CProjectAttribute.GetObject().GetMessageTitle(), MessageBoxButtons.OK, MessageBoxIcon.Information);
                     e.Cancel = true;
                     return;
                 }
@@ -61,6 +57,25 @@ namespace CloudGUI
             {
                 string strErrMsg = ex.Message; while (ex.InnerException != null) { ex = ex.InnerException; strErrMsg += ex.Message; } CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrMsg, ex.StackTrace, DateTime.Now));
             }
+        }
+
+        /// <summary>
+        /// Lists a folder's subfolders, then (when given) its files, each behind its progress
+        /// dialog; a failure is shown to the user and gives false.
+        /// </summary>
+        internal static bool ListChildren(CFormSubFolderInProgress formSubFolder, CFormFilesInProgress formFiles)
+        {
+            string strErr = "";
+            formSubFolder.ShowDialog();
+            bool bResult = formSubFolder.GetSuccessStatus(ref strErr);
+            if (bResult && formFiles != null)
+            {
+                formFiles.ShowDialog();
+                bResult = formFiles.GetSuccessStatus(ref strErr);
+            }
+            if (!bResult)
+                MessageBox.Show(strErr, ProjectAttributes.CProjectAttribute.GetObject().GetMessageTitle(), MessageBoxButtons.OK, MessageBoxIcon.Information);
+            return bResult;
         }
 
         private void m_btnOk_Click(object sender, EventArgs e)
@@ -83,8 +98,9 @@ namespace CloudGUI
         }
 
         /// <summary>
-        /// "bucket:/folder/sub" (S3) or "container:/folder/sub" (Azure): the destination classes
-        /// take the key from what follows ":/", the bucket or container from the selected object.
+        /// "bucket:/folder/sub" (S3) or "container:/folder/sub" (Azure), "bucket:" for the bucket
+        /// itself: the destination classes take the key from what follows ":/", the bucket or
+        /// container from the selected object.
         /// </summary>
         public string GetSelectedPath()
         {
@@ -95,7 +111,10 @@ namespace CloudGUI
                 lstrNames.Insert(0, node.Text);
             if (m_destinationType != EnumDestinationType.BackupToAWSS3)
                 lstrNames.RemoveAt(0);
-            return lstrNames[0] + ":/" + string.Join("/", lstrNames.GetRange(1, lstrNames.Count - 1));
+            string strPath = lstrNames[0] + ":";
+            for (int i = 1; i < lstrNames.Count; i++)
+                strPath += "/" + lstrNames[i];
+            return strPath;
         }
     }
 }
