@@ -17,6 +17,7 @@ namespace Tests
     // Box jobs against the Box.V2 stand-in (stubs/Box.V2) over a fresh account folder.
     public class BoxTests : IDisposable
     {
+        string m_strEngineErr;
         readonly string m_strRoot = Path.Combine(Path.GetTempPath(), "box-" + Guid.NewGuid().ToString("N"));
         const string JwtConfig = "{\"boxAppSettings\":{\"clientID\":\"cid\",\"clientSecret\":\"sec\",\"appAuth\":{\"publicKeyID\":\"pk1\",\"privateKey\":\"key\",\"passphrase\":\"pp\"}},\"enterpriseID\":\"EID\"}";
 
@@ -153,15 +154,22 @@ namespace Tests
         }
 
         // The steps of CStartBackup.StartBackupForBox after its licence check.
-        string RunJob(CProjectJobId ids)
+        static CLicenseValidator Licence(EnumSoftwareversionId version, string strSize)
         {
-            var licence = new CLicenseValidator(new ModuleWiseLicenseDetails
+            return new CLicenseValidator(new ModuleWiseLicenseDetails
             {
                 m_strModuleName = "Box",
-                m_iSoftwareVersion = (int)EnumSoftwareversionId.DemoLicense,
+                m_iSoftwareVersion = (int)version,
+                m_iLicenseStatus = (int)EnumLicenseStatus.NormalWorking,
+                m_iNoOfUsersSitesTeamsGdUsers = 5,
                 m_strLicenseID = Guid.NewGuid().ToString(),
-                m_strSizeWithType = "1 GB"
+                m_strSizeWithType = strSize
             }, "{" + Guid.NewGuid() + "}");
+        }
+
+        string RunJob(CProjectJobId ids, CLicenseValidator licence = null)
+        {
+            licence = licence ?? Licence(EnumSoftwareversionId.DemoLicense, "1 GB");
             var factory = new CBoxJobObjectFactory(ids);
             string strErr = "";
             var cred = (CBoxCredential)factory.GetCloudCredential(ref strErr);
@@ -183,6 +191,7 @@ namespace Tests
                 new CBoxBackupEngine().StartBackup(conn, sources, filter, strDest, ids.m_strProjectId, ids.m_strJobId, 1, ref bIsPaused, "1", licence, new CancellationTokenSource(), ref strErr, new CSessionInfo());
             else
                 new CBoxBackupEngineForCloudDestination().StartBackup(conn, sources, filter, destination, ids.m_strProjectId, ids.m_strJobId, 1, "1", licence, ref strErr, new CSessionInfo(), Path.Combine(m_strRoot, "temp"));
+            m_strEngineErr = strErr;
             return strDest;
         }
 
@@ -200,6 +209,19 @@ namespace Tests
             filter.SetAllVersionsCheck(true);
             string strDest = RunJob(WriteJob(Ccg("sec"), filter, AliceRoot(DownloadType.DownloadWithFullHierarchy)));
             Assert.Equal("Alice/Docs/Sub/b(Version 1.0).pdf=pdf Alice/Docs/a(Version 1.0).txt=a v1 Alice/Docs/a(Version 2.0).txt=a v2! Alice/Docs/a(Version 3.0).txt=a v3 Alice/top(Version 1.0).txt=top", Tree(strDest));
+        }
+
+        // A file beyond the licence's storage stops the backup.
+        [Fact]
+        public void StorageBeyondTheLicenceStopsTheBackup()
+        {
+            Write("box/users/102/root/big.bin", new string('x', 2000));
+            Write("box/users/102/root/small.txt", "s");
+            var bob = AliceRoot(DownloadType.DownloadWithFullHierarchy);
+            bob.SetId("102"); bob.SetName("Bob"); bob.SetPath("Bob");
+            string strDest = RunJob(WriteJob(Ccg("sec"), Filter(), bob), Licence(EnumSoftwareversionId.FullLicense, "1 KB"));
+            Assert.Equal("License Limit Exceeded", m_strEngineErr);
+            Assert.Equal("", Tree(strDest));
         }
 
         // The job list's Stop (Stoping) reaches the engine, which copies nothing and clears the request.
