@@ -246,17 +246,25 @@ namespace Tests
             Assert.All(summary, f => Assert.Equal("Completed", f.Status));
         }
 
-        // Dropbox -> S3 (moto) through the cloud-destination engine, as CStartBackup runs it for an S3 destination.
-        [Fact]
-        public void BackupToS3()
+        // Dropbox -> S3 (moto) / Azure (stand-in server) through the cloud-destination engine, as CStartBackup runs it.
+        [Theory]
+        [InlineData(EnumDestinationType.BackupToAWSS3)]
+        [InlineData(EnumDestinationType.backupToAzureBlobStorage)]
+        public void BackupToCloud(EnumDestinationType destinationType)
         {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int nPort = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            System.Diagnostics.Process moto = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("moto_server", "-p " + nPort) { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true });
-            try
+            CCloudDestination destination = new CCloudDestination();
+            destination.SetDetinationType(destinationType);
+            System.Diagnostics.Process moto = null;
+            AzureServerFixture azure = null;
+            Func<string, string> read;
+            Func<IEnumerable<string>> list;
+            if (destinationType == EnumDestinationType.BackupToAWSS3)
             {
+                TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                int nPort = ((IPEndPoint)probe.LocalEndpoint).Port;
+                probe.Stop();
+                moto = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("moto_server", "-p " + nPort) { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true });
                 Environment.SetEnvironmentVariable("AWS_ENDPOINT_URL_S3", "http://127.0.0.1:" + nPort);
                 S3Implementation.CS3Credential s3Credential = new S3Implementation.CS3Credential();
                 s3Credential.SetAccessKey("testing");
@@ -270,12 +278,31 @@ namespace Tests
                 S3Implementation.CS3Object bucket = new S3Implementation.CS3Object();
                 bucket.SetName("backup");
                 bucket.SetTypeString("Bucket");
-                CCloudDestination destination = new CCloudDestination();
-                destination.SetDetinationType(EnumDestinationType.BackupToAWSS3);
                 destination.SetCloudCredential(s3Credential);
                 destination.SetCloudObject(bucket);
                 destination.SetDestinationPath("AWSS3:backup/DropBoxBackup-1");
-
+                list = () => s3.ListObjects("backup").S3Objects.Select(o => o.Key).Where(k => !k.EndsWith("/"));
+                read = k => new StreamReader(s3.GetObject("backup", k).ResponseStream).ReadToEnd();
+            }
+            else
+            {
+                azure = new AzureServerFixture();
+                string strAccount = azure.NewAccount("backup/keep.txt", "K");
+                AzureBlobImplementation.CAzureBlobObject container = new AzureBlobImplementation.CAzureBlobObject();
+                container.SetStorageAccountName(strAccount);
+                container.SetContainerName("backup");
+                container.SetName("backup");
+                container.SetPath("");
+                container.SetTypeString("Container");
+                destination.SetCloudCredential(AzureServerFixture.Credential());
+                destination.SetCloudObject(container);
+                destination.SetDestinationPath("Azure:backup/DropBoxBackup-1");
+                string strContainer = Path.Combine(azure.DataFolder, "azure", "subscriptions", "sub1", strAccount, "backup");
+                list = () => Directory.GetFiles(strContainer, "*", SearchOption.AllDirectories).Select(f => f.Substring(strContainer.Length + 1).Replace(Path.DirectorySeparatorChar, '/')).Where(k => k != "keep.txt");
+                read = k => File.ReadAllText(Path.Combine(strContainer, k));
+            }
+            try
+            {
                 CDropBoxConnection connection = DropboxServer.Connected();
                 CDropBoxObject docs = (CDropBoxObject)Sub(new CDropBoxObjectEnumarator(), connection, Roots(connection)[0], false).Single();
                 docs.SetCheckState(DownloadType.DownloadWithFullHierarchy);
@@ -283,15 +310,16 @@ namespace Tests
                 CLicenseValidator licence = new CLicenseValidator(new ModuleWiseLicenseDetails { m_strModuleName = "Dropbox", m_iSoftwareVersion = (int)EnumSoftwareversionId.DemoLicense, m_strLicenseID = Guid.NewGuid().ToString(), m_strSizeWithType = "1 GB" }, "{" + Guid.NewGuid() + "}");
                 new CDropBoxBackupEngineForCloudDestination().StartBackup(connection, new List<ICloudObject> { docs }, Filter(true, ""), destination, strProject, strJob, 1, "1", licence, ref strErr, new CSessionInfo(), Path.GetTempPath());
 
-                List<string> keys = s3.ListObjects("backup").S3Objects.Select(o => o.Key).Where(k => !k.EndsWith("/")).OrderBy(k => k, StringComparer.Ordinal).ToList();
-                Assert.Equal(new[] { "Deep/b.txt", "Deep/c.log", "a.txt", "z.txt" }.Select(k => "DropBoxBackup-1/alice@ex.com/Docs/" + k), keys);
-                Assert.Equal("hello alice", new StreamReader(s3.GetObject("backup", "DropBoxBackup-1/alice@ex.com/Docs/a.txt").ResponseStream).ReadToEnd());
+                // Every revision goes to the file's own key (the cloud engine names no versions), so the newest is kept.
+                Assert.Equal(new[] { "Deep/b.txt", "Deep/c.log", "a.txt", "z.txt" }.Select(k => "DropBoxBackup-1/alice@ex.com/Docs/" + k), list().OrderBy(k => k, StringComparer.Ordinal));
+                Assert.Equal("hello alice", read("DropBoxBackup-1/alice@ex.com/Docs/a.txt"));
                 List<CFolderDetail> summary = new CReadWriteBackupSummary().ReadBackupSummary(strProject, strJob, "1");
                 Assert.Equal(new[] { "Completed", "Completed", "Completed" }, summary.Select(f => f.Status));
             }
             finally
             {
-                moto.Kill();
+                moto?.Kill();
+                azure?.Dispose();
             }
         }
     }
