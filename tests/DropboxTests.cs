@@ -287,6 +287,8 @@ namespace Tests
             else
             {
                 azure = new AzureServerFixture();
+                // Own credentials: CAzureDestinationImplementation keeps one token per credential for the process.
+                File.WriteAllText(Path.Combine(azure.DataFolder, "azure", "credentials.json"), "[{\"tenantId\":\"tenantD\",\"clientId\":\"clientD\",\"clientSecret\":\"secretD\",\"subscriptionId\":\"sub1\"}]");
                 string strAccount = azure.NewAccount("backup/keep.txt", "K");
                 AzureBlobImplementation.CAzureBlobObject container = new AzureBlobImplementation.CAzureBlobObject();
                 container.SetStorageAccountName(strAccount);
@@ -294,7 +296,7 @@ namespace Tests
                 container.SetName("backup");
                 container.SetPath("");
                 container.SetTypeString("Container");
-                destination.SetCloudCredential(AzureServerFixture.Credential());
+                destination.SetCloudCredential(AzureServerFixture.Credential("secretD", "clientD", "tenantD"));
                 destination.SetCloudObject(container);
                 destination.SetDestinationPath("Azure:backup/DropBoxBackup-1");
                 string strContainer = Path.Combine(azure.DataFolder, "azure", "subscriptions", "sub1", strAccount, "backup");
