@@ -17,6 +17,7 @@ namespace CloudServer
         {
             Dropbox.Serve,
             Azure.Serve,
+            Salesforce.Serve,
         };
 
         public static void Main(string[] args)
