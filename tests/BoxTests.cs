@@ -1,9 +1,12 @@
+using AzureBlobImplementation;
 using BoxClasses;
 using BoxImplementation;
 using CloudInterfaces;
 using ReadWriteXml;
+using S3Implementation;
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -14,6 +17,7 @@ namespace Tests
     // Box jobs against the Box.V2 stand-in (stubs/Box.V2) over a fresh account folder.
     public class BoxTests : IDisposable
     {
+        string m_strEngineErr;
         readonly string m_strRoot = Path.Combine(Path.GetTempPath(), "box-" + Guid.NewGuid().ToString("N"));
         const string JwtConfig = "{\"boxAppSettings\":{\"clientID\":\"cid\",\"clientSecret\":\"sec\",\"appAuth\":{\"publicKeyID\":\"pk1\",\"privateKey\":\"key\",\"passphrase\":\"pp\"}},\"enterpriseID\":\"EID\"}";
 
@@ -39,6 +43,13 @@ namespace Tests
             Directory.CreateDirectory(Path.GetDirectoryName(strPath));
             File.WriteAllText(strPath, strText);
             return strPath;
+        }
+
+        static CMigrationFilter Filter()
+        {
+            var filter = new CMigrationFilter();
+            filter.SetTimeOut(1);
+            return filter;
         }
 
         static CBoxCredential Ccg(string strSecret, string strEnterprise = "77")
@@ -106,10 +117,15 @@ namespace Tests
 
         CProjectJobId WriteJob(CBoxCredential cred, CMigrationFilter filter, params CBoxObject[] selected)
         {
-            var ids = new CProjectJobId(Guid.NewGuid().ToString(), Guid.NewGuid().ToString(), "job");
             var destination = new CCloudDestination();
             destination.SetDetinationType(EnumDestinationType.BackupToDisk);
             destination.SetDestinationPath(Path.Combine(m_strRoot, "out"));
+            return WriteJob(cred, filter, destination, selected);
+        }
+
+        CProjectJobId WriteJob(CBoxCredential cred, CMigrationFilter filter, ICloudDestination destination, params CBoxObject[] selected)
+        {
+            var ids = new CProjectJobId(Guid.NewGuid().ToString(), Guid.NewGuid().ToString(), "job");
             new CBoxJobInfoWriter().WriteInXML(cred, new List<ICloudObject>(selected), new List<ICloudObject>(selected), filter, destination, ids,
                 new CJobScheduleInfo { DeleteStatus = "false", CreationDate = DateTime.Now.ToString(), JobSummary = "" });
             return ids;
@@ -137,16 +153,23 @@ namespace Tests
             Assert.True(new CBoxConnection().Connect(read, ref strErr), strErr);
         }
 
-        // The steps of CStartBackup.StartBackupForBox after its licence check, for a local folder.
-        string RunJob(CProjectJobId ids)
+        // The steps of CStartBackup.StartBackupForBox after its licence check.
+        static CLicenseValidator Licence(EnumSoftwareversionId version, string strSize)
         {
-            var licence = new CLicenseValidator(new ModuleWiseLicenseDetails
+            return new CLicenseValidator(new ModuleWiseLicenseDetails
             {
                 m_strModuleName = "Box",
-                m_iSoftwareVersion = (int)EnumSoftwareversionId.DemoLicense,
+                m_iSoftwareVersion = (int)version,
+                m_iLicenseStatus = (int)EnumLicenseStatus.NormalWorking,
+                m_iNoOfUsersSitesTeamsGdUsers = 5,
                 m_strLicenseID = Guid.NewGuid().ToString(),
-                m_strSizeWithType = "1 GB"
+                m_strSizeWithType = strSize
             }, "{" + Guid.NewGuid() + "}");
+        }
+
+        string RunJob(CProjectJobId ids, CLicenseValidator licence = null)
+        {
+            licence = licence ?? Licence(EnumSoftwareversionId.DemoLicense, "1 GB");
             var factory = new CBoxJobObjectFactory(ids);
             string strErr = "";
             var cred = (CBoxCredential)factory.GetCloudCredential(ref strErr);
@@ -155,30 +178,141 @@ namespace Tests
             List<string> rootIds = factory.GetSourceRootFoldersIds(ref strErr);
             var conn = new CBoxConnection();
             conn.SetBoxCredentials(cred);
-            string strDest = Path.Combine(factory.GetCloudDestination(ref strErr).GetDestinationPath(), "BoxBackup-1");
+            ICloudDestination destination = factory.GetCloudDestination(ref strErr);
+            EnumDestinationType type = destination.GetDestinationType();
+            string strDest = type == EnumDestinationType.BackupToDisk ? Path.Combine(destination.GetDestinationPath(), "BoxBackup-1")
+                : destination.GetDestinationPath() + (type == EnumDestinationType.backupToAzureBlobStorage ? "/boxbackup-1" : "/BoxBackup-1");
+            destination.SetDestinationPath(strDest);
             List<ICloudObject> sources = factory.GetSourceObjects(ref strErr);
             Assert.Equal("", strErr);
             Assert.True(licence.AddMembers(rootIds, ref strErr));
             bool bIsPaused = false;
-            new CBoxBackupEngine().StartBackup(conn, sources, filter, strDest, ids.m_strProjectId, ids.m_strJobId, 1, ref bIsPaused, "1", licence, new CancellationTokenSource(), ref strErr, new CSessionInfo());
+            if (type == EnumDestinationType.BackupToDisk)
+                new CBoxBackupEngine().StartBackup(conn, sources, filter, strDest, ids.m_strProjectId, ids.m_strJobId, 1, ref bIsPaused, "1", licence, new CancellationTokenSource(), ref strErr, new CSessionInfo());
+            else
+                new CBoxBackupEngineForCloudDestination().StartBackup(conn, sources, filter, destination, ids.m_strProjectId, ids.m_strJobId, 1, "1", licence, ref strErr, new CSessionInfo(), Path.Combine(m_strRoot, "temp"));
+            m_strEngineErr = strErr;
             return strDest;
         }
 
         static string Tree(string strDir)
         {
-            return string.Join(" ", Directory.GetFiles(strDir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal)
+            return !Directory.Exists(strDir) ? "" : string.Join(" ", Directory.GetFiles(strDir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal)
                 .Select(f => f.Substring(strDir.Length + 1).Replace(Path.DirectorySeparatorChar, '/') + "=" + File.ReadAllText(f)));
         }
 
         [Fact]
         public void WholeTreeWithAllVersionsIsBackedUpToALocalFolder()
         {
-            var filter = new CMigrationFilter();
-            filter.SetTimeOut(1);
+            var filter = Filter();
             filter.SetIncludeVersionCheck(true);
             filter.SetAllVersionsCheck(true);
             string strDest = RunJob(WriteJob(Ccg("sec"), filter, AliceRoot(DownloadType.DownloadWithFullHierarchy)));
             Assert.Equal("Alice/Docs/Sub/b(Version 1.0).pdf=pdf Alice/Docs/a(Version 1.0).txt=a v1 Alice/Docs/a(Version 2.0).txt=a v2! Alice/Docs/a(Version 3.0).txt=a v3 Alice/top(Version 1.0).txt=top", Tree(strDest));
+        }
+
+        // A file beyond the licence's storage stops the backup.
+        [Fact]
+        public void StorageBeyondTheLicenceStopsTheBackup()
+        {
+            Write("box/users/102/root/big.bin", new string('x', 2000));
+            Write("box/users/102/root/small.txt", "s");
+            var bob = AliceRoot(DownloadType.DownloadWithFullHierarchy);
+            bob.SetId("102"); bob.SetName("Bob"); bob.SetPath("Bob");
+            string strDest = RunJob(WriteJob(Ccg("sec"), Filter(), bob), Licence(EnumSoftwareversionId.FullLicense, "1 KB"));
+            Assert.Equal("License Limit Exceeded", m_strEngineErr);
+            Assert.Equal("", Tree(strDest));
+        }
+
+        // The job list's Stop (Stoping) reaches the engine, which copies nothing and clears the request.
+        [Fact]
+        public void StopRequestAbortsTheBackup()
+        {
+            CProjectJobId ids = WriteJob(Ccg("sec"), Filter(), AliceRoot(DownloadType.DownloadWithFullHierarchy));
+            var status = new CReadWriteJobStatus();
+            status.WriteOrUpdateJobStatus(EnumJobState.Stoping, ids.m_strProjectId, ids.m_strJobId);
+            RunJob(ids);
+            Assert.Equal("", Tree(Path.Combine(m_strRoot, "out")));
+            Assert.Equal(EnumJobState.Ready, status.ReadJobStatus(ids.m_strProjectId, ids.m_strJobId));
+        }
+
+        // Paused holds the engine before any file; the job list's Resume (Resuming) lets it finish.
+        [Fact]
+        public void PauseHoldsTheBackupUntilResumed()
+        {
+            CProjectJobId ids = WriteJob(Ccg("sec"), Filter(), AliceRoot(DownloadType.DownloadWithFullHierarchy));
+            var status = new CReadWriteJobStatus();
+            status.WriteOrUpdateJobStatus(EnumJobState.Paused, ids.m_strProjectId, ids.m_strJobId);
+            string strDest = null;
+            var engine = new Thread(() => strDest = RunJob(ids));
+            engine.Start();
+            Thread.Sleep(3000);
+            Assert.Equal("", Tree(Path.Combine(m_strRoot, "out")));
+            status.WriteOrUpdateJobStatus(EnumJobState.Resuming, ids.m_strProjectId, ids.m_strJobId);
+            Assert.True(engine.Join(30000));
+            Assert.Equal("Alice/Docs/Sub/b.pdf=pdf Alice/Docs/a.txt=a v3 Alice/top.txt=top", Tree(strDest));
+            Assert.Equal(EnumJobState.Running, status.ReadJobStatus(ids.m_strProjectId, ids.m_strJobId));
+        }
+
+        [Fact]
+        public void WholeTreeIsBackedUpToS3()
+        {
+            int nPort = FreePort();
+            using (Process moto = Process.Start(new ProcessStartInfo("moto_server", "-p " + nPort) { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true }))
+            {
+                try
+                {
+                    Environment.SetEnvironmentVariable("AWS_ENDPOINT_URL_S3", "http://127.0.0.1:" + nPort);
+                    var s3Cred = new CS3Credential();
+                    s3Cred.SetAccessKey("testing"); s3Cred.SetSecretKey("testing"); s3Cred.SetRegionEndPoint("us-east-1");
+                    var s3 = new CS3Connection();
+                    string strErr = "";
+                    for (int i = 0; i < 50 && !s3.Connect(s3Cred, ref strErr); i++) Thread.Sleep(200);
+                    s3.GetAWSConnection().PutBucket("boxbk");
+                    var bucket = new CS3Object();
+                    bucket.SetName("boxbk"); bucket.SetBucketName("boxbk"); bucket.SetTypeString("Bucket"); bucket.SetId("boxbk"); bucket.SetPath("boxbk");
+                    var destination = new CCloudDestination();
+                    destination.SetDetinationType(EnumDestinationType.BackupToAWSS3);
+                    destination.SetCloudCredential(s3Cred);
+                    destination.SetCloudObject(bucket);
+                    destination.SetDestinationPath("boxbk");
+                    var filter = Filter();
+                    RunJob(WriteJob(Ccg("sec"), filter, destination, AliceRoot(DownloadType.DownloadWithFullHierarchy)));
+                    var keys = s3.GetAWSConnection().ListObjects("boxbk").S3Objects.Where(o => !o.Key.EndsWith("/"))
+                        .Select(o => o.Key + "=" + new StreamReader(s3.GetAWSConnection().GetObject("boxbk", o.Key).ResponseStream).ReadToEnd());
+                    Assert.Equal("BoxBackup-1/Alice/Docs/Sub/b.pdf=pdf BoxBackup-1/Alice/Docs/a.txt=a v3 BoxBackup-1/Alice/top.txt=top", string.Join(" ", keys.OrderBy(k => k, StringComparer.Ordinal)));
+                }
+                finally { moto.Kill(); Environment.SetEnvironmentVariable("AWS_ENDPOINT_URL_S3", null); }
+            }
+        }
+
+        [Fact]
+        public void WholeTreeIsBackedUpToAzure()
+        {
+            using (var azure = new AzureServerFixture())
+            {
+                string strAccount = azure.NewAccount("target/keep.txt", "K");
+                var container = new CAzureBlobObject();
+                container.SetStorageAccountName(strAccount); container.SetContainerName("target"); container.SetName("target"); container.SetPath(""); container.SetTypeString("Container");
+                var destination = new CCloudDestination();
+                destination.SetDetinationType(EnumDestinationType.backupToAzureBlobStorage);
+                destination.SetCloudCredential(AzureServerFixture.Credential());
+                destination.SetCloudObject(container);
+                destination.SetDestinationPath("Azure:target");
+                var filter = Filter();
+                RunJob(WriteJob(Ccg("sec"), filter, destination, AliceRoot(DownloadType.DownloadWithFullHierarchy)));
+                string strRoot = Path.Combine(azure.DataFolder, "azure", "subscriptions", "sub1", strAccount, "target", "boxbackup-1");
+                Assert.Equal("Alice/Docs/Sub/b.pdf=pdf Alice/Docs/a.txt=a v3 Alice/top.txt=top", Tree(strRoot));
+            }
+        }
+
+        static int FreePort()
+        {
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            int nPort = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return nPort;
         }
 
         // Two folders, each its own files only, the subfolder first (its parent's path then exists already);
@@ -186,8 +320,7 @@ namespace Tests
         [Fact]
         public void CurrentFoldersWithTypeAndRecentVersionFilters()
         {
-            var filter = new CMigrationFilter();
-            filter.SetTimeOut(1);
+            var filter = Filter();
             filter.SetFileTypeCheck(true);
             filter.SetIncludeFileType(".txt");
             filter.SetIncludeVersionCheck(true);

@@ -16,6 +16,8 @@ namespace CloudServer
         private static readonly Func<HttpListenerContext, string, bool>[] Parts =
         {
             Dropbox.Serve,
+            Azure.Serve,
+            Salesforce.Serve,
         };
 
         public static void Main(string[] args)
