@@ -292,11 +292,13 @@ namespace Tests
             using (var azure = new AzureServerFixture())
             {
                 string strAccount = azure.NewAccount("target/keep.txt", "K");
+                // Its own secret: the Azure destination keeps one token per credential for the process.
+                File.WriteAllText(Path.Combine(azure.DataFolder, "azure", "credentials.json"), "[{\"tenantId\":\"tenant1\",\"clientId\":\"client1\",\"clientSecret\":\"boxsecret\",\"subscriptionId\":\"sub1\"}]");
                 var container = new CAzureBlobObject();
                 container.SetStorageAccountName(strAccount); container.SetContainerName("target"); container.SetName("target"); container.SetPath(""); container.SetTypeString("Container");
                 var destination = new CCloudDestination();
                 destination.SetDetinationType(EnumDestinationType.backupToAzureBlobStorage);
-                destination.SetCloudCredential(AzureServerFixture.Credential());
+                destination.SetCloudCredential(AzureServerFixture.Credential("boxsecret"));
                 destination.SetCloudObject(container);
                 destination.SetDestinationPath("Azure:target");
                 var filter = Filter();
