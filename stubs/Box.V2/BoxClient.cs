@@ -41,8 +41,7 @@ namespace Box.V2
 
     public class BoxRequest
     {
-        public Uri Host { get; }
-        public BoxRequest(Uri host) { Host = host; }
+        public BoxRequest(Uri host) { }
     }
 
     // One signed-in client's view of the account folder.
@@ -159,8 +158,7 @@ namespace Box.V2
             return BoxStore.Run(() =>
             {
                 var users = Directory.GetDirectories(m_store.UsersFolder()).OrderBy(d => d, StringComparer.Ordinal)
-                    .Select(d => new BoxUser { Id = Path.GetFileName(d), Type = "user", Name = File.ReadAllText(Path.Combine(d, "name.txt")).Trim() })
-                    .Where(u => filterTerm == null || u.Name.IndexOf(filterTerm, StringComparison.OrdinalIgnoreCase) >= 0);
+                    .Select(d => new BoxUser { Id = Path.GetFileName(d), Type = "user", Name = File.ReadAllText(Path.Combine(d, "name.txt")).Trim() });
                 return new BoxCollection<BoxUser> { Entries = (autoPaginate ? users : users.Skip((int)offset).Take((int)limit)).ToList() };
             });
         }
