@@ -23,7 +23,7 @@ namespace DestinationImplementation
     /// </summary>
     public class CAzureDestinationImplementation : ICloudDestinationImplementation
     {
-        // A new instance is made per file: one connection per credential keeps the blob token until it expires.
+        // A new instance is made per file: one connection per sign-in host and credential keeps the blob token until it expires.
         private static Dictionary<string, CAzureBlobConnection> m_dictConnections = new Dictionary<string, CAzureBlobConnection>();
         private const int m_nBlockSize = 4 * 1024 * 1024;
         CAzureBlobCredential m_AzureBlobCredential;
@@ -41,13 +41,9 @@ namespace DestinationImplementation
         {
             try
             {
-                m_nTimeOut = cFilterInfo.GetTimeOut() * 60 * 1000;
-                string strToken = GetToken(ref strErrmsg);
+                string strToken = GetToken(cFilterInfo, "Create Directory Or Folder", ref strErrmsg);
                 if (strToken == null)
-                {
-                    strErrmsg = "Error while getting Azure Blob token to Create Directory Or Folder" + "\nError : " + strErrmsg;
                     return null;
-                }
                 CAzureBlobObject cAzureBlobObject = (CAzureBlobObject)destcloudObject;
                 // Blob folders are only name prefixes, so a folder needs no request of its own; the
                 // container is created if it is missing.
@@ -92,13 +88,9 @@ namespace DestinationImplementation
         {
             try
             {
-                m_nTimeOut = cFilterInfo.GetTimeOut() * 60 * 1000;
-                string strToken = GetToken(ref strErrmsg);
+                string strToken = GetToken(cFilterInfo, "Create file", ref strErrmsg);
                 if (strToken == null)
-                {
-                    strErrmsg = "Error while getting Azure Blob token to Create file" + "\nError : " + strErrmsg;
                     return null;
-                }
                 String strBlobName = strPath;
                 strBlobName = strBlobName.Substring(strBlobName.IndexOf(':') + 1);
                 strBlobName = strBlobName.Substring(strBlobName.IndexOf('/') + 1);
@@ -245,11 +237,20 @@ namespace DestinationImplementation
             }
         }
 
+        private string GetToken(CMigrationFilter cFilterInfo, string strFor, ref string strErrmsg)
+        {
+            m_nTimeOut = cFilterInfo.GetTimeOut() * 60 * 1000;
+            string strToken = GetToken(ref strErrmsg);
+            if (strToken == null)
+                strErrmsg = "Error while getting Azure Blob token to " + strFor + "\nError : " + strErrmsg;
+            return strToken;
+        }
+
         private string GetToken(ref string strErrmsg)
         {
             lock (m_dictConnections)
             {
-                string strKey = m_AzureBlobCredential.GetTenantId() + "|" + m_AzureBlobCredential.GetClientId() + "|" + m_AzureBlobCredential.GetClientSecret();
+                string strKey = CAzureBlobService.GetLoginHostUrl() + "|" + m_AzureBlobCredential.GetTenantId() + "|" + m_AzureBlobCredential.GetClientId() + "|" + m_AzureBlobCredential.GetClientSecret();
                 CAzureBlobConnection cAzureBlobConnection;
                 if (!m_dictConnections.TryGetValue(strKey, out cAzureBlobConnection))
                 {
