@@ -15,7 +15,7 @@ using Xunit;
 namespace Tests
 {
     // The stand-in server with a Dropbox team: alice (Docs, two pages of entries, a revision), bob, team folder Sales.
-    public class DropboxServer
+    public class DropboxServer : IDisposable
     {
         public readonly string m_strData = Path.Combine(Path.GetTempPath(), "dbx-" + Guid.NewGuid());
 
@@ -41,6 +41,11 @@ namespace Tests
             string strBase = "http://127.0.0.1:" + strPort + "/dropbox";
             Environment.SetEnvironmentVariable("CHILKAT_HOST_MAP", string.Join(";", new[] { "api.dropboxapi.com", "content.dropboxapi.com", "api.dropbox.com", "www.dropbox.com" }.Select(h => h + "=" + strBase)));
             Thread.Sleep(500);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(m_strData, true);
         }
 
         private static void Put(string strRoot, string strPath, string strText)
@@ -184,9 +189,8 @@ namespace Tests
         }
 
         // The job the wizard writes for a selected folder, read back as CStartBackup reads it.
-        private static CDropBoxJobObjectFactory WriteJob(ICloudObject source, DownloadType downloadType, CMigrationFilter filter, string strDestination)
+        private static CDropBoxJobObjectFactory WriteJob(CProjectJobId job, ICloudObject source, DownloadType downloadType, CMigrationFilter filter, string strDestination)
         {
-            CProjectJobId job = new CProjectJobId(Guid.NewGuid().ToString(), Guid.NewGuid().ToString(), "Nightly");
             ((CDropBoxObject)source).SetCheckState(downloadType);
             CCloudDestination destination = new CCloudDestination();
             destination.SetDetinationType(EnumDestinationType.BackupToDisk);
@@ -196,11 +200,44 @@ namespace Tests
             return new CDropBoxJobObjectFactory(job);
         }
 
+        private static CProjectJobId NewJob()
+        {
+            return new CProjectJobId(Guid.NewGuid().ToString(), Guid.NewGuid().ToString(), "Nightly");
+        }
+
+        private static ICloudObject Docs(CDropBoxConnection connection)
+        {
+            return Sub(new CDropBoxObjectEnumarator(), connection, Roots(connection)[0], false).Single();
+        }
+
+        private static CLicenseValidator DemoLicence()
+        {
+            return new CLicenseValidator(new ModuleWiseLicenseDetails { m_strModuleName = "Dropbox", m_iSoftwareVersion = (int)EnumSoftwareversionId.DemoLicense, m_strLicenseID = Guid.NewGuid().ToString(), m_strSizeWithType = "1 GB" }, "{" + Guid.NewGuid() + "}");
+        }
+
+        // Runs the written job to its local folder as CStartBackup.StartBackupForDropBox does; returns the run's folder.
+        private static string RunToLocalFolder(CProjectJobId job)
+        {
+            string strErr = "";
+            bool bPaused = false;
+            CDropBoxJobObjectFactory factory = new CDropBoxJobObjectFactory(job);
+            string strDestination = Path.Combine(factory.GetCloudDestination(ref strErr).GetDestinationPath(), "DropBoxBackup-" + DateTime.Now.ToString("d-M-yyyy-H-m-s"));
+            new CDropBoxBackupEngine().StartBackup(DropboxServer.Connected(), factory.GetSourceObjects(ref strErr), factory.GetMigrationFilter(ref strErr), strDestination, job.m_strProjectId, job.m_strJobId, 1,
+                ref bPaused, "1", DemoLicence(), new CancellationTokenSource(), ref strErr, new CSessionInfo());
+            return strDestination;
+        }
+
+        private static IEnumerable<string> Files(string strFolder)
+        {
+            return Directory.Exists(strFolder) ? Directory.GetFiles(strFolder, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal)
+                .Select(f => f.Substring(strFolder.Length + 1).Replace(Path.DirectorySeparatorChar, '/')) : Enumerable.Empty<string>();
+        }
+
         [Fact]
         public void JobIsWrittenAndReadBack()
         {
-            ICloudObject docs = Sub(new CDropBoxObjectEnumarator(), DropboxServer.Connected(), Roots(DropboxServer.Connected())[0], false).Single();
-            CDropBoxJobObjectFactory factory = WriteJob(docs, DownloadType.DownloadWithFullHierarchy, Filter(true, "*.txt"), "/tmp/out");
+            ICloudObject docs = Docs(DropboxServer.Connected());
+            CDropBoxJobObjectFactory factory = WriteJob(NewJob(), docs, DownloadType.DownloadWithFullHierarchy, Filter(true, "*.txt"), "/tmp/out");
             string strErr = "";
             Assert.Equal("sec", ((CDropBoxCredential)factory.GetCloudCredential(ref strErr)).GetClientSecret());
             CDropBoxObject source = (CDropBoxObject)factory.GetSourceObjects(ref strErr).Single();
@@ -219,24 +256,11 @@ namespace Tests
         public void BackupToLocalFolder(int nRoot, DownloadType downloadType, bool bVersions, string strInclude, string strExpected)
         {
             CDropBoxConnection connection = DropboxServer.Connected();
-            ICloudObject source = Roots(connection)[nRoot];
-            if (nRoot == 0)
-            {
-                source = Sub(new CDropBoxObjectEnumarator(), connection, source, false).Single();
-            }
-            string strOut = Path.Combine(Path.GetTempPath(), "dbx-out-" + Guid.NewGuid());
-            CDropBoxJobObjectFactory factory = WriteJob(source, downloadType, Filter(bVersions, strInclude), strOut);
-            string strErr = "";
-            CProjectJobId job = (CProjectJobId)typeof(CDropBoxJobObjectFactory).GetField("m_cProjectJobId", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(factory);
-            string strDestination = Path.Combine(factory.GetCloudDestination(ref strErr).GetDestinationPath(), "DropBoxBackup-" + DateTime.Now.ToString("d-M-yyyy-H-m-s"));
-            CLicenseValidator licence = new CLicenseValidator(new ModuleWiseLicenseDetails { m_strModuleName = "Dropbox", m_iSoftwareVersion = (int)EnumSoftwareversionId.DemoLicense, m_strLicenseID = Guid.NewGuid().ToString(), m_strSizeWithType = "1 GB" }, "{" + Guid.NewGuid() + "}");
-            bool bPaused = false;
-            new CDropBoxBackupEngine().StartBackup(connection, factory.GetSourceObjects(ref strErr), factory.GetMigrationFilter(ref strErr), strDestination, job.m_strProjectId, job.m_strJobId, 1,
-                ref bPaused, "1", licence, new CancellationTokenSource(), ref strErr, new CSessionInfo());
+            CProjectJobId job = NewJob();
+            WriteJob(job, nRoot == 0 ? Docs(connection) : Roots(connection)[nRoot], downloadType, Filter(bVersions, strInclude), Path.Combine(Path.GetTempPath(), "dbx-out-" + Guid.NewGuid()));
+            string strDestination = RunToLocalFolder(job);
 
-            IEnumerable<string> files = Directory.GetFiles(strDestination, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal)
-                .Select(f => f.Substring(strDestination.Length + 1).Replace(Path.DirectorySeparatorChar, '/'));
-            Assert.Equal(strExpected.Split('|').Select(e => e.Split('=')[0]), files);
+            Assert.Equal(strExpected.Split('|').Select(e => e.Split('=')[0]), Files(strDestination));
             foreach (string strCheck in strExpected.Split('|').Where(e => e.Contains("=")))
             {
                 Assert.Equal(strCheck.Split('=')[1], File.ReadAllText(Path.Combine(strDestination, strCheck.Split('=')[0])));
@@ -244,6 +268,28 @@ namespace Tests
             List<CFolderDetail> summary = new CReadWriteBackupSummary().ReadBackupSummary(job.m_strProjectId, job.m_strJobId, "1");
             Assert.NotEmpty(summary);
             Assert.All(summary, f => Assert.Equal("Completed", f.Status));
+            Directory.Delete(Path.GetDirectoryName(strDestination), true);
+        }
+
+        // Pause and stop written to JobStatus.xml (as the job list writes them) reach the running engine; resume lets it go on.
+        [Theory]
+        [InlineData(EnumJobState.Resuming, "alice@ex.com/Docs/a.txt|alice@ex.com/Docs/z.txt", EnumJobState.Running)]
+        [InlineData(EnumJobState.Stoping, "", EnumJobState.Ready)]
+        public void PausedBackupWaitsForResumeOrStop(EnumJobState next, string strExpected, EnumJobState after)
+        {
+            CProjectJobId job = NewJob();
+            string strOut = Path.Combine(Path.GetTempPath(), "dbx-out-" + Guid.NewGuid());
+            WriteJob(job, Docs(DropboxServer.Connected()), DownloadType.DownloadCurrentFolderOnly, Filter(false, ""), strOut);
+            CReadWriteJobStatus jobStatus = new CReadWriteJobStatus();
+            jobStatus.WriteOrUpdateJobStatus(EnumJobState.Paused, job.m_strProjectId, job.m_strJobId);
+            System.Threading.Tasks.Task<string> run = System.Threading.Tasks.Task.Run(() => RunToLocalFolder(job));
+            Thread.Sleep(4000);
+            Assert.Empty(Files(strOut));
+
+            jobStatus.WriteOrUpdateJobStatus(next, job.m_strProjectId, job.m_strJobId);
+            Assert.True(run.Wait(60000));
+            Assert.Equal(strExpected.Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries), Files(run.Result));
+            Assert.Equal(after, jobStatus.ReadJobStatus(job.m_strProjectId, job.m_strJobId));
         }
 
         // Dropbox -> S3 (moto) / Azure (stand-in server) through the cloud-destination engine, as CStartBackup runs it.
@@ -306,11 +352,10 @@ namespace Tests
             try
             {
                 CDropBoxConnection connection = DropboxServer.Connected();
-                CDropBoxObject docs = (CDropBoxObject)Sub(new CDropBoxObjectEnumarator(), connection, Roots(connection)[0], false).Single();
+                CDropBoxObject docs = (CDropBoxObject)Docs(connection);
                 docs.SetCheckState(DownloadType.DownloadWithFullHierarchy);
                 string strProject = Guid.NewGuid().ToString(), strJob = Guid.NewGuid().ToString(), strErr = "";
-                CLicenseValidator licence = new CLicenseValidator(new ModuleWiseLicenseDetails { m_strModuleName = "Dropbox", m_iSoftwareVersion = (int)EnumSoftwareversionId.DemoLicense, m_strLicenseID = Guid.NewGuid().ToString(), m_strSizeWithType = "1 GB" }, "{" + Guid.NewGuid() + "}");
-                new CDropBoxBackupEngineForCloudDestination().StartBackup(connection, new List<ICloudObject> { docs }, Filter(true, ""), destination, strProject, strJob, 1, "1", licence, ref strErr, new CSessionInfo(), Path.GetTempPath());
+                new CDropBoxBackupEngineForCloudDestination().StartBackup(connection, new List<ICloudObject> { docs }, Filter(true, ""), destination, strProject, strJob, 1, "1", DemoLicence(), ref strErr, new CSessionInfo(), Path.GetTempPath());
 
                 // Every revision goes to the file's own key (the cloud engine names no versions), so the newest is kept.
                 Assert.Equal(new[] { "Deep/b.txt", "Deep/c.log", "a.txt", "z.txt" }.Select(k => "DropBoxBackup-1/alice@ex.com/Docs/" + k), list().OrderBy(k => k, StringComparer.Ordinal));
