@@ -64,27 +64,21 @@ namespace Tests
         }
 
         // Sign-in as CDropBoxConnection does it behind its Chilkat unlock check (which the trial stand-in fails):
-        // OAuth2 code flow through a browser that follows redirects, then the refresh-token grant.
+        // OAuth2 code flow in the sign-in window (CFormDropBoxBrowser on an STA thread), then the refresh-token grant.
         public static string SignIn(ref string rstrRefreshToken)
         {
             OAuth2 oauth2 = new OAuth2 { ListenPort = 3017, AuthorizationEndpoint = "https://www.dropbox.com/oauth2/authorize", TokenEndpoint = "https://api.dropboxapi.com/oauth2/token", ClientId = "cid", ClientSecret = "sec" };
             oauth2.AddAuthQueryParam("token_access_type", "offline");
             string strUrl = oauth2.StartAuth();
-            for (int nHop = 0; nHop < 2; nHop++)
-            {
-                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(strUrl);
-                request.AllowAutoRedirect = false;
-                using (WebResponse response = request.GetResponse())
-                {
-                    strUrl = response.Headers["Location"];
-                }
-            }
-            Assert.Equal("https://www.chilkatsoft.com/oauth2_allowed.html", strUrl);
+            Thread browser = new Thread(() => new DropBoxBrowser.CFormDropBoxBrowser(strUrl).ShowDialog());
+            browser.SetApartmentState(ApartmentState.STA);
+            browser.Start();
             for (int nWait = 0; nWait < 50 && oauth2.AuthFlowState < 3; nWait++)
             {
                 oauth2.SleepMs(100);
             }
             Assert.Equal(3, oauth2.AuthFlowState);
+            Assert.True(browser.Join(10000), "the window closes itself on the allowed page");
             rstrRefreshToken = oauth2.RefreshToken;
 
             Http http = new Http { Login = "cid", Password = "sec" };
