@@ -1,6 +1,7 @@
 using Amazon;
 using Amazon.S3;
 using Amazon.S3.Model;
+using AzureBlobImplementation;
 using CloudBackupScheduler;
 using CloudInterfaces;
 using ReadWriteXml;
@@ -43,14 +44,16 @@ namespace Tests
         public void Dispose() { m_process.Kill(); m_process.WaitForExit(); }
     }
 
-    public class BackendTests : IClassFixture<MotoServer>, IDisposable
+    public class BackendTests : IClassFixture<MotoServer>, IClassFixture<AzureServerFixture>, IDisposable
     {
+        readonly AzureServerFixture m_azure;
         readonly string m_strRoot = Path.Combine(Path.GetTempPath(), "backend-" + Guid.NewGuid().ToString("N"));
         readonly string m_strBucket = "src-" + Guid.NewGuid().ToString("N").Substring(0, 12);
         readonly AmazonS3Client m_s3 = new AmazonS3Client("key", "secret", RegionEndpoint.USEast1);
 
-        public BackendTests(MotoServer server)
+        public BackendTests(MotoServer server, AzureServerFixture azure)
         {
+            m_azure = azure;
             Directory.CreateDirectory(m_strRoot);
             m_s3.PutBucketAsync(m_strBucket).Wait();
         }
@@ -307,6 +310,43 @@ namespace Tests
             session = RunJob(ids, Licence(), EnumJobState.Stoping);
             Assert.Equal(new[] { "Aborted By User", "" }, new[] { session.BackupStatus, Tree(Out()) });
             Assert.Equal(EnumJobState.Ready, new CReadWriteJobStatus().ReadJobStatus(ids.m_strProjectId, ids.m_strJobId));
+        }
+
+        // Through the cloud engine: to S3 (one file above the 50 MB multipart size), to Azure (the stand-in server).
+        [Theory]
+        [InlineData(EnumDestinationType.BackupToAWSS3, 50 * 1024 * 1024 + 5)]
+        [InlineData(EnumDestinationType.backupToAzureBlobStorage, 10)]
+        public void BucketIsBackedUpToACloudDestination(EnumDestinationType type, int nSize)
+        {
+            byte[] big = new byte[nSize];
+            new Random(2).NextBytes(big);
+            m_s3.PutObjectAsync(new PutObjectRequest { BucketName = m_strBucket, Key = "docs/big.bin", InputStream = new MemoryStream(big) }).Wait();
+            Put("top.txt", "top");
+            var destination = new CCloudDestination();
+            destination.SetDetinationType(type);
+            Func<string, byte[]> read;
+            if (type == EnumDestinationType.BackupToAWSS3)
+            {
+                string strTarget = "dst-" + m_strBucket;
+                m_s3.PutBucketAsync(strTarget).Wait();
+                var bucket = new CS3Object();
+                bucket.SetName(strTarget); bucket.SetTypeString("Bucket");
+                destination.SetCloudCredential(Credential()); destination.SetCloudObject(bucket); destination.SetDestinationPath(strTarget + ":/backups");
+                read = strKey => { var stream = new MemoryStream(); m_s3.GetObjectAsync(strTarget, "backups/" + strKey).Result.ResponseStream.CopyTo(stream); return stream.ToArray(); };
+            }
+            else
+            {
+                string strAccount = m_azure.NewAccount();
+                var container = new CAzureBlobObject();
+                container.SetStorageAccountName(strAccount); container.SetContainerName("backup"); container.SetName("backup"); container.SetPath(""); container.SetTypeString("Container");
+                destination.SetCloudCredential(AzureServerFixture.Credential()); destination.SetCloudObject(container); destination.SetDestinationPath("backup:/backups");
+                read = strKey => File.ReadAllBytes(Path.Combine(m_azure.DataFolder, "azure", "subscriptions", "sub1", strAccount, "backup", "backups", strKey));
+            }
+            CBackupSession session = RunJob(WriteJob(Filter(), destination, Bucket(DownloadType.DownloadWithFullHierarchy)), Licence());
+            string strFolder = (type == EnumDestinationType.BackupToAWSS3 ? "AWSBackup-" : "awsbackup-") + Stamp + "/" + m_strBucket + "/";
+            Assert.Equal(new[] { "Completed", "2" }, new[] { session.BackupStatus, session.TotalSuccessFileCount });
+            Assert.Equal("top", System.Text.Encoding.UTF8.GetString(read(strFolder + "top.txt")));
+            Assert.True(big.SequenceEqual(read(strFolder + "docs/big.bin")));
         }
     }
 }
