@@ -342,7 +342,9 @@ namespace Tests
                 destination.SetCloudCredential(AzureServerFixture.Credential()); destination.SetCloudObject(container); destination.SetDestinationPath("backup:/backups");
                 read = strKey => File.ReadAllBytes(Path.Combine(m_azure.DataFolder, "azure", "subscriptions", "sub1", strAccount, "backup", "backups", strKey));
             }
-            CBackupSession session = RunJob(WriteJob(Filter(), destination, Bucket(DownloadType.DownloadWithFullHierarchy)), Licence());
+            CProjectJobId ids = WriteJob(Filter(), destination, Bucket(DownloadType.DownloadWithFullHierarchy));
+            CBackupSession session = RunJob(ids, Licence());
+            Assert.Equal(new[] { "Completed", "Completed" }, new CReadWriteBackupSummary().ReadBackupSummary(ids.m_strProjectId, ids.m_strJobId, "1").Select(f => f.Status));
             string strFolder = (type == EnumDestinationType.BackupToAWSS3 ? "AWSBackup-" : "awsbackup-") + Stamp + "/" + m_strBucket + "/";
             Assert.Equal(new[] { "Completed", "2" }, new[] { session.BackupStatus, session.TotalSuccessFileCount });
             Assert.Equal("top", System.Text.Encoding.UTF8.GetString(read(strFolder + "top.txt")));
