@@ -1,6 +1,6 @@
 using AzureBlobImplementation;
-using BoxClasses;
 using BoxImplementation;
+using CloudBackupScheduler;
 using CloudInterfaces;
 using ReadWriteXml;
 using S3Implementation;
@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using Xunit;
 
@@ -153,7 +154,6 @@ namespace Tests
             Assert.True(new CBoxConnection().Connect(read, ref strErr), strErr);
         }
 
-        // The steps of CStartBackup.StartBackupForBox after its licence check.
         static CLicenseValidator Licence(EnumSoftwareversionId version, string strSize)
         {
             return new CLicenseValidator(new ModuleWiseLicenseDetails
@@ -167,32 +167,15 @@ namespace Tests
             }, "{" + Guid.NewGuid() + "}");
         }
 
+        // CStartBackup.StartBackupForBox, behind the licence check: the validator that ValidateLicense builds is the test's.
         string RunJob(CProjectJobId ids, CLicenseValidator licence = null)
         {
-            licence = licence ?? Licence(EnumSoftwareversionId.DemoLicense, "1 GB");
-            var factory = new CBoxJobObjectFactory(ids);
-            string strErr = "";
-            var cred = (CBoxCredential)factory.GetCloudCredential(ref strErr);
-            if (cred.GetConfigFilePath() == "") cred.SetConfigFilePath(null);
-            IMigrationFilter filter = factory.GetMigrationFilter(ref strErr);
-            List<string> rootIds = factory.GetSourceRootFoldersIds(ref strErr);
-            var conn = new CBoxConnection();
-            conn.SetBoxCredentials(cred);
-            ICloudDestination destination = factory.GetCloudDestination(ref strErr);
-            EnumDestinationType type = destination.GetDestinationType();
-            string strDest = type == EnumDestinationType.BackupToDisk ? Path.Combine(destination.GetDestinationPath(), "BoxBackup-1")
-                : destination.GetDestinationPath() + (type == EnumDestinationType.backupToAzureBlobStorage ? "/boxbackup-1" : "/BoxBackup-1");
-            destination.SetDestinationPath(strDest);
-            List<ICloudObject> sources = factory.GetSourceObjects(ref strErr);
-            Assert.Equal("", strErr);
-            Assert.True(licence.AddMembers(rootIds, ref strErr));
-            bool bIsPaused = false;
-            if (type == EnumDestinationType.BackupToDisk)
-                new CBoxBackupEngine().StartBackup(conn, sources, filter, strDest, ids.m_strProjectId, ids.m_strJobId, 1, ref bIsPaused, "1", licence, new CancellationTokenSource(), ref strErr, new CSessionInfo());
-            else
-                new CBoxBackupEngineForCloudDestination().StartBackup(conn, sources, filter, destination, ids.m_strProjectId, ids.m_strJobId, 1, "1", licence, ref strErr, new CSessionInfo(), Path.Combine(m_strRoot, "temp"));
-            m_strEngineErr = strErr;
-            return strDest;
+            var start = new CStartBackup();
+            const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
+            typeof(CStartBackup).GetField("m_cLicenseValidator", flags).SetValue(start, licence ?? Licence(EnumSoftwareversionId.DemoLicense, "1 GB"));
+            typeof(CStartBackup).GetMethod("StartBackupForBox", flags).Invoke(start, new object[] { ids.m_strProjectId, ids.m_strJobId, "1", "1", "1", "", Path.Combine(m_strRoot, "temp") });
+            m_strEngineErr = (string)typeof(CStartBackup).GetField("m_strErrorMsg", flags).GetValue(start);
+            return Path.Combine(m_strRoot, "out", "BoxBackup-1");
         }
 
         static string Tree(string strDir)
