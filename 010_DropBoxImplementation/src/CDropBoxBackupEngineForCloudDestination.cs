@@ -133,7 +133,7 @@ namespace DropBoxImplementation
                 }
                 lock (lockTaskStatus)
                 {
-                    m_taskStatus = EnumTaskStatus.Processing;
+                    m_taskStatus = EnumTaskStatus.Complete;
                 }
                 m_FilesDetails.Clear();
                 string destinationPath = cloudDestination.GetDestinationPath();
@@ -333,15 +333,15 @@ namespace DropBoxImplementation
                             taskStatus = m_taskStatus;
                         }
 
-                        // A folder counts as a success only while the listing status is Processing
+                        // A folder counts as a success only while the listing status is Complete
                         // and no file failed. Any failed file, or a partial listing, marks it
                         // Failed.
-                        if (lSuccessFileCount == 0 && lFailedFileCount == 0 && taskStatus == EnumTaskStatus.Processing)
+                        if (lSuccessFileCount == 0 && lFailedFileCount == 0 && taskStatus == EnumTaskStatus.Complete)
                         {
                             readWriteSummaryObject.UpdateFolderStatus(destinationPath, strProjectGuid, strJobGuid, sessionId.ToString(), "Completed", strHistoryLogTimeStamp);
                             ++cSessionInfo.lTotalSuccessFolderCount;
                         }
-                        else if (lSuccessFileCount != 0 && lFailedFileCount == 0 && taskStatus == EnumTaskStatus.Processing)
+                        else if (lSuccessFileCount != 0 && lFailedFileCount == 0 && taskStatus == EnumTaskStatus.Complete)
                         {
                             readWriteSummaryObject.UpdateFolderStatus(destinationPath, strProjectGuid, strJobGuid, sessionId.ToString(), "Completed", strHistoryLogTimeStamp);
                             ++cSessionInfo.lTotalSuccessFolderCount;
@@ -749,12 +749,12 @@ namespace DropBoxImplementation
                             taskStatus = m_taskStatus;
                         }
 
-                        if (lSuccessFileCount == 0 && lFailedFileCount == 0 && taskStatus == EnumTaskStatus.Processing)
+                        if (lSuccessFileCount == 0 && lFailedFileCount == 0 && taskStatus == EnumTaskStatus.Complete)
                         {
                             readWriteSummaryObject.UpdateFolderStatus(destinationPath, strProjectGuid, strJobGuid, sessionId.ToString(), "Completed", strHistoryLogTimeStamp);
                             ++cSessionInfo.lTotalSuccessFolderCount;
                         }
-                        else if (lSuccessFileCount != 0 && lFailedFileCount == 0 && taskStatus == EnumTaskStatus.Processing)
+                        else if (lSuccessFileCount != 0 && lFailedFileCount == 0 && taskStatus == EnumTaskStatus.Complete)
                         {
                             readWriteSummaryObject.UpdateFolderStatus(destinationPath, strProjectGuid, strJobGuid, sessionId.ToString(), "Completed", strHistoryLogTimeStamp);
                             ++cSessionInfo.lTotalSuccessFolderCount;
