@@ -167,7 +167,7 @@ namespace Tests
             Process exe = Process.Start(new ProcessStartInfo("mono", "SalesForceBackendExe.exe \"" + strProject + "," + strJob + ",1,0\"") { UseShellExecute = false });
             Assert.True(exe.WaitForExit(60000));
             CBackupSession recorded = Session(strProject, strJob);
-            Assert.Equal("Completed", recorded.BackupStatus);
+            Assert.Equal("Failed", recorded.BackupStatus);
             Assert.NotEqual("", recorded.EndDateTime);
             Assert.False(Directory.Exists(m_strDest));
         }

@@ -88,10 +88,11 @@ namespace SalesForceBAckendExe
                 bool bConnection = false;
                 CSessionInfo sessionInfo = new CSessionInfo();
                 
-                // A failed licence check still closes the session. StrErromessage is empty and
-                // bConnection is false, so the recorded status comes out as "Completed".
+                // A failed licence check still closes the session, recorded as "Failed" (the
+                // flag marks a run that could not start, as a failed connection does).
                 if (!ValidateLicense(ref strErrMsg))
                 {
+                    bConnection = true;
                     UpdateJobAndSessionStatusAfterCompletion(strProjectGuid, strJobGuid, strSessionId, dtStartTime.ToString(), bConnection, sessionInfo);
                     return;
                 }
