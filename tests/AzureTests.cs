@@ -8,8 +8,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using Xunit;
@@ -24,29 +22,13 @@ namespace Tests
 
         public AzureServerFixture()
         {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int nPort = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
             Directory.CreateDirectory(Path.Combine(DataFolder, "azure"));
             File.WriteAllText(Path.Combine(DataFolder, "azure", "credentials.json"), "[{\"tenantId\":\"tenant1\",\"clientId\":\"client1\",\"clientSecret\":\"secret1\",\"subscriptionId\":\"sub1\"}]");
-            m_server = Process.Start(new ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CloudServer.exe"), nPort + " " + DataFolder) { UseShellExecute = false });
-            string strHost = "http://127.0.0.1:" + nPort + "/azure/";
+            m_server = Services.StartCloudServer(DataFolder, out string strUrl);
+            string strHost = strUrl + "/azure/";
             Environment.SetEnvironmentVariable("AZURE_LOGIN_HOST_URL", strHost + "login/");
             Environment.SetEnvironmentVariable("AZURE_MANAGEMENT_HOST_URL", strHost + "management/");
             Environment.SetEnvironmentVariable("AZURE_BLOB_HOST_URL", strHost + "blob/{0}/");
-            for (int i = 0; i < 100; i++)
-            {
-                try
-                {
-                    new TcpClient("127.0.0.1", nPort).Close();
-                    break;
-                }
-                catch (SocketException)
-                {
-                    Thread.Sleep(100);
-                }
-            }
         }
 
         // A new storage account holding the given blobs (name → content); returns its name.

@@ -11,8 +11,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Xml.Linq;
@@ -20,27 +18,9 @@ using Xunit;
 
 namespace Tests
 {
-    // moto_server on a free port; the SDK's own AWS_ENDPOINT_URL_S3 points the unmodified code (and the exes it starts) at it.
     public class MotoServer : IDisposable
     {
-        readonly Process m_process;
-        public MotoServer()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int nPort = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            m_process = Process.Start(new ProcessStartInfo("moto_server", "-p " + nPort) { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true });
-            m_process.ErrorDataReceived += (s, e) => { };
-            m_process.OutputDataReceived += (s, e) => { };
-            m_process.BeginErrorReadLine();
-            m_process.BeginOutputReadLine();
-            Environment.SetEnvironmentVariable("AWS_ENDPOINT_URL_S3", "http://127.0.0.1:" + nPort);
-            for (int i = 0; i < 100; i++)
-            {
-                try { using (new TcpClient("127.0.0.1", nPort)) break; } catch (SocketException) { Thread.Sleep(100); }
-            }
-        }
+        readonly Process m_process = Services.StartMoto();
         public void Dispose() { m_process.Kill(); m_process.WaitForExit(); }
     }
 

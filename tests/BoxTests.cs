@@ -240,17 +240,15 @@ namespace Tests
         [Fact]
         public void WholeTreeIsBackedUpToS3()
         {
-            int nPort = FreePort();
-            using (Process moto = Process.Start(new ProcessStartInfo("moto_server", "-p " + nPort) { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true }))
+            using (Process moto = Services.StartMoto())
             {
                 try
                 {
-                    Environment.SetEnvironmentVariable("AWS_ENDPOINT_URL_S3", "http://127.0.0.1:" + nPort);
                     var s3Cred = new CS3Credential();
                     s3Cred.SetAccessKey("testing"); s3Cred.SetSecretKey("testing"); s3Cred.SetRegionEndPoint("us-east-1");
                     var s3 = new CS3Connection();
                     string strErr = "";
-                    for (int i = 0; i < 50 && !s3.Connect(s3Cred, ref strErr); i++) Thread.Sleep(200);
+                    s3.Connect(s3Cred, ref strErr);
                     s3.GetAWSConnection().PutBucket("boxbk");
                     var bucket = new CS3Object();
                     bucket.SetName("boxbk"); bucket.SetBucketName("boxbk"); bucket.SetTypeString("Bucket"); bucket.SetId("boxbk"); bucket.SetPath("boxbk");
@@ -289,15 +287,6 @@ namespace Tests
                 string strRoot = Path.Combine(azure.DataFolder, "azure", "subscriptions", "sub1", strAccount, "target", "boxbackup-1");
                 Assert.Equal("Alice/Docs/Sub/b.pdf=pdf Alice/Docs/a.txt=a v3 Alice/top.txt=top", Tree(strRoot));
             }
-        }
-
-        static int FreePort()
-        {
-            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-            listener.Start();
-            int nPort = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return nPort;
         }
 
         // Two folders, each its own files only, the subfolder first (its parent's path then exists already);

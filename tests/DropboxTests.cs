@@ -6,8 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using Xunit;
@@ -33,10 +31,7 @@ namespace Tests
             Directory.CreateDirectory(Path.Combine(strRoot, "members/bob@ex.com"));
             Put(strRoot, "team_folders/Sales/q.txt", "quarter");
             Put(strRoot, "team_folders/Sales/Q1/r.log", "report");
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            string strPort = ((IPEndPoint)probe.LocalEndpoint).Port.ToString();
-            probe.Stop();
+            string strPort = Services.FreePort().ToString();
             new Thread(() => CloudServer.Program.Main(new[] { strPort, m_strData })) { IsBackground = true }.Start();
             string strBase = "http://127.0.0.1:" + strPort + "/dropbox";
             Environment.SetEnvironmentVariable("CHILKAT_HOST_MAP", string.Join(";", new[] { "api.dropboxapi.com", "content.dropboxapi.com", "api.dropbox.com", "www.dropbox.com" }.Select(h => h + "=" + strBase)));
@@ -300,21 +295,13 @@ namespace Tests
             Func<IEnumerable<string>> list;
             if (destinationType == EnumDestinationType.BackupToAWSS3)
             {
-                TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                int nPort = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-                moto = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("moto_server", "-p " + nPort) { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true });
-                Environment.SetEnvironmentVariable("AWS_ENDPOINT_URL_S3", "http://127.0.0.1:" + nPort);
+                moto = Services.StartMoto();
                 S3Implementation.CS3Credential s3Credential = new S3Implementation.CS3Credential();
                 s3Credential.SetAccessKey("testing");
                 s3Credential.SetSecretKey("testing");
                 s3Credential.SetRegionEndPoint("us-east-1");
                 Amazon.S3.AmazonS3Client s3 = new Amazon.S3.AmazonS3Client("testing", "testing", Amazon.RegionEndpoint.USEast1);
-                for (int nTry = 0; nTry < 50; nTry++)
-                {
-                    try { s3.PutBucket("backup"); break; } catch (Exception) { Thread.Sleep(200); }
-                }
+                s3.PutBucket("backup");
                 S3Implementation.CS3Object bucket = new S3Implementation.CS3Object();
                 bucket.SetName("backup");
                 bucket.SetTypeString("Bucket");

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.Net;
-using System.Net.Sockets;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -151,16 +149,9 @@ namespace Tests
         /// <summary>The local Salesforce stand-in on a free port; its org holds the connected app "cid"/"secret".</summary>
         internal static Process StartServer(string strData, out string strUrl)
         {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int nPort = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
             Directory.CreateDirectory(Path.Combine(strData, "salesforce"));
             File.WriteAllText(Path.Combine(strData, "salesforce", "credentials.json"), "{\"client_id\":\"cid\",\"client_secret\":\"secret\"}");
-            Process server = Process.Start(new ProcessStartInfo("mono", "CloudServer.exe " + nPort + " \"" + strData + "\"") { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory });
-            server.StandardOutput.ReadLine();
-            strUrl = "http://127.0.0.1:" + nPort;
-            return server;
+            return Services.StartCloudServer(strData, out strUrl);
         }
 
         static void WriteJson(string strFile, string strJson)

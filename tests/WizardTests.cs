@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -27,25 +26,10 @@ namespace Tests
 
         public MotoFixture()
         {
-            int nPort = FreePort();
-            m_process = Process.Start(new ProcessStartInfo("moto_server", "-p " + nPort) { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true });
-            Environment.SetEnvironmentVariable("AWS_ENDPOINT_URL_S3", "http://127.0.0.1:" + nPort);
-            AmazonS3Client client = new AmazonS3Client("key", "secret", new AmazonS3Config { ServiceURL = "http://127.0.0.1:" + nPort, ForcePathStyle = true });
-            for (int i = 0; ; i++)
-            {
-                try { client.PutBucket(Bucket); break; }
-                catch (Exception) { if (i > 100) throw; Thread.Sleep(200); }
-            }
+            m_process = Services.StartMoto();
+            AmazonS3Client client = new AmazonS3Client("key", "secret", new AmazonS3Config { ServiceURL = Environment.GetEnvironmentVariable("AWS_ENDPOINT_URL_S3"), ForcePathStyle = true });
+            client.PutBucket(Bucket);
             client.PutObject(new PutObjectRequest { BucketName = Bucket, Key = "docs/a.txt", ContentBody = "hello" });
-        }
-
-        public static int FreePort()
-        {
-            TcpListener listener = new TcpListener(System.Net.IPAddress.Loopback, 0);
-            listener.Start();
-            int nPort = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return nPort;
         }
 
         public void Dispose()
@@ -321,9 +305,7 @@ namespace Tests
             string strProject = "Wizard-" + Guid.NewGuid(), strData = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
             Directory.CreateDirectory(Path.Combine(strData, "salesforce"));
             File.WriteAllText(Path.Combine(strData, "salesforce", "credentials.json"), "{'client_id':'cid','client_secret':'right'}");
-            int nPort = MotoFixture.FreePort();
-            Process server = Process.Start(new ProcessStartInfo("mono", "CloudServer.exe " + nPort + " \"" + strData + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
-            server.StandardOutput.ReadLine();
+            Process server = Services.StartCloudServer(strData, out string strUrl);
             string strLicensePath = WriteLicence(CProjectAttribute.GetObject().GetSalesforceModuleName(), EnumSoftwareversionId.FullLicense);
             try
             {
@@ -342,7 +324,7 @@ namespace Tests
                         return;
                     Get<TextBox>(form, "m_textBoxClientId").Text = "cid";
                     Get<TextBox>(form, "m_textBoxClientSecret").Text = "right";
-                    Get<TextBox>(form, "m_textBoxDomainUrl").Text = "http://127.0.0.1:" + nPort;
+                    Get<TextBox>(form, "m_textBoxDomainUrl").Text = strUrl;
                     Button next = Get<Button>(form, "m_btnNext");
                     next.PerformClick();
                     Get<TextBox>(Get<CBrowseDestination>(form, "m_browseDestination"), "m_TestBoxDestinationPath").Text = strData;
