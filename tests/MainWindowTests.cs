@@ -63,6 +63,28 @@ namespace Tests
             return strGuid;
         }
 
+        // What the wizard's last page leaves: JobInfo.xml, the scheduled task (a stand-in program) and the job in ProjectJob.xml.
+        static CProjectJobId NewScheduledJob()
+        {
+            CProjectJobId ids = new CProjectJobId(NewProject(), Guid.NewGuid().ToString(), "Nightly");
+            CS3Credential cred = new CS3Credential();
+            cred.SetAccessKey("a"); cred.SetSecretKey("s"); cred.SetRegionEndPoint("us-east-1");
+            CCloudDestination destination = new CCloudDestination();
+            destination.SetDetinationType(EnumDestinationType.BackupToDisk);
+            destination.SetDestinationPath(Path.GetTempPath());
+            new CS3JobInfoWriter().WriteInXML(cred, new List<ICloudObject>(), new List<ICloudObject>(), new CMigrationFilter(), destination, ids,
+                new CJobScheduleInfo { DeleteStatus = "", CreationDate = "18-12-2026", JobSummary = "Daily" });
+            using (TaskService taskService = new TaskService())
+            {
+                TaskDefinition definition = taskService.NewTask();
+                definition.Triggers.Add(new DailyTrigger { StartBoundary = DateTime.Today.AddDays(1).AddHours(10) });
+                definition.Actions.Add("/bin/sleep", "30");
+                taskService.RootFolder.RegisterTaskDefinition(ids.m_strJobId, definition);
+            }
+            new CReadWriteProjectJobs().WriteProjectJob(ids.m_strProjectId, new CJobDetail { JobName = "Nightly", JobGuid = ids.m_strJobId, CloudService = "AWS S3", DeleteStatus = "" });
+            return ids;
+        }
+
         [Fact]
         public void WindowOpensOnTheHomePageAndTheTreeSwitchesPages()
         {
@@ -122,23 +144,7 @@ namespace Tests
         [Fact]
         public void JobListShowsTheJobAndWritesPauseResumeStopForARunningJob()
         {
-            // What the wizard's last page leaves: JobInfo.xml, the scheduled task and the job in ProjectJob.xml.
-            CProjectJobId ids = new CProjectJobId(NewProject(), Guid.NewGuid().ToString(), "Nightly");
-            CS3Credential cred = new CS3Credential();
-            cred.SetAccessKey("a"); cred.SetSecretKey("s"); cred.SetRegionEndPoint("us-east-1");
-            CCloudDestination destination = new CCloudDestination();
-            destination.SetDetinationType(EnumDestinationType.BackupToDisk);
-            destination.SetDestinationPath(Path.GetTempPath());
-            new CS3JobInfoWriter().WriteInXML(cred, new List<ICloudObject>(), new List<ICloudObject>(), new CMigrationFilter(), destination, ids,
-                new CJobScheduleInfo { DeleteStatus = "", CreationDate = "18-12-2026", JobSummary = "Daily" });
-            using (TaskService taskService = new TaskService())
-            {
-                TaskDefinition definition = taskService.NewTask();
-                definition.Triggers.Add(new DailyTrigger { StartBoundary = DateTime.Today.AddDays(1).AddHours(10) });
-                definition.Actions.Add("/bin/sleep", "30");
-                taskService.RootFolder.RegisterTaskDefinition(ids.m_strJobId, definition);
-            }
-            new CReadWriteProjectJobs().WriteProjectJob(ids.m_strProjectId, new CJobDetail { JobName = "Nightly", JobGuid = ids.m_strJobId, CloudService = "AWS S3", DeleteStatus = "" });
+            CProjectJobId ids = NewScheduledJob();
             CReadWriteJobStatus jobStatus = new CReadWriteJobStatus();
 
             using (CMainPage page = new CMainPage())
@@ -227,6 +233,98 @@ namespace Tests
             using (Answer(("CFormJobSessionReport", f => { bOpened = true; f.Close(); })))
                 Click(page, "reportsToolStripMenuItem_Click");
             Assert.True(bOpened);
+        }
+
+        [Fact]
+        public void JobListShowsARunningJobsProgressAndRefreshPicksUpItsChanges()
+        {
+            CProjectJobId ids = NewScheduledJob();
+            using (CMainPage page = new CMainPage())
+            {
+                Call(page, "treeViewSideMenu_AfterSelect", null, new TreeViewEventArgs(ProjectNode(page, ids.m_strProjectId)));
+                object jobList = Field(page, "m_ProjectJobList");
+                DataGridView grid = (DataGridView)Field(jobList, "dataGridViewJobsList"), summary = (DataGridView)Field(jobList, "dataGridViewBackupSummary"),
+                    progress = (DataGridView)Field(jobList, "dataGridCurrentjobstatus");
+                grid.Rows[0].Selected = true;
+                grid.CurrentCell = grid.Rows[0].Cells[0];
+                Click(jobList, "buttonStartJob_Click");
+                Process process = Process.GetProcessById(new TaskService().FindTask(ids.m_strJobId).ProcessId);
+                try
+                {
+                    // What CStartBackup and the engine write for a running session.
+                    new CReadWriteJobStatus().WriteOrUpdateJobStatus(EnumJobState.Running, ids.m_strProjectId, ids.m_strJobId);
+                    CReadWriteJobHistory history = new CReadWriteJobHistory();
+                    string strSession = history.GetSessionId(ids.m_strProjectId, ids.m_strJobId);
+                    history.WriteJobHistory(new CBackupSession { BackupSessionId = strSession, BackupStatus = "Running", StartDateTime = "start", EndDateTime = "", Remark = "", TotalFailFileCount = "0",
+                        TotalSuccessFileCount = "0", TotalFailFolderCount = "0", TotalSuccessFolderCount = "0", TotalBackupSize = "0", TotalRenameCount = "0" }, ids.m_strProjectId, ids.m_strJobId, int.Parse(strSession));
+                    new CReadWriteBackupSummary().WriteBackupSummary(new CFolderDetail { SourcePath = "bucket/docs", DestinationPath = "out/docs", SuccessFileCount = "2", FailFileCount = "0",
+                        ErrorDetails = new List<CErrorDetail>(), Status = "Processing", FolderId = "1", TotalSizeBackup = "0", FolderProcessedEndTime = "" }, ids.m_strProjectId, ids.m_strJobId, strSession);
+                    CReadWriteCurrentProcessingDetails current = new CReadWriteCurrentProcessingDetails();
+                    current.AddFolderDetail(new CurrentProcessedFolderDetail { FolderPath = "out/docs", FolderName = "docs", TotalFileCount = "5", ProcessedFileCount = "2" }, ids.m_strProjectId, ids.m_strJobId);
+                    current.AddFileDetail(new CurrentProcessedFileDetail { FilePath = "out/docs/a.bin", FileName = "a.bin", FileSize = "2048", ProcessedSizeRead = "0", ProcessedSizeWrite = "0" }, ids.m_strProjectId, ids.m_strJobId);
+
+                    Click(jobList, "buttonRefresh_Click");
+                    Assert.Equal("Progress Status:", ((Label)Field(jobList, "labelLastStatus")).Text);
+                    Assert.Equal(new object[] { "bucket/docs", "out/docs", "2", "Processing" }, new[] { 1, 2, 4, 6 }.Select(i => summary.Rows[0].Cells[i].Value));
+                    Assert.Equal(new object[] { "docs", "5 files", "2 files", "a.bin", "2 KB (2048 bytes)", "0" },
+                        new[] { 2, 4, 5 }.Select(i => progress.Rows[0].Cells[i].Value).Concat(new[] { 2, 4, 5 }.Select(i => progress.Rows[1].Cells[i].Value)));
+
+                    current.UpdateFileDetail("out/docs/a.bin", "1024", "0", ids.m_strProjectId, ids.m_strJobId, false);
+                    new CReadWriteBackupSummary().UpdateFolderStatus("1", ids.m_strProjectId, ids.m_strJobId, strSession, "Completed", "end");
+                    Click(jobList, "buttonRefresh_Click");
+                    Assert.Equal("Completed", summary.Rows[0].Cells[6].Value);
+                    Assert.Equal("[Read: 1 KB (1024 bytes)]", progress.Rows[1].Cells[5].Value);
+                }
+                finally
+                {
+                    process.Kill();
+                    process.WaitForExit();
+                }
+            }
+        }
+
+        [Fact]
+        public void LogSettingAndTempPathReachTheWizardAboutShowsTheVersionAndStatusBarToggles()
+        {
+            string strTemp = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+            object bLog = null, strWizardTemp = null, strVersion = null;
+            using (CMainPage page = new CMainPage())
+            {
+                Click(page, "logSettingsToolStripMenuItem_Click");
+                using (Answer(("CAddTempPath", f => { f.Controls["textBoxTempPath"].Text = strTemp; Press("buttonOK")(f); })))
+                    Click(page, "tempPathToolStripMenuItem_Click");
+                using (Answer(("CFormMainPage", f => { bLog = Field(f, "m_bIsLogSetting"); strWizardTemp = Field(f, "m_strTempPath"); f.Close(); }), ("MessageBoxForm", Yes)))
+                    Click(page, "addJobToolStripMenuItem_Click");
+                using (Answer(("CFormAbout", f => { strVersion = f.Controls["labelVersion"].Text; f.Close(); })))
+                    Click(page, "aboutToolStripMenuItem_Click");
+                Assert.Equal(((Label)Field(page, "labelLicenseStatus")).Text, strVersion);
+
+                page.Show();
+                Panel panelTool = (Panel)Field(page, "panelTool");
+                Click(page, "statusBarToolStripMenuItem_Click");
+                Assert.False(panelTool.Visible);
+                Click(page, "statusBarToolStripMenuItem_Click");
+                Assert.True(panelTool.Visible);
+            }
+            Directory.Delete(strTemp);
+            Assert.Equal(false, bLog);
+            Assert.Equal(strTemp, strWizardTemp);
+        }
+
+        // The licensing stand-in refuses: Generate gets "Failed", for which the code shows no error box; View shows nothing.
+        // (Activate restarts the program whatever the result, so it is not driven here.)
+        [Fact]
+        public void LicenceMenuShowsNoErrorWhenTheLicensingLibraryRefuses()
+        {
+            string strShown = null;
+            using (CMainPage page = new CMainPage())
+            using (Answer(("MessageBoxForm", f => { strShown = f.Text; f.Close(); })))
+            {
+                Click(page, "generateLicenseCodeToolStripMenuItem_Click");
+                Click(page, "viewLicenseToolStripMenuItem_Click");
+                Assert.True(((ToolStrip)Field(page, "toolStrip")).Enabled);
+            }
+            Assert.Null(strShown);
         }
     }
 }
