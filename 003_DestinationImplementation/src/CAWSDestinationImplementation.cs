@@ -19,7 +19,7 @@ namespace DestinationImplementation
         CS3Credential m_s3Credential;
         CS3Connection m_S3Connection = new CS3Connection();
         private bool bIsClientCreated = false;
-        private object lockErrorLogFile = new object();
+        private static object lockErrorLogFile = new object();
         private volatile Dictionary<int, Tuple<bool, UploadPartResponse>> lReaponseResults = new Dictionary<int, Tuple<bool, UploadPartResponse>>();
         private Semaphore m_SemaphoreForFileUpload = new Semaphore(4, 8);
 
@@ -637,7 +637,7 @@ namespace DestinationImplementation
         /// The caller attributes record where the error was logged. The lock lets concurrent part
         /// tasks write to the log one at a time.
         /// </summary>
-        private void WriteErrorLog(Exception exception, String strProjectGuid, String strJobGuid, String strSessionId,
+        internal static void WriteErrorLog(Exception exception, String strProjectGuid, String strJobGuid, String strSessionId,
                                [CallerFilePath] string file = "",
                             [CallerMemberName] string member = "",
                             [CallerLineNumber] int line = 0)
@@ -676,7 +676,7 @@ namespace DestinationImplementation
         /// only on cancellation, and errors while updating the status are logged rather than
         /// stopping the upload.
         /// </summary>
-        private bool CheckCancellationAndPauseStatus(CancellationTokenSource cancellationTokenSource, String strDestinationPath, String strProjectGuid, String strJobGuid, int sessionId, ref bool bIsPaused, ref String strErrmsg)
+        internal static bool CheckCancellationAndPauseStatus(CancellationTokenSource cancellationTokenSource, String strDestinationPath, String strProjectGuid, String strJobGuid, int sessionId, ref bool bIsPaused, ref String strErrmsg)
         {
             try
             {

@@ -5,13 +5,13 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.NetworkInformation;
-using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using AzureBlobImplementation;
 using CloudInterfaces;
 using ReadWriteXml;
+using static DestinationImplementation.CAWSDestinationImplementation;
 
 namespace DestinationImplementation
 {
@@ -28,7 +28,6 @@ namespace DestinationImplementation
         private const int m_nBlockSize = 4 * 1024 * 1024;
         CAzureBlobCredential m_AzureBlobCredential;
         private int m_nTimeOut;
-        private object lockErrorLogFile = new object();
         private ConcurrentDictionary<string, bool> lResponseResults = new ConcurrentDictionary<string, bool>();
         private Semaphore m_SemaphoreForFileUpload = new Semaphore(4, 8);
 
@@ -292,67 +291,6 @@ namespace DestinationImplementation
             {
                 WriteErrorLog(exception, strProjectGuid, strJobGuid, strSessionId);
             }
-        }
-
-        private void WriteErrorLog(Exception exception, String strProjectGuid, String strJobGuid, String strSessionId,
-                               [CallerFilePath] string file = "",
-                            [CallerMemberName] string member = "",
-                            [CallerLineNumber] int line = 0)
-        {
-            try
-            {
-                String strErrorMessage = exception.Message;
-                Exception cosmeErrorException = exception;
-                while ((exception.InnerException) != null)
-                {
-                    strErrorMessage += exception.InnerException.Message;
-                    exception = exception.InnerException;
-                }
-                strErrorMessage = strErrorMessage + "StackTrace" + cosmeErrorException.StackTrace;
-                lock (lockErrorLogFile)
-                {
-                    CLogger.GetInstance().WriteErrorLogForDestination(strErrorMessage, strProjectGuid, strJobGuid, strSessionId, file, member, line);
-                }
-            }
-            catch (Exception)
-            {
-            }
-        }
-
-        /// <summary>
-        /// Blocks while bIsPaused stays true (the caller's flag, by ref); false only on cancellation.
-        /// </summary>
-        private bool CheckCancellationAndPauseStatus(CancellationTokenSource cancellationTokenSource, String strDestinationPath, String strProjectGuid, String strJobGuid, int sessionId, ref bool bIsPaused, ref String strErrmsg)
-        {
-            try
-            {
-                if (cancellationTokenSource.IsCancellationRequested)
-                {
-                    strErrmsg = "Aborted By User";
-                    return false;
-                }
-                if (bIsPaused)
-                {
-                    CReadWriteBackupSummary m_ReadWriteBackupSummary = new CReadWriteBackupSummary();
-                    m_ReadWriteBackupSummary.UpdateFolderStatus(strDestinationPath, strProjectGuid, strJobGuid, sessionId.ToString(), "Paused", "");
-                    CReadWriteJobHistory m_ReadWriteJobHistory = new CReadWriteJobHistory();
-                    m_ReadWriteJobHistory.UpdateSessionStatus(strProjectGuid, strJobGuid, sessionId.ToString(), "Paused");
-                    while (bIsPaused && !cancellationTokenSource.IsCancellationRequested)
-                    {
-                        Thread.Sleep(2000);
-                    }
-                    if (!cancellationTokenSource.IsCancellationRequested)
-                    {
-                        m_ReadWriteJobHistory.UpdateSessionStatus(strProjectGuid, strJobGuid, sessionId.ToString(), "Running");
-                        m_ReadWriteBackupSummary.UpdateFolderStatus(strDestinationPath, strProjectGuid, strJobGuid, sessionId.ToString(), "Processing", "");
-                    }
-                }
-            }
-            catch (Exception ex)
-            {
-                WriteErrorLog(ex, strProjectGuid, strJobGuid, sessionId.ToString());
-            }
-            return true;
         }
     }
 }
