@@ -42,7 +42,7 @@ namespace S3Implementation
         {
             m_strRegionEndPoint = strRegionEndPoint;
         }
-    
+
         public XElement GetNode()
         {
             return new XElement("CloudCredential",
