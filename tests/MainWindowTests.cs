@@ -64,9 +64,9 @@ namespace Tests
         }
 
         // What the wizard's last page leaves: JobInfo.xml, the scheduled task (a stand-in program) and the job in ProjectJob.xml.
-        static CProjectJobId NewScheduledJob()
+        static CProjectJobId NewScheduledJob(string strProjectId = null)
         {
-            CProjectJobId ids = new CProjectJobId(NewProject(), Guid.NewGuid().ToString(), "Nightly");
+            CProjectJobId ids = new CProjectJobId(strProjectId ?? NewProject(), Guid.NewGuid().ToString(), "Nightly");
             CS3Credential cred = new CS3Credential();
             cred.SetAccessKey("a"); cred.SetSecretKey("s"); cred.SetRegionEndPoint("us-east-1");
             CCloudDestination destination = new CCloudDestination();
@@ -121,8 +121,13 @@ namespace Tests
             string strName = "P" + Guid.NewGuid().ToString("N");
             using (CMainPage page = new CMainPage())
             {
-                using (Answer(("CFormAddBackupProject", f => { f.Controls["textBoxProjectName"].Text = strName; Press("buttonOK")(f); })))
+                // The dialog is reused: a name typed and cancelled is gone when it opens again.
+                string strShown = null;
+                using (Answer(("CFormAddBackupProject", f => { f.Controls["textBoxProjectName"].Text = strName; Press("buttonCancel")(f); })))
                     Click(page, "addProjectToolStripMenuItem_Click");
+                using (Answer(("CFormAddBackupProject", f => { strShown = f.Controls["textBoxProjectName"].Text; f.Controls["textBoxProjectName"].Text = strName; Press("buttonOK")(f); })))
+                    Click(page, "addProjectToolStripMenuItem_Click");
+                Assert.Equal("", strShown);
                 string strGuid = new CReadWriteProjectInfo().ReadProjectInfo().Single(p => p.ProjectName == strName && p.DeleteStatus == "").ProjectGuid;
                 TreeNode node = ProjectNode(page, strGuid);
                 ((TreeView)Field(page, "treeViewSideMenu")).SelectedNode = node;
@@ -186,6 +191,52 @@ namespace Tests
                 Assert.Null(new TaskService().FindTask(ids.m_strJobId));
                 Assert.Equal("Deleted", new CReadWriteProjectJobs().ReadProjectJob(ids.m_strProjectId).Single().DeleteStatus);
                 Assert.Equal(0, grid.Rows.Count);
+            }
+        }
+
+        // A left click on a cell as Mono's DataGridView takes it from the window: the current cell moves before the selection.
+        internal static void ClickCell(DataGridView grid, int nColumn, int nRow)
+        {
+            System.Drawing.Rectangle cell = grid.GetCellDisplayRectangle(nColumn, nRow, false);
+            MouseEventArgs args = new MouseEventArgs(MouseButtons.Left, 1, cell.X + cell.Width / 2, cell.Y + cell.Height / 2, 0);
+            Call(grid, "OnMouseDown", args);
+            Call(grid, "OnClick", args);
+            Call(grid, "OnMouseClick", args);
+            Call(grid, "OnMouseUp", args);
+        }
+
+        [Fact]
+        public void OneClickOnAJobRowShowsAndActsOnThatJob()
+        {
+            CProjectJobId running = NewScheduledJob(), ready = NewScheduledJob(running.m_strProjectId);
+            CReadWriteJobStatus jobStatus = new CReadWriteJobStatus();
+            using (CMainPage page = new CMainPage())
+            {
+                page.Show();
+                Call(page, "treeViewSideMenu_AfterSelect", null, new TreeViewEventArgs(ProjectNode(page, running.m_strProjectId)));
+                object jobList = Field(page, "m_ProjectJobList");
+                DataGridView grid = (DataGridView)Field(jobList, "dataGridViewJobsList");
+                int nRunning = grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Tag == running.m_strJobId).Index, nReady = 1 - nRunning;
+                new TaskService().FindTask(running.m_strJobId).Run();
+                Process process = Process.GetProcessById(new TaskService().FindTask(running.m_strJobId).ProcessId);
+                jobStatus.WriteOrUpdateJobStatus(EnumJobState.Running, running.m_strProjectId, running.m_strJobId);
+                try
+                {
+                    ClickCell(grid, 0, nRunning);
+                    ClickCell(grid, 0, nReady);
+                    Assert.Equal(new[] { true, false, false }, new[] { "buttonStartJob", "btnPauseResume", "btnStop" }.Select(b => ((Button)Field(jobList, b)).Enabled));
+                    Assert.Equal("Ready", grid.Rows[nReady].Cells[3].Value);
+                    ClickCell(grid, 0, nRunning);
+                    Assert.Equal(new[] { false, true, true }, new[] { "buttonStartJob", "btnPauseResume", "btnStop" }.Select(b => ((Button)Field(jobList, b)).Enabled));
+                    Click(jobList, "btnPauseResume_Click");
+                    Assert.Equal(EnumJobState.Paused, jobStatus.ReadJobStatus(running.m_strProjectId, running.m_strJobId));
+                    Assert.Equal(new object[] { "Pause", "Ready" }, new[] { nRunning, nReady }.Select(i => grid.Rows[i].Cells[3].Value));
+                }
+                finally
+                {
+                    process.Kill();
+                    process.WaitForExit();
+                }
             }
         }
 
@@ -287,11 +338,14 @@ namespace Tests
         public void LogSettingAndTempPathReachTheWizardAboutShowsTheVersionAndStatusBarToggles()
         {
             string strTemp = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
-            object bLog = null, strWizardTemp = null, strVersion = null;
+            object bLog = null, strWizardTemp = null, strVersion = null, strShownTemp = null;
             using (CMainPage page = new CMainPage())
             {
                 Click(page, "logSettingsToolStripMenuItem_Click");
-                using (Answer(("CAddTempPath", f => { f.Controls["textBoxTempPath"].Text = strTemp; Press("buttonOK")(f); })))
+                // The dialog is reused: after a cancel it opens on the path in effect, the exe's folder.
+                using (Answer(("CAddTempPath", f => { f.Controls["textBoxTempPath"].Text = strTemp; Press("buttonCancel")(f); })))
+                    Click(page, "tempPathToolStripMenuItem_Click");
+                using (Answer(("CAddTempPath", f => { strShownTemp = f.Controls["textBoxTempPath"].Text; f.Controls["textBoxTempPath"].Text = strTemp; Press("buttonOK")(f); })))
                     Click(page, "tempPathToolStripMenuItem_Click");
                 using (Answer(("CFormMainPage", f => { bLog = Field(f, "m_bIsLogSetting"); strWizardTemp = Field(f, "m_strTempPath"); f.Close(); }), ("MessageBoxForm", Yes)))
                     Click(page, "addJobToolStripMenuItem_Click");
@@ -309,6 +363,7 @@ namespace Tests
             Directory.Delete(strTemp);
             Assert.Equal(false, bLog);
             Assert.Equal(strTemp, strWizardTemp);
+            Assert.Equal(Path.GetDirectoryName(Application.ExecutablePath), strShownTemp);
         }
 
         // The licensing stand-in refuses: Generate gets "Failed", for which the code shows no error box; View shows nothing.

@@ -123,10 +123,13 @@ namespace Tests
             Find<RadioButton>(wizard.m_formPages[2], "m_rb" + strProcess).Checked = true;
             Next(wizard);
             Assert.Equal(3, wizard.m_nPageIndex);
+            Assert.True(Find<Label>(wizard.m_formPages[3], "label1").ForeColor.GetBrightness() < 0.5f);   // its heading is dark on the pale page
             DataGridView dgObjects = Find<DataGridView>(wizard.m_formPages[3], "dgSelectObject");
             Assert.Equal(new[] { strObject }, dgObjects.Rows.Cast<DataGridViewRow>().Select(x => (string)x.Cells[1].Value));
             Assert.Contains(Next(wizard), x => x.Contains("Please select at least one object"));
-            Find<CheckBox>(wizard.m_formPages[3], "CbSelectAll").Checked = true;
+            // A tick given alone, by a click on its box, is what is handed on to the restore.
+            MainWindowTests.ClickCell(dgObjects, 0, 0);
+            Assert.Equal(new[] { strObject }, ((CSelectRestoreObject)wizard.m_formPages[3]).GetSelectedObjectList().Select(x => x.ObjectName));
             Next(wizard);
             Assert.Equal(nPageAfterObjects, wizard.m_nPageIndex);
             wizard.Dispose();

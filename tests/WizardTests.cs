@@ -123,6 +123,8 @@ namespace Tests
             CFormMainPage wizard = new CFormMainPage(strLicensePath, ref bLog, module, null, Path.GetTempPath());
             wizard.Show();
             UserControl[] pages = Get<UserControl[]>(wizard, "m_formPages");
+            // The pages' text takes the wizard's colour: dark on their pale background under Mono too.
+            Assert.True(Get<Label>(pages[0], "labelProjectName").ForeColor.GetBrightness() < 0.5f);
             Get<ComboBox>(pages[0], "comboBoxProjectName").Text = strProject;
             Get<TextBox>(pages[0], "textBoxJobName").Text = "Job1";
             Get<Button>(wizard, "m_btnNext").PerformClick();

@@ -794,7 +794,7 @@ namespace CloudGUI
             this.Controls.Add(this.m_btnBack);
             this.Controls.Add(this.m_btnCancel);
             this.Controls.Add(this.m_mainPanel);
-            this.ForeColor = System.Drawing.SystemColors.ActiveCaptionText;
+            this.ForeColor = System.Drawing.SystemColors.ControlText;
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.MaximizeBox = false;

@@ -21,6 +21,18 @@ namespace RensaTec
             this.Text = m_projectAttribute.GetProjectTitle() + " ( Temp Path )";
         }
 
+        /// <summary>
+        /// The form is reused, so each opening shows the path in effect, not a cancelled one.
+        /// </summary>
+        protected override void OnVisibleChanged(EventArgs e)
+        {
+            if (this.Visible)
+            {
+                textBoxTempPath.Text = m_strTempPath;
+            }
+            base.OnVisibleChanged(e);
+        }
+
         public string GetTempPath()
         {
             return m_strTempPath;
@@ -29,7 +41,6 @@ namespace RensaTec
         public void SetTempPath(string strTempPath)
         {
             m_strTempPath = strTempPath;
-            textBoxTempPath.Text = strTempPath;
         }
 
         private void buttonBrowse_Click(object sender, EventArgs e)

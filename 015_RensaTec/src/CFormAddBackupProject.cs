@@ -17,6 +17,18 @@ namespace RensaTec
             this.Text = m_projectAttribute.GetProjectTitle() + " ( Add Project )";
         }
 
+        /// <summary>
+        /// The form is reused, so each opening starts on an empty name.
+        /// </summary>
+        protected override void OnVisibleChanged(EventArgs e)
+        {
+            if (this.Visible)
+            {
+                textBoxProjectName.Text = "";
+            }
+            base.OnVisibleChanged(e);
+        }
+
         private void buttonOK_Click(object sender, EventArgs e)
         {
             try
@@ -37,7 +49,6 @@ namespace RensaTec
                     }
                 }
                 new CReadWriteProjectInfo().WriteProjectInfo(new CProjectDetail() { ProjectName = strProjectName, ProjectGuid = Guid.NewGuid().ToString(), DeleteStatus = "" });
-                textBoxProjectName.Text = "";
                 this.DialogResult = DialogResult.OK;
             }
             catch (Exception ex)

@@ -471,9 +471,9 @@ namespace RensaTec
         {
             try
             {
-                // This requires a selected job row. With no selection the indexing throws and the
+                // This requires a current job row. With none the lookup throws and the
                 // whole summary update is skipped by the catch.
-                if (dataGridViewJobsList.SelectedRows[0].Cells[1].Value.ToString() == "Salesforce")
+                if (dataGridViewJobsList.CurrentRow.Cells[1].Value.ToString() == "Salesforce")
                 {
                     dataGridViewBackupSummary.Columns[4].HeaderText = "Total Record Count";
                 }
@@ -910,14 +910,14 @@ namespace RensaTec
                 timerForCurrentSummary.Stop();
                 timerForCurrentStatus.Stop();
 
-                if (dataGridViewJobsList.SelectedRows.Count == 0)
+                if (dataGridViewJobsList.CurrentRow == null)
                 {
                     return;
                 }
 
                 // m_strJobId becomes the job used by the timers, the pause and stop buttons and
                 // ShowCurrentBackupStatus, so it must be set before any of them run.
-                m_strJobId = dataGridViewJobsList.SelectedRows[0].Tag.ToString();
+                m_strJobId = dataGridViewJobsList.CurrentRow.Tag.ToString();
 
                 CReadWriteBackupSummary readWriteBackupSummary = new CReadWriteBackupSummary();
 
@@ -929,7 +929,7 @@ namespace RensaTec
                 if (eJobState == EnumJobState.NoInternet)
                     strStatus = "There is no internet connection.";
 
-                dataGridViewJobsList.SelectedRows[0].Cells[3].Value = strStatus;
+                dataGridViewJobsList.CurrentRow.Cells[3].Value = strStatus;
 
                 if (eJobState == EnumJobState.Ready)
                 {
@@ -947,7 +947,7 @@ namespace RensaTec
                 {
                     // For Salesforce jobs, the current-status pane stays collapsed and its
                     // 1-second timer is not started. Only the folder summary is polled.
-                    if (dataGridViewJobsList.SelectedRows[0].Cells[1].Value.ToString() == "Salesforce")
+                    if (dataGridViewJobsList.CurrentRow.Cells[1].Value.ToString() == "Salesforce")
                     {
                         splitContainer2.Panel2Collapsed = true;
                     }

@@ -102,7 +102,7 @@ namespace SalesForceRestore
             // 
             this.label1.AutoSize = true;
             this.label1.Font = new System.Drawing.Font("Microsoft Sans Serif", 10F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.label1.ForeColor = System.Drawing.SystemColors.ActiveCaptionText;
+            this.label1.ForeColor = System.Drawing.SystemColors.ControlText;
             this.label1.Location = new System.Drawing.Point(39, 10);
             this.label1.Name = "label1";
             this.label1.Size = new System.Drawing.Size(213, 17);
@@ -160,6 +160,7 @@ namespace SalesForceRestore
             this.dgSelectObject.Size = new System.Drawing.Size(716, 386);
             this.dgSelectObject.TabIndex = 6;
             this.dgSelectObject.CurrentCellDirtyStateChanged += new System.EventHandler(this.dgSelectObject_CurrentCellDirtyStateChanged);
+            this.dgSelectObject.CellContentClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgSelectObject_CurrentCellDirtyStateChanged);
             // 
             // Select
             // 

@@ -433,7 +433,8 @@ namespace SalesForceRestore
         /// <summary>
         /// The edit is committed here so that the cell Value reflects the new tick at once;
         /// otherwise it changes only when the cell is left. The object is looked up by the name in
-        /// column 1, and only the first item with that name is updated.
+        /// column 1, and only the first item with that name is updated. It handles CellContentClick
+        /// too, as Mono raises no dirty-state change for a checkbox click.
         /// </summary>
         private void dgSelectObject_CurrentCellDirtyStateChanged(object sender, EventArgs e)
         {
