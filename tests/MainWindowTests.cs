@@ -217,17 +217,18 @@ namespace Tests
                 object jobList = Field(page, "m_ProjectJobList");
                 DataGridView grid = (DataGridView)Field(jobList, "dataGridViewJobsList");
                 int nRunning = grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Tag == running.m_strJobId).Index, nReady = 1 - nRunning;
-                new TaskService().FindTask(running.m_strJobId).Run();
+                Func<IEnumerable<bool>> startPauseStop = () => new[] { "buttonStartJob", "btnPauseResume", "btnStop" }.Select(b => ((Button)Field(jobList, b)).Enabled);
+                ClickCell(grid, 0, nRunning);
+                Click(jobList, "buttonStartJob_Click");
                 Process process = Process.GetProcessById(new TaskService().FindTask(running.m_strJobId).ProcessId);
-                jobStatus.WriteOrUpdateJobStatus(EnumJobState.Running, running.m_strProjectId, running.m_strJobId);
+                jobStatus.WriteOrUpdateJobStatus(EnumJobState.Running, running.m_strProjectId, running.m_strJobId);   // as CStartBackup does on starting
                 try
                 {
-                    ClickCell(grid, 0, nRunning);
                     ClickCell(grid, 0, nReady);
-                    Assert.Equal(new[] { true, false, false }, new[] { "buttonStartJob", "btnPauseResume", "btnStop" }.Select(b => ((Button)Field(jobList, b)).Enabled));
+                    Assert.Equal(new[] { true, false, false }, startPauseStop());
                     Assert.Equal("Ready", grid.Rows[nReady].Cells[3].Value);
                     ClickCell(grid, 0, nRunning);
-                    Assert.Equal(new[] { false, true, true }, new[] { "buttonStartJob", "btnPauseResume", "btnStop" }.Select(b => ((Button)Field(jobList, b)).Enabled));
+                    Assert.Equal(new[] { false, true, true }, startPauseStop());
                     Click(jobList, "btnPauseResume_Click");
                     Assert.Equal(EnumJobState.Paused, jobStatus.ReadJobStatus(running.m_strProjectId, running.m_strJobId));
                     Assert.Equal(new object[] { "Pause", "Ready" }, new[] { nRunning, nReady }.Select(i => grid.Rows[i].Cells[3].Value));
