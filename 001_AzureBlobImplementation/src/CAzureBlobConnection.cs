@@ -220,9 +220,8 @@ namespace AzureBlobImplementation
             }
             catch (Exception e)
             {
-                // If logging itself throws, this calls itself again and can recurse until the
-                // stack overflows.
-                WriteErrorLog(e);
+                // If logging itself throws, the failure is written to the trace output instead.
+                System.Diagnostics.Trace.WriteLine(e);
             }
         }
         public CAzureBlobCredential GetCAzureBlobCredential()
