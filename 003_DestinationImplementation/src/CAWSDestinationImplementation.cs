@@ -162,7 +162,7 @@ namespace DestinationImplementation
                 strKey = strKey.Substring(strKey.IndexOf(':') + 1);
                 strKey = strKey.Substring(strKey.IndexOf('/') + 1);
 
-                fs = new FileStream(strFileSourcePath, FileMode.Open);  // strFileSourcePath: full path of the file
+                fs = new FileStream(strFileSourcePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);  // strFileSourcePath: full path of the file
                 long fileSize = fs.Length;
 
                 // Files under 50 MB go up in a single request using the stream that is already
@@ -179,8 +179,9 @@ namespace DestinationImplementation
                             break;
                         }
 
-                        // The same FileStream is passed in on every retry. Its position after a
-                        // failed attempt is left as that attempt leaves it.
+                        // The same FileStream is passed in on every retry and is rewound to the
+                        // start before each attempt.
+                        fs.Position = 0;
                         bool bSuccess = this.UploadSmallFile(cloudObject, strKey, fs, cancellationTokenSource, strProjectGuid, strJobGuid, Convert.ToInt32(strSessionId), cFilterInfo);
                         if (bSuccess)
                             return new CS3Object();
@@ -300,7 +301,7 @@ namespace DestinationImplementation
 
                 int partNumber = 1;
 
-                using (FileStream fileStream = new FileStream(strFileSourcePath, FileMode.Open))
+                using (FileStream fileStream = new FileStream(strFileSourcePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
                     var tasksList = new List<Task>();
 
@@ -334,7 +335,10 @@ namespace DestinationImplementation
                         // A null entry marks a part that has started but has no result yet. It
                         // stays null if the task exits early, for example on cancel, and the check
                         // after the loop treats that as failure.
-                        lReaponseResults.Add(partNumberTemp, null);
+                        lock (lReaponseResults)
+                        {
+                            lReaponseResults.Add(partNumberTemp, null);
+                        }
 
                         m_SemaphoreForFileUpload.WaitOne();
                         // Each part task must call Release on this semaphore exactly once, which
@@ -507,8 +511,8 @@ namespace DestinationImplementation
                 {
                     strBucketName = cS3Object.GetBucketName();
                 }
-                // The same MemoryStream goes into every retry of this part. Retries resend
-                // whatever the stream yields from its position at that point.
+                // The same MemoryStream goes into every retry of this part and is rewound to
+                // the start before each attempt.
                 MemoryStream stream = new MemoryStream(bytes);
                 UploadPartRequest uploadRequest = new UploadPartRequest
                 {
@@ -530,6 +534,7 @@ namespace DestinationImplementation
 
                     try
                     {
+                        stream.Position = 0;
                         UploadPartResponse result = m_S3Connection.GetAWSConnection().UploadPartAsync(uploadRequest, cancellationTokenSource.Token).Result;
                         if (result.HttpStatusCode == System.Net.HttpStatusCode.OK)
                         {
@@ -539,7 +544,10 @@ namespace DestinationImplementation
                             m_readWriteCurr.UpdateFileDetail(strDestinationPath, "0", (endoffset - startoffset).ToString(), strProjectGuid, strJobGuid, true);
                             // Success is stored under the part number, which replaces the null
                             // placeholder. Only this method writes to that part's entry.
-                            lReaponseResults[partNumber] = new Tuple<bool, UploadPartResponse>(true, result);
+                            lock (lReaponseResults)
+                            {
+                                lReaponseResults[partNumber] = new Tuple<bool, UploadPartResponse>(true, result);
+                            }
                             break;
                         }
                         else
@@ -618,7 +626,10 @@ namespace DestinationImplementation
                     Exception ecustomException = new Exception(strCustomError);
 
                     WriteErrorLog(ecustomException, strProjectGuid, strJobGuid, strSessionId);
-                    lReaponseResults[partNumber] = new Tuple<bool, UploadPartResponse>(false, null);
+                    lock (lReaponseResults)
+                    {
+                        lReaponseResults[partNumber] = new Tuple<bool, UploadPartResponse>(false, null);
+                    }
                 }
             }
             catch (Exception ex)
@@ -664,9 +675,8 @@ namespace DestinationImplementation
             }
             catch (Exception ex)
             {
-                // If logging itself throws, this catch calls WriteErrorLog again with the new
-                // exception.
-                WriteErrorLog(ex, strProjectGuid, strJobGuid, strSessionId);
+                // If logging itself throws, the failure is written to the trace output instead.
+                System.Diagnostics.Trace.WriteLine(ex);
             }
         }
 
@@ -730,18 +740,33 @@ namespace DestinationImplementation
                 {
                     BucketName = bucketName,
                     Key = strFilePath,  
-                    InputStream = fileStream
+                    InputStream = fileStream,
+                    AutoCloseStream = false
                 };
 
-                Task task = fileTransferUtility.UploadAsync(request, cancellationTokenSource.Token);
-                // The timeout is in minutes, so GetTimeOut() returning 2 gives a 120000 ms wait.
-                // Only a task that has finished counts as success, and a task still running when
-                // the time runs out counts as a failure.
-                var bSuccess = task.Wait(cFilterInfo.GetTimeOut() * 60 * 1000);
-
-                if (task.Status == TaskStatus.RanToCompletion)
+                using (CancellationTokenSource timeoutTokenSource = CancellationTokenSource.CreateLinkedTokenSource(cancellationTokenSource.Token))
                 {
-                    return true;
+                    Task task = fileTransferUtility.UploadAsync(request, timeoutTokenSource.Token);
+                    // The timeout is in minutes, so GetTimeOut() returning 2 gives a 120000 ms wait.
+                    // Only a task that has finished counts as success, and a task still running when
+                    // the time runs out is cancelled and counts as a failure.
+                    var bSuccess = task.Wait(cFilterInfo.GetTimeOut() * 60 * 1000);
+                    if (!bSuccess)
+                    {
+                        timeoutTokenSource.Cancel();
+                        try
+                        {
+                            task.Wait();
+                        }
+                        catch (AggregateException)
+                        {
+                        }
+                    }
+
+                    if (task.Status == TaskStatus.RanToCompletion)
+                    {
+                        return true;
+                    }
                 }
             }
             catch (Exception ex)
