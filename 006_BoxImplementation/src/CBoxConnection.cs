@@ -156,7 +156,11 @@ namespace BoxImplementation
                 {
                     // nTimeOut * 60 * 1000 converts minutes to milliseconds, e.g. 10 gives 600000;
                     // the int product overflows above about 35791 minutes.
-                    var boxconfigbuilder = Box.V2.Config.BoxConfigBuilder.CreateFromJsonFile(new System.IO.FileStream(configFilePath, System.IO.FileMode.Open)).SetTimeout(TimeSpan.FromMilliseconds(nTimeOut * 60 * 1000)).Build();
+                    Box.V2.Config.IBoxConfig boxconfigbuilder;
+                    using (var configStream = new System.IO.FileStream(configFilePath, System.IO.FileMode.Open))
+                    {
+                        boxconfigbuilder = Box.V2.Config.BoxConfigBuilder.CreateFromJsonFile(configStream).SetTimeout(TimeSpan.FromMilliseconds(nTimeOut * 60 * 1000)).Build();
+                    }
                     var boxJWT = new Box.V2.JWTAuth.BoxJWTAuth(boxconfigbuilder);
 
                     var req = new Box.V2.BoxRequest(boxconfigbuilder.BoxAccountApiHostUri);
@@ -303,7 +307,16 @@ namespace BoxImplementation
         {
             try
             {
-                var boxconfigbuilder = Box.V2.Config.BoxConfigBuilder.CreateFromJsonFile(new System.IO.FileStream(m_cBoxCredential.GetConfigFilePath(), System.IO.FileMode.Open)).SetTimeout(TimeSpan.FromMinutes(nTimeOut)).Build();
+                // An already cached user counts as success without contacting the server.
+                if (m_userClients.ContainsKey(m_cBoxCredential.GetUserId()))
+                {
+                    return true;
+                }
+                Box.V2.Config.IBoxConfig boxconfigbuilder;
+                using (var configStream = new System.IO.FileStream(m_cBoxCredential.GetConfigFilePath(), System.IO.FileMode.Open))
+                {
+                    boxconfigbuilder = Box.V2.Config.BoxConfigBuilder.CreateFromJsonFile(configStream).SetTimeout(TimeSpan.FromMinutes(nTimeOut)).Build();
+                }
                 var boxJWT = new Box.V2.JWTAuth.BoxJWTAuth(boxconfigbuilder);
 
                 // Reuses the token from an earlier sign-in, so every user client is created from
@@ -316,8 +329,8 @@ namespace BoxImplementation
                 }
                 var userClient = boxJWT.AdminClient(m_strtoken, m_cBoxCredential.GetUserId());
 
-                // Returns false, with no message set, when this user is already cached; the CCG
-                // and key-material variants return true in that case instead.
+                // An already cached user has returned true above, as in the CCG and key-material
+                // variants.
                 if (userClient != null && !m_userClients.ContainsKey(m_cBoxCredential.GetUserId()))
                 {
 
