@@ -87,7 +87,7 @@ namespace BoxImplementation
             }
             catch (Exception exception)
             {
-                // Failures are only logged; the caller gets no error and the file may be missing
+                // Failures are logged and then passed on to the caller; the file may be missing
                 // or left from an earlier save.
                 var errMsg = exception.Message;
                 var excpetionRootCause = exception;
@@ -100,6 +100,7 @@ namespace BoxImplementation
                 errMsg = errMsg + "And StackTrace " + excpetionRootCause.StackTrace;
 
                 CloudInterfaces.CLogger.GetInstance().WriteErrorLog(errMsg);
+                throw;
             }
         }
 
