@@ -26,8 +26,9 @@ namespace BoxImplementation
 			BoxClient boxClient = cBoxConnection.GetBoxClient();
 			CBoxCredential cBoxCredential = cBoxConnection.GetCBoxCredential();
 
-			// Enumerates users only while the credential has no user id yet. Once the loop sets
-			// one, later calls return true with no entries.
+			// Clears any user id left by an earlier listing so that users are enumerated on
+			// every call.
+			cBoxCredential.SetUserId(null);
 			if (cBoxCredential.GetUserId() == null)
 			{
 				try
