@@ -96,6 +96,8 @@ namespace CloudGUI
                 CLogger.GetInstance()
                     .WriteErrorLog(
                         $" {exception.Message} {exception.StackTrace}  {DateTime.Now}");
+                m_strErrMsg = exception.Message;
+                return false;
             }
 
             return true;
@@ -125,6 +127,8 @@ namespace CloudGUI
                 CLogger.GetInstance()
                     .WriteErrorLog(
                         $" {exception.Message} {exception.StackTrace}  {DateTime.Now}");
+                m_strErrMsg = exception.Message;
+                return false;
             }
 
             return true;
@@ -184,10 +188,17 @@ namespace CloudGUI
                 // The exception text replaces any message a provider call may have written
                 // earlier.
                 m_strErrMsg = exception.Message;
-                Invoke((MethodInvoker)delegate
-               {
-                   Close();
-               });
+                try
+                {
+                    Invoke((MethodInvoker)delegate
+                   {
+                       Close();
+                   });
+                }
+                catch (InvalidOperationException)
+                {
+                    // The form is already closed or disposed; there is nothing left to close.
+                }
             }
         }
 
