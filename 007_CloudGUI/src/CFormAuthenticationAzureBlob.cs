@@ -83,10 +83,10 @@ namespace CloudGUI
 
                 this.Invoke((MethodInvoker)delegate
                 {
-                    azureBlobCredential.SetClientId(m_textBoxClientId.Text);
-                    azureBlobCredential.SetClientSecret(m_textBoxClientSecret.Text);
-                    azureBlobCredential.SetTenantId(m_textBoxTenantId.Text);
-                    azureBlobCredential.SetSubScriptionid(m_textBoxSubscriptionId.Text);
+                    azureBlobCredential.SetClientId(strClientId);
+                    azureBlobCredential.SetClientSecret(strClientSecret);
+                    azureBlobCredential.SetTenantId(strTenantId);
+                    azureBlobCredential.SetSubScriptionid(strSubscriptionId);
                     azureBlobCredential.SetIsForStorageAccount(true);
                 });
 
