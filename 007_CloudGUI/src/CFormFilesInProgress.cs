@@ -65,10 +65,17 @@ namespace CloudGUI
                 // Any exception counts as failure, and its message becomes the error text.
                 m_bResult = false;
                 m_strErr = ex.Message;
-                this.Invoke(new MethodInvoker(() =>
+                try
                 {
-                    Close();
-                }));
+                    this.Invoke(new MethodInvoker(() =>
+                    {
+                        Close();
+                    }));
+                }
+                catch (InvalidOperationException)
+                {
+                    // The form is already closed or disposed; there is nothing left to close.
+                }
             }
         }
 
