@@ -200,6 +200,7 @@ namespace CloudGUI
 
         private void NextPage()
         {
+            int nPreviousPageIndex = m_nPageIndex;
             try
             {
                 // The index moves forward first, and every check below compares against the page
@@ -401,6 +402,7 @@ namespace CloudGUI
             }
             catch (Exception exception)
             {
+                m_nPageIndex = nPreviousPageIndex;
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", exception.Message, exception.StackTrace, DateTime.Now));
             }
         }
@@ -594,7 +596,7 @@ namespace CloudGUI
                 // The job is recorded and the project id published only when the task was
                 // registered.
                 if (!CreateSchedule())
-                    return;
+                    throw new InvalidOperationException("The scheduled task could not be created.");
 
                 CJobDetail jobDetail = new CJobDetail();
                 jobDetail.JobName = m_projectJobId.m_strJobName;
@@ -609,6 +611,8 @@ namespace CloudGUI
             catch (Exception exception)
             {
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", exception.Message, exception.StackTrace, DateTime.Now));
+                MessageBox.Show(exception.Message, m_projectAttribute.GetMessageTitle(), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                throw;
             }
         }
 
