@@ -153,12 +153,18 @@ namespace CloudInterfaces
         {
             try
             {
-                string sourceFolderPath = m_dataGridView[0, nId].Value.ToString();
-                if (m_errorListForFiles.ContainsKey(sourceFolderPath))
+                m_dataGridView.Invoke((MethodInvoker)(() =>
                 {
-                    m_dataGridView[4, nId].Value = "Failed items (" + m_errorListForFiles[sourceFolderPath].Count + ")";
-                    m_dataGridView.Rows[nId].Tag = m_errorListForFiles[sourceFolderPath];
-                }
+                    string sourceFolderPath = m_dataGridView[0, nId].Value.ToString();
+                    lock (m_errorListForFiles)
+                    {
+                        if (m_errorListForFiles.ContainsKey(sourceFolderPath))
+                        {
+                            m_dataGridView[4, nId].Value = "Failed items (" + m_errorListForFiles[sourceFolderPath].Count + ")";
+                            m_dataGridView.Rows[nId].Tag = m_errorListForFiles[sourceFolderPath];
+                        }
+                    }
+                }));
 
                 if (strStatus.ToLower() == "completed")
                 {
@@ -213,15 +219,18 @@ namespace CloudInterfaces
             {
                 Tuple<string, string> item = new Tuple<string, string>(strFileName, strErrorDetails);
                 
-                if (m_errorListForFiles.ContainsKey(strSource))
+                lock (m_errorListForFiles)
                 {
-                    m_errorListForFiles[strSource].Add(item);
-                }
-                else
-                {
-                    List<Tuple<string, string>> list = new List<Tuple<string, string>>();
-                    list.Add(item);
-                    m_errorListForFiles[strSource] = list;
+                    if (m_errorListForFiles.ContainsKey(strSource))
+                    {
+                        m_errorListForFiles[strSource].Add(item);
+                    }
+                    else
+                    {
+                        List<Tuple<string, string>> list = new List<Tuple<string, string>>();
+                        list.Add(item);
+                        m_errorListForFiles[strSource] = list;
+                    }
                 }
             }
             catch (Exception ex)
