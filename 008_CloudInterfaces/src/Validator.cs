@@ -9,13 +9,14 @@ namespace CloudInterfaces
         private void PrepareFileName(ref string strFileName)
         {
             int iCount = 0;
+            string strBaseName = Path.GetFileNameWithoutExtension(strFileName);
             while (File.Exists(strFileName))
             {
                 string strToPath = Path.GetDirectoryName(strFileName);
                 string strFileNameTemp = Path.GetFileNameWithoutExtension(strFileName);
                 string extension = Path.GetExtension(strFileName);
 
-                strFileNameTemp = strFileNameTemp + strFileNameTemp + (iCount++).ToString() + extension;
+                strFileNameTemp = strBaseName + (iCount++).ToString() + extension;
                 strFileName = Path.Combine(strToPath, strFileNameTemp);
             }
         }
