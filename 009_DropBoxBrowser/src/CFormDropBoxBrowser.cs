@@ -67,15 +67,15 @@ namespace DropBoxBrowser
             }
         }
 
-        private void CFormDropBoxBrowser_Load(object sender, EventArgs e)
+        private async void CFormDropBoxBrowser_Load(object sender, EventArgs e)
         {
             try
             {
                 // The folder path is fixed, so every window of this form shares one browser
                 // profile.
                 string dataFolderPath = Environment.GetFolderPath(SpecialFolder.LocalApplicationData) + @"\TestWebBrowser";
-                CoreWebView2Environment webView2Environment = CoreWebView2Environment.CreateAsync(null, dataFolderPath).Result;
-                m_webView.EnsureCoreWebView2Async(webView2Environment);
+                CoreWebView2Environment webView2Environment = await CoreWebView2Environment.CreateAsync(null, dataFolderPath);
+                await m_webView.EnsureCoreWebView2Async(webView2Environment);
                 m_webView.Source = new Uri(m_url);
 
                 m_webView.Show();
