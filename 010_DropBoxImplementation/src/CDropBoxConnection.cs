@@ -51,7 +51,7 @@ namespace DropBoxImplementation
             try
             {
 
-                System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Ssl3 | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;
+                System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;
                 CDropBoxCredential dropBoxCredential = (CDropBoxCredential)cloudCredential;
                 string clientId = dropBoxCredential.GetClientId();
                 string clientSecret = dropBoxCredential.GetClientSecret();
@@ -131,9 +131,17 @@ namespace DropBoxImplementation
 
                 if (resp.StatusCode >= 400)
                 {
+                    if (resp.StatusCode < 500)
+                    {
+                        System.IO.File.Delete(refreshTokenFilePath);
+                    }
                     if (sb.ToString()== "{\"error\": \"invalid_client: Invalid client_id or client_secret\"}")
                     {
                         rstrErrMsg = "Error: Invalid Client Secret";
+                    }
+                    else
+                    {
+                        rstrErrMsg = sb.GetAsString();
                     }
                         return false;
                 }
