@@ -83,6 +83,7 @@ namespace DropBoxImplementation
 
                 strErrorMessage = strErrorMessage + "And StackTrace " + currenteX.StackTrace;
                 CloudInterfaces.CLogger.GetInstance().WriteErrorLog(strErrorMessage, @"D:\Dev Projects\Source\KernelCloud Backup(24.2)\CloudBackup\ObveZaCloudBackup_(25.0)\src\Obveza Cloud Backup\DropBoxClasses\CDropBoxJobInfoWriter.cs", "WriteInXML", 81);
+                throw;
             }
         }
     }
