@@ -70,7 +70,7 @@ namespace DropBoxImplementation
                 jsonReqBody.EmitSb(sbRequestBody);
 
                 // A true result means the HTTP exchange completed, not that the status was 2xx. An
-                // error response body still loads below and simply yields no members.
+                // error status is checked separately below.
                 bflag = rest.FullRequestSb("POST", " https://api.dropboxapi.com/2/team/members/list", sbRequestBody, sbContentType);
                 if (!bflag)
                 {
@@ -87,9 +87,14 @@ namespace DropBoxImplementation
                     }
                 }
 
-                // The status code is read but not checked. A non-2xx reply shows up only as an
-                // empty or short member list.
+                // Any status other than 200 fails the method before the member list is read.
                 int respStatusCode = rest.ResponseStatusCode;
+                if (respStatusCode != 200)
+                {
+                    rstrErrMsg = "Something went wrong.Please try again.If the issue persist, check your internet connection or restart the application.";
+                    CLogger.GetInstance().WriteErrorLog(string.Format("Error while getting team members {0} {1}  {2}", respStatusCode, sbContentType.GetAsString(), DateTime.Now));
+                    return false;
+                }
 
                 JsonObject jsonResponse = new JsonObject();
                 jsonResponse.LoadSb(sbContentType);
@@ -147,6 +152,13 @@ namespace DropBoxImplementation
                     {
                         rstrErrMsg = "Something went wrong.Please try again.If the issue persist, check your internet connection or restart the application.";
                         CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", Convert.ToString(rest2.ConnectFailReason), rest2.LastErrorText, DateTime.Now));
+                        return false;
+                    }
+                    if (rest2.ResponseStatusCode != 200)
+                    {
+                        rstrErrMsg = "Something went wrong.Please try again.If the issue persist, check your internet connection or restart the application.";
+                        CLogger.GetInstance().WriteErrorLog(string.Format("Error while getting team folders " +
+                            "{0} {1}  {2}", rest2.ResponseStatusCode, sbContentType2.GetAsString(), DateTime.Now));
                         return false;
                     }
                 }
@@ -340,6 +352,13 @@ namespace DropBoxImplementation
                                     return false;
                                 }
                             }
+                            if (rest.ResponseStatusCode != 200)
+                            {
+                                rstrErrMsg = "Something went wrong.Please try again.If the issue persist, check your internet connection or restart the application.";
+                                CLogger.GetInstance().WriteErrorLog(string.Format("Error while getting SubFolders of Team folder" +
+                                    "{0} {1}  {2}", rest.ResponseStatusCode, sbContentType.GetAsString(), DateTime.Now));
+                                return false;
+                            }
                             //  Request/response was successful.
 
                             JsonObject jsonResponse = new JsonObject();
@@ -350,7 +369,7 @@ namespace DropBoxImplementation
                             // returns false.
                             strCursor = jsonResponse.StringOf("cursor");
                             bHasMore = jsonResponse.BoolOf("has_more");
-                            // A missing or error response yields -1 or 0 here, so no entries are
+                            // A missing entries array yields -1 or 0 here, so no entries are
                             // added and the loop below is skipped.
                             int count_i = jsonResponse.SizeOfArray("entries");
 
@@ -461,7 +480,7 @@ namespace DropBoxImplementation
                             jsonReqBody.UpdateString("cursor", strCursor);
                             rest.AddHeader("Authorization", "Bearer " + accessToken);
                             rest.AddHeader("Content-Type", "application/json");
-                            rest.AddHeader("Dropbox-Api-Select-Admin", AdminValue);
+                            rest.AddHeader("Dropbox-Api-Select-User", strMemberID);
                             jsonReqBody.EmitSb(sbRequestBody);
                             bflag = rest.FullRequestSb("POST", "https://api.dropboxapi.com/2/files/list_folder/continue", sbRequestBody, sbContentType);
                         }
@@ -480,6 +499,13 @@ namespace DropBoxImplementation
                                     "{0} {1}  {2}", Convert.ToString(rest.ConnectFailReason), rest.LastErrorText, DateTime.Now));
                                 return false;
                             }
+                        }
+                        if (rest.ResponseStatusCode != 200)
+                        {
+                            rstrErrMsg = "Something went wrong.Please try again.If the issue persist, check your internet connection or restart the application.";
+                            CLogger.GetInstance().WriteErrorLog(string.Format("Error while getting SubFolders of Member folder" +
+                                "{0} {1}  {2}", rest.ResponseStatusCode, sbContentType.GetAsString(), DateTime.Now));
+                            return false;
                         }
                         //  Request/response was successful.
 
@@ -659,6 +685,13 @@ namespace DropBoxImplementation
                                     return false;
                                 }
                             }
+                            if (rest.ResponseStatusCode != 200)
+                            {
+                                rstrErrMsg = "Something went wrong.Please try again.If the issue persist, check your internet connection or restart the application.";
+                                CLogger.GetInstance().WriteErrorLog(string.Format("Error while getting files of Team folder" +
+                                    "{0} {1}  {2}", rest.ResponseStatusCode, sbContentType.GetAsString(), DateTime.Now));
+                                return false;
+                            }
                             //  Request/response was successful.
 
                             JsonObject jsonResponse = new JsonObject();
@@ -776,7 +809,7 @@ namespace DropBoxImplementation
                             jsonReqBody.UpdateString("cursor", strCursor);
                             rest.AddHeader("Authorization", "Bearer " + accessToken);
                             rest.AddHeader("Content-Type", "application/json");
-                            rest.AddHeader("Dropbox-Api-Select-Admin", AdminValue);
+                            rest.AddHeader("Dropbox-Api-Select-User", strMemberID);
                             jsonReqBody.EmitSb(sbRequestBody);
                             bflag = rest.FullRequestSb("POST", "https://api.dropboxapi.com/2/files/list_folder/continue", sbRequestBody, sbContentType);
                         }
@@ -795,6 +828,13 @@ namespace DropBoxImplementation
                                     "{0} {1}  {2}", Convert.ToString(rest.ConnectFailReason), rest.LastErrorText, DateTime.Now));
                                 return false;
                             }
+                        }
+                        if (rest.ResponseStatusCode != 200)
+                        {
+                            rstrErrMsg = "Something went wrong.Please try again.If the issue persist, check your internet connection or restart the application.";
+                            CLogger.GetInstance().WriteErrorLog(string.Format("Error while getting files of Member folder" +
+                                "{0} {1}  {2}", rest.ResponseStatusCode, sbContentType.GetAsString(), DateTime.Now));
+                            return false;
                         }
                         //  Request/response was successful.
 
