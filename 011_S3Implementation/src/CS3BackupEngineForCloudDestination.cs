@@ -31,6 +31,7 @@ namespace S3Implementation
         object lockErrorLogFile = new object();
         object lockSessionInfo = new object();
         object lockTotalbackupInFolder = new object();
+        object lockFilesDetails = new object();
         /// <summary>
         /// Bytes backed up in the folder being processed. It is reset at the start of every folder
         /// and written into the backup summary after each file.
@@ -282,9 +283,9 @@ namespace S3Implementation
                 Stack<CS3Object> stack = new Stack<CS3Object>();
 
                 // Listing runs in the background while this thread consumes pages. The producer
-                // also pushes subfolders onto this stack. The stack is only read after the queue
-                // has been drained.
-                Task.Run(() => { GetFilesAndFolders(strBucketName, prefix, amazonS3Client, strProjectGuid, strJobGuid, sessionId, folderObject, stack, destinationPath); });
+                // also pushes subfolders onto this stack. The stack is only read after the listing
+                // task has finished and the queue has been drained.
+                Task listingTask = Task.Run(() => { GetFilesAndFolders(strBucketName, prefix, amazonS3Client, strProjectGuid, strJobGuid, sessionId, folderObject, stack, destinationPath); });
                 int totalQueueCount = 0;
                 EnumTaskStatus enumTaskStatus = EnumTaskStatus.Processing; ;
                 lock (lockQueue)
@@ -330,7 +331,7 @@ namespace S3Implementation
                 }
                 // Drains the pages in arrival order. Each page is fully processed, with all of its
                 // download tasks awaited, before the next one is taken.
-                while (queueS3Objects.Count != 0)
+                while (queueS3Objects.Count != 0 || listingTask.IsCompleted == false)
                 {
                     if(bIsLicesneLimitExceed)
                     {
@@ -340,7 +341,15 @@ namespace S3Implementation
                     List<Amazon.S3.Model.S3Object> s3Objects = null;
                     lock (lockQueue)
                     {
-                       s3Objects = queueS3Objects.Dequeue();
+                       if (queueS3Objects.Count != 0)
+                       {
+                           s3Objects = queueS3Objects.Dequeue();
+                       }
+                    }
+                    if (s3Objects == null)
+                    {
+                        System.Threading.Thread.Sleep(1000);
+                        continue;
                     }
 
                     // Only a licence-limit stop makes this return false.
@@ -517,7 +526,7 @@ namespace S3Implementation
                 Stack<CS3Object> stack = new Stack<CS3Object>();
 
                 // The stack is filled by the listing but never read in this method.
-                Task.Run(() => { GetFilesAndFolders(strBucketName, prefix, amazonS3Client, strProjectGuid, strJobGuid, sessionId, folderObject, stack, destinationPath); });
+                Task listingTask = Task.Run(() => { GetFilesAndFolders(strBucketName, prefix, amazonS3Client, strProjectGuid, strJobGuid, sessionId, folderObject, stack, destinationPath); });
                 int totalQueueCount = 0;
                 EnumTaskStatus enumTaskStatus = EnumTaskStatus.Processing; ;
                 lock (lockQueue)
@@ -552,7 +561,7 @@ namespace S3Implementation
                     objReadWriteBackupSummarty.UpdateFolderStatus(destinationPath, strProjectGuid, strJobGuid, sessionId.ToString(), "Failed", DateTime.Now.ToString());
                     return true;
                 }
-                while (queueS3Objects.Count != 0)
+                while (queueS3Objects.Count != 0 || listingTask.IsCompleted == false)
                 {
                     if (bIsLicesneLimitExceed)
                     {
@@ -562,7 +571,15 @@ namespace S3Implementation
                     List<Amazon.S3.Model.S3Object> s3Objects = null;
                     lock (lockQueue)
                     {
-                        s3Objects = queueS3Objects.Dequeue();
+                        if (queueS3Objects.Count != 0)
+                        {
+                            s3Objects = queueS3Objects.Dequeue();
+                        }
+                    }
+                    if (s3Objects == null)
+                    {
+                        System.Threading.Thread.Sleep(1000);
+                        continue;
                     }
 
                     // Unlike the full-hierarchy path, this passes cloudDestinationTemp, whose
@@ -1144,9 +1161,12 @@ namespace S3Implementation
                 // A first "Processing" entry is added only if none exists for this destination
                 // path yet. UpdateFileDetailAndFolderDetail later overwrites it with the final
                 // status.
-                if (strBackupLogWriteOrNot == "1" && m_FilesDetails.ContainsKey(cloudDestination.GetDestinationPath()) == false)
+                lock (lockFilesDetails)
                 {
-                    m_FilesDetails.Add(cloudDestination.GetDestinationPath(), fileDetailObj);
+                    if (strBackupLogWriteOrNot == "1" && m_FilesDetails.ContainsKey(cloudDestination.GetDestinationPath()) == false)
+                    {
+                        m_FilesDetails.Add(cloudDestination.GetDestinationPath(), fileDetailObj);
+                    }
                 }
 
 
@@ -1430,6 +1450,7 @@ namespace S3Implementation
                     // previous end. For example, a 60,000,000-byte file is read as 0–52428800,
                     // then 52428801–60000000. The loop ends when a successful range ends exactly
                     // at fileSize.
+                    bool isChunkFailed = false;
                     long startOffset = 0;
                     long endOffset = maximumFileSize;
                     int fileRequestCountfoHTTP = 0;
@@ -1490,11 +1511,12 @@ namespace S3Implementation
                             } while ((retryCountForGetAndCopyStreamIteration <= 3) & isRetryNeeded == true);
 
                             // A chunk that fails in all retries stops the download. The error
-                            // message is set, but nothing is returned yet; see the cancel check
+                            // message is set, but nothing is returned yet; see the check
                             // after the loop.
                             if (((retryCountForGetAndCopyStreamIteration < 4) && m_CancellationTokenSource.IsCancellationRequested == false) == false)
                             {
                                 rstrErrMsg = "Error While Getting Stream or Copying Stream  in All Retries " + string.Format("from {0} to {1} And File {2}", startOffset, endOffset, destinationPath);
+                                isChunkFailed = retryCountForGetAndCopyStreamIteration >= 4;
                                 break;
                             }
                             else
@@ -1520,9 +1542,8 @@ namespace S3Implementation
                         } while (endOffset <= fileSize);
                     }
                     // Cancelling before the last range deletes the partial file and returns false.
-                    // A range that fails in all retries without a cancel falls through to return
-                    // true.
-                    if(m_CancellationTokenSource.IsCancellationRequested == true&& endOffset != fileSize)
+                    // A range that fails in all retries does the same.
+                    if(isChunkFailed || (m_CancellationTokenSource.IsCancellationRequested == true&& endOffset != fileSize))
                     {
                         if (File.Exists(destinationPath))
                         {
@@ -1571,16 +1592,19 @@ namespace S3Implementation
                
                 if (strBackupLogWriteOrNot == "1")
                 {
-                    // The indexer overwrites the "Processing" entry added in DownloadFile for the
-                    // same destination path.
-                    m_FilesDetails[destinationPath] = fileDetailObj;
-
-                    // The buffer is flushed at exactly 5000 entries to bound memory. Entries that
-                    // only overwrite an existing key do not grow the count.
-                    if (m_FilesDetails.Count == 5000)
+                    lock (lockFilesDetails)
                     {
-                        objReadWriteBackupLog.WriteOrAppendBackupLog(m_FilesDetails, strProjectGuid, strJobGuid, sessionID.ToString());
-                        m_FilesDetails.Clear();
+                        // The indexer overwrites the "Processing" entry added in DownloadFile for the
+                        // same destination path.
+                        m_FilesDetails[destinationPath] = fileDetailObj;
+
+                        // The buffer is flushed at exactly 5000 entries to bound memory. Entries that
+                        // only overwrite an existing key do not grow the count.
+                        if (m_FilesDetails.Count == 5000)
+                        {
+                            objReadWriteBackupLog.WriteOrAppendBackupLog(m_FilesDetails, strProjectGuid, strJobGuid, sessionID.ToString());
+                            m_FilesDetails.Clear();
+                        }
                     }
                 }
                 CReadWriteBackupSummary readWriteBackupSummary = new CReadWriteBackupSummary();
@@ -1672,9 +1696,8 @@ namespace S3Implementation
             }
             catch (Exception ex)
             {
-                // A failure while logging logs that failure through this same method. If logging
-                // keeps throwing, the calls keep nesting.
-                WriteErrorLog(ex,strProjectGuid, strJobGuid, strSessionId);
+                // If logging itself throws, the failure is written to the trace output instead.
+                System.Diagnostics.Trace.WriteLine(ex);
             }
         }
         /// <summary>
@@ -1772,7 +1795,7 @@ namespace S3Implementation
             return true;
         }
         /// <summary>
-        /// Appends every page of versions whose key starts with the object key, and adds their
+        /// Appends every page of versions whose key equals the object key, and adds their
         /// count to totalVersions. Returns false with strErrMsg = "No Internet" when the network is
         /// down at the time of the error; other errors are logged and also return false.
         /// </summary>
@@ -1794,6 +1817,7 @@ namespace S3Implementation
                     // truncated. Because pages are appended as they arrive, a failure part-way
                     // leaves the pages already fetched in the list.
                     response = amazonS3Client.ListVersionsAsync(listVersionsRequest).Result;
+                    response.Versions.RemoveAll(version => version.Key != s3Object.Key);
                     totalVersions = totalVersions + response.Versions.Count;
                     listVersionsResponses.Add(response);
                     listVersionsRequest.KeyMarker = response.NextKeyMarker;
@@ -1814,9 +1838,9 @@ namespace S3Implementation
         }
         /// <summary>
         /// Issues one ranged GET, optionally for a specific version, and copies the body into
-        /// fileStream starting at filePosition. The copy may be retried up to 4 times on the same
-        /// response stream. Returns false on a non-200/206 status, a null stream, retries
-        /// exhausted, cancel, or "No Internet".
+        /// fileStream starting at filePosition. A copy that does not finish is stopped and awaited,
+        /// and false is returned so the caller retries with a new request. Returns false on a
+        /// non-200/206 status, a null stream, an unfinished copy, cancel, or "No Internet".
         /// </summary>
         bool GetAndCopyStream(CS3Object folderObject, Amazon.S3.Model.S3Object s3Object, long startOffset,long endOffset , string versionId, AmazonS3Client amazonS3Client, ref string strErrMsg, string strProjectGuid, System.IO.FileStream fileStream, string strJobGuid, string sessionId, IMigrationFilter migrationFilter, long filePosition, string destinationPath, ICloudDestination cloudDestination)
         {
@@ -1878,14 +1902,21 @@ namespace S3Implementation
                                         if (task.Status != TaskStatus.RanToCompletion && m_CancellationTokenSource.IsCancellationRequested == false)
                                         {
                                             WriteErrorLog(new Exception("Error While Copying Content to File from " + string.Format("{0} to {1} and", startOffset, endOffset) + string.Format("Retry count {0}", retryCountForGetAndCopyStream)), strProjectGuid, strJobGuid, sessionId);
+                                            responseStream.Dispose();
+                                            try
+                                            {
+                                                task.Wait();
+                                            }
+                                            catch (AggregateException)
+                                            {
+                                            }
                                             //check Internet Is Available or Not
                                             if (NetworkInterface.GetIsNetworkAvailable() == false)
                                             {
                                                 strErrMsg = "No Internet";
                                                 return false;
                                             }
-                                            retryCountForGetAndCopyStream++;
-                                            isRetryNeeded = true;
+                                            return false;
                                         }
                                     }
 
