@@ -92,6 +92,7 @@ namespace S3Implementation
                     ex = ex.InnerException;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", errorMessage, exception.StackTrace, DateTime.Now));
+                throw;
             }
            
         }
