@@ -36,9 +36,17 @@ namespace ReadWriteXml
                 }
                 
                 string backupLogFilePath = CPathHandle.GetBackupLogPath(strProjectGuid, strJobGuid, strSessionId);
-                // WaitOne with no timeout returns only true, or throws on an abandoned mutex; the
-                // flag keeps finally from releasing a mutex that was never taken.
-                mutexAquired = m_MutexForBackupLogFile.WaitOne();
+                // WaitOne with no timeout returns only true, or throws on an abandoned mutex, which
+                // is then owned all the same; the flag keeps finally from releasing a mutex that
+                // was never taken.
+                try
+                {
+                    mutexAquired = m_MutexForBackupLogFile.WaitOne();
+                }
+                catch (AbandonedMutexException)
+                {
+                    mutexAquired = true;
+                }
                 if (mutexAquired == true)
                 {
                     if (!File.Exists(backupLogFilePath))
