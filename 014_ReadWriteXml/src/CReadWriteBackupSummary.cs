@@ -40,7 +40,15 @@ namespace ReadWriteXml
                 String strFilePath = CPathHandle.GetBackupSummaryPath(strProjectGuid, strJobGuid, strSessionId);
                 // WaitOne without a timeout blocks until the mutex is free. The path is computed
                 // beforehand so the lock is held only for the file work.
-                isMutexAcquired = m_MutexForBackupSummaryFile.WaitOne();
+                try
+                {
+                    isMutexAcquired = m_MutexForBackupSummaryFile.WaitOne();
+                }
+                catch (AbandonedMutexException)
+                {
+                    // The wait still grants ownership when the previous owner died.
+                    isMutexAcquired = true;
+                }
                 if (isMutexAcquired)
                 {
                     // The first folder of a session creates the file with the
