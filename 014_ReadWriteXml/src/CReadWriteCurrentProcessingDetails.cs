@@ -160,7 +160,7 @@ namespace ReadWriteXml
 
                     if (sourceFileRoot.Element("FileDetails").Elements().Count() != 0)
                     {
-                        foreach (XElement sourceFileDetails in sourceFileRoot.Element("FileDetails").Elements())
+                        foreach (XElement sourceFileDetails in sourceFileRoot.Element("FileDetails").Elements().ToList())
                         {
                             // Entries are matched on the full path, so callers must pass the same
                             // path string that was stored by AddFileDetail.
@@ -302,7 +302,7 @@ namespace ReadWriteXml
 
                     if (sourceFileRoot.Element("FolderDetails").Elements().Count() != 0)
                     {
-                        foreach (XElement sourceFolderDetail in sourceFileRoot.Element("FolderDetails").Elements())
+                        foreach (XElement sourceFolderDetail in sourceFileRoot.Element("FolderDetails").Elements().ToList())
                         {
                             if (sourceFolderDetail.Element("FolderPath").Value == folderPath)
                             {
@@ -526,7 +526,7 @@ namespace ReadWriteXml
                                 // logged and the file is not saved. The addition itself is
                                 // unchecked, so a sum beyond Int32.MaxValue wraps around.
                                 int totalfilecount = Convert.ToInt32(sourceFolderDetail.Element("TotalFileCount").Value) + Convert.ToInt32(currentProcessedFolderDetail.TotalFileCount);
-                                int processedfilecount = Convert.ToInt32(sourceFolderDetail.Element("ProcessedFileCount").Value) + Convert.ToInt32(currentProcessedFolderDetail.TotalFileCount);
+                                int processedfilecount = Convert.ToInt32(sourceFolderDetail.Element("ProcessedFileCount").Value) + Convert.ToInt32(currentProcessedFolderDetail.ProcessedFileCount);
                                 sourceFolderDetail.Element("TotalFileCount").Value = totalfilecount.ToString();
                                 sourceFolderDetail.Element("ProcessedFileCount").Value = processedfilecount.ToString();
                             }
