@@ -101,8 +101,7 @@ namespace ReadWriteXml
             catch (Exception ex)
             {
                 // Builds the text from the outer message followed by each inner message, then the
-                // outer stack trace; it is not written anywhere, so errors here are swallowed
-                // silently.
+                // outer stack trace, and writes it to the error log.
                 string exceptionLog = ex.Message;
                 Exception outerException = ex;
                 while (ex.InnerException != null)
@@ -112,6 +111,7 @@ namespace ReadWriteXml
                 }
                 exceptionLog = exceptionLog + "StackTrace" + outerException.StackTrace;
                 CLogger cLogger1 = CLogger.GetInstance();
+                cLogger1.WriteErrorLog(exceptionLog, strProjectGuid, strJobGuid, sessionId.ToString());
             }
             finally
             {
