@@ -44,9 +44,15 @@ namespace ReadWriteXml
                 }
 
                 // Blocks with no timeout; if another process dies holding the lock, WaitOne throws
-                // AbandonedMutexException, which the catch logs, and the default state is
-                // returned.
-                bIsMutexOwned = m_MutexForReadJobRunningStatus.WaitOne();
+                // AbandonedMutexException, but this thread then owns the lock and goes on to read.
+                try
+                {
+                    bIsMutexOwned = m_MutexForReadJobRunningStatus.WaitOne();
+                }
+                catch (AbandonedMutexException)
+                {
+                    bIsMutexOwned = true;
+                }
                 if (bIsMutexOwned)
                 {
                     string strJobStatusPath = CPathHandle.GetJobStatusPath(strProjectGuid, strJobGuid);
