@@ -35,7 +35,14 @@ namespace ReadWriteXml
                     m_MutexForReadProgressStatus = new Mutex(false, "MutexForProgressStatus_" + strJobGuid);
                 }
                 string strProgressStatusPath = CPathHandle.GetProgressStatusPath(strProjectGuid, strJobGuid);
-                bIsMutexOwned = m_MutexForReadProgressStatus.WaitOne();
+                try
+                {
+                    bIsMutexOwned = m_MutexForReadProgressStatus.WaitOne();
+                }
+                catch (AbandonedMutexException)
+                {
+                    bIsMutexOwned = true;
+                }
                 if (bIsMutexOwned)
                 {
                     if (File.Exists(strProgressStatusPath))
@@ -93,7 +100,14 @@ namespace ReadWriteXml
                 // Path lookup happens only after the lock is held, unlike the read method, which
                 // builds it beforehand; either order works since the path does not depend on the
                 // file.
-                bIsMutexOwned = m_MutexForReadProgressStatus.WaitOne();
+                try
+                {
+                    bIsMutexOwned = m_MutexForReadProgressStatus.WaitOne();
+                }
+                catch (AbandonedMutexException)
+                {
+                    bIsMutexOwned = true;
+                }
                 if (bIsMutexOwned)
                 {
                     string strJobStatusPath = CPathHandle.GetProgressStatusPath(strProjectGuid, strJobGuid);
