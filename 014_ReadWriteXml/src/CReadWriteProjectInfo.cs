@@ -29,7 +29,14 @@ namespace ReadWriteXml
             bool bIsMutexOwned = false;          
             try
             {
-                bIsMutexOwned = m_MutexForProjectInfo.WaitOne();
+                try
+                {
+                    bIsMutexOwned = m_MutexForProjectInfo.WaitOne();
+                }
+                catch (AbandonedMutexException)
+                {
+                    bIsMutexOwned = true;
+                }
                 if (bIsMutexOwned)
                 {
                     string strProjectInfoPath = CPathHandle.GetProjectInfoPath();
