@@ -221,9 +221,8 @@ namespace RensaTec
                 {
                     return;
                 }
-                // Append mode adds this report after any content already in the chosen file
-                // instead of replacing it.
-                FileStream stream1 = new FileStream(pathCsvFile, FileMode.Append);
+                // Create mode replaces any content already in the chosen file with this report.
+                FileStream stream1 = new FileStream(pathCsvFile, FileMode.Create);
                 StreamWriter streamWriter = new StreamWriter(stream1, Encoding.UTF8);
                 // The current culture sets formatting for the written fields.
                 CsvWriter csvWriter = new CsvWriter(streamWriter, CultureInfo.CurrentCulture, false);
