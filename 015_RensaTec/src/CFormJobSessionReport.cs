@@ -470,9 +470,9 @@ namespace RensaTec
                 {
                     return;
                 }
-                // Append mode means an existing file keeps its content, and the new report is
-                // written after it.
-                FileStream fileStream = new FileStream(fileLocation, FileMode.Append);
+                // Create mode means an existing file loses its content, and the new report
+                // replaces it.
+                FileStream fileStream = new FileStream(fileLocation, FileMode.Create);
                 StreamWriter streamWriter = new StreamWriter(fileStream, Encoding.UTF8);
                 // ReSharper disable once SuggestVarOrType_SimpleTypes
                 var csvWriter = new CsvWriter(streamWriter, CultureInfo.CurrentCulture);
