@@ -153,6 +153,7 @@ namespace RensaTec
                                 TreeNode treeNode;
                                 treeNode = m_treeViewSideMenu.Nodes[1].Nodes[nCount];
                                 treeNode.Name = objProjectDetail.ProjectName;
+                                treeNode.Text = objProjectDetail.ProjectName;
                                 treeNode.Tag = objProjectDetail.ProjectGuid;
                             }
                             nCount++;
