@@ -112,8 +112,7 @@ namespace SalesForceBAckendExe
                 {
                     StrErromessage = ConnectionMsg;
                     // Despite its name, this flag being true marks a failed connection, and it
-                    // yields "Failed" only when ConnectionMsg is empty; otherwise the status is
-                    // "Partially Completed".
+                    // yields "Failed" unless ConnectionMsg is a rate-limit or abort message.
                     bConnection = true;
                     UpdateJobAndSessionStatusAfterCompletion(strProjectGuid, strJobGuid, strSessionId, dtStartTime.ToString(), bConnection, sessionInfo);
                 }
@@ -131,6 +130,11 @@ namespace SalesForceBAckendExe
                 }
                 strErrMessage = strErrMessage + "StackTrace" + exCaught.StackTrace;
                 CLogger.GetInstance().WriteErrorLog(strErrMessage, strProjectGuid, strJobGuid, strSessionId);
+                if (!m_cancellationTokenSource.IsCancellationRequested)
+                {
+                    StrErromessage = exCaught.Message;
+                    UpdateJobAndSessionStatusAfterCompletion(strProjectGuid, strJobGuid, strSessionId, DateTime.Now.ToString(), true, new CSessionInfo());
+                }
             }
         }
 
@@ -380,8 +384,8 @@ namespace SalesForceBAckendExe
         }
         /// <summary>
         /// The checks run in priority order: a rate-limit error, then a user abort message, then
-        /// any other error (partial), then a connection failure, and only then success. The job
-        /// state is set to COMPLETED whatever the outcome.
+        /// a connection failure, then any other error (partial), and only then success. The job
+        /// state is set to Ready whatever the outcome.
         /// </summary>
         void UpdateJobAndSessionStatusAfterCompletion(string strProjectGuid, string strJobGuid, string strSessionId, string strStartTime, bool bConnection, CSessionInfo sessionInfo)
         {
@@ -397,13 +401,13 @@ namespace SalesForceBAckendExe
                 {
                     strStatus = "Aborted By User";
                 }
-                else if (!string.IsNullOrEmpty(StrErromessage))
-                {
-                    strStatus = "Partially Completed";
-                }
                 else if (bConnection)
                 {
                     strStatus = "Failed";
+                }
+                else if (!string.IsNullOrEmpty(StrErromessage))
+                {
+                    strStatus = "Partially Completed";
                 }
                 else
                 {
