@@ -17,8 +17,8 @@ namespace SalesForceBAckendExe
 
             try
             {
-                // An empty args array throws here. The exception is caught and the process ends
-                // without any log entry.
+                // An empty args array throws here. The exception is caught, written to standard
+                // error and the process ends with a failure exit code.
                 string[] args1 = args[0].Split(',');
 
                 // Any empty field stops the run silently. Note that index 3 is the log flag and
@@ -44,7 +44,8 @@ namespace SalesForceBAckendExe
                     strErrMessage = strErrMessage + ex.InnerException.Message;
                     ex = ex.InnerException;
                 }
-
+                Console.Error.WriteLine(strErrMessage);
+                Environment.Exit(1);
             }
         }
 
