@@ -335,6 +335,23 @@ namespace SalesForceBackendImplement
                         }
 
 
+                        if (splitContent.Count == 0 && ErrorList.Count > 0)
+                        {
+                            if (strBackupLogWriteOrNot == "1")
+                            {
+                                CFileDetail fileDetail = new CFileDetail() { SourceFileName = objectDetail.ObjectName, DestinationFileName = DestinationPath, Status = "Processing", ErrorDetail = "" };
+                                WriteBackUpLog(fileDetail, strProjectGuid, strJobGuid, sessionId);
+                            }
+                            FolderLongPath(ref DestinationPath, strProjectGuid, strJobGuid, sessionId);
+                            WriteBacupSumm(objectDetail.ObjectName, DestinationPath, DestinationPath, strProjectGuid, strJobGuid, sessionId, "Processing");
+                            cSessionInfo.lTotalailFolderCount += FailedCount;
+                            UpdateBackUpSumm(objectDetail.ObjectName, DestinationPath, DestinationPath, strProjectGuid, strJobGuid, sessionId, "0", ErrorList, FailedCount, 0);
+                            if (strBackupLogWriteOrNot == "1")
+                            {
+                                CFileDetail fileDetail = new CFileDetail() { SourceFileName = objectDetail.ObjectName, DestinationFileName = DestinationPath, Status = "Error", ErrorDetail = "" };
+                                UpdateBackUpLog(fileDetail, strProjectGuid, strJobGuid, sessionId, ErrorList);
+                            }
+                        }
                         if (splitContent.Count > 0)
                         {
 
@@ -481,13 +498,14 @@ namespace SalesForceBackendImplement
                     }
                     else
                     {
-                        nextUrl = null; // Error encountered, exit loop
+                        throw new Exception("Record id query failed for " + ObjectName + ": " + response.Content); // Error encountered, exit loop
                     }
                 } while (nextUrl != null);
             }
             catch (Exception ex)
             {
                 String Error = ex.Message;
+                Recordids.Clear();
                 WriteErrorLog(strProjectGuid, strJobGuid, sessionId.ToString(), ex);
             }
 
@@ -846,8 +864,7 @@ namespace SalesForceBackendImplement
                                     string attachmentDetails = string.Format("{0}/{1}", domainUrl, VersionData);
                                         using (var htppClient = new HttpClient())
                                         {
-                                            ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 |
-                                            SecurityProtocolType.Tls |
+                                            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls |
                                                 SecurityProtocolType.Tls11 |
                                                 SecurityProtocolType.Tls12;
 
@@ -855,6 +872,7 @@ namespace SalesForceBackendImplement
                                         htppClient.Timeout = TimeSpan.FromMinutes(30);
                                         using (HttpResponseMessage response = htppClient.GetAsync(attachmentDetails).Result)
                                             {
+                                                response.EnsureSuccessStatusCode();
                                                 using (HttpContent content = response.Content)
                                                 {
                                                     byte[] data = content.ReadAsByteArrayAsync().Result;
@@ -1095,8 +1113,7 @@ namespace SalesForceBackendImplement
 
                 using (var client = new HttpClient())
                 {
-                    ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 |
-                       SecurityProtocolType.Tls |
+                    ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls |
                         SecurityProtocolType.Tls11 |
                         SecurityProtocolType.Tls12;
 
@@ -1105,6 +1122,7 @@ namespace SalesForceBackendImplement
                     client.Timeout = TimeSpan.FromMinutes(30);
                     using (HttpResponseMessage response = client.GetAsync(aUrl).Result)
                     {
+                        response.EnsureSuccessStatusCode();
                         using (HttpContent content = response.Content)
                         {
                             byte[] data = content.ReadAsByteArrayAsync().Result;
