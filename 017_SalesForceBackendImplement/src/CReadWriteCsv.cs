@@ -33,7 +33,7 @@ namespace SalesForceBackendImplement
                 {
                     // The header comes from the first dictionary's keys only, so every record must
                     // hold the same keys in the same order or columns shift. An empty list throws
-                    // here, and the catch below swallows it.
+                    // here, and the catch below rethrows it.
                     foreach (var key in Records[0].Keys)
                     {
                         csv.WriteField(key);
@@ -54,9 +54,10 @@ namespace SalesForceBackendImplement
             }
             catch (Exception ex)
             {
-                // Any failure, including a missing directory or a locked file, is discarded and
-                // the caller gets no signal.
+                // Any failure, including a missing directory or a locked file, is passed on to
+                // the caller.
                 ex.Message.ToString();
+                throw;
             }
 
         }
@@ -96,6 +97,7 @@ namespace SalesForceBackendImplement
             catch (Exception ex)
             {
                 ex.Message.ToString();
+                throw;
             }
 
         }
@@ -132,6 +134,7 @@ namespace SalesForceBackendImplement
             catch(Exception ex)
             {
                 ex.Message.ToString();
+                throw;
             }
         }
         }
