@@ -106,7 +106,7 @@ namespace SalesForceImplementaion
                 CLogger cLogger = CLogger.GetInstance();
                 
                 // With no network the error is logged and rethrown as "No Internet", so the caller
-                // sees it; other failures are only logged.
+                // sees it; other failures are logged and passed back through strErrmessage.
                 if (!System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable())
                 {
                     ErrorText = ErrorText + "Your Internet Connection is Lost";
@@ -125,6 +125,7 @@ namespace SalesForceImplementaion
                     }
                     ErrorText = ErrorText + "StackTrace" + e.StackTrace;
                     cLogger.WriteErrorLog(ErrorText, strProjectGuid, strJobGuid, sessionId.ToString());
+                    strErrmessage = e.Message;
                 }
 
                 
