@@ -154,9 +154,8 @@ namespace SalesForceImplementaion
 
             catch (Exception exception1)
             {
-                // If logging itself throws, this calls itself again and can recurse without end
-                // while the logger keeps failing.
-                WriteErrorLog(exception1);
+                // If logging itself throws, the failure is written to the trace output instead.
+                System.Diagnostics.Trace.WriteLine(exception1);
             }
         }
     }
