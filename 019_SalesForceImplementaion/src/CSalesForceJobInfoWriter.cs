@@ -12,7 +12,7 @@ namespace SalesForceImplementaion
     {
         /// <summary>
         /// Expects CSalesForceCredtionals and CSalesForceDestinationPath; other types make the cast
-        /// throw, and every error is silently dropped, so nothing is saved.
+        /// throw, and every error is passed on to the caller, so nothing is saved.
         /// </summary>
         public void WriteInXML(ICloudCredential cloudCredential, List<ICloudObject> rootCloudObjects, List<ICloudObject> selectedSourceObjects, IMigrationFilter migrationFilter, ICloudDestination cloudDestination, CProjectJobId projectJobId, CJobScheduleInfo cJobScheduleInfo)
         {
@@ -33,6 +33,7 @@ namespace SalesForceImplementaion
             }
             catch (Exception)
             {
+                throw;
             }
         }
     }
