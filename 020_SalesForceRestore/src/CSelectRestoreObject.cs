@@ -215,7 +215,7 @@ namespace SalesForceRestore
                                         // An object counts as creatable only when the config marks
                                         // it both Createable and Updateable. Other rows get a
                                         // read-only, grayed, unticked checkbox.
-                                        if (objectInfo.Createable && objectInfo.Updateable)
+                                        if (objectInfo != null && objectInfo.Createable && objectInfo.Updateable)
                                         {
                                             index = dgSelectObject.Rows.Add(false, ObjectName, Process, "Creatable");
                                             objInfo.Createable = true;
