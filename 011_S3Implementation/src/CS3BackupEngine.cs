@@ -121,7 +121,7 @@ namespace S3Implementation
                     objFolderDetail.TotalSizeBackup = "0";
                     objReadBackupSummary.WriteBackupSummary(objFolderDetail, strProjectGuid, strJobGuid, sessionId.ToString());
                     var stack = new Stack<CS3Object>();
-                    Task.Run(() => { GetFilesAndFolders(strBucketName, prefix, amazonS3Client, strProjectGuid, strJobGuid, sessionId, folderObject, stack, destinationPath); });
+                    Task listingTask = Task.Run(() => { GetFilesAndFolders(strBucketName, prefix, amazonS3Client, strProjectGuid, strJobGuid, sessionId, folderObject, stack, destinationPath); });
                     int nCount = 0;
                     var taskStatus = EnumTaskStatus.Processing;
                     lock (lockQueue)
@@ -149,12 +149,20 @@ namespace S3Implementation
                         objReadBackupSummary.UpdateFolderStatus(destinationPath, strProjectGuid, strJobGuid, sessionId.ToString(), "Failed", DateTime.Now.ToString());
                         return true;
                     }
-                    while (queueS3Objects.Count != 0)
+                    while (queueS3Objects.Count != 0 || listingTask.IsCompleted == false)
                     {
                         List<S3Object> s3Objects = null;
                         lock (lockQueue)
                         {
-                            s3Objects = queueS3Objects.Dequeue();
+                            if (queueS3Objects.Count != 0)
+                            {
+                                s3Objects = queueS3Objects.Dequeue();
+                            }
+                        }
+                        if (s3Objects == null)
+                        {
+                            System.Threading.Thread.Sleep(1000);
+                            continue;
                         }
                         if (EnumrateAndDownloadFile(s3Objects, folderObject, destinationPath, cFilterInfo, amazonS3Client, strProjectGuid, strJobGuid, sessionId, strBackupLogWriteOrNot, licenseValidator, cSessionInfo) == false)
                         {
@@ -283,7 +291,7 @@ namespace S3Implementation
                     objFolderDetail.TotalSizeBackup = "0";
                     objReadBackupSummary.WriteBackupSummary(objFolderDetail, strProjectGuid, strJobGuid, sessionId.ToString());
                     var stack = new Stack<CS3Object>();
-                    Task.Run(() => { GetFilesAndFolders(strBucketName, prefix, amazonS3Client, strProjectGuid, strJobGuid, sessionId, folderObject, stack, destinationPath); });
+                    Task listingTask = Task.Run(() => { GetFilesAndFolders(strBucketName, prefix, amazonS3Client, strProjectGuid, strJobGuid, sessionId, folderObject, stack, destinationPath); });
                     int nCount = 0;
                     var taskStatus = EnumTaskStatus.Processing;
                     lock (lockQueue)
@@ -311,12 +319,20 @@ namespace S3Implementation
                         objReadBackupSummary.UpdateFolderStatus(destinationPath, strProjectGuid, strJobGuid, sessionId.ToString(), "Failed", DateTime.Now.ToString());
                         return true;
                     }
-                    while (queueS3Objects.Count != 0)
+                    while (queueS3Objects.Count != 0 || listingTask.IsCompleted == false)
                     {
                         List<S3Object> s3Objects = null;
                         lock (lockQueue)
                         {
-                            s3Objects = queueS3Objects.Dequeue();
+                            if (queueS3Objects.Count != 0)
+                            {
+                                s3Objects = queueS3Objects.Dequeue();
+                            }
+                        }
+                        if (s3Objects == null)
+                        {
+                            System.Threading.Thread.Sleep(1000);
+                            continue;
                         }
                         if (EnumrateAndDownloadFile(s3Objects, folderObject, destinationPath, cFilterInfo, amazonS3Client, strProjectGuid, strJobGuid, sessionId, strBackupLogWriteOrNot, licenseValidator, cSessionInfo) == false)
                         {
@@ -1301,7 +1317,8 @@ namespace S3Implementation
             }
             catch (Exception ex)
             {
-                WriteErrorLog(ex, strProjectGuid, strJobGuid, strSessionId);
+                // If logging itself throws, the failure is written to the trace output instead.
+                System.Diagnostics.Trace.WriteLine(ex);
                
             }
         }
@@ -1395,6 +1412,7 @@ namespace S3Implementation
                 do
                 {
                     response = amazonS3Client.ListVersionsAsync(listVersions).Result;
+                    response.Versions.RemoveAll(version => version.Key != s3Object.Key);
                     totalVersions += response.Versions.Count;
                     listVersionsResponses.Add(response);
                     listVersions.KeyMarker = response.NextKeyMarker;
@@ -1459,13 +1477,22 @@ namespace S3Implementation
                                         WriteErrorLog(new Exception("Error While Copying Content to File" + 
               string.Format(" from {0} to {1} and", startOffset, endOffset) + 
               string.Format("Retry count {0}", retryCount)), strProjectGuid, strJobGuid, sessionId);
+                                        // The unfinished copy is stopped and awaited; the caller
+                                        // retries with a new request.
+                                        stream.Dispose();
+                                        try
+                                        {
+                                            task.Wait();
+                                        }
+                                        catch (AggregateException)
+                                        {
+                                        }
                                         if (!System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable())
                                         {
                                             strErrMsg = "No Internet";
                                             return false;
                                         }
-                                        retryCount++;
-                                        bRetry = true;
+                                        return false;
                                     }
                                     else
                                     {
