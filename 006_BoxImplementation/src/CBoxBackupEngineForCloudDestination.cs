@@ -204,7 +204,7 @@ namespace BoxImplementation
                 // The listing runs in the background so downloads can begin as soon as the first
                 // page of up to 1000 entries is queued, without waiting for the whole folder to be
                 // listed.
-                Task.Run(() => GetFilesAndFolders(userClient, folderObject, childFolders, strProjectGuid, strJobGuid, sessionId, strFolderDestinationPath));
+                Task listingTask = Task.Run(() => GetFilesAndFolders(userClient, folderObject, childFolders, strProjectGuid, strJobGuid, sessionId, strFolderDestinationPath));
 
                 int iFilesCount = 0;
 
@@ -244,14 +244,22 @@ namespace BoxImplementation
                     return true;
                 }
 
-                while (boxCollections.Count != 0)
+                while (boxCollections.Count != 0 || listingTask.IsCompleted == false)
                 {
                     if (bIsLicenseLimitExcceed || !CheckCancellationAndPauseStatus(strFolderDestinationPath, strProjectGuid, strJobGuid, sessionId))
                         break;
                     List<BoxItem> files = null;
                     lock (lockQueue)
                     {
-                        files = boxCollections.Dequeue();
+                        if (boxCollections.Count != 0)
+                        {
+                            files = boxCollections.Dequeue();
+                        }
+                    }
+                    if (files == null)
+                    {
+                        Thread.Sleep(1000);
+                        continue;
                     }
                     if (!EnumrateAndDownloadFiles(files, folderObject, cloudDestinationTemp, cFilterInfo, userClient, strProjectGuid, strJobGuid, sessionId, strBackupLogWriteOrNot, licenseValidator, cSessionInfo, strFolderDestinationPath))
                         return false;
@@ -419,7 +427,7 @@ namespace BoxImplementation
                 List<CBoxObject> childFolders = new List<CBoxObject>();
 
 
-                Task.Run(() => GetFilesAndFolders(userClient, folderObject, childFolders, strProjectGuid, strJobGuid, sessionId, strFolderDestinationPath));
+                Task listingTask = Task.Run(() => GetFilesAndFolders(userClient, folderObject, childFolders, strProjectGuid, strJobGuid, sessionId, strFolderDestinationPath));
 
 
 
@@ -455,14 +463,22 @@ namespace BoxImplementation
                     return true;
                 }
 
-                while (boxCollections.Count != 0)
+                while (boxCollections.Count != 0 || listingTask.IsCompleted == false)
                 {
                     if (bIsLicenseLimitExcceed || !CheckCancellationAndPauseStatus(strFolderDestinationPath, strProjectGuid, strJobGuid, sessionId))
                         break;
                     List<BoxItem> files = null;
                     lock (lockQueue)
                     {
-                        files = boxCollections.Dequeue();
+                        if (boxCollections.Count != 0)
+                        {
+                            files = boxCollections.Dequeue();
+                        }
+                    }
+                    if (files == null)
+                    {
+                        Thread.Sleep(1000);
+                        continue;
                     }
                     if (!EnumrateAndDownloadFiles(files, folderObject, cloudDestinationTemp, cFilterInfo, userClient, strProjectGuid, strJobGuid, sessionId, strBackupLogWriteOrNot, licenseValidator, cSessionInfo, strFolderDestinationPath))
                         return false;
@@ -1751,7 +1767,8 @@ namespace BoxImplementation
             }
             catch (Exception ex)
             {
-                WriteErrorLog(ex, strProjectGuid, strJobGuid, strSessionId);
+                // If logging itself throws, the failure is written to the trace output instead.
+                System.Diagnostics.Trace.WriteLine(ex);
             }
         }
 

@@ -215,7 +215,7 @@ namespace DropBoxImplementation
 
                     //Using Task for Asynchronously Enumurating All Folders
 
-                    Task.Run(() => GetFilesAndFolders(dropBoxConnection, dropBoxObject, strAuthAdmin, sessionId, strProjectGuid, strJobGuid, destinationPath));
+                    Task listingTask = Task.Run(() => GetFilesAndFolders(dropBoxConnection, dropBoxObject, strAuthAdmin, sessionId, strProjectGuid, strJobGuid, destinationPath));
 
                     // The listing runs on a thread-pool task. This thread is the consumer and only
                     // reads the queue and m_taskStatus under their locks.
@@ -258,15 +258,21 @@ namespace DropBoxImplementation
                         return true;
                     }
 
-                    // The count is checked again on every pass, so pages enqueued by the listing
-                    // task while earlier pages are being drained are still consumed. Pages that
-                    // arrive after the queue runs empty are not waited for.
-                    while (queueJsonObjects.Count() != 0)
+                    // The count is checked again on every pass, and the loop also waits while the
+                    // listing task runs, so pages that arrive after the queue runs empty are still
+                    // consumed.
+                    while (queueJsonObjects.Count() != 0 || listingTask.IsCompleted == false)
                     {
                         Chilkat.JsonObject jsonObject = null;
 
                         lock (lockQueue)
-                            jsonObject = queueJsonObjects.Dequeue();
+                            if (queueJsonObjects.Count != 0)
+                                jsonObject = queueJsonObjects.Dequeue();
+                        if (jsonObject == null)
+                        {
+                            Thread.Sleep(1000);
+                            continue;
+                        }
 
                         // SizeOfArray returns -1 when the key is absent; the loop then does
                         // nothing.
@@ -792,7 +798,7 @@ namespace DropBoxImplementation
                     List<CDropBoxObject> cSubFolderObjects = new List<CDropBoxObject>();
 
                     //Using Task for Asynchronously Enumurating All Folders
-                    Task.Run(() => GetFilesAndFolders(dropBoxConnection, dropBoxObject, strAuthAdmin, sessionId, strProjectGuid, strJobGuid, destinationPath));
+                    Task listingTask = Task.Run(() => GetFilesAndFolders(dropBoxConnection, dropBoxObject, strAuthAdmin, sessionId, strProjectGuid, strJobGuid, destinationPath));
 
                     int jsonObjectCount = 0;
                     EnumTaskStatus backupTaskStatus = EnumTaskStatus.Processing;
@@ -828,11 +834,17 @@ namespace DropBoxImplementation
                         return true;
                     }
 
-                    while (queueJsonObjects.Count() != 0)
+                    while (queueJsonObjects.Count() != 0 || listingTask.IsCompleted == false)
                     {
                         Chilkat.JsonObject jsonObject = null;
                         lock (lockQueue)
-                            jsonObject = queueJsonObjects.Dequeue();
+                            if (queueJsonObjects.Count != 0)
+                                jsonObject = queueJsonObjects.Dequeue();
+                        if (jsonObject == null)
+                        {
+                            Thread.Sleep(1000);
+                            continue;
+                        }
 
                         int length = jsonObject.SizeOfArray("entries");
                         int jsonArrIndex = 0;
@@ -2006,8 +2018,8 @@ namespace DropBoxImplementation
             }
             catch (Exception ex)
             {
-                // A failure while logging calls this method again.
-                WriteErrorLog(ex, strProjectGuid, strJobGuid, strSessionId);
+                // If logging itself throws, the failure is written to the trace output instead.
+                System.Diagnostics.Trace.WriteLine(ex);
             }
         }
 

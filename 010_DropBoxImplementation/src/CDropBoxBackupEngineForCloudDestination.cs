@@ -193,7 +193,7 @@ namespace DropBoxImplementation
 
                 // Listing runs on its own task and fills the queue page by page while this thread
                 // consumes it. The shared queue is only touched under lockQueue.
-                Task.Run(() =>
+                Task listingTask = Task.Run(() =>
                 {
                     GetFilesAndFolders(dropBoxConnection, dropBoxObject, strAuthAdmin, sessionId, strProjectGuid, strJobGuid, destinationPath);
                 });
@@ -233,9 +233,8 @@ namespace DropBoxImplementation
                     readWriteSummaryObject.UpdateFolderStatus(destinationPath, strProjectGuid, strJobGuid, sessionId.ToString(), "Failed", DateTime.Now.ToString());
                     return true;
                 }
-                // The consumer stops as soon as the queue is empty. Pages that arrive after that
-                // point are not processed for this folder.
-                while (queueJsonObjects.Count() != 0)
+                // The consumer stops once the listing task has finished and the queue is empty.
+                while (queueJsonObjects.Count() != 0 || listingTask.IsCompleted == false)
                 {
                     if (bIsLicenseLimitExceed == true)
                     {
@@ -244,7 +243,15 @@ namespace DropBoxImplementation
                     JsonObject json = null;
                     lock (lockQueue)
                     {
-                        json = queueJsonObjects.Dequeue();
+                        if (queueJsonObjects.Count != 0)
+                        {
+                            json = queueJsonObjects.Dequeue();
+                        }
+                    }
+                    if (json == null)
+                    {
+                        Thread.Sleep(1000);
+                        continue;
                     }
 
                     int size = json.SizeOfArray("entries");
@@ -644,7 +651,7 @@ namespace DropBoxImplementation
                 readWriteSummaryObject.WriteBackupSummary(cFolderDetail, strProjectGuid, strJobGuid, sessionId.ToString());
 
 
-                Task.Run(() =>
+                Task listingTask = Task.Run(() =>
                 {
                     GetFilesAndFolders(dropBoxConnection, dropBoxObject, strAuthAdmin, sessionId, strProjectGuid, strJobGuid, destinationPath);
                 });
@@ -681,7 +688,7 @@ namespace DropBoxImplementation
                     readWriteSummaryObject.UpdateFolderStatus(destinationPath, strProjectGuid, strJobGuid, sessionId.ToString(), "Failed", DateTime.Now.ToString());
                     return true;
                 }
-                while (queueJsonObjects.Count() != 0)
+                while (queueJsonObjects.Count() != 0 || listingTask.IsCompleted == false)
                 {
                     if (bIsLicenseLimitExceed == true)
                     {
@@ -690,7 +697,15 @@ namespace DropBoxImplementation
                     JsonObject json = null;
                     lock (lockQueue)
                     {
-                        json = queueJsonObjects.Dequeue();
+                        if (queueJsonObjects.Count != 0)
+                        {
+                            json = queueJsonObjects.Dequeue();
+                        }
+                    }
+                    if (json == null)
+                    {
+                        Thread.Sleep(1000);
+                        continue;
                     }
 
                     int size = json.SizeOfArray("entries");
@@ -1750,9 +1765,8 @@ namespace DropBoxImplementation
             }
             catch (Exception ex)
             {
-                // This logs its own failure by calling itself. If logging keeps throwing, this
-                // recursion does not end.
-                WriteErrorLog(ex, strProjectGuid, strJobGuid, strSessionId);
+                // If logging itself throws, the failure is written to the trace output instead.
+                System.Diagnostics.Trace.WriteLine(ex);
             }
         }
         private JsonObject GetFileVersion(CDropBoxObject dropBoxObject, CDropBoxConnection dropBoxConnection, string strAuthAdmin, string name, string strProjectGuid, string strJobGuid, string strSessionId)

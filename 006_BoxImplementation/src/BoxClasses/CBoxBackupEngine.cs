@@ -194,7 +194,7 @@ namespace BoxClasses
                     List<CBoxObject> childFolders = new List<CBoxObject>();
                     // The listing runs on a worker task that fills boxCollections one page at a
                     // time, while this thread downloads the pages already queued.
-                    Task.Run(() =>
+                    Task listingTask = Task.Run(() =>
                     {
                         GetFilesAndFolders(userClient, folderObject, childFolders,strProjectGuid,strJobGuid,sessionId, destinationPath);
                     });
@@ -235,7 +235,7 @@ namespace BoxClasses
                     }
 
 
-                    while (boxCollections.Count != 0)
+                    while (boxCollections.Count != 0 || listingTask.IsCompleted == false)
                     {
                         if (!CheckCancellationAndPauseStatus(destinationPath, strProjectGuid, strJobGuid, sessionId))
                         {
@@ -244,7 +244,15 @@ namespace BoxClasses
                         List<BoxItem> files = null;
                         lock (lockQueue)
                         {
-                            files = boxCollections.Dequeue();
+                            if (boxCollections.Count != 0)
+                            {
+                                files = boxCollections.Dequeue();
+                            }
+                        }
+                        if (files == null)
+                        {
+                            Thread.Sleep(1000);
+                            continue;
                         }
                         // A false result means the licence limit was hit. The totals are still
                         // added to the session, and false goes up the call chain to stop the whole
@@ -524,7 +532,7 @@ namespace BoxClasses
 
 
                     List<CBoxObject> childFolders = new List<CBoxObject>();
-                    Task.Run(() =>
+                    Task listingTask = Task.Run(() =>
                     {
                         GetFilesAndFolders(userClient, folderObject, childFolders, strProjectGuid, strJobGuid, sessionId, destinationPath);
                     });
@@ -559,7 +567,7 @@ namespace BoxClasses
                     }
 
 
-                    while (boxCollections.Count != 0)
+                    while (boxCollections.Count != 0 || listingTask.IsCompleted == false)
                     {
                         if (!CheckCancellationAndPauseStatus(destinationPath, strProjectGuid, strJobGuid, sessionId))
                         {
@@ -568,7 +576,15 @@ namespace BoxClasses
                         List<BoxItem> files = null;
                         lock (lockQueue)
                         {
-                            files = boxCollections.Dequeue();
+                            if (boxCollections.Count != 0)
+                            {
+                                files = boxCollections.Dequeue();
+                            }
+                        }
+                        if (files == null)
+                        {
+                            Thread.Sleep(1000);
+                            continue;
                         }
                         if (!EnumrateAndDownloadFiles(files, folderObject, destinationPath, cFilterInfo, userClient, strProjectGuid, strJobGuid, sessionId, strBackupLogWriteOrNot, licenseValidator, cSessionInfo))
                         {
@@ -2022,7 +2038,8 @@ namespace BoxClasses
             }
             catch (Exception ex)
             {
-                WriteErrorLog(ex, strProjectGuid, strJobGuid, strSessionId);
+                // If logging itself throws, the failure is written to the trace output instead.
+                System.Diagnostics.Trace.WriteLine(ex);
             }
         }
         /// <summary>
