@@ -124,7 +124,14 @@ namespace ReadWriteXml
                     m_MutexForBackupLogFile = new Mutex(false, "MutexForBackupLogFile_" + strJobGuid);
                 }
                 string backupLogFilePath = CPathHandle.GetBackupLogPath(strProjectGuid, strJobGuid, strSessionId);
-                 mutexAquired = m_MutexForBackupLogFile.WaitOne();
+                 try
+                 {
+                     mutexAquired = m_MutexForBackupLogFile.WaitOne();
+                 }
+                 catch (AbandonedMutexException)
+                 {
+                     mutexAquired = true;
+                 }
                 if (mutexAquired == true)
                 {
                     if (File.Exists(backupLogFilePath))
@@ -186,7 +193,14 @@ namespace ReadWriteXml
                 }
 
                 string backupLogFilePath = CPathHandle.GetBackupLogPath(strProjectGuid, strJobGuid, strSessionId);
-                mutexAquired = m_MutexForBackupLogFile.WaitOne();
+                try
+                {
+                    mutexAquired = m_MutexForBackupLogFile.WaitOne();
+                }
+                catch (AbandonedMutexException)
+                {
+                    mutexAquired = true;
+                }
                 if (mutexAquired == true)
                 {
                     if (!File.Exists(backupLogFilePath))

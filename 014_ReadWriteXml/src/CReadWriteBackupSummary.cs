@@ -201,7 +201,14 @@ namespace ReadWriteXml
                     m_MutexForBackupSummaryFile = new Mutex(false, "MutexForBackupSummaryFile_" + strJobGuid);
                 }
                 String strFilePath = CPathHandle.GetBackupSummaryPath(strProjectGuid, strJobGuid, strSessionId);
-                isMutexAcquired = m_MutexForBackupSummaryFile.WaitOne();
+                try
+                {
+                    isMutexAcquired = m_MutexForBackupSummaryFile.WaitOne();
+                }
+                catch (AbandonedMutexException)
+                {
+                    isMutexAcquired = true;
+                }
                 if (isMutexAcquired)
                 {
                     //File Exists
@@ -288,7 +295,14 @@ namespace ReadWriteXml
                     m_MutexForBackupSummaryFile = new Mutex(false, "MutexForBackupSummaryFile_" + strJobGuid);
                 }
                 String sessionFile = CPathHandle.GetBackupSummaryPath(strProjectGuid, strJobGuid, strSessionId);
-                isMutexAcquired = m_MutexForBackupSummaryFile.WaitOne();
+                try
+                {
+                    isMutexAcquired = m_MutexForBackupSummaryFile.WaitOne();
+                }
+                catch (AbandonedMutexException)
+                {
+                    isMutexAcquired = true;
+                }
                 if (isMutexAcquired)
                 {
                     if (File.Exists(sessionFile))
@@ -392,7 +406,14 @@ namespace ReadWriteXml
                 {
                     m_MutexForJobHistoryFile = new Mutex(false, "MutexForJobHistoryFile_" + strJobGuid);
                 }
-                isJobHistoryMutexAcquired = m_MutexForJobHistoryFile.WaitOne();
+                try
+                {
+                    isJobHistoryMutexAcquired = m_MutexForJobHistoryFile.WaitOne();
+                }
+                catch (AbandonedMutexException)
+                {
+                    isJobHistoryMutexAcquired = true;
+                }
 
                 if (isJobHistoryMutexAcquired)
                 {//lock jobHistory file
@@ -458,7 +479,14 @@ namespace ReadWriteXml
                     m_MutexForBackupSummaryFile = new Mutex(false, "MutexForBackupSummaryFile_" + strJobGuid);
                 }
                 string jobHistoryFile = CPathHandle.GetJobHistoryPath(strProjectGuid, strJobGuid);
-                isJobHistoryMutexAcquired = m_MutexForJobHistoryFile.WaitOne();
+                try
+                {
+                    isJobHistoryMutexAcquired = m_MutexForJobHistoryFile.WaitOne();
+                }
+                catch (AbandonedMutexException)
+                {
+                    isJobHistoryMutexAcquired = true;
+                }
                 if (isJobHistoryMutexAcquired)
                 {//lock jobHistory file
                     if (File.Exists(jobHistoryFile))
@@ -474,7 +502,14 @@ namespace ReadWriteXml
                         String strFilePath = CPathHandle.GetBackupSummaryPath(strProjectGuid, strJobGuid, strSessionId); 
                         // Between the release above and this wait, the history file can change.
                         // The session id used is the one read under the history lock.
-                        isBackupSummaryMutexAcquired = m_MutexForBackupSummaryFile.WaitOne();
+                        try
+                        {
+                            isBackupSummaryMutexAcquired = m_MutexForBackupSummaryFile.WaitOne();
+                        }
+                        catch (AbandonedMutexException)
+                        {
+                            isBackupSummaryMutexAcquired = true;
+                        }
                         if (isBackupSummaryMutexAcquired)
                         {
                             if (File.Exists(strFilePath))
@@ -575,7 +610,14 @@ namespace ReadWriteXml
                     m_MutexForBackupSummaryFile = new Mutex(false, "MutexForBackupSummaryFile_" + strJobGuid);
                 }
                 String strFilePath = CPathHandle.GetBackupSummaryPath(strProjectGuid, strJobGuid, strSessionId);
-                isMutexAcquired = m_MutexForBackupSummaryFile.WaitOne();
+                try
+                {
+                    isMutexAcquired = m_MutexForBackupSummaryFile.WaitOne();
+                }
+                catch (AbandonedMutexException)
+                {
+                    isMutexAcquired = true;
+                }
                 if (isMutexAcquired)
                 {
                     //File Exists
@@ -652,7 +694,14 @@ namespace ReadWriteXml
                 // in between is handled on the next call, or ends up in the catch block.
                 if (File.Exists(strJobHistoryPath))
                 {
-                    isJobHistoryMutexAcquired = m_MutexForJobHistoryFile.WaitOne();
+                    try
+                    {
+                        isJobHistoryMutexAcquired = m_MutexForJobHistoryFile.WaitOne();
+                    }
+                    catch (AbandonedMutexException)
+                    {
+                        isJobHistoryMutexAcquired = true;
+                    }
                     if (isJobHistoryMutexAcquired)
                     {
                         XDocument xDocRootLastRunInfo = XDocument.Load(strJobHistoryPath);
@@ -663,7 +712,14 @@ namespace ReadWriteXml
                         // Reset so the finally block does not release the history mutex again.
                         isJobHistoryMutexAcquired = false;
                         String strBackupSummaryPath = CPathHandle.GetBackupSummaryPath(strProjectGuid, strJobGuid, strSessionId);
-                        isBackupSumMutexAcquired = m_MutexForBackupSummaryFile.WaitOne();
+                        try
+                        {
+                            isBackupSumMutexAcquired = m_MutexForBackupSummaryFile.WaitOne();
+                        }
+                        catch (AbandonedMutexException)
+                        {
+                            isBackupSumMutexAcquired = true;
+                        }
                         if (isBackupSumMutexAcquired)
                         {
                             if (File.Exists(strBackupSummaryPath))
@@ -737,7 +793,14 @@ namespace ReadWriteXml
                     m_MutexForBackupSummaryFile = new Mutex(false, "MutexForBackupSummaryFile_" + strJobGuid);
                 }
                 String strFilePath = CPathHandle.GetBackupSummaryPath(strProjectGuid, strJobGuid, strSessionId);
-                isMutexAcquired = m_MutexForBackupSummaryFile.WaitOne();
+                try
+                {
+                    isMutexAcquired = m_MutexForBackupSummaryFile.WaitOne();
+                }
+                catch (AbandonedMutexException)
+                {
+                    isMutexAcquired = true;
+                }
                 if (isMutexAcquired)
                 {
                     //File Exists

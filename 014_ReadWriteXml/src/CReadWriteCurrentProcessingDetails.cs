@@ -47,7 +47,14 @@ namespace ReadWriteXml
                 // WaitOne has no timeout, so this call blocks for as long as another process holds
                 // the lock. The flag is set only after the wait returns, so the finally block
                 // releases only a mutex this call actually owns.
-                bMutexHandle = m_MutexForCurrentProgressDetail.WaitOne();
+                try
+                {
+                    bMutexHandle = m_MutexForCurrentProgressDetail.WaitOne();
+                }
+                catch (AbandonedMutexException)
+                {
+                    bMutexHandle = true;
+                }
                 // A missing file is not an error here. The lock is still released and null is
                 // returned.
                 if (bMutexHandle && File.Exists(strCurrentProgressDetailPath))
@@ -150,7 +157,14 @@ namespace ReadWriteXml
                     m_MutexForCurrentProgressDetail = new Mutex(false, "MutexForCurrentProgressDetail_" + strJobGuid);
                 }
                 string strCurrentProgressDetailPath = CPathHandle.GetCurrentProgreesDetailPath(strProjectGuid, strJobGuid);
-                bMutexHandle = m_MutexForCurrentProgressDetail.WaitOne();
+                try
+                {
+                    bMutexHandle = m_MutexForCurrentProgressDetail.WaitOne();
+                }
+                catch (AbandonedMutexException)
+                {
+                    bMutexHandle = true;
+                }
                 if (bMutexHandle && File.Exists(strCurrentProgressDetailPath))
                 {
                     XDocument document = XDocument.Load(strCurrentProgressDetailPath);
@@ -216,7 +230,14 @@ namespace ReadWriteXml
                     m_MutexForCurrentProgressDetail = new Mutex(false, "MutexForCurrentProgressDetail_" + strJobGuid);
                 }
                 string strCurrentProgressDetailPath = CPathHandle.GetCurrentProgreesDetailPath(strProjectGuid, strJobGuid);
-                bMutexHandle = m_MutexForCurrentProgressDetail.WaitOne();
+                try
+                {
+                    bMutexHandle = m_MutexForCurrentProgressDetail.WaitOne();
+                }
+                catch (AbandonedMutexException)
+                {
+                    bMutexHandle = true;
+                }
                 if (bMutexHandle && File.Exists(strCurrentProgressDetailPath))
                 {
                     XDocument document = XDocument.Load(strCurrentProgressDetailPath);
@@ -294,7 +315,14 @@ namespace ReadWriteXml
                     m_MutexForCurrentProgressDetail = new Mutex(false, "MutexForCurrentProgressDetail_" + strJobGuid);
                 }
                 string strCurrentProgressDetailPath = CPathHandle.GetCurrentProgreesDetailPath(strProjectGuid, strJobGuid);
-                bMutexHandle = m_MutexForCurrentProgressDetail.WaitOne();
+                try
+                {
+                    bMutexHandle = m_MutexForCurrentProgressDetail.WaitOne();
+                }
+                catch (AbandonedMutexException)
+                {
+                    bMutexHandle = true;
+                }
                 if (bMutexHandle && File.Exists(strCurrentProgressDetailPath))
                 {
                     XDocument document = XDocument.Load(strCurrentProgressDetailPath);
@@ -351,7 +379,14 @@ namespace ReadWriteXml
                     m_MutexForCurrentProgressDetail = new Mutex(false, "MutexForCurrentProgressDetail_" + strjobGuid);
                 }
                 string strCurrentProgressDetailPath = CPathHandle.GetCurrentProgreesDetailPath(strProjectGuid, strjobGuid);
-                bMutexHandle = m_MutexForCurrentProgressDetail.WaitOne();
+                try
+                {
+                    bMutexHandle = m_MutexForCurrentProgressDetail.WaitOne();
+                }
+                catch (AbandonedMutexException)
+                {
+                    bMutexHandle = true;
+                }
                 if (bMutexHandle)
                 {
                     // When the file is missing and the argument is null, no file is written and
@@ -432,7 +467,14 @@ namespace ReadWriteXml
                     m_MutexForCurrentProgressDetail = new Mutex(false, "MutexForCurrentProgressDetail_" + strjobGuid);
                 }
                 string strCurrentProgressDetailPath = CPathHandle.GetCurrentProgreesDetailPath(strProjectGuid, strjobGuid);
-                bMutexHandle = m_MutexForCurrentProgressDetail.WaitOne();
+                try
+                {
+                    bMutexHandle = m_MutexForCurrentProgressDetail.WaitOne();
+                }
+                catch (AbandonedMutexException)
+                {
+                    bMutexHandle = true;
+                }
                 if (bMutexHandle)
                 {
                     if (!File.Exists(strCurrentProgressDetailPath))
@@ -510,7 +552,14 @@ namespace ReadWriteXml
                     m_MutexForCurrentProgressDetail = new Mutex(false, "MutexForCurrentProgressDetail_" + strjobGuid);
                 }
                 string strCurrentProgressDetailPath = CPathHandle.GetCurrentProgreesDetailPath(strProjectGuid, strjobGuid);
-                bMutexHandle = m_MutexForCurrentProgressDetail.WaitOne();
+                try
+                {
+                    bMutexHandle = m_MutexForCurrentProgressDetail.WaitOne();
+                }
+                catch (AbandonedMutexException)
+                {
+                    bMutexHandle = true;
+                }
                 if (bMutexHandle && File.Exists(strCurrentProgressDetailPath))
                 {
                     XDocument document = XDocument.Load(strCurrentProgressDetailPath);
@@ -574,7 +623,14 @@ namespace ReadWriteXml
                     m_MutexForCurrentProgressDetail = new Mutex(false, "MutexForCurrentProgressDetail_" + strJobGuid);
                 }
                 string strCurrentProgressDetailPath = CPathHandle.GetCurrentProgreesDetailPath(strProjectGuid, strJobGuid);
-                bMutexHandle = m_MutexForCurrentProgressDetail.WaitOne();
+                try
+                {
+                    bMutexHandle = m_MutexForCurrentProgressDetail.WaitOne();
+                }
+                catch (AbandonedMutexException)
+                {
+                    bMutexHandle = true;
+                }
                 if (bMutexHandle && File.Exists(strCurrentProgressDetailPath))
                 {
                     XDocument document = XDocument.Load(strCurrentProgressDetailPath);

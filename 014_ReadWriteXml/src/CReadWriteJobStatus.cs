@@ -133,7 +133,14 @@ namespace ReadWriteXml
                 }
 
                 string strJobStatusPath = CPathHandle.GetJobStatusPath(strProjectGuid, strJobGuid);
-                bIsMutexOwned = m_MutexForReadJobRunningStatus.WaitOne();
+                try
+                {
+                    bIsMutexOwned = m_MutexForReadJobRunningStatus.WaitOne();
+                }
+                catch (AbandonedMutexException)
+                {
+                    bIsMutexOwned = true;
+                }
                 if (bIsMutexOwned)
                 {
                     if (!File.Exists(strJobStatusPath))

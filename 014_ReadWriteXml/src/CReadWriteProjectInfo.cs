@@ -102,7 +102,14 @@ namespace ReadWriteXml
             {
                 string strProjectInfoPath = CPathHandle.GetProjectInfoPath();
 
-                bIsMutexOwned = m_MutexForProjectInfo.WaitOne();
+                try
+                {
+                    bIsMutexOwned = m_MutexForProjectInfo.WaitOne();
+                }
+                catch (AbandonedMutexException)
+                {
+                    bIsMutexOwned = true;
+                }
                 if (bIsMutexOwned)
                 {
                     if (File.Exists(strProjectInfoPath))
@@ -162,7 +169,14 @@ namespace ReadWriteXml
             try
             {
                 string strProjectInfoPath = CPathHandle.GetProjectInfoPath();
-                bIsMutexOwned = m_MutexForProjectInfo.WaitOne();
+                try
+                {
+                    bIsMutexOwned = m_MutexForProjectInfo.WaitOne();
+                }
+                catch (AbandonedMutexException)
+                {
+                    bIsMutexOwned = true;
+                }
                 if (bIsMutexOwned)
                 {
                     if (File.Exists(strProjectInfoPath))
@@ -211,7 +225,14 @@ namespace ReadWriteXml
             try
             {
                 string strRecentProjectInfoPath = CPathHandle.GetRecentProjectInfoPath();                
-                bIsMutexOwned = m_MutexForProjectInfo.WaitOne();
+                try
+                {
+                    bIsMutexOwned = m_MutexForProjectInfo.WaitOne();
+                }
+                catch (AbandonedMutexException)
+                {
+                    bIsMutexOwned = true;
+                }
                 if (bIsMutexOwned)
                 {
                     if (File.Exists(strRecentProjectInfoPath))
@@ -260,7 +281,14 @@ namespace ReadWriteXml
                 // check and load can make the load fail; the failure is logged and null returned.
                 if (File.Exists(strRecentProjectInfoPath))
                 {
-                    bIsMutexOwned = m_MutexForProjectInfo.WaitOne();
+                    try
+                    {
+                        bIsMutexOwned = m_MutexForProjectInfo.WaitOne();
+                    }
+                    catch (AbandonedMutexException)
+                    {
+                        bIsMutexOwned = true;
+                    }
                     if (bIsMutexOwned)
                     {
                         var recentProject = XDocument.Load(strRecentProjectInfoPath);

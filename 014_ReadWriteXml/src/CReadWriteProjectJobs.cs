@@ -36,7 +36,14 @@ namespace ReadWriteXml
                     m_MutexForProjectJobs = new Mutex(false, "MutexForProjectJobs_" + strProjectGuid);
                 }
 
-                bIsMutexOwned = m_MutexForProjectJobs.WaitOne();
+                try
+                {
+                    bIsMutexOwned = m_MutexForProjectJobs.WaitOne();
+                }
+                catch (AbandonedMutexException)
+                {
+                    bIsMutexOwned = true;
+                }
                 if (bIsMutexOwned)
                 {
                     string strProjectScheduler = CPathHandle.GetProjectJobPath(strProjectGuid);
@@ -112,7 +119,14 @@ namespace ReadWriteXml
                     m_MutexForProjectJobs = new Mutex(false, "MutexForProjectJobs_" + strProjectGuid);
                 }
 
-                bIsMutexOwned = m_MutexForProjectJobs.WaitOne();
+                try
+                {
+                    bIsMutexOwned = m_MutexForProjectJobs.WaitOne();
+                }
+                catch (AbandonedMutexException)
+                {
+                    bIsMutexOwned = true;
+                }
                 if (bIsMutexOwned)
                 {
                     string strProjectScheduler = CPathHandle.GetProjectJobPath(strProjectGuid);
@@ -183,7 +197,14 @@ namespace ReadWriteXml
                     m_MutexForProjectJobs = new Mutex(false, "MutexForProjectJobs_" + strProjectGuid);
                 }
 
-                bIsMutexOwned = m_MutexForProjectJobs.WaitOne();
+                try
+                {
+                    bIsMutexOwned = m_MutexForProjectJobs.WaitOne();
+                }
+                catch (AbandonedMutexException)
+                {
+                    bIsMutexOwned = true;
+                }
                 if (bIsMutexOwned)
                 {
                     string strProjectScheduler = CPathHandle.GetProjectJobPath(strProjectGuid);
