@@ -58,8 +58,8 @@ namespace CloudGUI
                 DropBoxImplementation.CDropBoxCredential dropBoxCredential = new DropBoxImplementation.CDropBoxCredential();
                 this.Invoke((MethodInvoker)delegate
                 {
-                    dropBoxCredential.SetClientId(m_textBoxClientId.Text);
-                    dropBoxCredential.SetClientSecret(m_textBoxClientSecret.Text);
+                    dropBoxCredential.SetClientId(strClientId);
+                    dropBoxCredential.SetClientSecret(strClientSecret);
                 });
 
                 return cloudConnection.Connect(dropBoxCredential, ref rstrErr, 10);

@@ -95,8 +95,8 @@ namespace CloudGUI
                 // The blocking call below then runs on the caller's thread.
                 this.Invoke((MethodInvoker)(() => 
                 {
-                    s3Credential.SetAccessKey(m_textBoxAccessKey.Text);
-                    s3Credential.SetSecretKey(m_textBoxSecretKey.Text);
+                    s3Credential.SetAccessKey(m_textBoxAccessKey.Text.Trim());
+                    s3Credential.SetSecretKey(m_textBoxSecretKey.Text.Trim());
                     strEndPoint = ((List<string>)m_comboBoxEndPoint.Tag)[m_comboBoxEndPoint.SelectedIndex];
                 }));
 
