@@ -21,7 +21,7 @@ namespace AzureBlobImplementation
                 ReadWriteLicenseInfo readLicenseInfo = new ReadWriteLicenseInfo();
                 string strJobInfoPath = CPathHandle.GetJobInfoPath(projectJobId.m_strProjectId, projectJobId.m_strJobId);
                 // Throws for non-Azure credentials, and the casts below throw for
-                // non-CAzureBlobObject items; all are caught and logged, and no file is written.
+                // non-CAzureBlobObject items; all are logged and passed on, and no file is written.
                 CAzureBlobCredential cAzureBlobCredential = (CAzureBlobCredential)cloudCredential;
                 XElement sourceServerName = new XElement("SourceServerName", "Azure Blob Storage");
                 // Only the client secret is encrypted (Encrypt with flag true); the reader calls
@@ -73,8 +73,7 @@ namespace AzureBlobImplementation
                                   filterInfo,
                                   jobScheduleInfo
                                   ));
-                // Save overwrites the file. Errors are only logged, so the caller cannot tell
-                // whether the job was saved.
+                // Save overwrites the file. Errors are logged and passed on to the caller.
                 xmlDocument.Save(strJobInfoPath);
 
             }
@@ -93,6 +92,7 @@ namespace AzureBlobImplementation
 
                 CLogger.GetInstance().WriteErrorLog
                     (strMsg + "And StackTrace " + outerException.StackTrace);
+                throw;
             }
         }
     }
