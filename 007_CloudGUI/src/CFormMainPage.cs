@@ -671,6 +671,8 @@ namespace CloudGUI
                     m_formPages[6] = salesforceParenrWizard.GetSchedulePage();
                     if (CreateSchedule())
                         new CReadWriteProjectJobs().WriteProjectJob(m_projectJobId.m_strProjectId, new CJobDetail() { JobName = m_projectJobId.m_strJobName, JobGuid = m_projectJobId.m_strJobId, CloudService = "Salesforce", DeleteStatus = "" });
+                    else
+                        throw new InvalidOperationException("The scheduled task could not be created.");
                     CCloudGUI.strProjectId = m_projectJobId.m_strProjectId;
                     bisClosed = true;
                     Close();
@@ -679,6 +681,7 @@ namespace CloudGUI
             catch (Exception exception)
             {
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", exception.Message, exception.StackTrace, DateTime.Now));
+                MessageBox.Show(exception.Message, m_projectAttribute.GetMessageTitle(), MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
         }
                

@@ -99,6 +99,7 @@ namespace Kernel_Salesforce_GUI
             catch (Exception ex)
             {
                 string strErrMsg = ex.Message; while (ex.InnerException != null) { ex = ex.InnerException; strErrMsg += ex.Message; } CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrMsg, ex.StackTrace, DateTime.Now));
+                MessageBox.Show(strErrMsg, m_projectAttribute.GetMessageTitle(), MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
         }
 
