@@ -80,10 +80,17 @@ namespace CloudGUI
                     .WriteErrorLog(
                         $" {exception.Message} {exception.StackTrace}  {DateTime.Now}");
                 m_strError = exception.Message;
-                Invoke((MethodInvoker)delegate
-               {
-                   Close();
-               });
+                try
+                {
+                    Invoke((MethodInvoker)delegate
+                   {
+                       Close();
+                   });
+                }
+                catch (InvalidOperationException)
+                {
+                    // The form is already closed or disposed; there is nothing left to close.
+                }
             }
         }
 

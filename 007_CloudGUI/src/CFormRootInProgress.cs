@@ -111,10 +111,17 @@ namespace CloudGUI
                 // An exception with a null message is turned into an empty string.
                 m_strError = ex.Message ?? "";
 
-                Invoke((MethodInvoker)(() =>
+                try
                 {
-                    Close();
-                }));
+                    Invoke((MethodInvoker)(() =>
+                    {
+                        Close();
+                    }));
+                }
+                catch (InvalidOperationException)
+                {
+                    // The form is already closed or disposed; there is nothing left to close.
+                }
             }
         }
 

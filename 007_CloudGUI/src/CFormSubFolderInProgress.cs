@@ -66,10 +66,17 @@ namespace CloudGUI
                 obj.WriteErrorLog(String.Format(" {0} {1}  {2}", ex.Message, ex.StackTrace, DateTime.Now));
                 m_bResult = false;
                 m_strErr = ex.Message;
-                this.Invoke((MethodInvoker)delegate ()
+                try
                 {
-                    Close();
-                });
+                    this.Invoke((MethodInvoker)delegate ()
+                    {
+                        Close();
+                    });
+                }
+                catch (InvalidOperationException)
+                {
+                    // The form is already closed or disposed; there is nothing left to close.
+                }
             }
         }
 
