@@ -169,10 +169,10 @@ namespace Tests
             Assert.Equal(EnumJobState.Ready, new CReadWriteJobStatus().ReadJobStatus(ids.m_strProjectId, ids.m_strJobId));
         }
 
-        // One folder without its subfolders, three versions of a.txt, with each filter.
+        // One folder without its subfolders, three versions of a.txt and a key that starts with its name, with each filter.
         [Theory]
-        [InlineData("all", "B/docs/a(Version 1.0).txt=v1 B/docs/a(Version 2.0).txt=v2 B/docs/a(Version 3.0).txt=v3 B/docs/b(Version 1.0).log=b")]
-        [InlineData("recent", "B/docs/a(Version 2.0).txt=v2 B/docs/a(Version 3.0).txt=v3 B/docs/b(Version 1.0).log=b")]
+        [InlineData("all", "B/docs/a(Version 1.0).txt=v1 B/docs/a(Version 2.0).txt=v2 B/docs/a(Version 3.0).txt=v3 B/docs/a.txt(Version 1.0).old=old B/docs/b(Version 1.0).log=b")]
+        [InlineData("recent", "B/docs/a(Version 2.0).txt=v2 B/docs/a(Version 3.0).txt=v3 B/docs/a.txt(Version 1.0).old=old B/docs/b(Version 1.0).log=b")]
         [InlineData("type", "B/docs/a.txt=v3")]
         [InlineData("date", "")]
         public void FolderWithVersionAndFilters(string strCase, string strTree)
@@ -181,6 +181,7 @@ namespace Tests
             Put("docs/a.txt", "v1");
             Put("docs/a.txt", "v2");
             Put("docs/a.txt", "v3");
+            Put("docs/a.txt.old", "old");
             Put("docs/b.log", "b");
             Put("docs/sub/c.txt", "c");
             CMigrationFilter filter = Filter();

@@ -105,6 +105,10 @@ namespace Tests
             Assert.True(enumerator.GetFileObjectList(conn, folders[0], files, ref strErr));
             Assert.Equal("a.txt", files.Single().GetName());
             Assert.Equal(4, files.Single().GetSize());
+            // Back to the users page: the users are listed again.
+            var usersAgain = new List<ICloudObject>();
+            Assert.True(enumerator.GetRootObjectList(conn, usersAgain, ref strErr));
+            Assert.Equal(2, usersAgain.Count);
         }
 
         // The wizard's user root as selected: Id = user id, UserId = folder "0".

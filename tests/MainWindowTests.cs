@@ -256,18 +256,22 @@ namespace Tests
                 TotalSizeBackup = "0", FolderProcessedEndTime = "end" }, strProject, strJob, strSession);
             string strSessionsCsv = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv"), strSummaryCsv = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv");
             string strErrorList = null;
+            // Both reports are saved over an existing file, which the save dialog asks to replace.
+            File.WriteAllText(strSessionsCsv, "old report"); File.WriteAllText(strSummaryCsv, "old report");
+            Action<Form> replace = f => f.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
 
             using (CMainPage page = new CMainPage())
-            using (Answer(("CFormJobSessionReport", Press("btnSaveReport")), ("DialogForm", SaveAs(strSessionsCsv)), ("MessageBoxForm", f => f.Close()),
+            using (Answer(("CFormJobSessionReport", Press("btnSaveReport")), ("DialogForm", SaveAs(strSessionsCsv)), ("MessageBoxForm", replace), ("MessageBoxForm", f => f.Close()),
                 ("CFormJobSessionReport", f => { ((DataGridView)Field(f, "dataGridViewJobHistory")).Rows[0].Selected = true; Press("btnViewDetails")(f); }),
                 ("CFormBackupSummary", f => Call(f, "dataGridViewBackupSummary_CellContentClick", null, new DataGridViewCellEventArgs(7, 0))),
                 ("CFormFileErrorList", f => { strErrorList = ((RichTextBox)Field(f, "m_richTextBoxErrorDetail")).Text; f.Close(); }),
-                ("CFormBackupSummary", Press("btnSaveReport")), ("DialogForm", SaveAs(strSummaryCsv)), ("MessageBoxForm", f => f.Close()),
+                ("CFormBackupSummary", Press("btnSaveReport")), ("DialogForm", SaveAs(strSummaryCsv)), ("MessageBoxForm", replace), ("MessageBoxForm", f => f.Close()),
                 ("CFormBackupSummary", f => f.Close()), ("CFormJobSessionReport", f => f.Close())))
                 Click(page, "reportsToolStripMenuItem_Click");
 
             string[] sessions = File.ReadAllLines(strSessionsCsv), summary = File.ReadAllLines(strSummaryCsv);
             File.Delete(strSessionsCsv); File.Delete(strSummaryCsv);
+            Assert.DoesNotContain("old report", string.Concat(sessions.Concat(summary)));
             Assert.Equal("Job: Nightly", sessions[1]);
             Assert.StartsWith(strSession + ",start,end,Completed with error,\"Failed 1 files, 0 folders.", sessions[4]);
             Assert.Equal("Session Id: " + strSession, summary[3]);

@@ -172,6 +172,19 @@ namespace Tests
             Assert.False(Directory.Exists(m_strDest));
         }
 
+        // What CSFStartBackup.StartBackup does when the sign-in fails (its private steps by reflection).
+        [Fact]
+        public void BackupWhoseSignInFailsIsRecordedAsFailed()
+        {
+            string strProject = Guid.NewGuid().ToString(), strJob = Guid.NewGuid().ToString(), strError = "";
+            object start = Activator.CreateInstance(Type.GetType("SalesForceBAckendExe.CSFStartBackup, SalesForceBackendExe"), true);
+            Invoke(start, "AddSessionDetailInFile", strProject, strJob, "1", DateTime.Now.ToString());
+            Assert.False(new CSalesForceConnection().Connect(Credentials("wrong"), ref strError, 10));
+            start.GetType().GetField("StrErromessage", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(start, strError);
+            Invoke(start, "UpdateJobAndSessionStatusAfterCompletion", strProject, strJob, "1", DateTime.Now.ToString(), true, new CSessionInfo());
+            Assert.Equal("Failed", Session(strProject, strJob).BackupStatus);
+        }
+
         // The job as the wizard saves it: JobInfo.xml by CSalesForceJobInfoWriter.
         string WriteJob(string strProject, string strJob)
         {
