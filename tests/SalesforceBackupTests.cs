@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Tests
 {
-    // Salesforce backup (issue 11) against the stand-in server, which the test starts from bin/ on a free port.
+    // Salesforce backup against the stand-in server, which the test starts from bin/ on a free port.
     public class SalesforceBackupTests : IDisposable
     {
         const string Account = "001000000000001AAA", Version = "068000000000001AAA", Document = "069000000000001AAA", Folder = "00l000000000001AAA";

@@ -33,7 +33,6 @@ namespace BoxImplementation
 		/// </summary>
 		public ICloudCredential GetCloudCredential(ref string strErrMsg)
 		{
-			//B#770
 			try
 			{
 				ReadWriteLicenseInfo m_SecureMethod = new ReadWriteLicenseInfo();
@@ -92,7 +91,6 @@ namespace BoxImplementation
 
 		public ICloudDestination GetCloudDestination(ref string strErrMsg)
 		{
-			//B#770
 			try
 			{
 				string path = CPathHandle.GetJobInfoPath(m_cProjectJobId.m_strProjectId, m_cProjectJobId.m_strJobId);
@@ -152,7 +150,6 @@ namespace BoxImplementation
 
 		public List<ICloudObject> GetSourceObjects(ref string strErrMsg)
 		{
-			//B#770
 			try
 			{
 				string path = CPathHandle.GetJobInfoPath(m_cProjectJobId.m_strProjectId, m_cProjectJobId.m_strJobId);
@@ -169,13 +166,11 @@ namespace BoxImplementation
 
 						cBoxObject.SetId(node.Element("ID").Value);
 						cBoxObject.SetName(node.Element("Name").Value);
-						//B#743
 						cBoxObject.SetPath(node.Element("Path").Value);
 						cBoxObject.SetTypeString(node.Element("Type").Value);
 						cBoxObject.SetUserId(node.Element("UserID").Value);
 						cBoxObject.SetLastModification(DateTime.Parse(node.Element("LastModificationDate").Value));
 						cBoxObject.SetSize(Convert.ToInt64(node.Element("Size").Value));
-						//B#446
 						cBoxObject.SetCheckState(node.Element("DownloadType").Value == "DownloadWithFullHierarchy" ? DownloadType.DownloadWithFullHierarchy : DownloadType.DownloadCurrentFolderOnly);
 
 						listSelectedCloudObjects.Add(cBoxObject);
@@ -194,7 +189,6 @@ namespace BoxImplementation
 
 		public List<string> GetSourceRootFoldersIds(ref string strErrMsg)
 		{
-			//B#770
 			try
 			{
 				string path = CPathHandle.GetJobInfoPath(m_cProjectJobId.m_strProjectId, m_cProjectJobId.m_strJobId);
@@ -245,10 +239,8 @@ namespace BoxImplementation
 			}
 		}
 
-		//B#215
 		public CJobScheduleInfo GetJobScheduleInfo(ref string strErrMsg)
 		{
-			//B#770
 			try
 			{
 				string path = CPathHandle.GetJobInfoPath(m_cProjectJobId.m_strProjectId, m_cProjectJobId.m_strJobId);
@@ -273,7 +265,6 @@ namespace BoxImplementation
 			return null;
 		}
 
-		//B#316
 		private string WriteErrorLog(Exception exception)
 		{
 			string strErrMsg = exception.Message;
