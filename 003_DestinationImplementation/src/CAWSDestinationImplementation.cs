@@ -656,7 +656,7 @@ namespace DestinationImplementation
             try
             {
                 String strErrorMessage = exception.Message;
-                Exception cosmeErrorException = exception;
+                Exception outerException = exception;
                 while ((exception.InnerException) != null)
                 {
                     strErrorMessage += exception.InnerException.Message;
@@ -665,7 +665,7 @@ namespace DestinationImplementation
 
                 // Every message in the inner-exception chain is joined together, but only the
                 // outermost exception's stack trace is added.
-                strErrorMessage = strErrorMessage + "StackTrace" + cosmeErrorException.StackTrace;
+                strErrorMessage = strErrorMessage + "StackTrace" + outerException.StackTrace;
 
                 lock (lockErrorLogFile)
                 {
