@@ -39,14 +39,7 @@ namespace ReadWriteXml
                 // WaitOne with no timeout returns only true, or throws on an abandoned mutex, which
                 // is then owned all the same; the flag keeps finally from releasing a mutex that
                 // was never taken.
-                try
-                {
-                    mutexAquired = m_MutexForBackupLogFile.WaitOne();
-                }
-                catch (AbandonedMutexException)
-                {
-                    mutexAquired = true;
-                }
+                mutexAquired = CMutexWait.WaitOne(m_MutexForBackupLogFile);
                 if (mutexAquired == true)
                 {
                     if (!File.Exists(backupLogFilePath))
@@ -124,14 +117,7 @@ namespace ReadWriteXml
                     m_MutexForBackupLogFile = new Mutex(false, "MutexForBackupLogFile_" + strJobGuid);
                 }
                 string backupLogFilePath = CPathHandle.GetBackupLogPath(strProjectGuid, strJobGuid, strSessionId);
-                 try
-                 {
-                     mutexAquired = m_MutexForBackupLogFile.WaitOne();
-                 }
-                 catch (AbandonedMutexException)
-                 {
-                     mutexAquired = true;
-                 }
+                 mutexAquired = CMutexWait.WaitOne(m_MutexForBackupLogFile);
                 if (mutexAquired == true)
                 {
                     if (File.Exists(backupLogFilePath))
@@ -193,14 +179,7 @@ namespace ReadWriteXml
                 }
 
                 string backupLogFilePath = CPathHandle.GetBackupLogPath(strProjectGuid, strJobGuid, strSessionId);
-                try
-                {
-                    mutexAquired = m_MutexForBackupLogFile.WaitOne();
-                }
-                catch (AbandonedMutexException)
-                {
-                    mutexAquired = true;
-                }
+                mutexAquired = CMutexWait.WaitOne(m_MutexForBackupLogFile);
                 if (mutexAquired == true)
                 {
                     if (!File.Exists(backupLogFilePath))

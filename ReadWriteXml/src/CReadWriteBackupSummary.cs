@@ -40,15 +40,7 @@ namespace ReadWriteXml
                 String strFilePath = CPathHandle.GetBackupSummaryPath(strProjectGuid, strJobGuid, strSessionId);
                 // WaitOne without a timeout blocks until the mutex is free. The path is computed
                 // beforehand so the lock is held only for the file work.
-                try
-                {
-                    isMutexAcquired = m_MutexForBackupSummaryFile.WaitOne();
-                }
-                catch (AbandonedMutexException)
-                {
-                    // The wait still grants ownership when the previous owner died.
-                    isMutexAcquired = true;
-                }
+                isMutexAcquired = CMutexWait.WaitOne(m_MutexForBackupSummaryFile);
                 if (isMutexAcquired)
                 {
                     // The first folder of a session creates the file with the
@@ -201,14 +193,7 @@ namespace ReadWriteXml
                     m_MutexForBackupSummaryFile = new Mutex(false, "MutexForBackupSummaryFile_" + strJobGuid);
                 }
                 String strFilePath = CPathHandle.GetBackupSummaryPath(strProjectGuid, strJobGuid, strSessionId);
-                try
-                {
-                    isMutexAcquired = m_MutexForBackupSummaryFile.WaitOne();
-                }
-                catch (AbandonedMutexException)
-                {
-                    isMutexAcquired = true;
-                }
+                isMutexAcquired = CMutexWait.WaitOne(m_MutexForBackupSummaryFile);
                 if (isMutexAcquired)
                 {
                     //File Exists
@@ -295,14 +280,7 @@ namespace ReadWriteXml
                     m_MutexForBackupSummaryFile = new Mutex(false, "MutexForBackupSummaryFile_" + strJobGuid);
                 }
                 String sessionFile = CPathHandle.GetBackupSummaryPath(strProjectGuid, strJobGuid, strSessionId);
-                try
-                {
-                    isMutexAcquired = m_MutexForBackupSummaryFile.WaitOne();
-                }
-                catch (AbandonedMutexException)
-                {
-                    isMutexAcquired = true;
-                }
+                isMutexAcquired = CMutexWait.WaitOne(m_MutexForBackupSummaryFile);
                 if (isMutexAcquired)
                 {
                     if (File.Exists(sessionFile))
@@ -406,14 +384,7 @@ namespace ReadWriteXml
                 {
                     m_MutexForJobHistoryFile = new Mutex(false, "MutexForJobHistoryFile_" + strJobGuid);
                 }
-                try
-                {
-                    isJobHistoryMutexAcquired = m_MutexForJobHistoryFile.WaitOne();
-                }
-                catch (AbandonedMutexException)
-                {
-                    isJobHistoryMutexAcquired = true;
-                }
+                isJobHistoryMutexAcquired = CMutexWait.WaitOne(m_MutexForJobHistoryFile);
 
                 if (isJobHistoryMutexAcquired)
                 {//lock jobHistory file
@@ -479,14 +450,7 @@ namespace ReadWriteXml
                     m_MutexForBackupSummaryFile = new Mutex(false, "MutexForBackupSummaryFile_" + strJobGuid);
                 }
                 string jobHistoryFile = CPathHandle.GetJobHistoryPath(strProjectGuid, strJobGuid);
-                try
-                {
-                    isJobHistoryMutexAcquired = m_MutexForJobHistoryFile.WaitOne();
-                }
-                catch (AbandonedMutexException)
-                {
-                    isJobHistoryMutexAcquired = true;
-                }
+                isJobHistoryMutexAcquired = CMutexWait.WaitOne(m_MutexForJobHistoryFile);
                 if (isJobHistoryMutexAcquired)
                 {//lock jobHistory file
                     if (File.Exists(jobHistoryFile))
@@ -502,14 +466,7 @@ namespace ReadWriteXml
                         String strFilePath = CPathHandle.GetBackupSummaryPath(strProjectGuid, strJobGuid, strSessionId); 
                         // Between the release above and this wait, the history file can change.
                         // The session id used is the one read under the history lock.
-                        try
-                        {
-                            isBackupSummaryMutexAcquired = m_MutexForBackupSummaryFile.WaitOne();
-                        }
-                        catch (AbandonedMutexException)
-                        {
-                            isBackupSummaryMutexAcquired = true;
-                        }
+                        isBackupSummaryMutexAcquired = CMutexWait.WaitOne(m_MutexForBackupSummaryFile);
                         if (isBackupSummaryMutexAcquired)
                         {
                             if (File.Exists(strFilePath))
@@ -610,14 +567,7 @@ namespace ReadWriteXml
                     m_MutexForBackupSummaryFile = new Mutex(false, "MutexForBackupSummaryFile_" + strJobGuid);
                 }
                 String strFilePath = CPathHandle.GetBackupSummaryPath(strProjectGuid, strJobGuid, strSessionId);
-                try
-                {
-                    isMutexAcquired = m_MutexForBackupSummaryFile.WaitOne();
-                }
-                catch (AbandonedMutexException)
-                {
-                    isMutexAcquired = true;
-                }
+                isMutexAcquired = CMutexWait.WaitOne(m_MutexForBackupSummaryFile);
                 if (isMutexAcquired)
                 {
                     //File Exists
@@ -694,14 +644,7 @@ namespace ReadWriteXml
                 // in between is handled on the next call, or ends up in the catch block.
                 if (File.Exists(strJobHistoryPath))
                 {
-                    try
-                    {
-                        isJobHistoryMutexAcquired = m_MutexForJobHistoryFile.WaitOne();
-                    }
-                    catch (AbandonedMutexException)
-                    {
-                        isJobHistoryMutexAcquired = true;
-                    }
+                    isJobHistoryMutexAcquired = CMutexWait.WaitOne(m_MutexForJobHistoryFile);
                     if (isJobHistoryMutexAcquired)
                     {
                         XDocument xDocRootLastRunInfo = XDocument.Load(strJobHistoryPath);
@@ -712,14 +655,7 @@ namespace ReadWriteXml
                         // Reset so the finally block does not release the history mutex again.
                         isJobHistoryMutexAcquired = false;
                         String strBackupSummaryPath = CPathHandle.GetBackupSummaryPath(strProjectGuid, strJobGuid, strSessionId);
-                        try
-                        {
-                            isBackupSumMutexAcquired = m_MutexForBackupSummaryFile.WaitOne();
-                        }
-                        catch (AbandonedMutexException)
-                        {
-                            isBackupSumMutexAcquired = true;
-                        }
+                        isBackupSumMutexAcquired = CMutexWait.WaitOne(m_MutexForBackupSummaryFile);
                         if (isBackupSumMutexAcquired)
                         {
                             if (File.Exists(strBackupSummaryPath))
@@ -793,14 +729,7 @@ namespace ReadWriteXml
                     m_MutexForBackupSummaryFile = new Mutex(false, "MutexForBackupSummaryFile_" + strJobGuid);
                 }
                 String strFilePath = CPathHandle.GetBackupSummaryPath(strProjectGuid, strJobGuid, strSessionId);
-                try
-                {
-                    isMutexAcquired = m_MutexForBackupSummaryFile.WaitOne();
-                }
-                catch (AbandonedMutexException)
-                {
-                    isMutexAcquired = true;
-                }
+                isMutexAcquired = CMutexWait.WaitOne(m_MutexForBackupSummaryFile);
                 if (isMutexAcquired)
                 {
                     //File Exists

@@ -47,14 +47,7 @@ namespace ReadWriteXml
                 // WaitOne has no timeout, so this call blocks for as long as another process holds
                 // the lock. The flag is set only after the wait returns, so the finally block
                 // releases only a mutex this call actually owns.
-                try
-                {
-                    bMutexHandle = m_MutexForCurrentProgressDetail.WaitOne();
-                }
-                catch (AbandonedMutexException)
-                {
-                    bMutexHandle = true;
-                }
+                bMutexHandle = CMutexWait.WaitOne(m_MutexForCurrentProgressDetail);
                 // A missing file is not an error here. The lock is still released and null is
                 // returned.
                 if (bMutexHandle && File.Exists(strCurrentProgressDetailPath))
@@ -157,14 +150,7 @@ namespace ReadWriteXml
                     m_MutexForCurrentProgressDetail = new Mutex(false, "MutexForCurrentProgressDetail_" + strJobGuid);
                 }
                 string strCurrentProgressDetailPath = CPathHandle.GetCurrentProgreesDetailPath(strProjectGuid, strJobGuid);
-                try
-                {
-                    bMutexHandle = m_MutexForCurrentProgressDetail.WaitOne();
-                }
-                catch (AbandonedMutexException)
-                {
-                    bMutexHandle = true;
-                }
+                bMutexHandle = CMutexWait.WaitOne(m_MutexForCurrentProgressDetail);
                 if (bMutexHandle && File.Exists(strCurrentProgressDetailPath))
                 {
                     XDocument document = XDocument.Load(strCurrentProgressDetailPath);
@@ -230,14 +216,7 @@ namespace ReadWriteXml
                     m_MutexForCurrentProgressDetail = new Mutex(false, "MutexForCurrentProgressDetail_" + strJobGuid);
                 }
                 string strCurrentProgressDetailPath = CPathHandle.GetCurrentProgreesDetailPath(strProjectGuid, strJobGuid);
-                try
-                {
-                    bMutexHandle = m_MutexForCurrentProgressDetail.WaitOne();
-                }
-                catch (AbandonedMutexException)
-                {
-                    bMutexHandle = true;
-                }
+                bMutexHandle = CMutexWait.WaitOne(m_MutexForCurrentProgressDetail);
                 if (bMutexHandle && File.Exists(strCurrentProgressDetailPath))
                 {
                     XDocument document = XDocument.Load(strCurrentProgressDetailPath);
@@ -315,14 +294,7 @@ namespace ReadWriteXml
                     m_MutexForCurrentProgressDetail = new Mutex(false, "MutexForCurrentProgressDetail_" + strJobGuid);
                 }
                 string strCurrentProgressDetailPath = CPathHandle.GetCurrentProgreesDetailPath(strProjectGuid, strJobGuid);
-                try
-                {
-                    bMutexHandle = m_MutexForCurrentProgressDetail.WaitOne();
-                }
-                catch (AbandonedMutexException)
-                {
-                    bMutexHandle = true;
-                }
+                bMutexHandle = CMutexWait.WaitOne(m_MutexForCurrentProgressDetail);
                 if (bMutexHandle && File.Exists(strCurrentProgressDetailPath))
                 {
                     XDocument document = XDocument.Load(strCurrentProgressDetailPath);
@@ -379,14 +351,7 @@ namespace ReadWriteXml
                     m_MutexForCurrentProgressDetail = new Mutex(false, "MutexForCurrentProgressDetail_" + strjobGuid);
                 }
                 string strCurrentProgressDetailPath = CPathHandle.GetCurrentProgreesDetailPath(strProjectGuid, strjobGuid);
-                try
-                {
-                    bMutexHandle = m_MutexForCurrentProgressDetail.WaitOne();
-                }
-                catch (AbandonedMutexException)
-                {
-                    bMutexHandle = true;
-                }
+                bMutexHandle = CMutexWait.WaitOne(m_MutexForCurrentProgressDetail);
                 if (bMutexHandle)
                 {
                     // When the file is missing and the argument is null, no file is written and
@@ -467,14 +432,7 @@ namespace ReadWriteXml
                     m_MutexForCurrentProgressDetail = new Mutex(false, "MutexForCurrentProgressDetail_" + strjobGuid);
                 }
                 string strCurrentProgressDetailPath = CPathHandle.GetCurrentProgreesDetailPath(strProjectGuid, strjobGuid);
-                try
-                {
-                    bMutexHandle = m_MutexForCurrentProgressDetail.WaitOne();
-                }
-                catch (AbandonedMutexException)
-                {
-                    bMutexHandle = true;
-                }
+                bMutexHandle = CMutexWait.WaitOne(m_MutexForCurrentProgressDetail);
                 if (bMutexHandle)
                 {
                     if (!File.Exists(strCurrentProgressDetailPath))
@@ -552,14 +510,7 @@ namespace ReadWriteXml
                     m_MutexForCurrentProgressDetail = new Mutex(false, "MutexForCurrentProgressDetail_" + strjobGuid);
                 }
                 string strCurrentProgressDetailPath = CPathHandle.GetCurrentProgreesDetailPath(strProjectGuid, strjobGuid);
-                try
-                {
-                    bMutexHandle = m_MutexForCurrentProgressDetail.WaitOne();
-                }
-                catch (AbandonedMutexException)
-                {
-                    bMutexHandle = true;
-                }
+                bMutexHandle = CMutexWait.WaitOne(m_MutexForCurrentProgressDetail);
                 if (bMutexHandle && File.Exists(strCurrentProgressDetailPath))
                 {
                     XDocument document = XDocument.Load(strCurrentProgressDetailPath);
@@ -623,14 +574,7 @@ namespace ReadWriteXml
                     m_MutexForCurrentProgressDetail = new Mutex(false, "MutexForCurrentProgressDetail_" + strJobGuid);
                 }
                 string strCurrentProgressDetailPath = CPathHandle.GetCurrentProgreesDetailPath(strProjectGuid, strJobGuid);
-                try
-                {
-                    bMutexHandle = m_MutexForCurrentProgressDetail.WaitOne();
-                }
-                catch (AbandonedMutexException)
-                {
-                    bMutexHandle = true;
-                }
+                bMutexHandle = CMutexWait.WaitOne(m_MutexForCurrentProgressDetail);
                 if (bMutexHandle && File.Exists(strCurrentProgressDetailPath))
                 {
                     XDocument document = XDocument.Load(strCurrentProgressDetailPath);

@@ -45,14 +45,7 @@ namespace ReadWriteXml
 
                 // Blocks with no timeout; if another process dies holding the lock, WaitOne throws
                 // AbandonedMutexException, but this thread then owns the lock and goes on to read.
-                try
-                {
-                    bIsMutexOwned = m_MutexForReadJobRunningStatus.WaitOne();
-                }
-                catch (AbandonedMutexException)
-                {
-                    bIsMutexOwned = true;
-                }
+                bIsMutexOwned = CMutexWait.WaitOne(m_MutexForReadJobRunningStatus);
                 if (bIsMutexOwned)
                 {
                     string strJobStatusPath = CPathHandle.GetJobStatusPath(strProjectGuid, strJobGuid);
@@ -133,14 +126,7 @@ namespace ReadWriteXml
                 }
 
                 string strJobStatusPath = CPathHandle.GetJobStatusPath(strProjectGuid, strJobGuid);
-                try
-                {
-                    bIsMutexOwned = m_MutexForReadJobRunningStatus.WaitOne();
-                }
-                catch (AbandonedMutexException)
-                {
-                    bIsMutexOwned = true;
-                }
+                bIsMutexOwned = CMutexWait.WaitOne(m_MutexForReadJobRunningStatus);
                 if (bIsMutexOwned)
                 {
                     if (!File.Exists(strJobStatusPath))

@@ -35,14 +35,7 @@ namespace ReadWriteXml
                     m_MutexForReadProgressStatus = new Mutex(false, "MutexForProgressStatus_" + strJobGuid);
                 }
                 string strProgressStatusPath = CPathHandle.GetProgressStatusPath(strProjectGuid, strJobGuid);
-                try
-                {
-                    bIsMutexOwned = m_MutexForReadProgressStatus.WaitOne();
-                }
-                catch (AbandonedMutexException)
-                {
-                    bIsMutexOwned = true;
-                }
+                bIsMutexOwned = CMutexWait.WaitOne(m_MutexForReadProgressStatus);
                 if (bIsMutexOwned)
                 {
                     if (File.Exists(strProgressStatusPath))
@@ -100,14 +93,7 @@ namespace ReadWriteXml
                 // Path lookup happens only after the lock is held, unlike the read method, which
                 // builds it beforehand; either order works since the path does not depend on the
                 // file.
-                try
-                {
-                    bIsMutexOwned = m_MutexForReadProgressStatus.WaitOne();
-                }
-                catch (AbandonedMutexException)
-                {
-                    bIsMutexOwned = true;
-                }
+                bIsMutexOwned = CMutexWait.WaitOne(m_MutexForReadProgressStatus);
                 if (bIsMutexOwned)
                 {
                     string strJobStatusPath = CPathHandle.GetProgressStatusPath(strProjectGuid, strJobGuid);

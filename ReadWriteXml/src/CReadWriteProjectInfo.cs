@@ -29,14 +29,7 @@ namespace ReadWriteXml
             bool bIsMutexOwned = false;          
             try
             {
-                try
-                {
-                    bIsMutexOwned = m_MutexForProjectInfo.WaitOne();
-                }
-                catch (AbandonedMutexException)
-                {
-                    bIsMutexOwned = true;
-                }
+                bIsMutexOwned = CMutexWait.WaitOne(m_MutexForProjectInfo);
                 if (bIsMutexOwned)
                 {
                     string strProjectInfoPath = CPathHandle.GetProjectInfoPath();
@@ -102,14 +95,7 @@ namespace ReadWriteXml
             {
                 string strProjectInfoPath = CPathHandle.GetProjectInfoPath();
 
-                try
-                {
-                    bIsMutexOwned = m_MutexForProjectInfo.WaitOne();
-                }
-                catch (AbandonedMutexException)
-                {
-                    bIsMutexOwned = true;
-                }
+                bIsMutexOwned = CMutexWait.WaitOne(m_MutexForProjectInfo);
                 if (bIsMutexOwned)
                 {
                     if (File.Exists(strProjectInfoPath))
@@ -169,14 +155,7 @@ namespace ReadWriteXml
             try
             {
                 string strProjectInfoPath = CPathHandle.GetProjectInfoPath();
-                try
-                {
-                    bIsMutexOwned = m_MutexForProjectInfo.WaitOne();
-                }
-                catch (AbandonedMutexException)
-                {
-                    bIsMutexOwned = true;
-                }
+                bIsMutexOwned = CMutexWait.WaitOne(m_MutexForProjectInfo);
                 if (bIsMutexOwned)
                 {
                     if (File.Exists(strProjectInfoPath))
@@ -225,14 +204,7 @@ namespace ReadWriteXml
             try
             {
                 string strRecentProjectInfoPath = CPathHandle.GetRecentProjectInfoPath();                
-                try
-                {
-                    bIsMutexOwned = m_MutexForProjectInfo.WaitOne();
-                }
-                catch (AbandonedMutexException)
-                {
-                    bIsMutexOwned = true;
-                }
+                bIsMutexOwned = CMutexWait.WaitOne(m_MutexForProjectInfo);
                 if (bIsMutexOwned)
                 {
                     if (File.Exists(strRecentProjectInfoPath))
@@ -281,14 +253,7 @@ namespace ReadWriteXml
                 // check and load can make the load fail; the failure is logged and null returned.
                 if (File.Exists(strRecentProjectInfoPath))
                 {
-                    try
-                    {
-                        bIsMutexOwned = m_MutexForProjectInfo.WaitOne();
-                    }
-                    catch (AbandonedMutexException)
-                    {
-                        bIsMutexOwned = true;
-                    }
+                    bIsMutexOwned = CMutexWait.WaitOne(m_MutexForProjectInfo);
                     if (bIsMutexOwned)
                     {
                         var recentProject = XDocument.Load(strRecentProjectInfoPath);

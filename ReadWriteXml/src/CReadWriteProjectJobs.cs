@@ -36,14 +36,7 @@ namespace ReadWriteXml
                     m_MutexForProjectJobs = new Mutex(false, "MutexForProjectJobs_" + strProjectGuid);
                 }
 
-                try
-                {
-                    bIsMutexOwned = m_MutexForProjectJobs.WaitOne();
-                }
-                catch (AbandonedMutexException)
-                {
-                    bIsMutexOwned = true;
-                }
+                bIsMutexOwned = CMutexWait.WaitOne(m_MutexForProjectJobs);
                 if (bIsMutexOwned)
                 {
                     string strProjectScheduler = CPathHandle.GetProjectJobPath(strProjectGuid);
@@ -119,14 +112,7 @@ namespace ReadWriteXml
                     m_MutexForProjectJobs = new Mutex(false, "MutexForProjectJobs_" + strProjectGuid);
                 }
 
-                try
-                {
-                    bIsMutexOwned = m_MutexForProjectJobs.WaitOne();
-                }
-                catch (AbandonedMutexException)
-                {
-                    bIsMutexOwned = true;
-                }
+                bIsMutexOwned = CMutexWait.WaitOne(m_MutexForProjectJobs);
                 if (bIsMutexOwned)
                 {
                     string strProjectScheduler = CPathHandle.GetProjectJobPath(strProjectGuid);
@@ -197,14 +183,7 @@ namespace ReadWriteXml
                     m_MutexForProjectJobs = new Mutex(false, "MutexForProjectJobs_" + strProjectGuid);
                 }
 
-                try
-                {
-                    bIsMutexOwned = m_MutexForProjectJobs.WaitOne();
-                }
-                catch (AbandonedMutexException)
-                {
-                    bIsMutexOwned = true;
-                }
+                bIsMutexOwned = CMutexWait.WaitOne(m_MutexForProjectJobs);
                 if (bIsMutexOwned)
                 {
                     string strProjectScheduler = CPathHandle.GetProjectJobPath(strProjectGuid);
