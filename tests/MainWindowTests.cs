@@ -149,6 +149,7 @@ namespace Tests
         [Fact]
         public void JobListShowsTheJobAndWritesPauseResumeStopForARunningJob()
         {
+            string strEarlierProject = NewProject();
             CProjectJobId ids = NewScheduledJob();
             CReadWriteJobStatus jobStatus = new CReadWriteJobStatus();
 
@@ -191,6 +192,12 @@ namespace Tests
                 Assert.Null(new TaskService().FindTask(ids.m_strJobId));
                 Assert.Equal("Deleted", new CReadWriteProjectJobs().ReadProjectJob(ids.m_strProjectId).Single().DeleteStatus);
                 Assert.Equal(0, grid.Rows.Count);
+
+                // Another window removes the project above; the tree reloaded on closing the wizard names each node by its project.
+                new CReadWriteProjectInfo().RemoveProject(strEarlierProject);
+                using (Answer(("CFormMainPage", f => f.Close()), ("MessageBoxForm", Yes)))
+                    Click(jobList, "buttonAddJob_Click");
+                Assert.Equal(new CReadWriteProjectInfo().ReadProjectInfo().Single(p => p.ProjectGuid == ids.m_strProjectId).ProjectName, ProjectNode(page, ids.m_strProjectId).Text);
             }
         }
 

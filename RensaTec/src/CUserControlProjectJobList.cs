@@ -868,6 +868,7 @@ namespace RensaTec
                         {
                             TreeNode treenode = m_treeViewSideMenu.Nodes[1].Nodes[nTotalProjects];
                             treenode.Name = projectDetails.ProjectName;
+                            treenode.Text = projectDetails.ProjectName;
                             treenode.Tag = projectDetails.ProjectGuid;
                         }
                         nTotalProjects++;
