@@ -70,13 +70,17 @@ namespace Tests
         }
 
         [Theory]
-        [InlineData("secret", true, "")]
-        [InlineData("wrong", false, "Error: Invalid Client Secret")]
-        public void SignInTakesOnlyTheRightSecret(string strSecret, bool bExpected, string strExpectedError)
+        [InlineData("secret", true, "", false)]
+        [InlineData("wrong", false, "Error: Invalid Client Secret", false)]
+        [InlineData("secret", false, "Unexpected character encountered while parsing value: <. Path '', line 0, position 0.", true)]
+        public void SignInTakesOnlyTheRightSecret(string strSecret, bool bExpected, string strExpectedError, bool bWebPage)
         {
             CSalesForceConnection connection = new CSalesForceConnection();
+            CSalesForceCredtionals credentials = Credentials(strSecret);
+            if (bWebPage)
+                credentials.SetDomainUrl(SalesforceRestoreTests.WebPage());
             string strError = "";
-            Assert.Equal(bExpected, connection.Connect(Credentials(strSecret), ref strError, 10));
+            Assert.Equal(bExpected, connection.Connect(credentials, ref strError, 10));
             Assert.Equal(strExpectedError, strError);
             Assert.Equal(bExpected, connection.GetAccessToken() != "");
         }

@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Reflection;
+using System.Text;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using CloudInterfaces;
@@ -11,6 +13,8 @@ using ProjectAttributes;
 using Newtonsoft.Json.Linq;
 using ReadWriteXml;
 using SalesForceRestore;
+using SalesForceRestoreImplementation;
+using SalesforceHelper;
 using Xunit;
 
 namespace Tests
@@ -157,6 +161,25 @@ namespace Tests
             return Services.StartCloudServer(strData, out strUrl);
         }
 
+        /// <summary>A web server that is no Salesforce org: it answers one request with a page. Returns its address.</summary>
+        internal static string WebPage()
+        {
+            HttpListener listener = new HttpListener();
+            string strUrl = "http://127.0.0.1:" + Services.FreePort();
+            listener.Prefixes.Add(strUrl + "/");
+            listener.Start();
+            listener.BeginGetContext(ar =>
+            {
+                HttpListenerContext context = listener.EndGetContext(ar);
+                byte[] page = Encoding.UTF8.GetBytes("<html><body>Welcome</body></html>");
+                context.Response.ContentType = "text/html";
+                context.Response.OutputStream.Write(page, 0, page.Length);
+                context.Response.Close();
+                listener.Close();
+            }, null);
+            return strUrl;
+        }
+
         static void WriteJson(string strFile, string strJson)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(strFile));
@@ -248,6 +271,8 @@ namespace Tests
                 SFParentWizard wizard = WalkToSignIn(strRoot, "Data", strMode);
                 Assert.Contains(SignInAndRestore(wizard, strUrl, "wrong"), x => x.Contains("Invalid Client Secret"));
                 Assert.Equal(5, wizard.m_nPageIndex);
+                Assert.NotEmpty(SignInAndRestore(wizard, WebPage(), "secret"));
+                Assert.Equal(5, wizard.m_nPageIndex);
                 SignInAndRestore(wizard, strUrl, "secret");
                 Dictionary<string, string> summary = Summary(wizard);
                 Assert.Equal(strAccountSummary, summary["Account"]);
@@ -274,6 +299,8 @@ namespace Tests
             string strBackup = Path.Combine(strRoot, MakeBackup(strRoot, "Completed", "", true));
             WriteJson(Path.Combine(strBackup, "Metadata", "reports", "MyFolder", "MyFolder_FolderDetails.json"), "{\"Id\":\"00lA0000000001\",\"Name\":\"My Folder\",\"DeveloperName\":\"MyFolder\",\"AccessType\":\"Public\",\"Type\":\"Report\"}");
             WriteJson(Path.Combine(strBackup, "Metadata", "reports", "MyFolder", "Pipeline.json"), "{\"reportMetadata\":{\"name\":\"Pipeline\",\"developerName\":\"Pipeline\",\"folderId\":\"00lA0000000001\"}}");
+            WriteJson(Path.Combine(strBackup, "Metadata", "Profile", "Admin.xml"), "<records><fullName>Admin</fullName><custom>false</custom></records>");
+            WriteJson(Path.Combine(strBackup, "Metadata", "ApexPage", "Home.xml"), "<records><fullName>Home</fullName><apiVersion>60.0</apiVersion>");   // cut off
             Process server = StartServer(strData, out string strUrl);
             try
             {
@@ -282,11 +309,67 @@ namespace Tests
                 Dictionary<string, string> summary = Summary(wizard);
                 Assert.Equal("1,1,0,0,0,success,", summary["ApexClass"]);
                 Assert.Equal("1,1,0,0,0,success,", summary["reports"]);
+                Assert.Equal("1,1,0,0,0,success,", summary["Profile"]);
+                Assert.StartsWith("1,0,0,0,1,fail,Error No: 1", summary["ApexPage"]);
                 Assert.Contains("<status>Active</status>", File.ReadAllText(Path.Combine(strData, "salesforce", "metadata", "ApexClass", "Hello.xml")));
                 string strFolderId = (string)Records(strData, "Folder").Single(x => (string)x["DeveloperName"] == "MyFolder")["Id"];
                 JObject report = JObject.Parse(File.ReadAllText(Directory.EnumerateFiles(Path.Combine(strData, "salesforce", "analytics", "reports")).Single()));
                 Assert.Equal(strFolderId, (string)report["reportMetadata"]["folderId"]);
                 wizard.Dispose();
+
+                // An org that refuses the folder (its Folder has no AccessType): the folder's reports fail with it.
+                WriteJson(Path.Combine(strData, "salesforce", "sobjects", "Folder", "describe.json"), "{\"name\":\"Folder\",\"fields\":[{\"name\":\"Name\"},{\"name\":\"DeveloperName\"},{\"name\":\"Type\"}]}");
+                wizard = WalkToSignIn(strRoot, "Metadata");
+                SignInAndRestore(wizard, strUrl, "secret");
+                Assert.Equal("1,0,0,0,1,fail,", Summary(wizard)["reports"]);
+                wizard.Dispose();
+            }
+            finally { server.Kill(); }
+        }
+
+        [Fact]
+        public void CancelledOrRefusedRestoreMakesFieldsRequiredAgainAndCountsRefusedRecords()
+        {
+            string strRoot = NewTempDir(), strData = NewTempDir(), strSession = NewTempDir();
+            string strBackup = Path.Combine(strRoot, MakeBackup(strRoot, "Completed", "", false));
+            // Account can own file links (composite path), Contact cannot (collections path); each has a required custom field.
+            foreach (string strObject in new[] { "Account", "Contact" })
+            {
+                string strDescribe = "{\"name\":\"" + strObject + "\",\"fields\":[{\"name\":\"Id\",\"type\":\"id\"},{\"name\":\"Name\",\"type\":\"string\",\"createable\":true,\"updateable\":true},{\"name\":\"IsActive__c\",\"type\":\"boolean\",\"createable\":true,\"updateable\":true}],\"childRelationships\":[" + (strObject == "Account" ? "{\"childSObject\":\"ContentDocumentLink\"}" : "") + "]}";
+                WriteJson(Path.Combine(strBackup, "Data", strObject, strObject + "_ObjectDescribe.json"), strDescribe);
+                File.WriteAllText(Path.Combine(strBackup, "Data", strObject, strObject + ".csv"), "Id,Name,IsActive__c\r\n001A0000000001,Acme,True\r\n001A0000000002,Globex,False\r\n");
+                WriteJson(Path.Combine(strData, "salesforce", "sobjects", strObject, "describe.json"), strDescribe.Replace("\"fields\"", "\"keyPrefix\":\"001\",\"createable\":true,\"queryable\":true,\"fields\""));
+                WriteJson(Path.Combine(strData, "salesforce", "tooling", "CustomField", "records", "00N" + strObject + ".json"), "{\"Id\":\"00N" + strObject + "\",\"DeveloperName\":\"IsActive\",\"TableEnumOrId\":\"" + strObject + "\",\"FullName\":\"" + strObject + ".IsActive__c\",\"Metadata\":{\"type\":\"Checkbox\",\"required\":true}}");
+            }
+            foreach (string strFolder in new[] { "First", "Second" })
+            {
+                WriteJson(Path.Combine(strBackup, "Metadata", "reports", strFolder, strFolder + "_FolderDetails.json"), "{\"Name\":\"" + strFolder + "\",\"DeveloperName\":\"" + strFolder + "\",\"AccessType\":\"Public\",\"Type\":\"Report\"}");
+                WriteJson(Path.Combine(strBackup, "Metadata", "reports", strFolder, "Pipeline.json"), "{\"reportMetadata\":{\"name\":\"Pipeline\",\"developerName\":\"Pipeline" + strFolder + "\"}}");
+            }
+            Process server = StartServer(strData, out string strUrl);
+            try
+            {
+                CSfConnection connection = new CSfConnection { DomainUrl = strUrl, ClientId = "cid", ClientSecret = "secret" };
+                string strError = "";
+                Assert.True(connection.Connect(connection, ref strError));
+                CSfRestoreHelper helper = new CSfRestoreHelper(new DataGridView(), new Label());
+                // The user cancels while the first group or folder is sent.
+                System.Threading.CancellationToken cancelled = new System.Threading.CancellationToken(true);
+                foreach (string strObject in new[] { "Account", "Contact" })
+                {
+                    Assert.Equal("Cancel by user", new CRestoreDataObject().ReadObjectDescribe(strBackup, "Data", connection, strObject, cancelled, strSession, new SelectedMode { CreateDuplicate = true }, helper, 0).status);
+                    Assert.True((bool)JObject.Parse(File.ReadAllText(Path.Combine(strData, "salesforce", "tooling", "CustomField", "records", "00N" + strObject + ".json")))["Metadata"]["required"]);
+                }
+                new CRestoreMetadataObject().RestoreObject(strBackup, "Metadata", connection, "reports", cancelled, strSession, helper, 0);
+                Assert.Empty(Records(strData, "Folder"));
+
+                // A session that has run out: the server refuses each group whole, and its records count as failed.
+                connection.m_AccessToken = "expired";
+                foreach (string strObject in new[] { "Account", "Contact" })
+                {
+                    CRestoringProcess process = new CRestoreDataObject().ReadObjectDescribe(strBackup, "Data", connection, strObject, System.Threading.CancellationToken.None, strSession, new SelectedMode { CreateDuplicate = true }, helper, 0);
+                    Assert.Equal("fail,2", process.status + "," + process.FailCount);
+                }
             }
             finally { server.Kill(); }
         }

@@ -46,9 +46,9 @@ namespace SalesForceImplementaion
 
                 if (response.IsSuccessful)
                 {
-                    bSuccess = true;
                     JObject json = JObject.Parse(response.Content);
                     m_AccessToken = json.GetValue("access_token").ToString();
+                    bSuccess = true;
                     // Credentials are stored only on success, so the backup engine reads the ones
                     // that actually produced the token.
                     CSalesForceCredtionals = (CSalesForceCredtionals)salesForceCreditionals;

@@ -327,9 +327,14 @@ namespace SalesForceRestoreImplementation
                                     CreateRecordOneByOne(list, name, accessToken, domainUrl, bcontiainsContentDocumentId, objectpath, cancellationToken, restoringProcess, ref ifailCount, configpath, SessionPath, ref SucessCount);
                                 }
                                 // Cancellation is checked only after a whole group. A group
-                                // already sent finishes before the stop.
+                                // already sent finishes before the stop, and the custom fields
+                                // are made required again.
                                 if (cancellationToken.IsCancellationRequested)
                                 {
+                                    if (customFields.Count > 0)
+                                    {
+                                        UpdateField(domainUrl, accessToken, name, SessionPath, customFields, true);
+                                    }
                                     restoringProcess.bCancel = true;
                                     restoringProcess.status = "Cancel by user";
                                     restoringProcess.TotalCount = records.Count;
@@ -342,8 +347,10 @@ namespace SalesForceRestoreImplementation
                             }
                             else
                             {
-                                // A failed request adds no count. Only the last such message
-                                // survives in Error, because each one overwrites the one before.
+                                // A refused request counts the whole group as failed. Only the
+                                // last such message survives in Error, because each one
+                                // overwrites the one before.
+                                ifailCount += compositeRequest.Count;
                                 List<CRecordError> rc = Newtonsoft.Json.JsonConvert.DeserializeObject<List<CRecordError>>(response.Content);
                                 Error = "Error: " + rc[0].errorCode + " Error Message: " + rc[0].message;
                             }
@@ -537,11 +544,16 @@ namespace SalesForceRestoreImplementation
                             }
                             else
                             {
+                                ifailCount += records1.records.Count;
                                 List<CRecordError> rc = Newtonsoft.Json.JsonConvert.DeserializeObject<List<CRecordError>>(response.Content);
                                 Error = "Error: " + rc[0].errorCode + " Error Message: " + rc[0].message;
                             }
                             if (cancellationToken.IsCancellationRequested)
                             {
+                                if (customFields.Count > 0)
+                                {
+                                    UpdateField(domainUrl, accessToken, name, SessionPath, customFields, true);
+                                }
                                 restoringProcess.bCancel = true;
                                 restoringProcess.status = "Cancel by user";
                                 restoringProcess.TotalCount = records.Count;
@@ -753,6 +765,7 @@ namespace SalesForceRestoreImplementation
                 }
                 else
                 {
+                    icount += recordList.records.Count;
                     List<CRecordError> rc = Newtonsoft.Json.JsonConvert.DeserializeObject<List<CRecordError>>(response.Content);
                     Error = "Error: " + rc[0].errorCode + " Error Message: " + rc[0].message;
                 }
@@ -845,6 +858,7 @@ namespace SalesForceRestoreImplementation
                 }
                 else
                 {
+                    icount += compositeRequest.Count;
                     List<CRecordError> rc = Newtonsoft.Json.JsonConvert.DeserializeObject<List<CRecordError>>(response.Content);
                     Error = "Error: " + rc[0].errorCode + " Error Message: " + rc[0].message;
                 }

@@ -94,9 +94,8 @@ namespace SalesForceRestoreImplementation
                     {
                         CreateMetadata(s, cSfConnection, ObjectName, restoringProcess, ref failCount, SessionPath, ref successCount, ref UpdateCount);
                         restoringProcess.FailCount = failCount;
-                        // The total is recomputed from outcomes. Files that threw inside
-                        // CreateMetadata are in none of the three counters, so the running total
-                        // can be below the file count.
+                        // The total is recomputed from outcomes; a file that threw inside
+                        // CreateMetadata counts as failed.
                         restoringProcess.TotalCount = successCount + UpdateCount + failCount;
                         restoreHelper.UpdateValue(ObjectName, "Metadata", restoringProcess.TotalCount.ToString(), successCount.ToString(), UpdateCount.ToString(), "0", failCount.ToString(), "processing", restoringProcess.Error, RowIndex);
 
@@ -174,6 +173,13 @@ namespace SalesForceRestoreImplementation
                 int failed = 0;
                 foreach (string s in Enumeratefiles)
                 {
+                    // A cancel stops before the next folder is created.
+                    if (cancellationToken.IsCancellationRequested)
+                    {
+                        restoringProcess.bCancel = true;
+                        restoringProcess.status = "Cancel by user";
+                        break;
+                    }
                     string folderlongpath = s;
                     FolderLongPath(ref folderlongpath);
                     List<string> files = Directory.EnumerateFiles(folderlongpath).ToList();
@@ -191,11 +197,16 @@ namespace SalesForceRestoreImplementation
                         ReportDashboardFolderAttributes jsonData = JsonConvert.DeserializeObject<ReportDashboardFolderAttributes>(json);
                         // Items are posted only if a target folder id comes back. When folder
                         // creation fails for any reason other than a duplicate name, the folder's
-                        // items stay in total but count as neither success nor failure.
+                        // items count as failed.
                         string newId = CreateNewFolder(jsonData, cSfConnection, SessionPath);
                         if (!string.IsNullOrEmpty(newId))
                         {
                             CreateReportandDashboard(newId, files, cSfConnection, objectName, restoringProcess, cancellationToken, SessionPath, rowIndex, restoreHelper, ref success, ref update, ref skip, ref failed, ref total);
+                        }
+                        else
+                        {
+                            failed = failed + (files.Count - 1);
+                            restoringProcess.status = failed == total ? "fail" : failed > 0 ? "partailly sucsess" : restoringProcess.status;
                         }
                     }
                 }
@@ -430,7 +441,7 @@ namespace SalesForceRestoreImplementation
                 // before the first "fullName" (the opening '<' of its tag) and ends one character
                 // before the first "/records", so the closing tag's '<' is excluded. If either
                 // marker is missing, IndexOf gives -1 and Substring throws, which lands in the
-                // outer catch without counting the file as failed.
+                // outer catch and counts the file as failed.
                 int startindex = jsondata.IndexOf("fullName");
                 startindex = startindex - 1;
                 int lastindex = jsondata.IndexOf("/records") - 1;
@@ -440,12 +451,14 @@ namespace SalesForceRestoreImplementation
                 if (objectName == "Profile")
                 {
                     // Every tabVisibilities block is dropped from a Profile, from the first
-                    // opening tag to the last closing tag. A Profile with no such block makes both
-                    // indexes -1 and Remove throws, so that file goes to the error log and is not
-                    // counted.
+                    // opening tag to the last closing tag. A Profile with no such block is sent
+                    // as it is.
                     int startTabvisibility = metadata.IndexOf("<tabVisibilities>");
                     int endTabvisibility = metadata.LastIndexOf("</tabVisibilities>");
-                    metadata = metadata.Remove(startTabvisibility, endTabvisibility - startTabvisibility + ("</tabVisibilities>").Length);
+                    if (startTabvisibility >= 0)
+                    {
+                        metadata = metadata.Remove(startTabvisibility, endTabvisibility - startTabvisibility + ("</tabVisibilities>").Length);
+                    }
                 }
                 var client = new RestClient(cSfConnection.DomainUrl + "/services/Soap/m/60.0");
                 client.Timeout = -1;
@@ -587,6 +600,8 @@ namespace SalesForceRestoreImplementation
             catch (Exception ex)
             {
                 id = ex.Message;
+                icount++;
+                restoringProcess.Error = restoringProcess.Error + "Error No: " + icount + "\nObject Name: " + objectName + "\nError Message: " + ex.Message + "\n";
                 WriteErroLog(SessionPath, ex);
             }
 

@@ -59,13 +59,13 @@ namespace SalesForceRestoreImplementation
             
 
 
-            // A success status also sets Result before parsing, so a body without access_token
-            // throws into the catch below but still returns true.
+            // Result is set only once the token is stored, so a body without access_token
+            // throws into the catch below and returns false.
             if (loginresponse.IsSuccessful)
                         {
-                            Result = true;
                             JObject jObject = JObject.Parse(loginresponse.Content);
                             m_AccessToken = jObject.GetValue("access_token").ToString();
+                            Result = true;
 
               
                         
