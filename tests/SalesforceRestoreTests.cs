@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Reflection;
-using System.Text;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using CloudInterfaces;
@@ -168,15 +167,7 @@ namespace Tests
             string strUrl = "http://127.0.0.1:" + Services.FreePort();
             listener.Prefixes.Add(strUrl + "/");
             listener.Start();
-            listener.BeginGetContext(ar =>
-            {
-                HttpListenerContext context = listener.EndGetContext(ar);
-                byte[] page = Encoding.UTF8.GetBytes("<html><body>Welcome</body></html>");
-                context.Response.ContentType = "text/html";
-                context.Response.OutputStream.Write(page, 0, page.Length);
-                context.Response.Close();
-                listener.Close();
-            }, null);
+            listener.BeginGetContext(ar => CloudServer.Program.Reply(listener.EndGetContext(ar), 200, "text/html", "<html><body>Welcome</body></html>"), null);
             return strUrl;
         }
 
